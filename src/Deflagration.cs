@@ -67,7 +67,7 @@ public class Deflagration : MonoBehaviour {
 			fireEmitter.Emit(Mathf.RoundToInt(rayon - 4 + 10));
 			pe = (System.Object)thisTransform.Find("fire").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
 			pe.Play();
-			sc = (((System.Object)thisTransform.Find("sceau")).GetComponent(typeof(sceau))) as sceau;
+			sc = ((System.Object)thisTransform.Find("sceau").GetComponent(typeof(sceau))) as sceau;
 			sc.rayon = rayon;
 			GetComponent<AudioSource>().Play();
 			StartCoroutine(UpdateAnim());

@@ -299,7 +299,7 @@ public partial class FPSParams : MonoBehaviour
 
 		Fonction utilisée par les télésort et la télécommande.
 	*/
-    public virtual void DoTeleport(Vector3 newPosition, float newRotation)
+    public virtual void DoTeleport(Vector3 newPosition, float newRotation = 0)
     {
         teleported = true;
         DoMove(newPosition);
@@ -835,7 +835,7 @@ public partial class FPSParams : MonoBehaviour
                             Memory.saveExp(Cure.obfuscate(giveExperience));
 					}
 
-					if(Memory.Mission && Memory.Mission.Type == ENUM.MissionType.MissionKill && !isPlayer && Memory.Mission.login == login)
+					if(Memory.Mission && Memory.Mission.Type == MissionName.Assassinat && !isPlayer && Memory.Mission.login == login)
 					{
 						if(!FPSOrigine.isMine)
 							StartCoroutine(Memory.Mission.Fail());

@@ -711,7 +711,7 @@ public partial class FPSParams : MonoBehaviour
         Memory.NumKill = Mathf.Min(Memory.NumKill + 1, Memory.ListKill.Length - 1);
     }
 
-    public virtual void AddBonus(CaisseBonus[] bonus)
+    public virtual void AddBonus(params CaisseBonus[] bonus)
     {
         int i = 0;
         i = Memory.NumCaisse;

@@ -821,7 +821,7 @@ public class FPSWalker : MonoBehaviour
     /// Adds an external rotation offset. It is wrapped to -360..360 here; the pitch and yaw limits
     /// apply only on the next Update that can move.
     /// </summary>
-    public virtual void DoRotation(float rx, float ry)
+    public virtual void DoRotation(float rx, float ry = 0)
     {
         rotationX = Memory.ClampAngle(rotationX + rx, -360, 360);
         rotationY = Memory.ClampAngle(rotationY + ry, -360, 360);

@@ -18,7 +18,7 @@ public class GameObjectPool {
 	/// setActiveRecursively is accepted but not read. A capacity of zero or less uses the default
 	/// collection sizes.
 	/// </summary>
-	public GameObjectPool(GameObject prefab, int initialCapacity, Delegate initializationFunction, bool setActiveRecursively)
+	public GameObjectPool(GameObject prefab, int initialCapacity, Delegate initializationFunction = null, bool setActiveRecursively = false)
 	{
 		
 		this.prefab = prefab;

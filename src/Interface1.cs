@@ -1,6 +1,7 @@
 using Photon.Pun;
 using Photon.Realtime;
 using System;
+using System.Linq;
 using System.Net;
 using System.Xml;
 using System.Collections;

@@ -219,7 +219,7 @@ public class NetworkGlobal : MonoBehaviourPunCallbacks {
 	}
 
 	public static System.Collections.IEnumerator SpawnSpecial () {
-		UnityWebRequest webrequest = Global.Request.SpawnSpecial();
+		UnityWebRequest webrequest = Request.SpawnSpecial();
 		yield return Request.loadRequest(webrequest);
 		if (webrequest.result == UnityWebRequest.Result.Success) {
 		 	Request.getSID(webrequest);
@@ -241,7 +241,7 @@ public class NetworkGlobal : MonoBehaviourPunCallbacks {
 	#endregion
 
 	#region *** TOUT_LES_AUTRES_RPC ***
-	public static void SendChatMessage (string texte, short color) {
+	public static void SendChatMessage (string texte, short color = 3) {
 		ScenePhotonView.RPC("ChatMessage", RpcTarget.All, texte, color);
 	}
 

@@ -811,7 +811,7 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
 				if(!cibleMinimap){
 					cibleMinimap=(GameObject)Instantiate(Memory.MinimapOther,thisTransform.position,Quaternion.identity);
 					cibleMinimap.transform.eulerAngles=new Vector3(90,0,0);
-					(((cibleMinimap.GetComponent("Curseur") as Curseur)).perso=thisTransform);
+					((cibleMinimap.GetComponent("Curseur") as Curseur)).perso=thisTransform;
 				}
 			} else {
 				if(cibleMinimap)Destroy(cibleMinimap);
