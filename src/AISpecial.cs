@@ -10,7 +10,7 @@ using System.Linq;
 /// replay its RPCs.
 /// </summary>
 [Serializable]
-public class AISpecial : MonoBehaviourPun, IPunObservable
+public class AISpecial : MonoBehaviourPun, IPunObservable, IPunInstantiateMagicCallback
 {
     public float shootRange0 = 60.0f;
     public float shootRange1 = 150.0f;

@@ -1,9 +1,14 @@
-// SKELETON (to be replaced)
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Networking;
-using Photon.Realtime;
 
-public class Caisse { public Caisse(CaisseBonus[] cb) {} public CaisseBonus[] cb; public float t; }
+// A pickup-feed row: the items of a crate and the time it was taken.
+public class Caisse
+{
+	public CaisseBonus[] cb;
+	public float t;
+
+	public Caisse(CaisseBonus[] cb)
+	{
+		this.cb = cb;
+		t = Time.time;
+	}
+}

@@ -1,9 +1,12 @@
-// SKELETON (to be replaced)
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.Networking;
-using Photon.Realtime;
+// One item of a crate: a the weapon name, n the count (negative when taken away).
+public class CaisseBonus
+{
+	public string a;
+	public int n;
 
-public class CaisseBonus { public CaisseBonus(string a, int n) {} public string a; public int n; }
+	public CaisseBonus(string a, int n)
+	{
+		this.a = a;
+		this.n = n;
+	}
+}

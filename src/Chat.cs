@@ -1,9 +1,16 @@
-// SKELETON (to be replaced)
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Networking;
-using Photon.Realtime;
 
-public class Chat { public Chat(string t, Color c) {} public string t; public Color c; public float e; }
+// A chat line: text, colour, and e, the time it was posted (it fades in from there).
+public class Chat
+{
+	public string t;
+	public Color c;
+	public float e;
+
+	public Chat(string t, Color c)
+	{
+		this.t = t;
+		this.c = c;
+		e = Time.time;
+	}
+}

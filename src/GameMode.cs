@@ -1,9 +1,8 @@
-// SKELETON (to be replaced)
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.Networking;
-using Photon.Realtime;
-
-public enum GameMode { CHRONO, EQUIPE, RELIQUE, CTF }
+// Values of Memory.partie; 0, the free-for-all, has no name.
+public enum GameMode
+{
+	EQUIPE = 1,
+	CHRONO = 2,
+	RELIQUE = 3,
+	CTF = 4
+}

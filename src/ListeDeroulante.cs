@@ -1,9 +1,24 @@
-// SKELETON (to be replaced)
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Networking;
-using Photon.Realtime;
 
-public class ListeDeroulante { public ListeDeroulante(int[] labels, float x, float y, bool open, int sel, int[] autorize) {} public int[] labels, autorize; public bool open; public float posX, posY; public Vector2 scrollPosition; public int selectedIndex; }
+/// <summary>
+/// State of a drop-down list drawn by Interface1: labels holds pairs of _TEXTES indexes (name,
+/// description), autorize the indexes that may be chosen.
+/// </summary>
+public class ListeDeroulante
+{
+	public int[] labels, autorize;
+	public float posX, posY;
+	public bool open;
+	public int selectedIndex;
+	public Vector2 scrollPosition;
+
+	public ListeDeroulante(int[] labels, float posX, float posY, bool open, int selectedIndex, int[] autorize)
+	{
+		this.labels = labels;
+		this.posX = posX;
+		this.posY = posY;
+		this.open = open;
+		this.selectedIndex = selectedIndex;
+		this.autorize = autorize;
+	}
+}

@@ -1,9 +1,34 @@
-// SKELETON (to be replaced)
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Networking;
-using Photon.Realtime;
+using System.Collections;
 
-public class Onomatopee : MonoBehaviour { public IEnumerator Launch() => null; public void Hide() {} }
+/// <summary>
+/// The comic-style word of an impact (blood, water, explosion). Hidden by a zero scale; Launch pops
+/// it up to its own size, where it stays until Hide.
+/// </summary>
+[System.Serializable]
+public class Onomatopee : MonoBehaviour
+{
+	public float duree = 0.15f;
+	private Vector3 taille;
+
+	public virtual void Awake()
+	{
+		taille = transform.localScale;
+		Hide();
+	}
+
+	public virtual IEnumerator Launch()
+	{
+		for (float t = 0; t < duree; t += Time.deltaTime)
+		{
+			transform.localScale = taille * (t / duree);
+			yield return null;
+		}
+		transform.localScale = taille;
+	}
+
+	public virtual void Hide()
+	{
+		transform.localScale = Vector3.zero;
+	}
+}

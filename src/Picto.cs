@@ -1,9 +1,24 @@
-// SKELETON (to be replaced)
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.Networking;
-using Photon.Realtime;
+using UnityEngine.UI;
 
-public class Picto { public Picto(float left, UnityEngine.UI.Text t2, UnityEngine.UI.Text t, UnityEngine.UI.Image img, UnityEngine.UI.Image vide, UnityEngine.UI.Image remplie, UnityEngine.UI.Image rage) {} public UnityEngine.UI.Image barreRemplie, barreVide, pictoRage, texGen; public UnityEngine.UI.Text input, restant; public float left; public bool timeout; }
+/// <summary>
+/// A HUD skill icon as built by Interface2.createPicto: its slot position, the ammo and key texts,
+/// the icon, the timer bars and the rage overlay; timeout is set while the skill is unusable.
+/// </summary>
+public class Picto
+{
+	public float left;
+	public Text restant, input;
+	public Image texGen, barreVide, barreRemplie, pictoRage;
+	public bool timeout;
+
+	public Picto(float left, Text restant, Text input, Image texGen, Image barreVide, Image barreRemplie, Image pictoRage)
+	{
+		this.left = left;
+		this.restant = restant;
+		this.input = input;
+		this.texGen = texGen;
+		this.barreVide = barreVide;
+		this.barreRemplie = barreRemplie;
+		this.pictoRage = pictoRage;
+	}
+}

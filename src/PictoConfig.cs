@@ -1,9 +1,21 @@
-// SKELETON (to be replaced)
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Networking;
-using Photon.Realtime;
 
-public class PictoConfig { public PictoConfig(Texture2D on, Texture2D off, Texture2D rage, GameObject arme, string input, bool show) {} public Texture2D pictoOn, pictoOff; public Texture2D pictoRage; public string input; public bool show; }
+/// <summary>
+/// How a HUD skill icon is built: its textures (on, off when unusable, rage overlay), the
+/// Memory.Inputs action whose key it shows, and whether it is shown at all.
+/// </summary>
+public class PictoConfig
+{
+	public Texture2D pictoOn, pictoOff, pictoRage;
+	public string input;
+	public bool show;
+
+	public PictoConfig(Texture2D pictoOn, Texture2D pictoOff, Texture2D pictoRage, GameObject arme, string input, bool show)
+	{
+		this.pictoOn = pictoOn;
+		this.pictoOff = pictoOff;
+		this.pictoRage = pictoRage;
+		this.input = input;
+		this.show = show;
+	}
+}

@@ -1,9 +1,10 @@
-// SKELETON (to be replaced)
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.Networking;
-using Photon.Realtime;
+// The password field of a locked room in the room list: shown once Join is clicked.
+public class Pwd
+{
+	public string pwd = "";
+	public bool show;
 
-public class Pwd { public Pwd(string key) {} public string pwd; public bool show; }
+	public Pwd(string key)
+	{
+	}
+}

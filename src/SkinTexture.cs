@@ -1,9 +1,8 @@
-// SKELETON (to be replaced)
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Networking;
-using Photon.Realtime;
 
-public class SkinTexture { public int state; public Texture2D texture; }
+// A skin texture being fetched: state 0 loading, 1 loaded, anything else failed.
+public class SkinTexture
+{
+	public int state;
+	public Texture2D texture;
+}

@@ -1,9 +1,10 @@
-// SKELETON (to be replaced)
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Networking;
-using Photon.Realtime;
 
-public static class TextureExtensions { public static Sprite ToSprite(this Texture2D t) => null; }
+public static class TextureExtensions
+{
+	// A sprite over the whole texture, pivot at its centre.
+	public static Sprite ToSprite(this Texture2D t)
+	{
+		return Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f));
+	}
+}

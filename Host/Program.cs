@@ -1,0 +1,123 @@
+// The start: the servers (unless running), the scene, then typed commands that step 0.02 s frames.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using PhotonServer;
+using UnityEngine;
+
+static class Host
+{
+    static int Port(string name, int fallback) => int.TryParse(Environment.GetEnvironmentVariable(name), out int p) ? p : fallback;
+
+    static bool Taken(int port)
+    {
+        try { using var c = new TcpClient("127.0.0.1", port); return true; }
+        catch (SocketException) { return false; }
+    }
+
+    static void Main()
+    {
+        int gamePort = Port("NINJA_GAMESERVER_PORT", 8765), relayPort = Port("NINJA_RELAY_PORT", 5055);
+        GameServer game = null;
+        RelayServer relay = null;
+        if (!Taken(gamePort)) (game = new GameServer()).Start(gamePort, Path.Combine(AppContext.BaseDirectory, "data"));
+        if (!Taken(relayPort)) (relay = new RelayServer()).Start(relayPort);
+        Console.WriteLine($"game server :{gamePort} ({(game != null ? "started" : "joined")}), relay :{relayPort} ({(relay != null ? "started" : "joined")})");
+
+        EngineHooks.Log += Print;
+        EngineHooks.UrlOpened += url => Console.WriteLine("open url: " + url);
+        Scene.Build();
+        EngineHooks.Step();
+
+        string line;
+        while (!EngineHooks.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            try { if (!Run(line.Trim())) break; }
+            catch (Exception e) { Console.WriteLine("error: " + e.Message); }
+        }
+        EngineHooks.Quit();
+        relay?.Stop();
+        game?.Stop();
+    }
+
+    /// <summary>Steps frames for that long, paced at real time so the servers' replies arrive as they would.</summary>
+    static string last;
+    static int repeats;
+
+    /// <summary>Prints a log line; a run of identical lines is printed once with its count.</summary>
+    static void Print(string line)
+    {
+        if (line == last) { repeats++; return; }
+        if (repeats > 0) Console.WriteLine($"  (the line above {repeats} more times)");
+        Console.WriteLine(last = line);
+        repeats = 0;
+    }
+
+    static void Steps(float seconds)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int i = 0, n = Math.Max(1, (int)Math.Round(seconds / 0.02f)); i < n; i++)
+        {
+            EngineHooks.Step();
+            int ahead = (i + 1) * 20 - (int)clock.ElapsedMilliseconds;
+            if (ahead > 0) System.Threading.Thread.Sleep(ahead);
+        }
+    }
+
+    static KeyCode Key(string name) => Enum.Parse<KeyCode>(name, true);
+
+    /// <summary>Runs one command; false on quit.</summary>
+    public static bool Run(string line)
+    {
+        int sp = line.IndexOf(' ');
+        string cmd = sp < 0 ? line : line.Substring(0, sp), arg = sp < 0 ? "" : line.Substring(sp + 1);
+        string[] a = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        float F(int i) => float.Parse(a[i], CultureInfo.InvariantCulture);
+        switch (cmd)
+        {
+            case "quit": return false;
+            case "": case "#": break;
+            case "screen":
+                EngineHooks.Step();
+                foreach (GuiControl c in EngineHooks.Controls.Where(c => c.Kind != "Texture")) Console.WriteLine("  " + c);
+                if (Memory.PlayerOrigine) Console.WriteLine($"  player at {Memory.PlayerOrigine.transform.position}, looking {Memory.PlayerOrigine.transform.eulerAngles.y:0}°");
+                foreach (UnityEngine.UI.Text t in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().Where(t => t.enabled && t.text != ""))
+                    Console.WriteLine($"  HUD {t.name} \"{t.text}\"");
+                foreach (UnityEngine.UI.Image i in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Image>().Where(i => i.enabled && i.name.StartsWith("Barre")))
+                    Console.WriteLine($"  HUD {i.name} {i.fillAmount:0.00}");
+                return true;
+            case "click":
+                int n = 0, hash = arg.LastIndexOf(" #");
+                if (hash > 0 && int.TryParse(arg.Substring(hash + 2), out n)) arg = arg.Substring(0, hash);
+                if (!EngineHooks.Click(arg, n)) Console.WriteLine($"no enabled control \"{arg}\"");
+                break;
+            case "type":
+                if (a.Length > 0 && a[0].StartsWith("#") && int.TryParse(a[0].Substring(1), out int field)) EngineHooks.TypeInto(field, arg.Substring(a[0].Length).TrimStart());
+                else EngineHooks.Type(arg);
+                break;
+            case "key":
+                EngineHooks.KeyDown(Key(arg));
+                EngineHooks.Step();
+                EngineHooks.KeyUp(Key(arg));
+                break;
+            case "hold":
+                EngineHooks.KeyDown(Key(a[0]));
+                Steps(F(1));
+                EngineHooks.KeyUp(Key(a[0]));
+                break;
+            case "mouse":
+                EngineHooks.MouseMove(F(0), F(1));
+                break;
+            case "wait":
+                Steps(F(0));
+                return true;
+            default:
+                Console.WriteLine("commands: screen, click TEXT [#N], type [#FIELD] TEXT, key NAME, hold NAME SECONDS, mouse DX DY, wait SECONDS, quit");
+                break;
+        }
+        EngineHooks.Step();
+        return true;
+    }
+}
