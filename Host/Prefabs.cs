@@ -8,7 +8,7 @@ using UnityEngine;
 public static class Prefabs
 {
     // Spec: "root tokens | child/path: tokens | a,b: tokens". Tokens: a component type, Animation(clip[:seconds],...),
-    // tag=X, layer=N, trigger, off, Type.field=child/path (. = this node) or Type.field=$Template[,$Template].
+    // tag=X, layer=N, trigger, off, Type.field=child/path (. = this node), Type.field=$Template[,$Template] or Type.field=value (numbers, text).
     const string Audio = "Jutsu, JutsuQuick, Rage, Fire, FireWater, Coeur, Respiration, Parchemin, Rock, NoMore, Dashing, Blood: AudioSource";
     const string Clips = "Animation(arriere,course,attente,attente_arme,saut,sort,jet,sortSigne,sortBouclier,sortKyuchuse,katana,switch)";
     const string Dos = "/Master_C/Hanche_C/Taille01/Taille02/Dos01";
@@ -194,6 +194,11 @@ public static class Prefabs
         Component c = node.GetComponent(types[token.Substring(0, dot)]);
         FieldInfo f = c.GetType().GetField(token.Substring(dot + 1, eq - dot - 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         Type ft = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+        if (ft.IsPrimitive || ft == typeof(string))
+        {
+            f.SetValue(c, Convert.ChangeType(token.Substring(eq + 1), ft, System.Globalization.CultureInfo.InvariantCulture));
+            return;
+        }
         object[] values = token.Substring(eq + 1).Split(',').Select(r => r[0] == '$' ? Get(r) : r == "." ? node : Node(root, r))
             .Select(g => ft == typeof(GameObject) ? (object)g : g.GetComponent(ft)).ToArray();
         if (f.FieldType.IsArray)

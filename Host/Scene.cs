@@ -44,7 +44,8 @@ public static class Scene
         return go;
     }
 
-    /// <summary>A flat 1000 x 1000 map centred on the origin, water 5 below the ground, spawn points around the centre.</summary>
+    /// <summary>A flat 1000 x 1000 map centred on the origin, water 5 below the ground, spawn points around the centre
+    /// (the tutorial's six signs stand in a line from the first spawn point).</summary>
     static GameObject NewMap(string name)
     {
         GameObject map = Root(name, Map);
@@ -55,6 +56,14 @@ public static class Scene
         t.Find("Terrain").position = new Vector3(-500, 0, -500);
         t.Find("Water").position = new Vector3(0, -5, 0);
         t.Find("AutoKill").position = new Vector3(0, 10, 0);
+        if (name == "MapTutoriel")
+            for (int i = 1; i <= 6; i++)
+            {
+                GameObject sign = Prefabs.Node(map, "Panneaux/" + i);
+                Prefabs.Build(sign, $"Panneau BoxCollider trigger Panneau.Numero={i} | indicateur: Indicateur");
+                sign.transform.position = new Vector3(0, 1, 30 + 12 * i);
+                sign.GetComponent<BoxCollider>().size = new Vector3(6, 4, 6);
+            }
         foreach (string group in new[] { "Respawns", "RespawnsPancartes", "pancartes", "pancartesParchemin", "pancartesSashimono" })
         {
             Transform g = t.Find(group);

@@ -1,9 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// One rebindable action of Memory.Inputs. name is the bound key as shown on the key button;
-/// description is the server's text for the action with ##TOUCHE## replaced by that key, and is
-/// what the game's texts put in place of their ##TOUCHE...## markers.
+/// One rebindable action of Memory.Inputs: label names the action, name and description name the
+/// bound key (description is what the texts put in place of their ##TOUCHE...## markers).
 /// </summary>
 public class InputKey
 {
@@ -11,7 +10,6 @@ public class InputKey
 	public string name;
 	public string label;
 	public string description;
-	public string modele = "##TOUCHE##";
 
 	public InputKey(string action, KeyCode touche)
 	{
@@ -22,7 +20,6 @@ public class InputKey
 	public void setKeyCode(KeyCode touche)
 	{
 		keycode = touche;
-		name = touche.ToString();
-		description = modele.Replace("##TOUCHE##", name);
+		name = description = touche.ToString();
 	}
 }

@@ -277,16 +277,9 @@ public static class Memory
 		courseDescription = Table(t, "courseDescription");
 		PrenomJaponaisH = Table(t, "PrenomJaponaisH");
 		PrenomJaponaisF = Table(t, "PrenomJaponaisF");
-		string[] labels = Table(t, "inputsLabel"), descriptions = Table(t, "inputsDescription");
-		for (int i = 0; i < InputsName.Length; i++)
-		{
-			InputKey k = Inputs[InputsName[i]];
-			if (i < labels.Length)
-				k.label = labels[i];
-			if (i < descriptions.Length)
-				k.modele = descriptions[i];
-			k.setKeyCode(k.keycode);
-		}
+		string[] labels = Table(t, "inputsLabel");
+		for (int i = 0; i < InputsName.Length && i < labels.Length; i++)
+			Inputs[InputsName[i]].label = labels[i];
 		if (t.ContainsKey("textes"))
 			_TEXTES = t["textes"].ToArray();
 	}

@@ -35,7 +35,7 @@ public class GameServer
         skins = Load("skins.xml");
         settings = File.ReadAllLines(Path.Combine(dataDir, "server.txt")).Where(l => l.Contains('='))
             .ToDictionary(l => l.Substring(0, l.IndexOf('=')).Trim(), l => l.Substring(l.IndexOf('=') + 1).Trim());
-        started = DateTime.Now;
+        started = Second(DateTime.Now);
         listener = new HttpListener();
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         listener.Start();
@@ -239,13 +239,14 @@ public class GameServer
 
     string SpawnSpecial()
     {
-        DateTime now = DateTime.Now;
-        now = now.AddTicks(-(now.Ticks % TimeSpan.TicksPerSecond));
+        DateTime now = Second(DateTime.Now);
         double every = double.Parse(settings["special"], CultureInfo.InvariantCulture);
         double since = (now - started).TotalSeconds;
         DateTime next = started.AddSeconds((Math.Floor(since / every) + 1) * every);
         return now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "|" + next.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
     }
+
+    static DateTime Second(DateTime t) => t.AddTicks(-(t.Ticks % TimeSpan.TicksPerSecond));
 
     string CheckPlayer(string id)
     {
