@@ -25,7 +25,7 @@ public static class Blank
         : field.StartsWith("Layer") ? Scenery : Fighters | Scenery;
 
     /// <summary>Sets the serialized fields left empty the way Unity loads them: "" strings, empty lists and
-    /// arrays (one blank element for art), new serializable game classes, blank art, and the layer masks.</summary>
+    /// arrays (ten blank elements for art: scripts pick among up to ten), new serializable game classes, blank art, and the layer masks.</summary>
     public static void Fill(Component c)
     {
         if (c is Renderer r && (r.materials == null || r.materials.Length == 0))
@@ -43,8 +43,8 @@ public static class Blank
                 else if (ft.IsArray)
                 {
                     Object art = Art(ft.GetElementType());
-                    Array a = Array.CreateInstance(ft.GetElementType(), art ? 1 : 0);
-                    if (art) a.SetValue(art, 0);
+                    Array a = Array.CreateInstance(ft.GetElementType(), art ? 10 : 0);
+                    for (int i = 0; i < a.Length; i++) a.SetValue(art, i);
                     f.SetValue(c, a);
                 }
                 else if (Art(ft) is Object art) f.SetValue(c, art);

@@ -79,16 +79,11 @@ static class Host
         {
             case "quit": return false;
             case "": case "#": break;
-            case "dbg":
-                foreach (var comp in UnityEngine.Object.FindObjectsOfType<AI>())
-                    foreach (var f in typeof(AI).GetFields(System.Reflection.BindingFlags.Instance|System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Public)) Console.WriteLine($"  {f.Name}={f.GetValue(comp)}");
-                foreach (var fp in UnityEngine.Object.FindObjectsOfType<FPSParams>()) Console.WriteLine($"  {fp.name} inst={fp.isInstantiate} ctrl={fp.isControllable} vie={fp.vieActuelle}");
-                break;
             case "screen":
                 EngineHooks.Step();
                 foreach (GuiControl c in EngineHooks.Controls.Where(c => c.Kind != "Texture")) Console.WriteLine("  " + c);
                 foreach (FPSParams p in UnityEngine.Object.FindObjectsOfType<FPSParams>())
-                    Console.WriteLine($"  {(p.gameObject == Memory.PlayerOrigine ? "you" : "ninja " + p.name)} at {p.transform.position}, facing {p.transform.eulerAngles.y:0}°");
+                    Console.WriteLine($"  {(p.gameObject == Memory.PlayerOrigine ? "you" : "ninja " + p.name)} at {p.transform.position}, facing {p.transform.eulerAngles.y:0}°, {p.ArmeActuelle}{(p.isControllable ? "" : ", not controllable")}");
                 foreach (UnityEngine.UI.Text t in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().Where(t => t.enabled && t.text != ""))
                     Console.WriteLine($"  HUD {t.name} \"{t.text}\"");
                 foreach (UnityEngine.UI.Image i in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Image>().Where(i => i.enabled && i.name.StartsWith("Barre")))

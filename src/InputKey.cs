@@ -20,6 +20,6 @@ public class InputKey
 	public void setKeyCode(KeyCode touche)
 	{
 		keycode = touche;
-		name = description = touche.ToString();
+		name = description = touche.ToString().Replace("Alpha", "");
 	}
 }
