@@ -1,6 +1,5 @@
 // What Unity's loader gives the inspector fields of a scene or prefab: serialization defaults, blank art, layer masks.
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -24,8 +23,8 @@ public static class Blank
     static LayerMask Mask(string field) => field.EndsWith("Deflagration") ? 1 << 24 : field == "PlayerMask" ? Fighters
         : field.StartsWith("Layer") ? Scenery : Fighters | Scenery;
 
-    /// <summary>Sets the serialized fields left empty the way Unity loads them: "" strings, empty lists and
-    /// arrays (ten blank elements for art: scripts pick among up to ten), new serializable game classes, blank art, and the layer masks.</summary>
+    /// <summary>Sets the serialized fields left empty the way Unity loads them: "" strings, empty arrays (ten blank
+    /// elements for art: scripts pick among up to ten), blank art, and the layer masks.</summary>
     public static void Fill(Component c)
     {
         if (c is Renderer r && (r.materials == null || r.materials.Length == 0))
@@ -48,9 +47,6 @@ public static class Blank
                     f.SetValue(c, a);
                 }
                 else if (Art(ft) is Object art) f.SetValue(c, art);
-                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
-                else if (ft.Assembly == game && ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
-                    f.SetValue(c, Activator.CreateInstance(ft));
             }
     }
 }

@@ -7,7 +7,7 @@ using System.Net.Sockets;
 using PhotonServer;
 using UnityEngine;
 
-static class Host
+public static class Host
 {
     static int Port(string name, int fallback) => int.TryParse(Environment.GetEnvironmentVariable(name), out int p) ? p : fallback;
 
@@ -42,7 +42,6 @@ static class Host
         game?.Stop();
     }
 
-    /// <summary>Steps frames for that long, paced at real time so the servers' replies arrive as they would.</summary>
     static string last;
     static int repeats;
 
@@ -55,6 +54,7 @@ static class Host
         repeats = 0;
     }
 
+    /// <summary>Steps frames for that long, paced at real time so the servers' replies arrive as they would.</summary>
     static void Steps(float seconds)
     {
         var clock = System.Diagnostics.Stopwatch.StartNew();

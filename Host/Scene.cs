@@ -8,8 +8,10 @@ public static class Scene
 
     const string Dos = "/Master_C/Hanche_C/Taille01/Taille02/Dos01/grade: MeshRenderer";
     const string Map = "Game | Terrain: layer=8 Terrain TerrainCollider | Water: | AutoKill: | Missions: | Course00: | pancartesSashimono/base01, pancartesSashimono/base02: CTFBase BoxCollider trigger"
-        + " | Respawns/0, Respawns/1, Respawns/2, Respawns/3: | RespawnsPancartes/0, RespawnsPancartes/1, RespawnsPancartes/2: | pancartes/0, pancartes/1: BoxCollider trigger"
-        + " | pancartesParchemin/0, pancartesParchemin/1: AudioSource | pancartesParchemin/0/sceau, pancartesParchemin/1/sceau: Projector sceau";
+        + " | Respawns/0, Respawns/1, Respawns/2, Respawns/3, Respawns/4, Respawns/5, Respawns/6, Respawns/7: | RespawnsPancartes/0, RespawnsPancartes/1, RespawnsPancartes/2: | pancartes/0, pancartes/1: BoxCollider trigger"
+        + " | pancartesParchemin/0, pancartesParchemin/1: AudioSource | pancartesParchemin/0/sceau, pancartesParchemin/1/sceau: Projector sceau"
+        + " | Tonneau: tag=tonneau layer=11 Tonneau MeshRenderer BoxCollider Rigidbody AudioSource | Tonneau/smoke: ParticleSystem"
+        + " | Portals/A, Portals/B: Portal BoxCollider trigger AudioSource | Portals/A: Portal.otherPortal=Portals/B | Portals/B: Portal.otherPortal=Portals/A";
 
     /// <summary>Registers the prefabs and builds the scene; returns the start camera's Interface0.</summary>
     public static Interface0 Build()
@@ -44,8 +46,8 @@ public static class Scene
         return go;
     }
 
-    /// <summary>A flat 1000 x 1000 map centred on the origin, water 5 below the ground, spawn points around the centre
-    /// (the tutorial's six signs stand in a line from the first spawn point).</summary>
+    /// <summary>A flat 1000 x 1000 map centred on the origin, water 5 below the ground, spawn points around the centre,
+    /// a barrel and two portals (the tutorial's six signs stand in a line from the first spawn point).</summary>
     static GameObject NewMap(string name)
     {
         GameObject map = Root(name, Map);
@@ -56,6 +58,9 @@ public static class Scene
         t.Find("Terrain").position = new Vector3(-500, 0, -500);
         t.Find("Water").position = new Vector3(0, -5, 0);
         t.Find("AutoKill").position = new Vector3(0, 10, 0);
+        t.Find("Tonneau").position = new Vector3(10, 1, 10);
+        t.Find("Portals/A").position = new Vector3(-40, 1, 0);
+        t.Find("Portals/B").position = new Vector3(40, 1, 0);
         if (name == "MapTutoriel")
             for (int i = 1; i <= 6; i++)
             {
