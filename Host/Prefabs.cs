@@ -14,7 +14,7 @@ public static class Prefabs
     const string Dos = "/Master_C/Hanche_C/Taille01/Taille02/Dos01";
     static string Body(string n) => $" | {n}: {Clips} | {n}/NinjaCorps: SkinnedMeshRenderer | {n}{Dos}/Dos02: | {n}{Dos}/grade: MeshRenderer"
         + $" | {n}/Master_C/D_Main_C/IK Chain04/epee: MeshRenderer | {n}/Master_C/D_Main_C/IK Chain04/KusanagiEffect: KusanagiEffect MeshRenderer";
-    static string Fighter(string extra) => "layer=16 CapsuleCollider Rigidbody AudioSource FPSParams SpawnActivation " + extra + Body("ninjaH") + Body("ninjaF")
+    static string Fighter(string extra) => "layer=16 CapsuleCollider Rigidbody AudioSource FPSParams " + extra + Body("ninjaH") + Body("ninjaF")
         + " | EpeeCollider: Sword BoxCollider trigger TrailRenderer Sword.blood=$Blank | Run: Nuage ParticleSystem AudioSource | " + Audio
         + " | deadInvicibilite, rotation: | kami: XffectComponent | shadow/plan: MeshRenderer | Login/Login: TextMesh MeshRenderer | fakeCollider: BoxCollider";
     static string Player(string extra) => "tag=Player AudioListener FPSWalker " + Fighter(extra
@@ -209,17 +209,5 @@ public static class Prefabs
             f.SetValue(c, a);
         }
         else f.SetValue(c, values[0]);
-    }
-}
-
-/// <summary>Makes a freshly spawned local or solo fighter controllable: the game calls FPSParams.SetActif only after a
-/// respawn or a network resync, and the spawn code that did it at first is missing.</summary>
-public class SpawnActivation : MonoBehaviour
-{
-    System.Collections.IEnumerator Start()
-    {
-        FPSParams p = GetComponent<FPSParams>();
-        while (!p.isInstantiate) yield return null;
-        if (p.isMine || !p.isNetwork) p.SetActif();
     }
 }

@@ -344,6 +344,7 @@ public partial class FPSParams : MonoBehaviour {
 
 		// isInstantiate is set right after starting InitCurrent, so it turns true while
 		// InitCurrent may still be waiting for the interface.
+		SetActif();
 		StartCoroutine(InitCurrent());
 		
 		isInstantiate = true;
