@@ -68,16 +68,12 @@ public static class Memory
 	public static string[] _TEXTES, accomplissementName = new string[0], accomplissementDescription = new string[0], assassinatDescription = new string[0], courseDescription = new string[0], PrenomJaponaisH = new string[0], PrenomJaponaisF = new string[0];
 
 	// Settings and bindings (PlayerPrefs "nt_*")
-	public static float Quality = PlayerPrefs.GetFloat("nt_Quality", 0);
-	public static float Sensitivity = PlayerPrefs.GetFloat("nt_Sensitivity", 3);
-	public static float FieldOfView = PlayerPrefs.GetFloat("nt_FieldOfView", 60);
-	public static float VolumeMusique = PlayerPrefs.GetFloat("nt_VolumeMusique", 0.5f);
-	public static float VolumeSonore = PlayerPrefs.GetFloat("nt_VolumeSonore", 1);
-	public static int AxeH = PlayerPrefs.GetInt("nt_AxeH", 0), AxeV = PlayerPrefs.GetInt("nt_AxeV", 0), MouseAcceleration = PlayerPrefs.GetInt("nt_MouseAcceleration", 0);
-	public static bool DepthOfField = PlayerPrefs.GetInt("nt_dof", 0) == 1;
+	public static float Quality, Sensitivity, FieldOfView, VolumeMusique, VolumeSonore;
+	public static int AxeH, AxeV, MouseAcceleration;
+	public static bool DepthOfField;
 	public static bool ForceQualityUpdate, debug, showLog;
 	// Set while the game runs and cleared on a clean exit, so it is still set at the next start after a crash.
-	public static bool HasCrashed = PlayerPrefs.GetInt("nt_crash", 0) == 1;
+	public static bool HasCrashed;
 	// Shown in the controls pages in this order; 14 to 23 are the skills greyed when not owned.
 	public static string[] InputsName = { "avancer", "reculer", "gauche", "droite", "sauter", "tirer", "tirersecondaire", "epee", "kunai", "kunaiexplosif", "shuriken", "shurikenombre", "fumigene", "makibishi",
 		"boule", "bouclier", "deflagration", "wallwalk", "kusanagi", "acierRenforce", "chakraVie", "special", "special2", "special3",
@@ -89,7 +85,7 @@ public static class Memory
 	public static Dictionary<string, InputKey> Inputs = new Dictionary<string, InputKey>();
 	public static string GameVersion = "1.0";
 	public static string ServerVersion;
-	public static bool GameVersionUpdated = PlayerPrefs.GetString("nt_version", GameVersion) != GameVersion;
+	public static bool GameVersionUpdated;
 	public static float SendRate = 20, Latence = 2, gravity = 0.05f, slopeAngle = 45, decalageWater = 0.5f, timeoutUlti = 60;
 	public static float lastSaveXP, TimeUpdateLobby, ActuelPing, AveragePing, LevelLoading, WaterLevel = -1000;
 	public static Color UnderWaterColor;
@@ -128,6 +124,23 @@ public static class Memory
 
 	static Memory()
 	{
+		Demarrage();
+	}
+
+	// What a start of the game does once the tables above exist.
+	static void Demarrage()
+	{
+		Quality = PlayerPrefs.GetFloat("nt_Quality", 0);
+		Sensitivity = PlayerPrefs.GetFloat("nt_Sensitivity", 3);
+		FieldOfView = PlayerPrefs.GetFloat("nt_FieldOfView", 60);
+		VolumeMusique = PlayerPrefs.GetFloat("nt_VolumeMusique", 0.5f);
+		VolumeSonore = PlayerPrefs.GetFloat("nt_VolumeSonore", 1);
+		AxeH = PlayerPrefs.GetInt("nt_AxeH", 0);
+		AxeV = PlayerPrefs.GetInt("nt_AxeV", 0);
+		MouseAcceleration = PlayerPrefs.GetInt("nt_MouseAcceleration", 0);
+		DepthOfField = PlayerPrefs.GetInt("nt_dof", 0) == 1;
+		HasCrashed = PlayerPrefs.GetInt("nt_crash", 0) == 1;
+		GameVersionUpdated = PlayerPrefs.GetString("nt_version", GameVersion) != GameVersion;
 		for (int i = 0; i < InputsName.Length; i++)
 			Inputs[InputsName[i]] = new InputKey(InputsName[i], (KeyCode)PlayerPrefs.GetInt("nt_" + InputsName[i], (int)touches[i]));
 		PlayerPrefs.SetInt("nt_crash", 1);
@@ -537,12 +550,21 @@ public static class Memory
 		LevelLoading = 1;
 	}
 
+	/// <summary>
+	/// A random respawn point; one with no fighter within 3 units when there is one.
+	/// </summary>
 	public static Vector3 GetRespawn()
 	{
-		List<Vector3> l = new List<Vector3>();
+		List<Vector3> l = new List<Vector3>(), libres = new List<Vector3>();
 		foreach (Vector3 v in Respawns)
 			if (v != Vector3.zero)
+			{
 				l.Add(v);
+				if (!Physics.CheckSphere(v, 3, 65536, QueryTriggerInteraction.Ignore))
+					libres.Add(v);
+			}
+		if (libres.Count > 0)
+			l = libres;
 		return l.Count == 0 ? Vector3.zero : l[Random.Range(0, l.Count)];
 	}
 

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Net.Sockets;
 using Photon.Pun;
 using PhotonServer;
@@ -25,21 +26,75 @@ public static class Play
         return port;
     }
 
-    /// <summary>A new game: fresh game server data, relay, PlayerPrefs and scene.</summary>
+    static int port;
+    static (FieldInfo, object)[] pristine;
+
+    /// <summary>Keeps the game's static state as it is before any test, to start each game from it.</summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void Keep()
+    {
+        Environment.SetEnvironmentVariable("NINJA_PREFS", Path.Combine(AppContext.BaseDirectory, "test-prefs.txt"));
+        pristine = new[] { typeof(Memory), typeof(Request), typeof(NetworkGlobal) }
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, Copy(f.GetValue(null)))).ToArray();
+    }
+
+    /// <summary>A deep copy of plain data; engine objects and strings are shared.</summary>
+    static object Copy(object o)
+    {
+        if (o == null || o is string || o is UnityEngine.Object || o.GetType().IsValueType) return o;
+        if (o is Array a)
+        {
+            var c = (Array)a.Clone();
+            for (int i = 0; i < a.Length; i++) c.SetValue(Copy(a.GetValue(i)), i);
+            return c;
+        }
+        if (o is System.Collections.IDictionary d)
+        {
+            var c = (System.Collections.IDictionary)Activator.CreateInstance(o.GetType());
+            foreach (System.Collections.DictionaryEntry e in d) c[e.Key] = Copy(e.Value);
+            return c;
+        }
+        if (o is System.Collections.IList l)
+        {
+            var c = (System.Collections.IList)Activator.CreateInstance(o.GetType());
+            foreach (object e in l) c.Add(Copy(e));
+            return c;
+        }
+        if (o.GetType().Assembly != typeof(Memory).Assembly) return o;
+        var copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, null);
+        for (Type t = o.GetType(); t != null; t = t.BaseType)
+            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                f.SetValue(copy, Copy(f.GetValue(o)));
+        return copy;
+    }
+
+    /// <summary>A new game: fresh game server data, relay and PlayerPrefs, then the start.</summary>
     public static void Start()
     {
         if (PhotonNetwork.IsConnected) PhotonNetwork.Disconnect();
         server?.Stop();
         relay?.Stop();
-        int port = FreePort();
+        port = FreePort();
         (server = new GameServer()).Start(port, Path.Combine(AppContext.BaseDirectory, "data"));
         (relay = new RelayServer()).Start(0);
         Environment.SetEnvironmentVariable("NINJA_RELAY", "127.0.0.1:" + relay.Port);
-        Request.AbsolutUrl = "http://127.0.0.1:" + port;
         string prefs = Path.Combine(AppContext.BaseDirectory, "test-prefs.txt");
         Environment.SetEnvironmentVariable("NINJA_PREFS", prefs);
         File.Delete(prefs);
+        Restart();
+    }
+
+    /// <summary>The game started again on the same servers and PlayerPrefs file, up to the login form.</summary>
+    public static void Restart()
+    {
+        if (PhotonNetwork.IsConnected) PhotonNetwork.Disconnect();
+        EngineHooks.Quit();
         EngineHooks.Reset();
+        // A new process in all but name: the game's static state starts over.
+        foreach (var (field, value) in pristine) field.SetValue(null, Copy(value));
+        typeof(Memory).GetMethod("Demarrage", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+        Request.AbsolutUrl = "http://127.0.0.1:" + port;
         Scene.Build();
         Until(() => Memory._TEXTES != null && Has(Memory._TEXTES[24]));
     }
@@ -53,7 +108,7 @@ public static class Play
             EngineHooks.Step();
             System.Threading.Thread.Sleep(1);
         }
-        Assert.True(condition(), "condition not met in " + seconds + " s of game time");
+        Assert.True(condition(), "condition not met in " + seconds + " s of game time; screen: " + string.Join(" | ", EngineHooks.Controls));
     }
 
     public static void Wait(float seconds) => Until(() => false || (seconds -= 0.02f) <= 0, seconds + 1);

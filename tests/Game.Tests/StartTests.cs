@@ -29,4 +29,52 @@ public class StartTests
         Assert.Equal(Page.Connect, Memory.CurrentPage);
         Assert.True(Play.Has(Memory._TEXTES[24]));
     }
+
+    [Fact]
+    public void GuestGetsAGuestProfileAndChoosesAClan()
+    {
+        Play.Start();
+        Play.Click(Memory._TEXTES[25]);
+        Play.Until(() => Memory.CurrentPage == Page.Classe);
+
+        Assert.True(Memory.isVisiteur);
+        Assert.StartsWith("Guest", Cure.fromBase64(Memory.login));
+    }
+
+    [Fact]
+    public void LanguageButtonReloadsTheTexts()
+    {
+        Play.Start();
+        Play.Click("English");
+        Play.Until(() => Play.Has("Log in"));
+        Play.Click("Français");
+        Play.Until(() => Play.Has("Connexion"));
+    }
+
+    [Fact]
+    public void ChosenClanIsSavedAndTheNextLoginGoesToTheIntro()
+    {
+        Play.Start();
+        Play.Login("kenshin", "katana");
+        // kenshin plays in English: the texts reload in it after the login.
+        Play.Click("Raiton - element Lightning, strong against Earth");
+        Play.Click(Memory._TEXTES[18]);
+        Play.Until(() => Memory.CurrentPage == Page.Intro);
+        Assert.Equal("358", Memory.classe);
+
+        Play.Restart();
+        Play.Login("kenshin", "katana");
+        Play.Until(() => Memory.CurrentPage == Page.Intro);
+        Assert.Equal("358", Memory.classe);
+    }
+
+    [Fact]
+    public void SkippingTheIntroReachesTheMainMenu()
+    {
+        Play.Start();
+        Play.ToMainMenu();
+
+        Assert.Equal(Page.MainMenu, Memory.CurrentPage);
+        Play.Until(() => Play.Has(Memory._TEXTES[255]) && Play.Has(Memory._TEXTES[262]));
+    }
 }
