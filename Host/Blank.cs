@@ -20,14 +20,15 @@ public static class Blank
         return null;
     }
 
-    static LayerMask Mask(string field) => field.EndsWith("Deflagration") ? 1 << 24 : field == "PlayerMask" ? Fighters
-        : field.StartsWith("Layer") ? Scenery : Fighters | Scenery;
+    // PlayerMask is the ground the player's downward rays look for (fall impact, blob shadow).
+    static LayerMask Mask(string field) => field.EndsWith("Deflagration") ? 1 << 24
+        : field.StartsWith("Layer") || field == "PlayerMask" ? Scenery : Fighters | Scenery;
 
     /// <summary>Sets the serialized fields left empty the way Unity loads them: "" strings, empty arrays (ten blank
     /// elements for art: scripts pick among up to ten), blank art, and the layer masks.</summary>
     public static void Fill(Component c)
     {
-        if (c is Renderer r && (r.materials == null || r.materials.Length == 0))
+        if (c is Renderer r && r.sharedMaterials.Length == 0)
             r.materials = new[] { new Material((Shader)null), new Material((Shader)null) };
         Assembly game = typeof(FPSParams).Assembly, assets = typeof(vp_FPCamera).Assembly;
         for (Type t = c.GetType(); t.Assembly == game || t.Assembly == assets; t = t.BaseType)

@@ -8,24 +8,28 @@ using UnityEngine;
 public static class Prefabs
 {
     // Spec: "root tokens | child/path: tokens | a,b: tokens". Tokens: a component type, Animation(clip[:seconds],...),
-    // tag=X, layer=N, trigger, off, Type.field=child/path (. = this node), Type.field=$Template[,$Template] or Type.field=value (numbers, text).
+    // tag=X, layer=N, y=N (local height), trigger, off, Type.field=child/path (. = this node), Type.field=$Template[,$Template] or Type.field=value (numbers, text, enum names, layer masks; also a property).
     const string Audio = "Jutsu, JutsuQuick, Rage, Fire, FireWater, Coeur, Respiration, Parchemin, Rock, NoMore, Dashing, Blood: AudioSource";
     const string Clips = "Animation(arriere,course,attente,attente_arme,saut,sort,jet,sortSigne,sortBouclier,sortKyuchuse,katana,switch)";
     const string Dos = "/Master_C/Hanche_C/Taille01/Taille02/Dos01";
     static string Body(string n) => $" | {n}: {Clips} | {n}/NinjaCorps: SkinnedMeshRenderer | {n}{Dos}/Dos02: | {n}{Dos}/grade: MeshRenderer"
         + $" | {n}/Master_C/D_Main_C/IK Chain04/epee: MeshRenderer | {n}/Master_C/D_Main_C/IK Chain04/KusanagiEffect: KusanagiEffect MeshRenderer";
     static string Fighter(string extra) => "layer=16 CapsuleCollider Rigidbody AudioSource FPSParams " + extra + Body("ninjaH") + Body("ninjaF")
-        + " | EpeeCollider: Sword BoxCollider trigger TrailRenderer Sword.blood=$Blank | Run: Nuage ParticleSystem AudioSource | " + Audio
-        + " | deadInvicibilite, rotation: | kami: XffectComponent | shadow/plan: MeshRenderer | Login/Login: TextMesh MeshRenderer | fakeCollider: BoxCollider";
+        + " | EpeeCollider: Sword TrailRenderer Sword.blood=$Blank | Run: y=-1 Nuage ParticleSystem AudioSource | " + Audio
+        + " | deadInvicibilite, rotation: | kami: XffectComponent | shadow/plan: MeshRenderer | Login/Login: TextMesh MeshRenderer | fakeCollider:";
     static string Player(string extra) => "tag=Player AudioListener FPSWalker " + Fighter(extra
         + " FPSParams.ani=Main+Camera/ninja FPSParams.myNinja=Main+Camera/ninja/bras FPSParams.A_sort1=$Sort1"
         + string.Concat("kunai kunaiExplo sort shuriken epee kusanagi fumaa fumigene makibishi".Split(' ').Select(a => $" FPSParams.A_{a}=$Held")))
-        + " | Main Camera: Camera vp_FPCamera UnderwaterEffects UnderwaterEffects.underWater=$Blank | Main Camera/Interface: Interface2 Interface2.GUIElement=$GUIElement"
-        + " | Main Camera/ninja: " + Clips + " | Main Camera/ninja/bras: SkinnedMeshRenderer | Main Camera/EpeeCollider: Sword BoxCollider trigger TrailRenderer Sword.blood=$Blank"
+        + " | Main Camera: y=0.8 Camera vp_FPCamera UnderwaterEffects UnderwaterEffects.underWater=$Blank | Main Camera/Interface: Interface2 Interface2.GUIElement=$GUIElement"
+        + " | Main Camera/ninja: " + Clips + " | Main Camera/ninja/bras: SkinnedMeshRenderer | Main Camera/EpeeCollider: Sword TrailRenderer Sword.blood=$Blank"
         + " | Main Camera/ninja/Bone_brasD/Bone_avbrasD/Bone_mainD/Bone_majeurD01: | Main Camera/ninja/Bone_brasG/Bone_avbrasG/Bone_mainG/Bone_majeurG01:"
         + " | Musique: Son | Musique/Ambiance, Musique/Baston, Musique/Gong: AudioSource";
-    const string Thrown = "Rigidbody CapsuleCollider TrailRenderer AudioSource MeshRenderer";
+    const string Thrown = "Rigidbody CapsuleCollider trigger TrailRenderer AudioSource MeshRenderer";
     const string Stop = " | onomatopee: Onomatopee | impactDeform: Deform | light: Light";
+    // A bonus crate: the tagged trigger is the Armature (hidden while the crate waits); a dropped one falls and sets.
+    static string Crate(string tag, bool dropped = false) => (dropped ? "BonusCollide Rigidbody BoxCollider " : "")
+        + "Bonus Bonus.munition=$Blank Bonus.random=$Blank Bonus.vie=$Blank Bonus.chakra=$Blank Bonus.shadow=$Blank | Armature: tag=" + tag + " BoxCollider trigger MeshRenderer";
+    public static readonly string[] Crates = { "munition1", "munition2", "munition3", "munition4", "munition5", "munition6", "vie", "chakra" };
 
     public static readonly Dictionary<string, string> Table = new()
     {
@@ -35,31 +39,31 @@ public static class Prefabs
         ["Arme/Shuriken"] = "Arme " + Thrown,
         ["Arme/Fumigene"] = "Arme " + Thrown,
         ["Arme/ShurikenOmbre"] = "Fuuma " + Thrown,
-        ["Arme/Makibishi"] = "Makibishi Rigidbody SphereCollider MeshRenderer AudioSource",
-        ["Jutsu/Boule"] = "Boule Rigidbody SphereCollider TrailRenderer ParticleSystem AudioSource | light: Light | Halo: ParticleSystem",
+        ["Arme/Makibishi"] = "Makibishi Rigidbody SphereCollider trigger MeshRenderer AudioSource Makibishi.layermask=2304 | clou: MeshRenderer",
+        ["Jutsu/Boule"] = "Boule Rigidbody SphereCollider trigger TrailRenderer ParticleSystem AudioSource | light: Light | Halo: ParticleSystem",
         ["Jutsu/Bouclier"] = "Bouclier | shields: MeshRenderer",
-        ["Jutsu/Deflagration"] = "Deflagration AudioSource SphereCollider trigger | light: Light | fire: ParticleSystem | sceau: sceau Projector",
-        ["Jutsu/Phoenix"] = "Phoenix Rigidbody SphereCollider MeshRenderer | crowfire: Animation(idle) MeshRenderer | boule: ParticleSystem",
+        ["Jutsu/Deflagration"] = "layer=24 Deflagration AudioSource MeshRenderer SphereCollider trigger | light: Light | fire: ParticleSystem | sceau: sceau Projector",
+        ["Jutsu/Phoenix"] = "Phoenix Rigidbody SphereCollider MeshRenderer | crowfire: Animation(idle) MeshRenderer | boule: ParticleSystem MeshRenderer",
         ["Jutsu/Vague"] = "Vague | Vague: VagueTrigger BoxCollider trigger",
         ["Jutsu/Pieux"] = "Pieux MeshRenderer Pieux.pieu=$Pic",
         ["Jutsu/Tornade"] = "Tornade CapsuleCollider trigger ParticleSystem AudioSource",
-        ["Jutsu/Kusanagi"] = "Kusanagi Rigidbody BoxCollider MeshRenderer | shockwave: MeshRenderer",
-        ["Jutsu/AcierRenforce"] = "AcierRenforce | fx: ParticleSystem",
+        ["Jutsu/Kusanagi"] = "Kusanagi Rigidbody BoxCollider trigger MeshRenderer | shockwave: MeshRenderer",
+        ["Jutsu/AcierRenforce"] = "AcierRenforce | fx: MeshRenderer",
         ["Jutsu/ChakraVie"] = "ChakraVie ParticleSystem",
         ["Jutsu/ProtectionFeu"] = "ParticleSystem",
         ["Jutsu/TransformationAqueuse"] = "ParticleSystem",
         ["Jutsu/ProtectionBL"] = "StopProtectionBL MeshRenderer",
         ["Jutsu/Teleportation"] = " | effect: Teleportation MeshRenderer",
-        ["Jutsu/Raijin"] = "KamiRaijin XffectComponent AudioSource",
-        ["Jutsu/Sarutahiko"] = "KamiSarutahiko XffectComponent AudioSource",
-        ["Jutsu/Susanoo"] = "KamiSusanoo XffectComponent AudioSource",
-        ["Jutsu/Kagutsuchi"] = "KamiKagutsuchi XffectComponent AudioSource",
+        ["Jutsu/Raijin"] = "KamiRaijin XffectComponent AudioSource SphereCollider trigger",
+        ["Jutsu/Sarutahiko"] = "KamiSarutahiko XffectComponent AudioSource SphereCollider trigger",
+        ["Jutsu/Susanoo"] = "KamiSusanoo XffectComponent AudioSource SphereCollider trigger",
+        ["Jutsu/Kagutsuchi"] = "KamiKagutsuchi XffectComponent AudioSource SphereCollider trigger",
         ["Jutsu/Fujin"] = "KamiFujin AudioSource | sphere: | fog, fog1: ParticleSystem",
         ["Particule/Fumee"] = "Smoke ParticleSystem Smoke.thisEmitter=.",
         ["Particule/LevelUp"] = "ParticleSystem",
         ["Particule/jump"] = "StopJump ParticleSystem",
-        ["Particule/Blood"] = "StopBlood | Etincelle, Halo: ParticleSystem | onomatopee: Onomatopee",
-        ["Particule/BloodReal"] = "StopBlood | Etincelle, Halo: ParticleSystem | onomatopee: Onomatopee",
+        ["Particule/Blood"] = "StopBlood AudioSource | Etincelle, Halo: ParticleSystem | onomatopee: Onomatopee",
+        ["Particule/BloodReal"] = "StopBlood AudioSource | Etincelle, Halo: ParticleSystem | onomatopee: Onomatopee",
         ["Particule/ProjectionBlood"] = "StopProjectionBlood MeshRenderer | ProjectionBlood: MeshRenderer",
         ["Particule/GroundImpact"] = "GroundImpact ParticleSystem | Dust: ParticleSystem",
         ["Particule/DirtAndDust"] = "StopDirtAndDust | Dirt, Dust: ParticleSystem",
@@ -73,12 +77,12 @@ public static class Prefabs
         ["Ninja/FirstPersonController"] = Player(""),
         ["Ninja/FirstPersonControllerNetwork"] = Player("PhotonView NetworkInit NetworkInit.soundSuccess=$Blank"),
         ["Ninja/Ennemy"] = "tag=Ennemy AI " + Fighter(""),
-        ["Ninja/EnnemySpecial"] = "tag=Ennemy PhotonView AISpecial ParticleSystem " + Fighter("") + " | ParticleEmiter: ParticleSystem",
-        ["Ninja/ninjaRagdollH"] = "Ragdoll Ragdoll.bonus=$Bonus,$Bonus,$Bonus,$Bonus,$Bonus,$Bonus,$Bonus | ninjaRag: SkinnedMeshRenderer | Master_C: Rigidbody | Master_C/Hanche_C: | fx: ParticleSystem",
-        ["Ninja/ninjaRagdollF"] = "Ragdoll Ragdoll.bonus=$Bonus,$Bonus,$Bonus,$Bonus,$Bonus,$Bonus,$Bonus | ninjaRag: SkinnedMeshRenderer | Master_C: Rigidbody | Master_C/Hanche_C: | fx: ParticleSystem",
+        ["Ninja/EnnemySpecial"] = "tag=Ennemy PhotonView AISpecial ParticleSystem " + Fighter("NetworkInit NetworkInit.soundSuccess=$Blank") + " | ParticleEmiter: ParticleSystem",
+        ["Ninja/ninjaRagdollH"] = "Ragdoll Ragdoll.bonus=$Dropmunition1,$Dropvie,$Dropmunition3,$Dropmunition4,$Dropmunition5,$Dropchakra,$Dropmunition2 | ninjaRag: SkinnedMeshRenderer | Master_C: Rigidbody Rigidbody.mass=60 SphereCollider | Master_C/Hanche_C: | fx: ParticleSystem",
+        ["Ninja/ninjaRagdollF"] = "Ragdoll Ragdoll.bonus=$Dropmunition1,$Dropvie,$Dropmunition3,$Dropmunition4,$Dropmunition5,$Dropchakra,$Dropmunition2 | ninjaRag: SkinnedMeshRenderer | Master_C: Rigidbody Rigidbody.mass=60 SphereCollider | Master_C/Hanche_C: | fx: ParticleSystem",
         ["Ninja/CameraDead"] = "Camera SmoothFollow AudioListener",
         ["Ninja/FlyCam"] = "PhotonView ExtendedFlycam AudioListener ExtendedFlycam.MainCamera=Main+Camera | Main Camera: Camera vp_FPCamera | Main Camera/Interface: Interface2 Interface2.GUIElement=$GUIElement"
-            + " | Musique: Son | Musique/Ambiance, Musique/Baston, Musique/Gong: AudioSource | MiniMap: Camera",
+            + " | Musique: Son | Musique/Ambiance, Musique/Baston, Musique/Gong: AudioSource",
         ["Utils/Minimap"] = "Minimap Camera",
         ["Utils/MinimapOther"] = "Curseur MeshRenderer",
         ["Utils/Cible"] = "MeshRenderer",
@@ -88,14 +92,22 @@ public static class Prefabs
         ["$Blank"] = "",
         ["$Held"] = "MeshRenderer ParticleSystem",
         ["$Sort1"] = "Lightning | LightningLine: LineRenderer",
-        ["$Pic"] = "Pic MeshRenderer BoxCollider trigger",
-        ["$Bonus"] = "Bonus SphereCollider trigger Bonus.shadow=shadow | Armature: | shadow: MeshRenderer",
+        ["$Pic"] = "Pic MeshRenderer BoxCollider trigger Pic.poussiere=$Blank",
         ["$GUIElement"] = " | JutsuBouclier, JutsuRockFeu, Cible, Mission, Reseau, CTF, HautGauche, Competence, Competence/Selected, Competence/SelectedRage, Mission/Course, Mission/Assassinat: Image"
             + " | Mission/Titre, Mission/Description, Mission/Temps, Reseau/Titre, Reseau/Description, Reseau/Temps, CTF/scoreBleu, CTF/scoreRed, Competence/Infos: Text"
             + " | HautGauche/Avatar, HautGauche/BarreVie, HautGauche/BarreChakra, HautGauche/IconeExperienceSave, HautGauche/IconeExperienceError, HautGauche/BarreExperience: Image"
             + " | HautGauche/Login, HautGauche/Classe, HautGauche/Grade, HautGauche/Level, HautGauche/TexteVie, HautGauche/TexteChakra, HautGauche/TexteExperience,"
             + " HautGauche/TexteExperienceLast, HautGauche/TexteExperienceGet, HautGauche/Dashing: Text",
     };
+
+    static Prefabs()
+    {
+        foreach (string tag in Crates)
+        {
+            Table["$Crate" + tag] = Crate(tag);
+            Table["$Drop" + tag] = Crate(tag, true);
+        }
+    }
 
     static readonly Dictionary<string, GameObject> built = new();
 
@@ -142,6 +154,7 @@ public static class Prefabs
                     if (t.StartsWith("tag=")) node.tag = t.Substring(4);
                     else if (t.StartsWith("layer=")) node.layer = int.Parse(t.Substring(6));
                     else if (t == "off") node.SetActive(false);
+                    else if (t.StartsWith("y=")) node.transform.localPosition = new Vector3(0, float.Parse(t.Substring(2), System.Globalization.CultureInfo.InvariantCulture), 0);
                     else if (t == "trigger") foreach (Component c in added) { if (c is Collider col && c.gameObject == node) col.isTrigger = true; }
                     else if (t.Contains('=')) wires.Add((node, t.Replace('+', ' ')));
                     else added.Add(Add(node, t));
@@ -194,7 +207,23 @@ public static class Prefabs
         int eq = token.IndexOf('='), dot = token.IndexOf('.');
         Component c = node.GetComponent(types[token.Substring(0, dot)]);
         FieldInfo f = c.GetType().GetField(token.Substring(dot + 1, eq - dot - 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        if (f == null)
+        {
+            PropertyInfo p = c.GetType().GetProperty(token.Substring(dot + 1, eq - dot - 1));
+            p.SetValue(c, Convert.ChangeType(token.Substring(eq + 1), p.PropertyType, System.Globalization.CultureInfo.InvariantCulture));
+            return;
+        }
         Type ft = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+        if (ft.IsEnum)
+        {
+            f.SetValue(c, Enum.Parse(ft, token.Substring(eq + 1)));
+            return;
+        }
+        if (ft == typeof(LayerMask))
+        {
+            f.SetValue(c, (LayerMask)int.Parse(token.Substring(eq + 1)));
+            return;
+        }
         if (ft.IsPrimitive || ft == typeof(string))
         {
             f.SetValue(c, Convert.ChangeType(token.Substring(eq + 1), ft, System.Globalization.CultureInfo.InvariantCulture));

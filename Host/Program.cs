@@ -83,7 +83,21 @@ public static class Host
                 EngineHooks.Step();
                 foreach (GuiControl c in EngineHooks.Controls.Where(c => c.Kind != "Texture")) Console.WriteLine("  " + c);
                 foreach (FPSParams p in UnityEngine.Object.FindObjectsOfType<FPSParams>())
-                    Console.WriteLine($"  {(p.gameObject == Memory.PlayerOrigine ? "you" : "ninja " + p.name)} at {p.transform.position}, facing {p.transform.eulerAngles.y:0}°, {p.ArmeActuelle}{(p.isControllable ? "" : ", not controllable")}");
+                    Console.WriteLine($"  {(p.gameObject == Memory.PlayerOrigine ? "you" : (p.AISpecial ? "boss " : "ninja ") + p.name)} at {p.transform.position}, facing {p.transform.eulerAngles.y:0}°, {p.ArmeActuelle}{(p.isControllable ? "" : ", not controllable")}{(p.gameObject != Memory.PlayerOrigine ? ", life " + p.vieActuelle : "")}");
+                if (RenderSettings.fog) Console.WriteLine($"  fog {RenderSettings.fogStartDistance:0}-{RenderSettings.fogEndDistance:0}{(RenderSettings.fogEndDistance < 100 ? " (under water)" : "")}");
+                foreach (ExtendedFlycam f in UnityEngine.Object.FindObjectsOfType<ExtendedFlycam>())
+                    Console.WriteLine($"  {(f.gameObject == Memory.PlayerOrigine ? "you" : "spectator " + f.name)} (fly camera) at {f.transform.position}, facing {f.transform.eulerAngles.y:0}°");
+                if (Memory.partie == 3 && Memory.ParcheminOrigine) Console.WriteLine($"  relic at {Memory.ParcheminOrigine.transform.position}{(Memory.parcheminOwner != 0 ? ", held by " + Memory.parcheminOwner : "")}");
+                foreach (CTFBase b in new[] { Memory.Base01, Memory.Base02 }.Where(b => b && b.drapeauTransform && b.isActiveAndEnabled))
+                    Console.WriteLine($"  flag of team {b.groupe} at {b.drapeauTransform.position}, {(b.drapeauJoueur != null ? "carried by " + b.drapeauJoueur.transform.name : b.drapeauIn ? "at its base" : "dropped")}");
+                foreach (var g in UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.name).Where(n => n.EndsWith("(Clone)") && Prefabs.Table.ContainsKey("Jutsu/" + n[..^7]) || n == "Pic(Clone)").GroupBy(n => n[..^7]))
+                    Console.WriteLine($"  jutsu {g.Key}{(g.Count() > 1 ? " x" + g.Count() : "")}");
+                foreach (SmoothFollow f in UnityEngine.Object.FindObjectsOfType<SmoothFollow>())
+                    Console.WriteLine($"  death camera following {(f.target ? f.target.name : "nothing")}");
+                foreach (Bonus b in UnityEngine.Object.FindObjectsOfType<Bonus>().Where(b => b.spawnFromNMI))
+                    Console.WriteLine($"  dropped crate {b.transform.Find("Armature").tag} at {b.transform.position}");
+                if (Memory.Mission)
+                    Console.WriteLine($"  mission {Memory.Mission.Type}: {Memory.Mission.Duration:0} s left, checkpoints {Memory.Mission.numCheckPoint}/{Memory.Mission.totalCheckPoint}");
                 foreach (UnityEngine.UI.Text t in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().Where(t => t.enabled && t.text != ""))
                     Console.WriteLine($"  HUD {t.name} \"{t.text}\"");
                 foreach (UnityEngine.UI.Image i in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Image>().Where(i => i.enabled && i.name.StartsWith("Barre")))
@@ -108,14 +122,28 @@ public static class Host
                 Steps(F(1));
                 EngineHooks.KeyUp(Key(a[0]));
                 break;
+            case "down":
+                EngineHooks.KeyDown(Key(arg));
+                break;
+            case "up":
+                EngineHooks.KeyUp(Key(arg));
+                break;
             case "mouse":
                 EngineHooks.MouseMove(F(0), F(1));
+                break;
+            case "wheel":
+                EngineHooks.SetAxis("Mouse ScrollWheel", F(0));
+                EngineHooks.Step();
+                EngineHooks.SetAxis("Mouse ScrollWheel", 0);
+                break;
+            case "slider":
+                if (!EngineHooks.SetSlider((int)F(0), F(1))) Console.WriteLine($"no slider #{a[0]}");
                 break;
             case "wait":
                 Steps(F(0));
                 return true;
             default:
-                Console.WriteLine("commands: screen, click TEXT [#N], type [#FIELD] TEXT, key NAME, hold NAME SECONDS, mouse DX DY, wait SECONDS, quit");
+                Console.WriteLine("commands: screen, click TEXT [#N], type [#FIELD] TEXT, key NAME, hold NAME SECONDS, down NAME, up NAME, mouse DX DY, wheel D, slider N VALUE, wait SECONDS, quit");
                 break;
         }
         EngineHooks.Step();

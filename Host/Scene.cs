@@ -9,14 +9,22 @@ public static class Scene
     const string Dos = "/Master_C/Hanche_C/Taille01/Taille02/Dos01/grade: MeshRenderer";
     const string Map = "Game | Terrain: layer=8 Terrain TerrainCollider | Water: | AutoKill: | Missions: | Course00: | pancartesSashimono/base01, pancartesSashimono/base02: CTFBase BoxCollider trigger"
         + " | Respawns/0, Respawns/1, Respawns/2, Respawns/3, Respawns/4, Respawns/5, Respawns/6, Respawns/7: | RespawnsPancartes/0, RespawnsPancartes/1, RespawnsPancartes/2: | pancartes/0, pancartes/1: BoxCollider trigger"
-        + " | pancartesParchemin/0, pancartesParchemin/1: AudioSource | pancartesParchemin/0/sceau, pancartesParchemin/1/sceau: Projector sceau"
+        + " | pancartesParchemin/0, pancartesParchemin/1: layer=22 AudioSource BoxCollider trigger | pancartesParchemin/0/sceau, pancartesParchemin/1/sceau: Projector sceau"
         + " | Tonneau: tag=tonneau layer=11 Tonneau MeshRenderer BoxCollider Rigidbody AudioSource | Tonneau/smoke: ParticleSystem"
-        + " | Portals/A, Portals/B: Portal BoxCollider trigger AudioSource | Portals/A: Portal.otherPortal=Portals/B | Portals/B: Portal.otherPortal=Portals/A";
+        + " | Portals/A, Portals/B: Portal BoxCollider trigger AudioSource | Portals/A: Portal.otherPortal=Portals/B | Portals/B: Portal.otherPortal=Portals/A"
+        + " | Missions/MissionA, Missions/MissionC: Mission BoxCollider trigger MeshRenderer Mission.soundSuccess=$Blank Mission.soundFail=$Blank | Missions/MissionC: Mission.Type=Course Mission.CheckPoints=Course00"
+        + " | Missions/MissionA/panneau, Missions/MissionC/panneau: YOrientation MeshRenderer | Course00/0, Course00/1, Course00/2, Course00/3: tag=bonus CheckPoint SphereCollider trigger CheckPoint.checkPoint=$Blank"
+        + " | Course00/0/anneau, Course00/1/anneau, Course00/2/anneau, Course00/3/anneau: Rotate MeshRenderer | Feu: tag=feu BoxCollider trigger ParticleSystem | Caisses: | MiniMap: Camera"
+        + " | Fish/0, Fish/1: Fish MeshRenderer | Fish/0/queue, Fish/1/queue: MeshRenderer | Animaux/0, Animaux/1: RandomMovement Animation(idle,walk,run) SkinnedMeshRenderer";
 
     /// <summary>Registers the prefabs and builds the scene; returns the start camera's Interface0.</summary>
     public static Interface0 Build()
     {
         Prefabs.Register();
+        // The pickup triggers of the relic (which hovers 2.5 above the ground) and of the flags, as large as their art.
+        Prefabs.Get("Utils/Parchemin").GetComponent<SphereCollider>().radius = 2;
+        Prefabs.Get("Utils/Parchemin").GetComponent<Parchemin>().Mask = Blank.Scenery;
+        foreach (string flag in new[] { "Utils/Sashi01", "Utils/Sashi02" }) Prefabs.Get(flag).GetComponent<BoxCollider>().size = new Vector3(3, 6, 3);
         EngineHooks.BeginLoad();
         GameObject rig = Root("IntroRig", "IntroPivot: Animation(intro:30) | IntroPivot/Camera: Camera AudioListener Interface0 | Sol: layer=8 BoxCollider"
             + " | Ninja: IntroCaractere Rigidbody CapsuleCollider Animation(course)");
@@ -46,21 +54,52 @@ public static class Scene
         return go;
     }
 
-    /// <summary>A flat 1000 x 1000 map centred on the origin, water 5 below the ground, spawn points around the centre,
+    /// <summary>A flat 1000 x 1000 map centred on the origin, water 5 below the ground (a pond north-east), spawn points around the centre,
     /// a barrel and two portals (the tutorial's six signs stand in a line from the first spawn point).</summary>
     static GameObject NewMap(string name)
     {
         GameObject map = Root(name, Map);
         Transform t = map.transform;
         var data = new TerrainData { size = new Vector3(1000, 100, 1000) };
+        // Ground at 0, but for a pond 10 deep (water 5 deep) around (140, 140).
+        var heights = new float[33, 33];
+        for (int z = 0; z < 33; z++) for (int x = 0; x < 33; x++) heights[z, x] = x is 20 or 21 && z is 20 or 21 ? 0 : 0.1f;
+        data.SetHeights(0, 0, heights);
         t.Find("Terrain").GetComponent<Terrain>().terrainData = data;
         t.Find("Terrain").GetComponent<TerrainCollider>().terrainData = data;
-        t.Find("Terrain").position = new Vector3(-500, 0, -500);
+        t.Find("Terrain").position = new Vector3(-500, -10, -500);
         t.Find("Water").position = new Vector3(0, -5, 0);
+        t.Find("MiniMap").position = new Vector3(0, 100, 0); // the top view; a spectator's fly camera stays 5 below it
         t.Find("AutoKill").position = new Vector3(0, 10, 0);
         t.Find("Tonneau").position = new Vector3(10, 1, 10);
         t.Find("Portals/A").position = new Vector3(-40, 1, 0);
         t.Find("Portals/B").position = new Vector3(40, 1, 0);
+        // The relic's sign zones: the game scales them by (0.444, 0.444, 1.649) x (1 + 0.15 x players), about 26 units wide.
+        foreach (BoxCollider zone in t.Find("pancartesParchemin").GetComponentsInChildren<BoxCollider>()) zone.size = new Vector3(45, 45, 12);
+        // Missions north of the centre, the race's checkpoints in a line beyond them, crates in a row to the south.
+        foreach (string m in new[] { "MissionA", "MissionC" })
+        {
+            Transform mission = t.Find("Missions/" + m);
+            mission.position = new Vector3(m == "MissionA" ? -20 : 20, 1, 60);
+            mission.GetComponent<BoxCollider>().size = new Vector3(4, 4, 4);
+            mission.GetComponent<Mission>().initSpawn = mission.position + new Vector3(0, 0, 60);
+        }
+        for (int i = 0; i < 4; i++)
+        {
+            t.Find("Course00/" + i).position = new Vector3(20, 1, 80 + 20 * i);
+            t.Find("Course00/" + i).GetComponent<SphereCollider>().radius = 2;
+        }
+        for (int i = 0; i < Prefabs.Crates.Length; i++)
+        {
+            GameObject crate = Object.Instantiate(Prefabs.Get("$Crate" + Prefabs.Crates[i]), new Vector3(-35 + 10 * i, 1, -60), Quaternion.identity, t.Find("Caisses"));
+            crate.name = Prefabs.Crates[i];
+        }
+        t.Find("Feu").position = new Vector3(-60, 1, 60);
+        t.Find("Feu").GetComponent<BoxCollider>().size = new Vector3(4, 4, 4);
+        t.Find("Fish/0").position = new Vector3(140, -8, 140);
+        t.Find("Fish/1").position = new Vector3(145, -9, 135);
+        t.Find("Animaux/0").position = new Vector3(-80, 0, -80);
+        t.Find("Animaux/1").position = new Vector3(80, 0, -80);
         if (name == "MapTutoriel")
             for (int i = 1; i <= 6; i++)
             {
@@ -73,7 +112,7 @@ public static class Scene
         {
             Transform g = t.Find(group);
             for (int i = 0; i < g.childCount; i++)
-                g.GetChild(i).position = Quaternion.Euler(0, 360f * i / g.childCount + 45 * group.Length, 0) * new Vector3(0, 0, 30);
+                g.GetChild(i).position = Quaternion.Euler(0, 360f * i / g.childCount + 45 * group.Length, 0) * new Vector3(0, 0, group == "RespawnsPancartes" ? 60 : 30);
         }
         return map;
     }

@@ -57,7 +57,7 @@ public class AISpecial : MonoBehaviourPun, IPunObservable, IPunInstantiateMagicC
     }
 
     /// <summary>
-    /// Waits until FPSParams exists and reports isInstantiate, then until Memory.Interface2 exists,
+    /// Waits until FPSParams and the local player exist, then until Memory.Interface2 exists,
     /// before overwriting stats; the values below replace whatever the prefab held.
     /// </summary>
     public virtual IEnumerator Start()
@@ -66,7 +66,7 @@ public class AISpecial : MonoBehaviourPun, IPunObservable, IPunInstantiateMagicC
         {
             yield return null;
         }
-        while (!FPSParams.isInstantiate)
+        while (!Memory.PlayerOrigine)
         {
             yield return null;
         }
@@ -112,6 +112,7 @@ public class AISpecial : MonoBehaviourPun, IPunObservable, IPunInstantiateMagicC
         FPSParams.niveau = Cure.obfuscate(Calculate.GetNiveau(lvl, 16).niveau);
         FPSParams.login = Cure.toBase64("YOKAI");
         FPSParams.sexe = "H";
+        FPSParams.classeFinal = Calculate.GetEnnemyClasse(Memory.classe);
         FPSParams.id = Cure.obfuscate(1);
         // Runs after every stat is set so instantiation logic sees the boss values.
         StartCoroutine(FPSParams.OnInstantiate());
@@ -409,7 +410,7 @@ public class AISpecial : MonoBehaviourPun, IPunObservable, IPunInstantiateMagicC
         }
         if (Memory.PlayerOrigine && PhotonNetwork.IsMasterClient)
         {
-            StartCoroutine(NetworkGlobal.SpawnSpecial());
+            Memory.DoCoroutine(NetworkGlobal.SpawnSpecial());
         }
         PhotonNetwork.Destroy(thisNetworkView);
     }

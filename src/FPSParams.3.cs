@@ -593,11 +593,11 @@ public partial class FPSParams : MonoBehaviour
             // twice.
             if (!network)
             {
-                if (FPSOrigine.isMine)
+                if (FPSOrigine.thisNetworkView.IsMine)
                     NetworkInit.CallHit(damage, Mathf.RoundToInt(Cure.deObfuscate(FPSOrigine.id)), Memory.GetArme(type));
                 else return;
             }
-            else if (FPSOrigine.isMine) return; // Si déjà fait en multi
+            else if (FPSOrigine.thisNetworkView.IsMine) return; // Si déjà fait en multi
         }
 
         int vie = (int)Cure.deObfuscate(vas);
@@ -813,6 +813,7 @@ public partial class FPSParams : MonoBehaviour
 
                             if (playerInit)
                                 playerInit.saveExperience(1500); // Big exp' sauvegardée
+                            StartCoroutine(AISpecial.Dy());
                         }
                     }
                     else if (playerInit && isMine && !FPSOrigine.isMine)

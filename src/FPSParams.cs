@@ -65,7 +65,7 @@ public partial class FPSParams : MonoBehaviour {
 	[System.NonSerialized] public bool SwordDefense;
 	private RaycastHit[] hits;
 	private RaycastHit hit;
-	[System.NonSerialized] public string login;
+	[System.NonSerialized] public string login = "";
 	[System.NonSerialized] public string id;
 	[System.NonSerialized] public bool isVisiteur;
 	[System.NonSerialized] public string sexe;

@@ -179,7 +179,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		
 		float grade = Cure.deObfuscate (Memory.grade);
 		if (grade > 0) {
-			this.gradeMesh.material.mainTextureOffset = new Vector2 (0.2f * (grade) % 5f, 0.6666f - 0.33333f * Mathf.Floor ((grade) / 5f));
+			this.gradeMesh.material.mainTextureOffset = new Vector2 (0.2f * (grade - 1) % 5f, 0.6666f - 0.33333f * Mathf.Floor ((grade - 1) / 5f));
 		} else {
 			this.gradeMesh.enabled = false;
 		}

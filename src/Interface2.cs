@@ -261,6 +261,7 @@ public class Interface2 : MonoBehaviour {
         Jutsu niv = FCTS.GetNiveau(System.Convert.ToDouble(CURE.decryptAES(Memory.xp)), (int)CURE.deObfuscate(Memory.grade));
         // The Protection icon is shown only up to level 45.
         this.isProtection = niv.niveau <= 45;
+        if (this.FPSParams) { // a spectator's fly camera has none
         this.isBoule = CURE.deObfuscate(this.FPSParams.boule) > 0f;
         this.isDoubleSaut = CURE.deObfuscate(this.FPSParams.doubleSaut) > 0f;
         this.isBouclier = CURE.deObfuscate(this.FPSParams.bouclier) > 0f;
@@ -284,6 +285,7 @@ public class Interface2 : MonoBehaviour {
         this.isKamiSarutahiko = CURE.deObfuscate(this.FPSParams.kamiSarutahiko) > 0f;
         this.isKamiSusanoo = CURE.deObfuscate(this.FPSParams.kamiSusanoo) > 0f;
         this.isKamiKagutsuchi = CURE.deObfuscate(this.FPSParams.kamiKagutsuchi) > 0f;
+        }
 
         // Starts at 7 for the icons that are always shown: Epee, Kunai, KunaiExplosif, Shuriken,
         // ShurikenOmbre, Fumigene and Makibishi. Each flag below must match one PictoConfig entry
@@ -1472,7 +1474,7 @@ public class Interface2 : MonoBehaviour {
                             this.ShowDamage();
                             this.ShowFrag();
                             this.ShowBonus();
-                            this.dashingReady.enabled = this.FPSParams.dashingAvailable();
+                            this.dashingReady.enabled = this.FPSParams && this.FPSParams.dashingAvailable();
                             // The dash hint moves lower when the game-mode or mission panel is
                             // shown.
                             this.rectDashing.anchoredPosition = new Vector2(0, Memory.partie > 0 || Memory.Mission ? -119f : -60.7f);

@@ -114,7 +114,7 @@ public class Kami : MonoBehaviour
     {
         // Only clear the countdown if this zone is still the owner's current one; a newer zone may
         // have replaced it.
-        if (FPSParams && FPSParams.KamiKagutsuchi == this) StartCoroutine(Memory.Interface2.StopTimeout(interface2Name));
+        if (FPSParams && (FPSParams.KamiKagutsuchi == this || FPSParams.KamiRaijin == this || FPSParams.KamiSusanoo == this || FPSParams.KamiSarutahiko == this)) StartCoroutine(Memory.Interface2.StopTimeout(interface2Name));
 
         // Remove every effect this zone applied so players inside do not keep the buff after it
         // vanishes.

@@ -522,6 +522,7 @@ public static class Memory
 		LoadingLevel = true;
 		LevelLoading = 0;
 		Map = null;
+		NumJoueur = 0; // a new game starts with an empty scoreboard (LeftRoom only destroys the rows' objects)
 		GameObject cible;
 		if ((!isSolo || carte != 0) && !(cartes.TryGetValue(carte, out cible) && cible))
 		{

@@ -229,7 +229,8 @@ namespace Photon.Pun
         {
             while (pending.Count > 0) pending.Dequeue()();
             var l = link;
-            while (l != null && l == link && l.Inbox.TryDequeue(out var msg))
+            // Only what had arrived when the frame began: a reply to something sent during this frame waits for the next one, as over a real network.
+            for (int n = l?.Inbox.Count ?? 0; n > 0 && l == link && l.Inbox.TryDequeue(out var msg); n--)
             {
                 try { Handle(msg); }
                 catch (Exception e) { Debug.Log("Photon message " + msg[0] + " failed: " + e); }
@@ -251,12 +252,18 @@ namespace Photon.Pun
             foreach (var view in PhotonView.All.ToArray())
             {
                 if (!view || !view.IsMine || !view.gameObject.activeInHierarchy) continue;
-                var stream = new PhotonStream(true, null);
+                // One stream per observed component: a view observes all of them here, not an inspector list.
                 var info = new PhotonMessageInfo(local, t, view);
-                foreach (var o in view.Observed()) o.OnPhotonSerializeView(stream, info);
-                if (stream.Count == 0) continue;
+                var parts = new List<object>();
+                foreach (var o in view.Observed())
+                {
+                    var stream = new PhotonStream(true, null);
+                    o.OnPhotonSerializeView(stream, info);
+                    parts.Add(stream.ToArray());
+                }
+                if (parts.All(p => ((object[])p).Length == 0)) continue;
                 items.Add(view.ViewID);
-                items.Add(stream.ToArray());
+                items.Add(parts.ToArray());
             }
             if (items.Count == 1) return;
             var blob = Codec.Pack(items.ToArray());
@@ -392,9 +399,10 @@ namespace Photon.Pun
                     {
                         var view = PhotonView.Find((int)a[i]);
                         if (!view) continue;
-                        var stream = new PhotonStream(false, (object[])a[i + 1]);
+                        var parts = (object[])a[i + 1];
                         var info = new PhotonMessageInfo(sender, (double)a[0], view);
-                        foreach (var o in view.Observed()) o.OnPhotonSerializeView(stream, info);
+                        int k = 0;
+                        foreach (var o in view.Observed()) o.OnPhotonSerializeView(new PhotonStream(false, k < parts.Length ? (object[])parts[k++] : null), info);
                     }
                     break;
                 }

@@ -38,7 +38,6 @@ namespace PhotonServer
         }
 
         readonly object gate = new object();
-        readonly Stopwatch clock = Stopwatch.StartNew();
         readonly List<Peer> peers = new List<Peer>();
         readonly Dictionary<string, Room> rooms = new Dictionary<string, Room>();
         TcpListener listener;
@@ -99,10 +98,11 @@ namespace PhotonServer
             }
         }
 
+        // The server time counts from the machine's start, as Photon's server timestamp does.
         void Send(Peer peer, byte op, Action<BinaryWriter> body)
         {
             var ms = new MemoryStream();
-            using (var w = new BinaryWriter(ms)) { w.Write(0); w.Write(op); w.Write(clock.Elapsed.TotalSeconds); body?.Invoke(w); }
+            using (var w = new BinaryWriter(ms)) { w.Write(0); w.Write(op); w.Write(Stopwatch.GetTimestamp() / (double)Stopwatch.Frequency); body?.Invoke(w); }
             var buf = ms.ToArray();
             BitConverter.TryWriteBytes(new Span<byte>(buf, 0, 4), buf.Length - 4);
             try { peer.Stream.Write(buf, 0, buf.Length); } catch (Exception) { peer.Tcp.Close(); }

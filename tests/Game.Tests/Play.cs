@@ -33,7 +33,9 @@ public static class Play
     [System.Runtime.CompilerServices.ModuleInitializer]
     internal static void Keep()
     {
-        Environment.SetEnvironmentVariable("NINJA_PREFS", Path.Combine(AppContext.BaseDirectory, "test-prefs.txt"));
+        string prefs = Path.Combine(AppContext.BaseDirectory, "test-prefs.txt");
+        Environment.SetEnvironmentVariable("NINJA_PREFS", prefs);
+        File.Delete(prefs);
         pristine = new[] { typeof(Memory), typeof(Request), typeof(NetworkGlobal) }
             .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
             .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, Copy(f.GetValue(null)))).ToArray();
@@ -137,9 +139,9 @@ public static class Play
     public static Interface1 ToMainMenu(string login = "sakura", string password = "cerisier")
     {
         Login(login, password);
-        Until(() => Memory.CurrentPage == Page.Intro);
+        Until(() => Memory.CurrentPage == Page.Intro && Has(Memory._TEXTES[313]));
         Click(Memory._TEXTES[313]);
-        Until(() => Memory.Interface1 && Memory.Interface1.isActiveAndEnabled);
+        Until(() => Memory.Interface1 && Memory.Interface1.isActiveAndEnabled && Has(Memory._TEXTES[255]));
         return Memory.Interface1;
     }
 }

@@ -41,8 +41,15 @@ namespace UnityEngine
         public static Object FindObjectOfType(Type type) { var a = World.FindObjects(type, false); return a.Count > 0 ? a[0] : null; }
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => World.FindObjects(typeof(T), includeInactive).ConvertAll(o => (T)o).ToArray();
-        public static Object[] FindObjectsOfType(Type type) => World.FindObjects(type, false).ToArray();
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive) => World.FindObjects(type, includeInactive).ToArray();
+        public static Object[] FindObjectsOfType(Type type) => FindObjectsOfType(type, false);
+        // The array is of the asked type, as Unity's, so callers may cast it to T[].
+        public static Object[] FindObjectsOfType(Type type, bool includeInactive)
+        {
+            var found = World.FindObjects(type, includeInactive);
+            var array = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(array);
+            return array;
+        }
 
         public static implicit operator bool(Object exists) => Alive(exists);
         public static bool operator ==(Object x, Object y)

@@ -171,7 +171,7 @@ namespace UnityEngine
         public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0, 1);
         public static float Sign(float f) => f >= 0 ? 1 : -1;
-        public static float Round(float f) => MathF.Round(f);
+        public static float Round(float f) => MathF.Round(f) + 0f; // -0 becomes 0, which prints "0" as on Unity's runtime
         public static int RoundToInt(float f) => (int)MathF.Round(f);
         public static float Floor(float f) => MathF.Floor(f);
         public static int FloorToInt(float f) => (int)MathF.Floor(f);

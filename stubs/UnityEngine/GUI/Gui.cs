@@ -236,6 +236,8 @@ namespace UnityEngine
                 typed = null;
                 changed = true;
             }
+            else if (focused && enabled && Event.s_current.type == EventType.KeyDown && Event.s_current.keyCode == KeyCode.Backspace && text.Length > 0)
+            { text = text.Substring(0, text.Length - 1); changed = true; }
             return text;
         }
 
