@@ -198,33 +198,30 @@ public static class Memory
 	/// </summary>
 	static IEnumerator Demarrer()
 	{
-		UnityWebRequest www;
-		while (Cure.stal == "")
-		{
-			www = Request.Stal();
-			yield return Request.loadRequest(www);
-			if (Ok(www))
-				Cure.stal = www.downloadHandler.text.Trim();
-			www.Dispose();
-			if (Cure.stal == "")
-				yield return new WaitForSeconds(1);
-		}
-		www = Request.ServerVersion();
+		if (Cure.stal == "")
+			yield return Demander(Request.Stal, t => Cure.stal = t.Trim());
+		UnityWebRequest www = Request.ServerVersion();
 		yield return Request.loadRequest(www);
 		if (Ok(www))
 			ServerVersion = www.downloadHandler.text.Trim();
 		www.Dispose();
-		bool ok = false;
-		while (!ok)
+		yield return Demander(Request.Skins, LireSkins);
+	}
+
+	// Asks the server until it answers, a second apart, and hands the reply to lire.
+	static IEnumerator Demander(System.Func<UnityWebRequest> requete, System.Action<string> lire)
+	{
+		while (true)
 		{
-			www = Request.Skins();
+			UnityWebRequest www = requete();
 			yield return Request.loadRequest(www);
-			ok = Ok(www);
+			bool ok = Ok(www);
 			if (ok)
-				LireSkins(www.downloadHandler.text);
+				lire(www.downloadHandler.text);
 			www.Dispose();
-			if (!ok)
-				yield return new WaitForSeconds(1);
+			if (ok)
+				yield break;
+			yield return new WaitForSeconds(1);
 		}
 	}
 
@@ -256,18 +253,7 @@ public static class Memory
 	/// </summary>
 	public static IEnumerator getTexte()
 	{
-		bool ok = false;
-		while (!ok)
-		{
-			UnityWebRequest www = Request.Texts(langue);
-			yield return Request.loadRequest(www);
-			ok = Ok(www);
-			if (ok)
-				LireTextes(www.downloadHandler.text);
-			www.Dispose();
-			if (!ok)
-				yield return new WaitForSeconds(1);
-		}
+		yield return Demander(() => Request.Texts(langue), LireTextes);
 	}
 
 	static void LireTextes(string texte)
