@@ -12,16 +12,9 @@ public class CombatTests
     /// the enemy is parked asleep unless the test wants it.</summary>
     static FPSParams Solo(string login = "sakura", string password = "cerisier", bool enemy = false)
     {
-        Play.Start();
-        Play.ToMainMenu(login, password);
-        Play.Click(Memory._TEXTES[261]);
-        Play.Click(Memory._TEXTES[267]);
-        Play.Until(() => Me && Me.isInstantiate && Me.isControllable && Ai && Ai.isInstantiate);
-        if (!enemy)
-        {
-            Ai.GetComponent<AI>().enabled = false;
-            Ai.frontStop(); Ai.rightStop(); Ai.leftStop(); Ai.jumpStop(); Ai.fire1Stop();
-        }
+        Play.Solo(false, login, password);
+        Play.Until(() => Ai && Ai.isInstantiate);
+        if (!enemy) Play.StillEnemy();
         Play.Until(() => Time.time > Mathf.Max(Me.TimeRespawn, Ai.TimeRespawn) + 3);
         return Me;
     }

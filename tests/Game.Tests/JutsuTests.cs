@@ -9,21 +9,11 @@ public class JutsuTests
     /// kaze: Katon, Suiton, Doton, Futon with their class skills); returns the player once it is grounded and can be hurt.</summary>
     static FPSParams Solo(string login = "hanzo", string password = "shuriken")
     {
-        Play.Start();
-        Play.Login(login, password);
-        // These accounts play in English: the texts change language during the intro, so the skip label is read each frame.
-        Play.Until(() => Memory.CurrentPage == Page.Intro && EngineHooks.Click(Memory._TEXTES[313]));
-        Play.Until(() => Memory.Interface1 && Memory.Interface1.isActiveAndEnabled);
-        Play.Until(() => EngineHooks.Click(Memory._TEXTES[261]));
-        Play.Until(() => EngineHooks.Click(Memory._TEXTES[267]));
-        Play.Until(() => Memory.PlayerOrigine && Memory.PlayerOrigine.GetComponent<FPSParams>().isControllable && GameObject.Find("IA0"));
+        FPSParams me = Play.Solo(false, login, password);
         // The enemy stands still, its AI off, until a test places it.
-        FPSParams ia = GameObject.Find("IA0").GetComponent<FPSParams>();
-        Play.Until(() => ia.isInstantiate);
-        ia.GetComponent<AI>().enabled = false;
-        ia.frontStop(); ia.backStop(); ia.leftStop(); ia.rightStop(); ia.jumpStop(); ia.fire1Stop(); ia.fire2Stop();
+        Play.StillEnemy();
         Play.Wait(3.5f);
-        return Memory.PlayerOrigine.GetComponent<FPSParams>();
+        return me;
     }
 
     /// <summary>The solo enemy standing that far in front of the player.</summary>

@@ -144,4 +144,26 @@ public static class Play
         Until(() => Memory.Interface1 && Memory.Interface1.isActiveAndEnabled && Has(Memory._TEXTES[255]));
         return Memory.Interface1;
     }
+
+    /// <summary>A new start, then Play and the solo game (or the tutorial), until the player can act.</summary>
+    public static FPSParams Solo(bool tutorial = false, string login = "sakura", string password = "cerisier")
+    {
+        Start();
+        ToMainMenu(login, password);
+        Click(Memory._TEXTES[261]);
+        Click(Memory._TEXTES[tutorial ? 266 : 267]);
+        FPSParams me = null;
+        Until(() => Memory.PlayerOrigine && (me = Memory.PlayerOrigine.GetComponent<FPSParams>()).isControllable && Memory.Interface2 && Memory.Interface2.isInterfaceOk);
+        return me;
+    }
+
+    /// <summary>The solo enemy IA0 once spawned, its AI off and its keys released, for a test to place it.</summary>
+    public static FPSParams StillEnemy()
+    {
+        Until(() => GameObject.Find("IA0") && GameObject.Find("IA0").GetComponent<FPSParams>().isInstantiate);
+        FPSParams ia = GameObject.Find("IA0").GetComponent<FPSParams>();
+        ia.GetComponent<AI>().enabled = false;
+        ia.frontStop(); ia.backStop(); ia.leftStop(); ia.rightStop(); ia.jumpStop(); ia.fire1Stop(); ia.fire2Stop();
+        return ia;
+    }
 }

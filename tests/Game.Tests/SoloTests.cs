@@ -7,11 +7,9 @@ public class SoloTests
 {
     static FPSParams Me => Memory.PlayerOrigine ? Memory.PlayerOrigine.GetComponent<FPSParams>() : null;
 
-    /// <summary>From the main menu, Play then the tutorial or the solo game, until the player can act.</summary>
     static FPSParams StartSolo(bool tutorial, string login = "sakura", string password = "cerisier")
     {
-        ClickPlay(tutorial, login, password);
-        Play.Until(() => Me && Me.isControllable && Memory.Interface2 && Memory.Interface2.isInterfaceOk);
+        Play.Solo(tutorial, login, password);
         Play.Wait(0.6f);
         return Me;
     }
@@ -19,11 +17,7 @@ public class SoloTests
     static void ClickPlay(bool tutorial, string login, string password)
     {
         Play.Start();
-        Play.Login(login, password);
-        // The texts come again in the account's language: wait for the intro's skip button in it.
-        Play.Until(() => Memory.CurrentPage == Page.Intro && Play.Has(Memory._TEXTES[313]));
-        Play.Click(Memory._TEXTES[313]);
-        Play.Until(() => Memory.Interface1 && Memory.Interface1.isActiveAndEnabled);
+        Play.ToMainMenu(login, password);
         Play.Click(Memory._TEXTES[261]);
         Play.Click(Memory._TEXTES[tutorial ? 266 : 267]);
     }
