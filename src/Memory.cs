@@ -607,9 +607,7 @@ public static class Memory
 		return Mathf.Clamp(FieldOfView, 50, 100);
 	}
 
-	// ---- Discord (no SDK here: only the activity text is kept)
-
-	static string activiteDiscord;
+	// ---- Discord (no SDK here: the activity is not shown anywhere)
 
 	public static IEnumerator updateDiscord()
 	{
@@ -618,7 +616,6 @@ public static class Memory
 
 	public static void updateActivityDiscord(string s)
 	{
-		activiteDiscord = s;
 	}
 
 	public static IEnumerator ScreenshotEncode()

@@ -202,6 +202,14 @@ public class CombatTests
         Play.Until(() => !ai.isHidden(), 7);
         Assert.Equal(ai.vieFinal, ai.vieActuelle);
         Assert.True(Vector3.Distance(home, ai.transform.position) < 2);
+
+        // The experience reaches the game server in its next batch.
+        Play.Until(() => Cure.deObfuscate(Memory.xpToSave) == 0, 30);
+        var www = Request.CheckPlayer(Mathf.RoundToInt(Cure.deObfuscate(Memory.id)));
+        Play.Until(() => www.isDone);
+        var player = new System.Xml.XmlDocument();
+        player.LoadXml(www.downloadHandler.text);
+        Assert.Equal(xp + 14 * 3, (float)System.Convert.ToDouble(player.DocumentElement.GetAttribute("experience")));
     }
 
     /// <summary>Walks into a mission's sign, holds the chat key and accepts.</summary>

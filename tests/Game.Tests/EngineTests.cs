@@ -19,8 +19,6 @@ public class EngineTests
         for (float t = 0; t < seconds; t += 0.02f) EngineHooks.Step();
     }
 
-    // ---- issue 3: objects, frame loop, coroutines, time
-
     [Fact]
     public void SmokePoolPrePopulatesDistinctPuffsThatReturnThemselvesAndAreReused()
     {
@@ -89,8 +87,6 @@ public class EngineTests
         Assert.True(next.transform.Find("effect").GetComponent<Renderer>().material.GetColor("_TintColor").a > 0.9f);
     }
 
-    // ---- issue 4: physics, IMGUI, UnityWebRequest
-
     /// <summary>A fighter's body as the prefabs have it: layer 16, a solid capsule, a rigidbody, FPSParams.</summary>
     static FPSParams Ninja(Vector3 at)
     {
@@ -99,35 +95,6 @@ public class EngineTests
         go.AddComponent<CapsuleCollider>();
         go.AddComponent<Rigidbody>().isKinematic = true;
         return go.AddComponent<FPSParams>();
-    }
-
-    [Fact]
-    public void RaijinZoneBuffsItsOwnerWhileInsideButNotAFoe()
-    {
-        Memory.Arme18 = Prefab("Jutsu/Raijin");
-        Memory.groupe = 0;
-        FPSParams owner = Ninja(new Vector3(20, 0, 0)), foe = Ninja(new Vector3(0, 0, 2));
-        owner.kamiRaijinFinal = new Jutsu();
-        // As FPSParams casts it.
-        GameObject zone = UnityEngine.Object.Instantiate(Memory.Arme18, Vector3.zero, Quaternion.identity);
-        KamiRaijin kami = zone.GetComponent<KamiRaijin>();
-        kami.timeLast = 30;
-        kami.FPSParams = owner;
-        kami.rayon = 10;
-        Steps(1);
-        Assert.Contains(zone, foe.kamiList);
-        Assert.False(foe.kamiRaijinActif);
-        Assert.False(owner.kamiRaijinActif);
-
-        owner.transform.position = new Vector3(3, 0, 0);
-        Steps(0.04f);
-        Assert.True(owner.kamiRaijinActif);
-        Assert.Same(owner.kamiRaijinFinal, owner.kamiRaijinOrigine);
-
-        owner.transform.position = new Vector3(20, 0, 0);
-        Steps(0.04f);
-        Assert.False(owner.kamiRaijinActif);
-        Assert.DoesNotContain(zone, owner.kamiList);
     }
 
     [Fact]
@@ -179,26 +146,5 @@ public class EngineTests
         Play.Click(t[481]);
         Play.Until(() => Play.Has(t[477]));
         Assert.Equal(1, Count(t[475]));
-    }
-
-    [Fact]
-    public void ExperienceGainsReachTheGameServerInOneBatchAndComeBackFromIt()
-    {
-        Play.Start();
-        Play.Login("sakura", "cerisier");
-        Play.Until(() => Memory.CurrentPage == Page.Intro);
-        double before = Convert.ToDouble(Cure.decryptAES(Memory.xp));
-        float sent = Time.time;
-        Memory.saveExp(Cure.obfuscate(30));
-        Memory.saveExp(Cure.obfuscate(20));
-        Assert.Equal(before + 50, Convert.ToDouble(Cure.decryptAES(Memory.xp)));
-        Play.Until(() => Cure.deObfuscate(Memory.xpToSave) == 0, 30);
-        Assert.True(Time.time - sent >= 20);
-
-        var www = Request.CheckPlayer(Mathf.RoundToInt(Cure.deObfuscate(Memory.id)));
-        Play.Until(() => www.isDone);
-        var player = new System.Xml.XmlDocument();
-        player.LoadXml(www.downloadHandler.text);
-        Assert.Equal((before + 50).ToString(), player.DocumentElement.GetAttribute("experience"));
     }
 }

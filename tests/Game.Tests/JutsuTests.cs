@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The jutsus (issue 11): each cast by its key in a solo game, paid in chakra, its object appearing, doing its effect and ending.</summary>
+/// <summary>The jutsus: each cast by its key in a solo game, paid in chakra, its object appearing, doing its effect and ending.</summary>
 public class JutsuTests
 {
     /// <summary>A solo game with an account of the game server's data (hanzo: Raiton with every common skill; kaen, mizu, iwao,

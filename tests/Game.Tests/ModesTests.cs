@@ -121,7 +121,7 @@ public class ModesTests
         using var second = Room(219);
         Sees(second, " /05:00");
         // Five minutes pass: the master moves its start back and sends it, as it does to newcomers.
-        Memory.chronoTimer = PhotonNetwork.Time - Memory.chronoTimerDuration + 2;
+        Memory.chronoTimer = PhotonNetwork.Time - Memory.chronoTimerDuration - 1;
         UnityEngine.Object.FindObjectOfType<NetworkGlobal>().SetTimer(PhotonNetwork.PlayerList.Single(p => p != PhotonNetwork.LocalPlayer));
         Me.thisJoueurCompteur.addFrag();
 
@@ -160,7 +160,7 @@ public class ModesTests
 
         // 45 s in the zone (moved back and sent as the master does): sakura wins 250 xp, the round restarts with a new relic.
         double xp = Xp;
-        Memory.parcheminStayTimer = PhotonNetwork.Time - Cure.deObfuscate(Memory.parcheminStayDuration) + 1;
+        Memory.parcheminStayTimer = PhotonNetwork.Time - Cure.deObfuscate(Memory.parcheminStayDuration) - 1;
         NetworkGlobal.ScenePhotonView.RPC("ParcheminStay", RpcTarget.Others, Memory.parcheminStayTimer);
         Play.Until(() => Chat(T(296).Replace("##GAGNANT##", "sakura").Replace("##XP##", "250")));
         Assert.Equal(xp + 250, Xp);

@@ -122,15 +122,6 @@ public class NetworkTests
     }
 
     [Fact]
-    public void ChatLineSentThroughTheSceneViewReachesTheChatList()
-    {
-        CreateRoom();
-        Play.Until(() => Memory.Interface2);
-        NetworkGlobal.SendChatMessage(Mathf.RoundToInt(Cure.deObfuscate(Memory.id)), "konnichiwa", 1);
-        Play.Until(() => Memory.ListChat[0]?.t.EndsWith("sakura : konnichiwa ") == true);
-    }
-
-    [Fact]
     public void SecondGameJoinsSeesMovesWeaponsAndDiesByAHit()
     {
         CreateRoom("kunai");

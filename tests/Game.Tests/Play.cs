@@ -101,16 +101,18 @@ public static class Play
         Until(() => Memory._TEXTES != null && Has(Memory._TEXTES[24]));
     }
 
-    /// <summary>Steps frames until the condition holds; the servers answer in real time, so each frame waits a little.</summary>
+    /// <summary>Steps frames until the condition holds, for at least that long in game time and in real time:
+    /// the servers and the Photon clock run in real time, so each frame waits a little.</summary>
     public static void Until(Func<bool> condition, float seconds = 60)
     {
-        for (int i = 0; i < seconds / 0.02f; i++)
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        for (float t = 0; t < seconds || clock.Elapsed.TotalSeconds < seconds; t += 0.02f)
         {
             if (condition()) return;
             EngineHooks.Step();
             System.Threading.Thread.Sleep(1);
         }
-        Assert.True(condition(), "condition not met in " + seconds + " s of game time; screen: " + string.Join(" | ", EngineHooks.Controls));
+        Assert.True(condition(), "condition not met in " + seconds + " s of game and real time; screen: " + string.Join(" | ", EngineHooks.Controls));
     }
 
     public static void Wait(float seconds) => Until(() => false || (seconds -= 0.02f) <= 0, seconds + 1);

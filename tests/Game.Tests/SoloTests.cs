@@ -50,9 +50,7 @@ public class SoloTests
     /// once its 3 s of invincibility after spawning are over.</summary>
     static FPSParams Dummy(float distance)
     {
-        FPSParams ia = GameObject.Find("IA0").GetComponent<FPSParams>();
-        ia.GetComponent<AI>().enabled = false;
-        ia.frontStop(); ia.backStop(); ia.leftStop(); ia.rightStop(); ia.jumpStop(); ia.fire1Stop(); ia.fire2Stop();
+        FPSParams ia = Play.StillEnemy();
         ia.DoMove(Me.transform.position + Me.transform.forward * distance);
         ia.GetComponent<Rigidbody>().velocity = Vector3.zero;
         Play.Until(() => ia.TimeRespawn + 3 < Time.time);

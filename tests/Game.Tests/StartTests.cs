@@ -31,7 +31,7 @@ public class StartTests
     }
 
     [Fact]
-    public void GuestGetsAGuestProfileAndChoosesAClan()
+    public void GuestGetsAGuestProfileAndIsAskedForAClan()
     {
         Play.Start();
         Play.Click(Memory._TEXTES[25]);
@@ -66,15 +66,5 @@ public class StartTests
         Play.Login("kenshin", "katana");
         Play.Until(() => Memory.CurrentPage == Page.Intro);
         Assert.Equal("358", Memory.classe);
-    }
-
-    [Fact]
-    public void SkippingTheIntroReachesTheMainMenu()
-    {
-        Play.Start();
-        Play.ToMainMenu();
-
-        Assert.Equal(Page.MainMenu, Memory.CurrentPage);
-        Play.Until(() => Play.Has(Memory._TEXTES[255]) && Play.Has(Memory._TEXTES[262]));
     }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine.AI
 
     public static class NavMesh
     {
-        public const int AllAreas = -1;
 
         static Vector3 Ground(Vector3 p)
         {

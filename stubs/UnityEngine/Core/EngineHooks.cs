@@ -27,7 +27,6 @@ namespace UnityEngine
 
         /// <summary>Runs one frame of 0.02 s (or the given seconds): Start, FixedUpdate + physics, Update, coroutines, Invoke, LateUpdate, OnGUI, end of frame, Destroy.</summary>
         public static void Step() => World.Step(0.02f);
-        public static void Step(float seconds) => World.Step(seconds);
 
         /// <summary>Sends OnApplicationQuit to every script.</summary>
         public static void Quit() { QuitRequested = true; World.Quit(); }
@@ -72,9 +71,6 @@ namespace UnityEngine
             Input.nextMouse += new Vector2(dx, dy);
             Input.mousePos += new Vector3(dx, dy, 0);
         }
-        public static Vector3 MousePosition { get => Input.mousePos; set => Input.mousePos = value; }
-        /// <summary>Characters typed during the next frame (Input.inputString).</summary>
-        public static void InputChars(string chars) => Input.nextChars += chars;
 
         // ---- resources and prefabs ----
         /// <summary>What Resources.Load(path) returns; a GameObject becomes a prefab (see MakePrefab).</summary>
@@ -91,8 +87,5 @@ namespace UnityEngine
             go.m_Active = true;
             World.Refresh(go);
         }
-        /// <summary>Instantiate with a callback run on the clone before its Awake/OnEnable (Photon sets view ids there).</summary>
-        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation, Action<GameObject> beforeAwake) =>
-            (GameObject)World.Clone(original, null, true, true, position, rotation, beforeAwake);
     }
 }

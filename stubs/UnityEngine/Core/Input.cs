@@ -12,12 +12,6 @@ namespace UnityEngine
         internal static float nextScroll, scroll;
         internal static string nextChars = "", chars = "";
         internal static Vector3 mousePos = new Vector3(640, 360, 0);
-        static readonly Dictionary<string, KeyCode[]> buttons = new Dictionary<string, KeyCode[]>
-        {
-            ["Fire1"] = new[] { KeyCode.LeftControl, KeyCode.Mouse0 }, ["Fire2"] = new[] { KeyCode.LeftAlt, KeyCode.Mouse1 },
-            ["Fire3"] = new[] { KeyCode.LeftShift, KeyCode.Mouse2 }, ["Jump"] = new[] { KeyCode.Space },
-            ["Submit"] = new[] { KeyCode.Return, KeyCode.KeypadEnter }, ["Cancel"] = new[] { KeyCode.Escape },
-        };
 
         internal static IEnumerable<KeyCode> KeysDownThisFrame => down;
 
@@ -44,22 +38,9 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-        public static bool GetButton(string buttonName) => Any(buttonName, held);
-        public static bool GetButtonDown(string buttonName) => Any(buttonName, down);
-        public static bool GetButtonUp(string buttonName) => Any(buttonName, up);
-        static bool Any(string name, HashSet<KeyCode> set)
-        {
-            if (buttons.TryGetValue(name, out var keys)) foreach (var k in keys) if (set.Contains(k)) return true;
-            return false;
-        }
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => down.Count > 0;
         public static string inputString => chars;
         public static Vector3 mousePosition => mousePos;
-        public static Vector2 mouseScrollDelta => new Vector2(0, scroll);
 
         public static float GetAxisRaw(string axisName)
         {

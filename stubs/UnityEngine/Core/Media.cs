@@ -7,13 +7,7 @@ namespace UnityEngine
 {
     public sealed class AudioClip : Object
     {
-        AudioClip() { }
         public float length { get; private set; }
-        public int samples { get; private set; }
-        public int frequency { get; private set; }
-        public int channels { get; private set; }
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = frequency > 0 ? (float)lengthSamples / frequency : 0 };
     }
 
     /// <summary>Plays until Stop, or for the clip's length when it has one (no looping).</summary>
@@ -25,13 +19,10 @@ namespace UnityEngine
         public float volume { get; set; } = 1;
         public float pitch { get; set; } = 1;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public float spatialBlend { get; set; }
         public float minDistance { get; set; } = 1;
         public float maxDistance { get; set; } = 500;
         public bool ignoreListenerVolume { get; set; }
-        public int priority { get; set; } = 128;
         float Length => clip == null || clip.length <= 0 ? 0 : clip.length / Math.Max(0.01f, Math.Abs(pitch));
         public bool isPlaying => playing && (loop || Length <= 0 || Time.realT - startedAt < Length);
         public float time
@@ -40,15 +31,8 @@ namespace UnityEngine
             set => startedAt = Time.realT - value;
         }
         public void Play() { playing = true; startedAt = Time.realT; }
-        public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) => Play();
         public void Stop() => playing = false;
-        public void Pause() => playing = false;
-        public void UnPause() => playing = true;
-        public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
         internal override void EngineEnable() { if (playOnAwake && clip != null) Play(); }
         internal override void EngineDisable() => playing = false;
     }
@@ -63,32 +47,23 @@ namespace UnityEngine
     {
         [NonSerialized] bool playing;
         internal MinMaxGradient m_StartColor = Color.white, m_ColorOverLifetime = Color.white, m_TrailColor = Color.white;
-        internal MinMaxCurve m_StartSize = 1, m_StartLifetime = 5, m_StartSpeed = 5, m_Rate = 10;
-        internal float m_Duration = 5;
-        internal bool m_Loop = true, m_PlayOnAwake = true, m_ColorEnabled, m_TrailsEnabled, m_EmissionEnabled = true;
+        internal MinMaxCurve m_StartSize = 1;
+        internal bool m_PlayOnAwake = true;
 
         public bool isPlaying => playing;
         public bool isEmitting => playing;
-        public bool isStopped => !playing;
-        public bool isPaused => false;
-        public int particleCount => 0;
-        public float time { get; set; }
         public void Play() => Play(true);
         public void Play(bool withChildren) { playing = true; if (withChildren) ForChildren(p => p.playing = true); }
         public void Stop() => Stop(true);
         public void Stop(bool withChildren) { playing = false; if (withChildren) ForChildren(p => p.playing = false); }
-        public void Pause() => playing = false;
         public void Clear() { }
-        public void Clear(bool withChildren) { }
         public void Emit(int count) { }
         public void Simulate(float t) { }
-        public void Simulate(float t, bool withChildren, bool restart) { }
         void ForChildren(Action<ParticleSystem> a) { foreach (var p in m_GO.GetComponentsInChildren<ParticleSystem>(true)) if (p != this) a(p); }
         internal override void EngineEnable() { if (m_PlayOnAwake) playing = true; }
         internal override void EngineDisable() => playing = false;
 
         public MainModule main => new MainModule { ps = this };
-        public EmissionModule emission => new EmissionModule { ps = this };
         public ColorOverLifetimeModule colorOverLifetime => new ColorOverLifetimeModule { ps = this };
         public TrailModule trails => new TrailModule { ps = this };
 
@@ -97,28 +72,18 @@ namespace UnityEngine
             internal ParticleSystem ps;
             public MinMaxGradient startColor { get => ps.m_StartColor; set => ps.m_StartColor = value; }
             public MinMaxCurve startSize { get => ps.m_StartSize; set => ps.m_StartSize = value; }
-            public MinMaxCurve startLifetime { get => ps.m_StartLifetime; set => ps.m_StartLifetime = value; }
-            public MinMaxCurve startSpeed { get => ps.m_StartSpeed; set => ps.m_StartSpeed = value; }
-            public float duration { get => ps.m_Duration; set => ps.m_Duration = value; }
-            public bool loop { get => ps.m_Loop; set => ps.m_Loop = value; }
-            public bool playOnAwake { get => ps.m_PlayOnAwake; set => ps.m_PlayOnAwake = value; }
         }
         public struct EmissionModule
         {
-            internal ParticleSystem ps;
-            public bool enabled { get => ps.m_EmissionEnabled; set => ps.m_EmissionEnabled = value; }
-            public MinMaxCurve rateOverTime { get => ps.m_Rate; set => ps.m_Rate = value; }
         }
         public struct ColorOverLifetimeModule
         {
             internal ParticleSystem ps;
-            public bool enabled { get => ps.m_ColorEnabled; set => ps.m_ColorEnabled = value; }
             public MinMaxGradient color { get => ps.m_ColorOverLifetime; set => ps.m_ColorOverLifetime = value; }
         }
         public struct TrailModule
         {
             internal ParticleSystem ps;
-            public bool enabled { get => ps.m_TrailsEnabled; set => ps.m_TrailsEnabled = value; }
             public MinMaxGradient colorOverLifetime { get => ps.m_TrailColor; set => ps.m_TrailColor = value; }
         }
         public struct MinMaxGradient
@@ -145,9 +110,7 @@ namespace UnityEngine
     {
         public AnimationClip() { }
         public float length { get; set; }
-        public float frameRate { get; set; } = 30;
         public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; } = true;
     }
 
     public class TrackedReference
@@ -171,7 +134,6 @@ namespace UnityEngine
         public string name { get; set; }
         public int layer { get; set; }
         public float weight { get; set; }
-        public AnimationBlendMode blendMode { get; set; }
         public WrapMode wrapMode { get; set; }
         public float length => clip != null ? clip.length : 0;
         public float speed { get { return speedValue; } set { double now = time; speedValue = value; t0 = now; at = Time.t; } }
@@ -184,10 +146,7 @@ namespace UnityEngine
             }
             set { t0 = value; at = Time.t; }
         }
-        public float normalizedTime { get => length > 0 ? time / length : 0; set => time = value * length; }
-        public bool enabled { get => Playing; set { if (value) Begin(false); else playing = false; } }
         public void AddMixingTransform(Transform mix) { }
-        public void AddMixingTransform(Transform mix, bool recursive) { }
         WrapMode Mode => wrapMode != WrapMode.Default ? wrapMode : anim.wrapMode != WrapMode.Default ? anim.wrapMode : clip != null ? clip.wrapMode : WrapMode.Default;
         internal bool Playing
         {
@@ -240,25 +199,13 @@ namespace UnityEngine
             clips.Add(clip); clipNames.Add(newName);
             States[newName] = new AnimationState(this, clip, newName);
         }
-        public void RemoveClip(string clipName)
-        {
-            int i = clipNames.IndexOf(clipName);
-            if (i >= 0) { clips.RemoveAt(i); clipNames.RemoveAt(i); }
-            States.Remove(clipName);
-        }
-        public int GetClipCount() => States.Count;
         public bool isPlaying { get { foreach (var s in States.Values) if (s.Playing) return true; return false; } }
         public bool IsPlaying(string name) => this[name]?.Playing ?? false;
 
         public bool Play() => clip != null && Play(clip.name);
-        public bool Play(PlayMode mode) => Play();
         public bool Play(string animation) => Play(animation, PlayMode.StopSameLayer);
         public bool Play(string animation, PlayMode mode) => PlayState(animation, mode);
-        public void CrossFade(string animation) => PlayState(animation, PlayMode.StopSameLayer);
         public void CrossFade(string animation, float fadeLength) => PlayState(animation, PlayMode.StopSameLayer);
-        public void CrossFade(string animation, float fadeLength, PlayMode mode) => PlayState(animation, mode);
-        public void Blend(string animation) => Blend(animation, 1, 0.3f);
-        public void Blend(string animation, float targetWeight, float fadeLength) { var s = this[animation]; if (s != null) { s.Begin(false); s.weight = targetWeight; } }
         bool PlayState(string animation, PlayMode mode)
         {
             var s = this[animation];
@@ -268,10 +215,7 @@ namespace UnityEngine
             return true;
         }
         public void Stop() { foreach (var s in States.Values) s.End(); }
-        public void Stop(string name) => this[name]?.End();
-        public void Rewind() { foreach (var s in States.Values) s.time = 0; }
         public void Rewind(string name) { var s = this[name]; if (s != null) s.time = 0; }
-        public void Sample() { }
         public IEnumerator GetEnumerator() => new List<AnimationState>(States.Values).GetEnumerator();
         internal override void EngineEnable() { if (playAutomatically && clip != null) Play(); }
         internal override void EngineDisable() => Stop();

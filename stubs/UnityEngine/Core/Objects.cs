@@ -25,13 +25,9 @@ namespace UnityEngine
         public static void Destroy(Object obj) => Destroy(obj, 0);
         public static void Destroy(Object obj, float t) { if (Alive(obj)) World.DestroyLater(obj, t); }
         public static void DestroyImmediate(Object obj) { if (Alive(obj)) World.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyImmediate(obj);
         public static void DontDestroyOnLoad(Object target) { }
 
         public static T Instantiate<T>(T original) where T : Object => (T)World.Clone(original, null, true, false, default, default, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            (T)World.Clone(original, parent, worldPositionStays, false, default, default, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)World.Clone(original, null, true, true, position, rotation, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
@@ -71,7 +67,6 @@ namespace UnityEngine
         public GameObject gameObject => m_GO;
         public Transform transform => m_GO?.m_Transform;
         public string tag { get => m_GO.tag; set => m_GO.tag = value; }
-        public bool CompareTag(string tag) => m_GO.CompareTag(tag);
         internal virtual bool EnabledSelf => true;
         internal virtual void EngineEnable() { }
         internal virtual void EngineDisable() { }
@@ -79,26 +74,10 @@ namespace UnityEngine
         public Component GetComponent(Type type) => m_GO.GetComponent(type);
         public T GetComponent<T>() => m_GO.GetComponent<T>();
         public Component GetComponent(string type) => m_GO.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => m_GO.TryGetComponent(out component);
         public Component[] GetComponents(Type type) => m_GO.GetComponents(type);
-        public T[] GetComponents<T>() => m_GO.GetComponents<T>();
-        public Component GetComponentInChildren(Type t) => m_GO.GetComponentInChildren(t);
-        public Component GetComponentInChildren(Type t, bool includeInactive) => m_GO.GetComponentInChildren(t, includeInactive);
         public T GetComponentInChildren<T>() => m_GO.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => m_GO.GetComponentInChildren<T>(includeInactive);
         public Component[] GetComponentsInChildren(Type t) => m_GO.GetComponentsInChildren(t);
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive) => m_GO.GetComponentsInChildren(t, includeInactive);
         public T[] GetComponentsInChildren<T>() => m_GO.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GO.GetComponentsInChildren<T>(includeInactive);
-        public Component GetComponentInParent(Type t) => m_GO.GetComponentInParent(t);
-        public T GetComponentInParent<T>() => m_GO.GetComponentInParent<T>();
-
-        public void SendMessage(string methodName) => m_GO.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => m_GO.SendMessage(methodName, value);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GO.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName) => m_GO.BroadcastMessage(methodName);
-        public void BroadcastMessage(string methodName, object parameter) => m_GO.BroadcastMessage(methodName, parameter);
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => m_GO.BroadcastMessage(methodName, parameter, options);
     }
 
     public class Behaviour : Component
@@ -117,9 +96,6 @@ namespace UnityEngine
     {
         [NonSerialized] internal bool started, startQueued;
         [NonSerialized] internal Messages msgs;
-        public bool useGUILayout { get; set; } = true;
-
-        public static void print(object message) => Debug.Log(message);
 
         public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
@@ -135,22 +111,14 @@ namespace UnityEngine
             return Coroutines.Start(this, e, methodName);
         }
         public void StopCoroutine(string methodName) => Coroutines.Stop(this, c => c.name == methodName);
-        public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, c => c.root == routine);
         public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, c => c == routine);
-        public void StopAllCoroutines() => Coroutines.Stop(this, c => true);
 
         public void Invoke(string methodName, float time) => Invokes.Add(this, methodName, time, -1);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Invokes.Add(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Invokes.Cancel(this, null);
         public void CancelInvoke(string methodName) => Invokes.Cancel(this, methodName);
-        public bool IsInvoking() => Invokes.Has(this, null);
-        public bool IsInvoking(string methodName) => Invokes.Has(this, methodName);
     }
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
     }
 
     public sealed class GameObject : Object
@@ -159,8 +127,6 @@ namespace UnityEngine
         [NonSerialized] internal Transform m_Transform;
         [NonSerialized] internal bool m_Active = true, isAsset;
         string m_Tag = "Untagged";
-
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, null) { }
         public GameObject(string name, params Type[] components)
         {
@@ -253,9 +219,7 @@ namespace UnityEngine
                         if (t.Name == type || t.FullName == type) return c;
             return null;
         }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public Component[] GetComponents(Type type) => comps.FindAll(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
-        public T[] GetComponents<T>() { var l = new List<T>(); Walk(this, l, false, false); return l.ToArray(); }
 
         List<T> Collect<T>(bool includeInactive)
         {
@@ -287,30 +251,14 @@ namespace UnityEngine
             Collect<Component>(includeInactive).FindAll(c => t.IsInstanceOfType(c)).ToArray();
         public T[] GetComponentsInChildren<T>() => Collect<T>(false).ToArray();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Collect<T>(includeInactive).ToArray();
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-                if (t.m_GO.ActiveChain) { var c = t.m_GO.GetComponent(type); if (c != null) return c; }
-            return null;
-        }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-                if (t.m_GO.ActiveChain) { var c = t.m_GO.GetComponent<T>(); if (c != null) return c; }
-            return default;
-        }
 
         public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
         public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!World.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
         {
             bool any = false;
@@ -339,7 +287,5 @@ namespace UnityEngine
     {
         internal Type m_Type0, m_Type1, m_Type2;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
     }
 }

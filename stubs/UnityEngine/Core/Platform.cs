@@ -14,14 +14,8 @@ namespace UnityEngine
         internal static bool inFixed;
         public static float time => (float)(inFixed ? fixedT : t);
         public static float deltaTime => inFixed ? fixedDeltaTime : dt;
-        public static float smoothDeltaTime => dt;
-        public static float fixedTime => (float)fixedT;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1;
-        public static float unscaledDeltaTime => udt;
-        public static float unscaledTime => (float)realT;
-        public static float realtimeSinceStartup => (float)realT;
-        public static float timeSinceLevelLoad => (float)t;
         public static int frameCount { get; private set; }
 
         internal static void BeginFrame(float step)
@@ -58,13 +52,7 @@ namespace UnityEngine
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
         public static bool fullScreen { get; set; }
-        public static float dpi => 96;
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-        public static Resolution[] resolutions => new[]
-        {
-            new Resolution { width = 800, height = 600, refreshRate = 60 }, new Resolution { width = 1024, height = 768, refreshRate = 60 },
-            new Resolution { width = 1280, height = 720, refreshRate = 60 }, new Resolution { width = 1920, height = 1080, refreshRate = 60 },
-        };
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width; Screen.height = height; fullScreen = fullscreen;
@@ -83,18 +71,7 @@ namespace UnityEngine
     public static class Application
     {
         public static void OpenURL(string url) => EngineHooks.OpenUrl(url);
-        public static void Quit() => EngineHooks.QuitRequested = true;
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
-        public static bool isPlaying => true;
-        public static bool isMobilePlatform => false;
-        public static bool isFocused => true;
         public static string unityVersion => "2021.3.0f1";
-        public static string version => "1.0";
-        public static string dataPath => Path.Combine(Directory.GetCurrentDirectory(), "Data");
-        public static string persistentDataPath => Directory.GetCurrentDirectory();
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
     }
 
     public static class SystemInfo
@@ -102,32 +79,18 @@ namespace UnityEngine
         public static string graphicsDeviceName => "Stand-in renderer";
         public static string graphicsDeviceVersion => "none";
         public static int graphicsMemorySize => 0;
-        public static string operatingSystem => Environment.OSVersion.ToString();
-        public static string deviceUniqueIdentifier => Environment.MachineName;
     }
 
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
     public static class Debug
     {
-        public static bool isDebugBuild => true;
         static string S(object m) => m?.ToString() ?? "Null";
         public static void Log(object message) => EngineHooks.Write(LogType.Log, S(message));
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => EngineHooks.Write(LogType.Warning, S(message));
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => EngineHooks.Write(LogType.Error, S(message));
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) => EngineHooks.Write(LogType.Exception, exception.ToString());
         public static void LogException(Exception exception, Object context) => LogException(exception);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
     }
 
     /// <summary>Settings kept in a text file (NINJA_PREFS, default playerprefs.txt), one "type TAB key TAB value" a line.</summary>
@@ -173,14 +136,9 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
-        public static int GetInt(string key) => Get(key, 0);
         public static int GetInt(string key, int defaultValue) => Get(key, defaultValue);
-        public static float GetFloat(string key) => Get(key, 0f);
         public static float GetFloat(string key, float defaultValue) => Get(key, defaultValue);
-        public static string GetString(string key) => Get(key, "");
         public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
-        public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Data.Remove(key)) Save(); }
         public static void DeleteAll() { Data.Clear(); Save(); }
         public static void Save()
         {
@@ -199,9 +157,6 @@ namespace UnityEngine
     public static class Resources
     {
         internal static readonly Dictionary<string, Object> registry = new Dictionary<string, Object>();
-
-        public static Object Load(string path) => Load(path, typeof(Object));
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (!registry.TryGetValue(path, out var o) || !Object.Alive(o)) registry[path] = o = Placeholder(path, systemTypeInstance);
@@ -209,7 +164,6 @@ namespace UnityEngine
             if (o is GameObject g && typeof(Component).IsAssignableFrom(systemTypeInstance)) return g.GetComponent(systemTypeInstance);
             return null;
         }
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
 
         /// <summary>Missing art: a blank object of the asked type named after the path.</summary>
         static Object Placeholder(string path, Type type)
@@ -233,10 +187,7 @@ namespace UnityEngine
     public static class QualitySettings
     {
         static int level = 3;
-        public static string[] names => new[] { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
         public static int GetQualityLevel() => level;
-        public static void SetQualityLevel(int index) => level = index;
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = index;
         public static int pixelLightCount { get; set; } = 4;
     }
 
@@ -245,7 +196,6 @@ namespace UnityEngine
         public static Color ambientLight { get; set; }
         public static bool fog { get; set; }
         public static Color fogColor { get; set; }
-        public static float fogDensity { get; set; }
         public static float fogStartDistance { get; set; }
         public static float fogEndDistance { get; set; } = 300;
         public static Material skybox { get; set; }
@@ -254,7 +204,6 @@ namespace UnityEngine
     public static class LightmapSettings
     {
         public static LightProbes lightProbes { get; set; }
-        public static LightmapData[] lightmaps { get; set; } = new LightmapData[0];
     }
     public sealed class LightmapData { public Texture2D lightmapColor { get; set; } public Texture2D lightmapDir { get; set; } }
     public sealed class LightProbes : Object { }

@@ -44,21 +44,13 @@ namespace UnityEngine
     public sealed class TrailRenderer : Renderer
     {
         public bool emitting { get; set; } = true;
-        public float time { get; set; } = 5;
         public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
         public void Clear() { }
     }
     public sealed class LineRenderer : Renderer
     {
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
-        public float startWidth { get; set; } = 1;
-        public float endWidth { get; set; } = 1;
-        Vector3[] points = new Vector3[2];
-        public int positionCount { get => points.Length; set => Array.Resize(ref points, value); }
-        public void SetPosition(int index, Vector3 position) => points[index] = position;
-        public Vector3 GetPosition(int index) => points[index];
     }
 
     public class Material : Object
@@ -76,25 +68,14 @@ namespace UnityEngine
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
-        public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
         T Get<T>(string key, T d) => props.TryGetValue(key, out var v) && v is T t ? t : d;
-        public bool HasProperty(string name) => true;
         public void SetColor(string name, Color value) => props[name] = value;
         public Color GetColor(string name) => Get(name, Color.white);
-        public void SetFloat(string name, float value) => props[name] = value;
-        public float GetFloat(string name) => Get(name, 0f);
-        public void SetInt(string name, int value) => props[name] = (float)value;
-        public int GetInt(string name) => (int)Get(name, 0f);
-        public void SetVector(string name, Vector4 value) => props[name] = value;
-        public Vector4 GetVector(string name) => Get(name, Vector4.zero);
         public void SetTexture(string name, Texture value) => props[name] = value;
         public Texture GetTexture(string name) => Get<Texture>(name, null);
         public void SetTextureOffset(string name, Vector2 value) => props[name + "_Offset"] = value;
         public Vector2 GetTextureOffset(string name) => Get(name + "_Offset", Vector2.zero);
         public void SetTextureScale(string name, Vector2 value) => props[name + "_Scale"] = value;
-        public Vector2 GetTextureScale(string name) => Get(name + "_Scale", Vector2.one);
-        public void EnableKeyword(string keyword) { }
-        public void DisableKeyword(string keyword) { }
     }
 
     public sealed class Shader : Object
@@ -107,7 +88,6 @@ namespace UnityEngine
             return s;
         }
         public bool isSupported => true;
-        public int maximumLOD { get; set; } = -1;
     }
 
     public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
@@ -145,7 +125,6 @@ namespace UnityEngine
             if (pixels == null) { pixels = new Color[w * h]; Array.Fill(pixels, Color.white); }
             pixels[y * w + x] = color;
         }
-        public Color[] GetPixels() => GetPixels(0, 0, w, h);
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
             var r = new Color[blockWidth * blockHeight];
@@ -163,7 +142,6 @@ namespace UnityEngine
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
         public byte[] GetRawTextureData() => pngData ?? new byte[0];
         public void LoadRawTextureData(byte[] data) => pngData = data;
     }
@@ -182,10 +160,7 @@ namespace UnityEngine
 
     public sealed class Font : Object
     {
-        public Font() { }
-        public Font(string name) { this.name = name; }
         public Material material { get; set; } = new Material((Shader)null);
-        public int fontSize => 14;
     }
 
     public class Gradient
@@ -209,15 +184,11 @@ namespace UnityEngine
                 return null;
             }
         }
-        public static Camera[] allCameras => new List<Camera>(World.ActiveComponents<Camera>()).FindAll(c => c.enabled).ToArray();
         public float fieldOfView { get; set; } = 60;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000;
         public int cullingMask { get; set; } = -1;
-        public float depth { get; set; }
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5;
-        public Color backgroundColor { get; set; }
         public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public Rect pixelRect
@@ -251,19 +222,15 @@ namespace UnityEngine
         public LightBakingOutput bakingOutput { get; set; }
         public float intensity { get; set; } = 1;
         public float range { get; set; } = 10;
-        public float spotAngle { get; set; } = 30;
         public Color color { get; set; } = Color.white;
         public int cullingMask { get; set; } = -1;
     }
     public sealed class Projector : Behaviour
     {
         public float orthographicSize { get; set; } = 10;
-        public Material material { get; set; }
     }
     public sealed class TextMesh : Component
     {
         public string text { get; set; } = "";
-        public Color color { get; set; } = Color.white;
-        public int fontSize { get; set; }
     }
 }

@@ -419,7 +419,7 @@ namespace UnityEngine
     // ---------------- coroutines ----------------
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-    public sealed class WaitForSecondsRealtime : YieldInstruction { internal readonly float seconds; public WaitForSecondsRealtime(float time) { seconds = time; } }
+    public sealed class WaitForSecondsRealtime : YieldInstruction { internal readonly float seconds; }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public abstract class CustomYieldInstruction : IEnumerator
@@ -429,16 +429,13 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public virtual void Reset() { }
     }
-    public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> p; public WaitUntil(Func<bool> predicate) { p = predicate; } public override bool keepWaiting => !p(); }
-    public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> p; public WaitWhile(Func<bool> predicate) { p = predicate; } public override bool keepWaiting => p(); }
+    public sealed class WaitUntil : CustomYieldInstruction { readonly Func<bool> p; public override bool keepWaiting => !p(); }
+    public sealed class WaitWhile : CustomYieldInstruction { readonly Func<bool> p; public override bool keepWaiting => p(); }
 
     public class AsyncOperation : YieldInstruction
     {
         internal bool done = true;
         public virtual bool isDone => done;
-        public virtual float progress => isDone ? 1 : 0;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -551,7 +548,6 @@ namespace UnityEngine
         {
             foreach (var e in list) if (e.mb == (object)mb && (name == null || e.name == name)) e.dead = true;
         }
-        internal static bool Has(MonoBehaviour mb, string name) => list.Exists(e => !e.dead && e.mb == (object)mb && (name == null || e.name == name));
 
         internal static void Run()
         {

@@ -149,25 +149,17 @@ namespace UnityEngine
         // ---- controls ----
         public static void Label(Rect position, string text) => Record("Label", position, text);
         public static void Label(Rect position, string text, GUIStyle style) => Record("Label", position, text);
-        public static void Label(Rect position, Texture image) => Record("Label", position, image?.name);
         public static void Label(Rect position, Texture image, GUIStyle style) => Record("Label", position, image?.name);
-        public static void Label(Rect position, GUIContent content) => Record("Label", position, Txt(content), content?.tooltip);
         public static void Label(Rect position, GUIContent content, GUIStyle style) => Record("Label", position, Txt(content), content?.tooltip);
-        public static void Box(Rect position, string text) => Record("Box", position, text);
         public static void Box(Rect position, string text, GUIStyle style) => Record("Box", position, text);
-        public static void Box(Rect position, GUIContent content, GUIStyle style) => Record("Box", position, Txt(content), content?.tooltip);
         public static void DrawTexture(Rect position, Texture image) => Record("Texture", position, image?.name);
         public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) => Record("Texture", position, image?.name);
 
         public static bool Button(Rect position, string text) => Button(position, new GUIContent(text), null);
-        public static bool Button(Rect position, Texture image) => Button(position, new GUIContent(image), null);
         public static bool Button(Rect position, GUIContent content) => Button(position, content, null);
         public static bool Button(Rect position, string text, GUIStyle style) => Button(position, new GUIContent(text), style);
-        public static bool Button(Rect position, Texture image, GUIStyle style) => Button(position, new GUIContent(image), style);
         public static bool Button(Rect position, GUIContent content, GUIStyle style) => Clicked("Button", position, content);
         public static bool RepeatButton(Rect position, string text) => Clicked("RepeatButton", position, new GUIContent(text));
-        public static bool RepeatButton(Rect position, string text, GUIStyle style) => Clicked("RepeatButton", position, new GUIContent(text));
-        public static bool RepeatButton(Rect position, GUIContent content, GUIStyle style) => Clicked("RepeatButton", position, content);
 
         static bool Clicked(string kind, Rect position, GUIContent content)
         {
@@ -178,7 +170,6 @@ namespace UnityEngine
 
         public static bool Toggle(Rect position, bool value, string text) => Toggle(position, value, new GUIContent(text), null);
         public static bool Toggle(Rect position, bool value, string text, GUIStyle style) => Toggle(position, value, new GUIContent(text), style);
-        public static bool Toggle(Rect position, bool value, GUIContent content) => Toggle(position, value, content, null);
         public static bool Toggle(Rect position, bool value, GUIContent content, GUIStyle style)
         {
             string text = Txt(content);
@@ -188,7 +179,6 @@ namespace UnityEngine
         }
 
         public static int Toolbar(Rect position, int selected, string[] texts) => Grid("Toolbar", position, selected, texts, texts.Length);
-        public static int Toolbar(Rect position, int selected, string[] texts, GUIStyle style) => Grid("Toolbar", position, selected, texts, texts.Length);
         public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount) => Grid("SelectionGrid", position, selected, texts, xCount);
         public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount, GUIStyle style) => Grid("SelectionGrid", position, selected, texts, xCount);
 
@@ -212,11 +202,6 @@ namespace UnityEngine
         public static string TextField(Rect position, string text) => Field("TextField", position, text, -1, null);
         public static string TextField(Rect position, string text, int maxLength) => Field("TextField", position, text, maxLength, null);
         public static string TextField(Rect position, string text, GUIStyle style) => Field("TextField", position, text, -1, null);
-        public static string TextField(Rect position, string text, int maxLength, GUIStyle style) => Field("TextField", position, text, maxLength, null);
-        public static string TextArea(Rect position, string text) => Field("TextField", position, text, -1, null);
-        public static string TextArea(Rect position, string text, GUIStyle style) => Field("TextField", position, text, -1, null);
-        public static string PasswordField(Rect position, string password, char maskChar) => Field("TextField", position, password, -1, new string(maskChar, password?.Length ?? 0));
-        public static string PasswordField(Rect position, string password, char maskChar, int maxLength) => Field("TextField", position, password, maxLength, new string(maskChar, password?.Length ?? 0));
 
         static string Field(string kind, Rect position, string text, int maxLength, string shown)
         {
@@ -243,7 +228,6 @@ namespace UnityEngine
 
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) => Slider(position, value, leftValue, rightValue);
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb) => Slider(position, value, leftValue, rightValue);
-        public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue) => Slider(position, value, topValue, bottomValue);
 
         static float Slider(Rect position, float value, float a, float b)
         {
@@ -274,14 +258,6 @@ namespace UnityEngine
             return scrollPosition;
         }
         public static void EndScrollView() => PopOffset();
-        public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
-        {
-            Record("Window", clientRect, text);
-            PushOffset(new Vector2(clientRect.x, clientRect.y));
-            func?.Invoke(id);
-            PopOffset();
-            return clientRect;
-        }
 
         internal static void PushOffset(Vector2 by) { offsets.Push(offset); offset = new Vector2(offset.x + by.x, offset.y + by.y); }
         internal static void PopOffset() { if (offsets.Count > 0) offset = offsets.Pop(); }
@@ -289,7 +265,6 @@ namespace UnityEngine
         // ---- focus ----
         public static void SetNextControlName(string name) { nextName = name; }
         public static void FocusControl(string name) { focusName = name; }
-        public static string GetNameOfFocusedControl() => focusName ?? "";
 
         internal static void ResetState()
         {
@@ -337,48 +312,25 @@ namespace UnityEngine
 
         public static void Label(string text, params GUILayoutOption[] options) => GUI.Label(Place(new GUIContent(text), null, options, true), text);
         public static void Label(GUIContent content, params GUILayoutOption[] options) => GUI.Label(Place(content, null, options, true), content, null);
-        public static void Label(Texture image, params GUILayoutOption[] options) => GUI.Label(Place(new GUIContent(image), null, options, false), image);
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.Label(Place(new GUIContent(text), style, options, true), text, style);
         public static void Label(Texture image, GUIStyle style, params GUILayoutOption[] options) => GUI.Label(Place(new GUIContent(image), style, options, false), image, style);
         public static void Label(GUIContent content, GUIStyle style, params GUILayoutOption[] options) => GUI.Label(Place(content, style, options, true), content, style);
-        public static void Box(string text, params GUILayoutOption[] options) => GUI.Box(Place(new GUIContent(text), null, options, true), text);
-        public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.Box(Place(new GUIContent(text), style, options, true), text, style);
 
         public static bool Button(string text, params GUILayoutOption[] options) => Button(new GUIContent(text), null, options);
         public static bool Button(GUIContent content, params GUILayoutOption[] options) => Button(content, null, options);
-        public static bool Button(Texture image, params GUILayoutOption[] options) => Button(new GUIContent(image), null, options);
         public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) => Button(new GUIContent(text), style, options);
-        public static bool Button(Texture image, GUIStyle style, params GUILayoutOption[] options) => Button(new GUIContent(image), style, options);
         public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) => GUI.Button(Place(content, style ?? GUI.skin.button, options, true), content, style);
         public static bool RepeatButton(string text, params GUILayoutOption[] options) => GUI.RepeatButton(Place(new GUIContent(text), GUI.skin.button, options, true), text);
-        public static bool RepeatButton(string text, GUIStyle style, params GUILayoutOption[] options) => GUI.RepeatButton(Place(new GUIContent(text), style, options, true), text, style);
 
         public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => Toggle(value, new GUIContent(text), null, options);
         public static bool Toggle(bool value, GUIContent content, params GUILayoutOption[] options) => Toggle(value, content, null, options);
-        public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) => Toggle(value, new GUIContent(text), style, options);
         public static bool Toggle(bool value, GUIContent content, GUIStyle style, params GUILayoutOption[] options) => GUI.Toggle(Place(content, style ?? GUI.skin.toggle, options, true), value, content, style);
 
         public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options) => GUI.Toolbar(Place(new GUIContent(string.Join("  ", texts ?? new string[0])), GUI.skin.button, options, true), selected, texts);
-        public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options)
-        {
-            int rows = ((texts?.Length ?? 0) + Math.Max(1, xCount) - 1) / Math.Max(1, xCount);
-            float w = cur != null && !cur.horizontal ? cur.w : 200, h = Math.Max(1, rows) * 22;
-            Options(options, ref w, ref h);
-            return GUI.SelectionGrid(Advance(w, h), selected, texts, xCount);
-        }
 
         public static string TextField(string text, params GUILayoutOption[] options) => TextField(text, -1, null, options);
         public static string TextField(string text, int maxLength, params GUILayoutOption[] options) => TextField(text, maxLength, null, options);
-        public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) => TextField(text, -1, style, options);
         public static string TextField(string text, int maxLength, GUIStyle style, params GUILayoutOption[] options) => GUI.TextField(Place(new GUIContent(text), style ?? GUI.skin.textField, options, true, true), text, maxLength);
-        public static string TextArea(string text, params GUILayoutOption[] options) => GUI.TextArea(Place(new GUIContent(text), GUI.skin.textArea, options, true), text);
-        public static string PasswordField(string password, char maskChar, params GUILayoutOption[] options) => GUI.PasswordField(Place(new GUIContent(password), GUI.skin.textField, options, true), password, maskChar);
-        public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options)
-        {
-            float w = cur != null && !cur.horizontal ? cur.w : 100, h = 12;
-            Options(options, ref w, ref h);
-            return GUI.HorizontalSlider(Advance(w, h), value, leftValue, rightValue);
-        }
 
         public static void Space(float pixels)
         {
@@ -411,7 +363,6 @@ namespace UnityEngine
         public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) => Begin(true, options);
         public static void EndHorizontal() => End();
         public static void BeginVertical(params GUILayoutOption[] options) => Begin(false, options);
-        public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) => Begin(false, options);
         public static void EndVertical() => End();
 
         public static void BeginArea(Rect screenRect) => BeginArea(screenRect, (GUIStyle)null);
@@ -422,7 +373,6 @@ namespace UnityEngine
             groups.Push(cur);
             cur = new Group { w = screenRect.width, h = screenRect.height, fixedH = -1 };
         }
-        public static void BeginArea(Rect screenRect, string text, GUIStyle style) => BeginArea(screenRect, style);
         public static void EndArea()
         {
             if (groups.Count > 0) cur = groups.Pop();

@@ -7,14 +7,11 @@ namespace UnityEngine
     public class GUISkin : ScriptableObject
     {
         readonly Dictionary<string, GUIStyle> styles = new Dictionary<string, GUIStyle>(StringComparer.OrdinalIgnoreCase);
-        public Font font { get; set; }
         public GUIStyle label { get => GetStyle("label"); set => styles["label"] = value; }
         public GUIStyle box { get => GetStyle("box"); set => styles["box"] = value; }
         public GUIStyle button { get => GetStyle("button"); set => styles["button"] = value; }
         public GUIStyle textField { get => GetStyle("textfield"); set => styles["textfield"] = value; }
-        public GUIStyle textArea { get => GetStyle("textarea"); set => styles["textarea"] = value; }
         public GUIStyle toggle { get => GetStyle("toggle"); set => styles["toggle"] = value; }
-        public GUIStyle window { get => GetStyle("window"); set => styles["window"] = value; }
         public GUIStyle horizontalScrollbar { get => GetStyle("horizontalscrollbar"); set => styles["horizontalscrollbar"] = value; }
         public GUIStyle verticalScrollbar { get => GetStyle("verticalscrollbar"); set => styles["verticalscrollbar"] = value; }
         public GUIStyle horizontalSlider { get => GetStyle("horizontalslider"); set => styles["horizontalslider"] = value; }
@@ -92,7 +89,6 @@ namespace UnityEngine
 
     public class RectOffset
     {
-        public RectOffset() { }
         public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
         internal RectOffset(RectOffset o) : this(o?.left ?? 0, o?.right ?? 0, o?.top ?? 0, o?.bottom ?? 0) { }
         public int left { get; set; }
@@ -106,7 +102,6 @@ namespace UnityEngine
     public class GUIContent
     {
         public static GUIContent none => new GUIContent("");
-        public GUIContent() { }
         public GUIContent(string text) { this.text = text; }
         public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
         public GUIContent(Texture image) { this.image = image; }
@@ -137,8 +132,6 @@ namespace UnityEngine
         public char character { get; set; }
         public int button { get; set; }
         public Vector2 mousePosition { get; set; }
-        public bool isKey => rawType == EventType.KeyDown || rawType == EventType.KeyUp;
-        public bool isMouse => rawType <= EventType.MouseDrag;
         public void Use() { type = EventType.Used; }
     }
 

@@ -5,27 +5,22 @@ namespace UnityEngine.UI
     {
         public Color color { get; set; } = Color.white;
         public Material material { get; set; }
-        public bool raycastTarget { get; set; } = true;
     }
     public class MaskableGraphic : Graphic { }
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite { get; set; }
-        public Type type { get; set; }
         public float fillAmount { get; set; } = 1;
-        public bool preserveAspect { get; set; }
     }
     public class RawImage : MaskableGraphic
     {
-        public Texture texture { get; set; }
     }
     public class Text : MaskableGraphic
     {
         public string text { get; set; } = "";
         public Font font { get; set; }
         public int fontSize { get; set; } = 14;
-        public FontStyle fontStyle { get; set; }
         public TextAnchor alignment { get; set; }
     }
 }

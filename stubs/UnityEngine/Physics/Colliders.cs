@@ -29,8 +29,6 @@ namespace UnityEngine
             get { Aabb(out var min, out var max); return new Bounds((min + max) * 0.5f, max - min); }
         }
 
-        public Vector3 ClosestPoint(Vector3 position) => Closest(position, out _);
-
         public Vector3 ClosestPointOnBounds(Vector3 position)
         {
             Aabb(out var min, out var max);
@@ -213,7 +211,6 @@ namespace UnityEngine
 
     public class MeshCollider : Collider
     {
-        public bool convex { get; set; }
     }
 
     public class SphereCollider : Collider

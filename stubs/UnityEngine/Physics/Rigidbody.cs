@@ -41,17 +41,6 @@ namespace UnityEngine
         }
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { dv += Change(force, mode); }
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { dw += Change(torque, mode); }
-        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0, ForceMode mode = ForceMode.Force)
-        {
-            var dir = position - (explosionPosition - Vector3.up * upwardsModifier);
-            float d = dir.magnitude;
-            if (explosionRadius > 0 && (position - explosionPosition).magnitude > explosionRadius) return;
-            float f = explosionRadius > 0 ? explosionForce * (1 - (position - explosionPosition).magnitude / explosionRadius) : explosionForce;
-            AddForce(d > 1e-6f ? dir / d * f : Vector3.up * f, mode);
-        }
-        public void MovePosition(Vector3 position) { transform.position = position; }
 
         /// <summary>One fixed step of forces, gravity, drag and rotation; gives the move Physics must still apply (false when kinematic).</summary>
         internal bool Integrate(float dt, out Vector3 delta)

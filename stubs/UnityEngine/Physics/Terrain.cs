@@ -35,15 +35,6 @@ namespace UnityEngine
         public int heightmapResolution { get => resolution; set { resolution = Math.Max(2, value); heights = null; } }
         internal bool HasHeights => heights != null;
 
-        public float[,] GetHeights(int xBase, int yBase, int width, int height)
-        {
-            var r = new float[height, width];
-            if (heights != null)
-                for (int y = 0; y < height; y++)
-                    for (int x = 0; x < width; x++) r[y, x] = heights[yBase + y, xBase + x];
-            return r;
-        }
-
         public void SetHeights(int xBase, int yBase, float[,] values)
         {
             heights = heights ?? new float[resolution, resolution];
@@ -67,8 +58,6 @@ namespace UnityEngine
         public int alphamapWidth => alphamaps?.GetLength(1) ?? alphamapResolution;
         public int alphamapHeight => alphamaps?.GetLength(0) ?? alphamapResolution;
         public int alphamapLayers => alphamaps?.GetLength(2) ?? 1;
-
-        public void SetAlphamaps(int x, int y, float[,,] map) { alphamaps = map; }
 
         /// <summary>Weights of each layer in a block (indices clamped to the map); without a map, layer 0 everywhere.</summary>
         public float[,,] GetAlphamaps(int x, int y, int width, int height)

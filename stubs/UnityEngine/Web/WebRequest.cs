@@ -14,12 +14,6 @@ namespace UnityEngine
         bool binary;
 
         public void AddField(string fieldName, string value) => fields.Add((fieldName, Encoding.UTF8.GetBytes(value ?? ""), null, null));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName = "file.dat", string mimeType = "application/octet-stream")
-        {
-            fields.Add((fieldName, contents ?? new byte[0], fileName, mimeType));
-            binary = true;
-        }
 
         internal HttpContent Content()
         {
@@ -54,8 +48,6 @@ namespace UnityEngine.Networking
         HttpContent body;
         CancellationTokenSource cancel;
         volatile bool done;
-
-        public UnityWebRequest() { }
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
         public string url { get; set; }
@@ -66,14 +58,10 @@ namespace UnityEngine.Networking
         public Result result { get; private set; } = Result.InProgress;
         public string error { get; private set; }
         public long responseCode { get; private set; }
-        public bool isNetworkError => result == Result.ConnectionError;
-        public bool isHttpError => result == Result.ProtocolError;
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET) { downloadHandler = new DownloadHandlerBuffer() };
         public static UnityWebRequest Post(string uri, WWWForm formData) =>
             new UnityWebRequest(uri, kHttpVerbPOST) { downloadHandler = new DownloadHandlerBuffer(), body = formData?.Content() };
-        public static UnityWebRequest Post(string uri, string postData) =>
-            new UnityWebRequest(uri, kHttpVerbPOST) { downloadHandler = new DownloadHandlerBuffer(), body = new StringContent(postData ?? "", Encoding.UTF8, "application/x-www-form-urlencoded") };
 
         public void SetRequestHeader(string name, string value) => requestHeaders[name] = value;
         public string GetResponseHeader(string name)
@@ -81,7 +69,6 @@ namespace UnityEngine.Networking
             if (responseHeaders != null) foreach (var kv in responseHeaders) if (string.Equals(kv.Key, name, StringComparison.OrdinalIgnoreCase)) return kv.Value;
             return null;
         }
-        public Dictionary<string, string> GetResponseHeaders() => responseHeaders;
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
@@ -144,22 +131,9 @@ namespace UnityEngine.Networking
 
     public class DownloadHandlerTexture : DownloadHandler
     {
-        Texture2D tex;
-        public DownloadHandlerTexture() { }
-        public DownloadHandlerTexture(bool readable) { }
-        public Texture2D texture => tex ?? (tex = Load());
-        Texture2D Load()
-        {
-            var t = new Texture2D(2, 2);
-            if (data != null) ImageConversion.LoadImage(t, data);
-            return t;
-        }
-        public static Texture2D GetContent(UnityWebRequest www) => (www.downloadHandler as DownloadHandlerTexture)?.texture;
     }
 
     public static class UnityWebRequestTexture
     {
-        public static UnityWebRequest GetTexture(string uri) => new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET) { downloadHandler = new DownloadHandlerTexture() };
-        public static UnityWebRequest GetTexture(string uri, bool nonReadable) => GetTexture(uri);
     }
 }
