@@ -2748,7 +2748,7 @@ public class Interface2 : MonoBehaviour {
         // Leaving a solo game: the scene objects are destroyed and time and audio are restored
         // before the main menu takes over.
         if (GUI.Button(new Rect(this.left, this.top, 318f, 50f), Memory._TEXTES[292], this.menuStyle)) {
-            GameObject death = GameObject.Find("/CamDead");
+            GameObject death = GameObject.Find("/CameraDead(Clone)");
             if (death) {
                 Destroy(death);
             }

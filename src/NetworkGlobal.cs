@@ -120,7 +120,7 @@ public class NetworkGlobal : MonoBehaviourPunCallbacks {
 			var J = Global.ScoreBoard[i];
 			if (J != null && J.transform) UnityEngine.Object.Destroy(J.transform.gameObject);
 		}
-		GameObject g = GameObject.Find("/CamDead");
+		GameObject g = GameObject.Find("/CameraDead(Clone)");
 		if (g) UnityEngine.Object.Destroy(g);
 		g = GameObject.Find("/TonneauCasse");
 		if (g) UnityEngine.Object.Destroy(g);

@@ -229,9 +229,14 @@ public class NetworkTests
     public void LeavingAndRejoiningThenTheMasterLeavingPassesTheRoom()
     {
         using var second = HanzoCreatesAndSakuraJoins();
+        // Leaving while dead: the death camera goes too.
+        FPSParams me = Memory.PlayerOrigine.GetComponent<FPSParams>();
+        Play.Until(() => Time.time > me.TimeRespawn + 3);
+        me.RemovePtsVie(1000, me.gameObject, "Tonneau");
         Press(KeyCode.Escape);
         Play.Click(T(292));
         Play.Until(() => Memory.CurrentPage == Page.Network && PhotonNetwork.NetworkClientState == ClientState.JoinedLobby && !Memory.PlayerOrigine && Play.Has(T(299)));
+        Assert.Empty(Object.FindObjectsOfType<SmoothFollow>());
         // Rejoining: the other player's copy passes the duplicate check against a fresh scoreboard.
         Play.Click(T(242));
         Play.Until(() => Memory.PlayerOrigine && Object.FindObjectsOfType<FPSParams>().Length == 2 && Other.isInstantiate && Memory.NumJoueur == 2);

@@ -343,6 +343,9 @@ public class SoloTests
         Assert.Equal(Page.None, Memory.CurrentPage);
         Assert.Equal(1, Time.timeScale);
 
+        // Quitting while dead: the death camera goes too.
+        Play.Until(() => Time.time > me.TimeRespawn + 3);
+        me.RemovePtsVie(1000, me.gameObject, "Tonneau");
         Press("menu");
         Play.Click(Memory._TEXTES[292]);
         Play.Wait(0.1f);
@@ -350,6 +353,7 @@ public class SoloTests
         Assert.True(Memory.Menu.activeSelf);
         Assert.Null(GameObject.FindWithTag("Player"));
         Assert.Empty(GameObject.FindGameObjectsWithTag("Ennemy"));
+        Assert.Empty(Object.FindObjectsOfType<SmoothFollow>());
         Play.Click(Memory._TEXTES[261]);
         Assert.True(Play.Has(Memory._TEXTES[267]));
     }
