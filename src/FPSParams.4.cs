@@ -513,6 +513,7 @@ public partial class FPSParams  : MonoBehaviour
 			else
 			{
 				NoMoreFire(10);
+				marcherMurActif = false;
 			}
 		}
 		else

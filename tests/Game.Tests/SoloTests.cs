@@ -189,6 +189,13 @@ public class SoloTests
         Assert.Equal(150, RenderSettings.fogStartDistance);
         Assert.DoesNotContain(effects.transform.Cast<Transform>(), c => c.name.EndsWith("(Clone)"));
         Assert.True(Cure.deObfuscate(me.marcherMur) > 0);
+
+        // Refused for want of chakra, it stays off and free to use once chakra is back.
+        me.RemoveChakra(me.chakraActuel - 5);
+        Press("wallwalk");
+        me.AddChakra(75);
+        Press("wallwalk");
+        Assert.True(me.marcherMurActif);
     }
 
     [Fact]
