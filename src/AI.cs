@@ -414,8 +414,8 @@ public class AI : MonoBehaviour{
                     navmeshCurrentProx_ = (new Vector2(thisTransform.position.x, thisTransform.position.z) - new Vector2(navmeshPositions[navmeshCurrent].x, navmeshPositions[navmeshCurrent].z)).magnitude;
                     // The bot moves to the next corner once it is within navmeshProx horizontally,
                     // or, outside the tutorial, once its distance stops changing by more than 0.01
-                    // between steps.
-                    if (navmeshCurrentProx_ < navmeshProx || (!isMapTutoriel && Mathf.Abs(navmeshCurrentProx_ - navmeshLastProx_) < 0.01f)){
+                    // between steps while it walks forward (not while it turns on the spot).
+                    if (navmeshCurrentProx_ < navmeshProx || (!isMapTutoriel && FPSParams.keyFront == 1 && Mathf.Abs(navmeshCurrentProx_ - navmeshLastProx_) < 0.01f)){
                         navmeshCurrent++;
                         navmeshCurrentProx_ = 0;
                     }

@@ -189,10 +189,16 @@ public class CombatTests
         Assert.NotEqual("", ai.login);
         Assert.Equal(me.classeFinal[1], ai.classeFinal[2]);
 
-        ai.DoTeleport(me.transform.position + me.transform.forward * 12);
+        // Hit in the back while it faces 0° 30 m off, beyond its throwing range: it turns round and closes in to fire.
+        Play.StillEnemy();
+        ai.DoTeleport(me.transform.position + Vector3.forward * 30);
+        ai.AddTick(0f, 0f, 0f, 0f, 0f, Time.time);
+        Play.Wait(2);
+        ai.GetComponent<AI>().enabled = true;
         float xp = (float)System.Convert.ToDouble(Cure.decryptAES(Memory.xp));
         ai.RemovePtsVie(1, me.gameObject, "Kunai");
         Play.Until(() => ai.keyFire1 == 1, 30);
+        ai.DoTeleport(me.transform.position + me.transform.forward * 12);
         Play.Until(() => me.vieActuelle < me.vieFinal, 60);
 
         Vector3 home = ai.GetComponent<AI>().initPosition;
