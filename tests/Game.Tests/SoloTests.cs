@@ -187,6 +187,13 @@ public class SoloTests
         Assert.Equal(150, RenderSettings.fogStartDistance);
         Assert.DoesNotContain(effects.transform.Cast<Transform>(), c => c.name.EndsWith("(Clone)"));
         Assert.True(Cure.deObfuscate(me.marcherMur) > 0);
+
+        // Refused for want of chakra, it stays off and free to use once chakra is back.
+        me.RemoveChakra(me.chakraActuel - 5);
+        Press("wallwalk");
+        me.AddChakra(75);
+        Press("wallwalk");
+        Assert.True(me.marcherMurActif);
     }
 
     [Fact]
@@ -341,6 +348,9 @@ public class SoloTests
         Assert.Equal(Page.None, Memory.CurrentPage);
         Assert.Equal(1, Time.timeScale);
 
+        // Quitting while dead: the death camera goes too.
+        Play.Until(() => Time.time > me.TimeRespawn + 3);
+        me.RemovePtsVie(1000, me.gameObject, "Tonneau");
         Press("menu");
         Play.Click(Memory._TEXTES[292]);
         Play.Wait(0.1f);
@@ -348,6 +358,7 @@ public class SoloTests
         Assert.True(Memory.Menu.activeSelf);
         Assert.Null(GameObject.FindWithTag("Player"));
         Assert.Empty(GameObject.FindGameObjectsWithTag("Ennemy"));
+        Assert.Empty(Object.FindObjectsOfType<SmoothFollow>());
         Play.Click(Memory._TEXTES[261]);
         Assert.True(Play.Has(Memory._TEXTES[267]));
     }
