@@ -71,8 +71,8 @@ public class NetworkGlobal : MonoBehaviourPunCallbacks {
 		if (Memory.debug) Debug.Log("OnMasterClientSwitched");
 		if (PhotonNetwork.IsMasterClient) {
 			if (Global.isSpectateur) {
-			    if (PhotonNetwork.InRoom) LeftRoom();
-			    else PhotonNetwork.LeaveRoom(true);
+			    if (PhotonNetwork.InRoom) PhotonNetwork.LeaveRoom(true);
+			    else LeftRoom();
 			} else StartCoroutine(SpawnSpecial());
 		} else TimeToSpawnSpecial = 0;
 	}

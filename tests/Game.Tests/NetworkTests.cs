@@ -223,6 +223,10 @@ public class NetworkTests
         Play.Wait(0.2f);
         Assert.True(Play.Has(T(421)) && Play.Has("[Kiri] sakura") && Play.Has("[Kumo] hanzo"));
         EngineHooks.KeyUp(KeyCode.Tab);
+
+        // The only player leaves: the spectator, made master, leaves the room too.
+        second.Send("key Escape", "click Quit to the menu", "wait 2");
+        second.Until(() => PhotonNetwork.NetworkClientState == ClientState.JoinedLobby && Memory.CurrentPage == Page.Network);
     }
 
     [Fact]
