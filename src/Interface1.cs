@@ -2683,6 +2683,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		if ((Memory.partie == 1) || (Memory.partie == 4)) {
 			Memory.groupe = (short)((PhotonNetwork.CurrentRoom.PlayerCount % 2) + 1);
 		}
+		NetworkGlobal.UpdatePlayerData();
 
 		string[] dataForSpawn = null;
 		int[] dataForSpawn2 = null;

@@ -16,14 +16,26 @@ public class ModesTests
     static bool Chat(string text) => Memory.ListChat.Any(c => c != null && c.t.Contains(text));
 
     /// <summary>sakura creates a room of the game type labelled T[type] (after the form's extra clicks); hanzo joins it.</summary>
-    static SecondPlayer Room(int type, params string[] form)
+    static SecondPlayer Room(int type, params string[] form) => Room(null, type, form);
+
+    /// <summary>The same after an earlier room of both (its second game given), which both leave first.</summary>
+    static SecondPlayer Room(SecondPlayer earlier, int type, params string[] form)
     {
-        Play.ToMainMenu();
-        Play.Click(T(261));
-        Play.Click(T(268));
+        if (earlier == null)
+        {
+            Play.ToMainMenu();
+            Play.Click(T(261));
+            Play.Click(T(268));
+        }
+        else
+        {
+            Play.Run("key Escape");
+            Play.Click(T(292));
+        }
         Play.Until(() => PhotonNetwork.NetworkClientState == Photon.Realtime.ClientState.JoinedLobby && Play.Has(T(238)));
         Play.Click(T(238));
-        if (type != 217)
+        Play.Until(() => Play.Has(T(234)));
+        if (!Play.Has(T(type)))
         {
             Play.Click(T(217));
             Play.Click(T(type));
@@ -31,9 +43,12 @@ public class ModesTests
         foreach (string click in form) Play.Click(click);
         Play.Click(T(234));
         Play.Until(() => PhotonNetwork.InRoom && Memory.PlayerOrigine && Me.isInstantiate);
-        var second = new SecondPlayer();
-        second.Send("wait 2", "type #0 hanzo", "type #1 shuriken", "click Connexion", "wait 3", "click Skip", "wait 2",
-            "click Play", "click Online game", "wait 3", "click Join", "wait 4", "screen");
+        var second = earlier ?? new SecondPlayer();
+        if (earlier == null)
+            second.Send("wait 2", "type #0 hanzo", "type #1 shuriken", "click Connexion", "wait 3", "click Skip", "wait 2", "click Play", "click Online game");
+        else
+            second.Send("key Escape", "click Quit to the menu");
+        second.Send("wait 3", "click Join", "wait 4", "screen");
         second.Expect("ninja ");
         Play.Until(() => Memory.NumJoueur >= 2 && Other.isInstantiate && Time.time > Math.Max(Me.TimeRespawn, Other.TimeRespawn) + 3);
         return second;
@@ -88,10 +103,12 @@ public class ModesTests
     public void TeamsAreSetOnJoiningColouredAndSwitchedAndTeammatesCannotHurt()
     {
         Play.Start();
-        using var second = Room(218);
+        using var first = Room(217);
+        var second = Room(first, 218);
         FPSParams me = Me, hanzo = Other;
-        // The first in is team 2 (blue), the second team 1 (red): enemies, whose hits count.
+        // The first in is team 2 (blue), the second team 1 (red): enemies, whose hits count; so also after an earlier room.
         Assert.Equal(2, Memory.groupe);
+        Assert.Equal(2, me.groupe);
         Play.Until(() => hanzo.groupe == 1);
         Assert.Equal(Color.red, hanzo.LoginMesh.GetComponent<Renderer>().material.color);
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == T(285).Replace("##TEAM##", T(281).ToLower()));
