@@ -509,6 +509,12 @@ public static class Memory
 		LevelLoading = 0;
 		Map = null;
 		NumJoueur = 0; // a new game starts with an empty scoreboard (LeftRoom only destroys the rows' objects)
+		Base01 = Base02 = null; // and, as a freshly loaded map, with no flag and bases not yet set up
+		foreach (CTFBase b in UnityEngine.Object.FindObjectsOfType<CTFBase>(true))
+		{
+			UnityEngine.Object.Destroy(b.drapeau);
+			b.groupe = 0;
+		}
 		GameObject cible;
 		if ((!isSolo || carte != 0) && !(cartes.TryGetValue(carte, out cible) && cible))
 		{

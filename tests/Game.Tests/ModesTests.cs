@@ -245,6 +245,17 @@ public class ModesTests
         Play.Until(() => !me.isControllable);
         Sees(second, "The blue team wins");
         Play.Until(() => Memory.CurrentPage == Page.None && Memory.NumCapture02 == 0, 600);
+
+        // Next, a room on another map: it has its own bases and flags, and a capture counts there.
+        Room(second, 396, T(479), T(481));
+        me = Me;
+        mine = Memory.Base02;
+        theirs = Memory.Base01;
+        Play.Until(() => mine.drapeauTransform && theirs.drapeauTransform);
+        Touch(me, theirs.drapeauTransform.position + Vector3.up);
+        Play.Until(() => theirs.drapeauJoueur == me.thisJoueurCompteur);
+        Touch(me, mine.drapeauTransform.position + Vector3.up);
+        Play.Until(() => Memory.NumCapture02 == 1);
     }
 
     [Fact]
