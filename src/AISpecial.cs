@@ -174,8 +174,7 @@ public class AISpecial : MonoBehaviourPun, IPunObservable, IPunInstantiateMagicC
         }
     }
     /// <summary>
-    /// Writes and reads only the position into p; the received value is stored and not applied to
-    /// the transform here.
+    /// Writes only the position; the master moves the boss, the other clients put it where it is received.
     /// </summary>
     void IPunObservable.OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
     {
@@ -186,7 +185,7 @@ public class AISpecial : MonoBehaviourPun, IPunObservable, IPunInstantiateMagicC
         }
         else if (stream.IsReading)
         {
-            p = (Vector3)stream.ReceiveNext();
+            thisTransform.position = p = (Vector3)stream.ReceiveNext();
         }
     }
     public virtual void WakeUpStupid()

@@ -445,6 +445,7 @@ public partial class FPSParams : MonoBehaviour
 
         FPSParams FPSOrigine = origine.GetComponent("FPSParams") as FPSParams; // Mettre ses param' si P en ligne.
         if (!FPSOrigine) return; // Si P pas en ligne.
+        float damageRecu = damage; // A hit replayed by RPC comes with the damage the attacker's game worked out.
 
         // Hits from the same team are dropped, except self-inflicted ones such as an own barrel,
         // which still go through.
@@ -582,6 +583,9 @@ public partial class FPSParams : MonoBehaviour
             RemoveChakra((int)(damage * 2));
             ChakraVie(); // On enlève chakra vie
         }
+
+        if (AISpecial && network) // The boss takes that damage as it is on every game, so its life is one.
+            damage = damageRecu;
 
         if (damage <= 0)
             return;
@@ -816,7 +820,7 @@ public partial class FPSParams : MonoBehaviour
                             StartCoroutine(AISpecial.Dy());
                         }
                     }
-                    else if (playerInit && isMine && !FPSOrigine.isMine)
+                    else if (playerInit && isMine && !FPSOrigine.isMine && !FPSOrigine.AISpecial)
                     {
                         // Utilisation du sauvegarder en ligne
                         if (Cure.deObfuscate(niveau) > Cure.deObfuscate(FPSOrigine.niveau))

@@ -85,6 +85,13 @@ public class ModesTests
         Assert.Fail($"the second game does not show {text}:\n" + string.Join("\n", last));
     }
 
+    /// <summary>The position in a screen line "... at (x, y, z), ...".</summary>
+    static Vector3 At(string line)
+    {
+        float[] v = line.Substring(line.IndexOf(" at (") + 5).Split(')')[0].Split(", ").Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+        return new Vector3(v[0], v[1], v[2]);
+    }
+
     [Fact]
     public void FreeForAllHasNoTeamsSoEveryHitCounts()
     {
@@ -287,15 +294,23 @@ public class ModesTests
             Assert.True(boss.GetComponent<PhotonView>().IsMine);
             Sees(second, "boss ");
 
-            // Brought near hanzo, sakura far away, it attacks hanzo; beside it, sakura is hit too.
+            // Brought near hanzo (where his game shows it too), sakura far away, it attacks hanzo; beside it, sakura is
+            // killed too, which gives her nothing.
             GoTo(me, new Vector3(300, 1, 300));
             GoTo(boss, Other.transform.position + new Vector3(10, 0, 0));
+            Sees(second, "the boss where it is here", l => l.Contains("boss ") && Vector3.Distance(At(l), boss.transform.position) < 2);
             Sees(second, "a life below 400", l => l.Contains("TexteVie") && !l.Contains("\"400/400\""));
+            double xp = Xp;
             GoTo(me, boss.transform.position + new Vector3(5, 0, 0));
-            Play.Until(() => me.vieActuelle < me.vieFinal, 20);
+            Play.Until(() => me.alreadyDied, 20);
+            Assert.Equal(xp, Xp);
+
+            // A hit leaves it one life on both games.
+            boss.RemovePtsVie(30, me.gameObject, "Kunai");
+            Sees(second, "the boss's life here", l => l.Contains("boss ") && l.EndsWith(", life " + boss.vieActuelle));
 
             // Killed by sakura: 1500 xp, gone from every game, the next one scheduled.
-            double xp = Xp;
+            xp = Xp;
             boss.RemovePtsVie(100000, me.gameObject, "Kunai");
             Play.Until(() => Chat("Aaaaargh"));
             Assert.Equal(xp + 1500, Xp);
