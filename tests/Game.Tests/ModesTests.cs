@@ -16,14 +16,26 @@ public class ModesTests
     static bool Chat(string text) => Memory.ListChat.Any(c => c != null && c.t.Contains(text));
 
     /// <summary>sakura creates a room of the game type labelled T[type] (after the form's extra clicks); hanzo joins it.</summary>
-    static SecondPlayer Room(int type, params string[] form)
+    static SecondPlayer Room(int type, params string[] form) => Room(null, type, form);
+
+    /// <summary>The same after an earlier room of both (its second game given), which both leave first.</summary>
+    static SecondPlayer Room(SecondPlayer earlier, int type, params string[] form)
     {
-        Play.ToMainMenu();
-        Play.Click(T(261));
-        Play.Click(T(268));
+        if (earlier == null)
+        {
+            Play.ToMainMenu();
+            Play.Click(T(261));
+            Play.Click(T(268));
+        }
+        else
+        {
+            Play.Run("key Escape");
+            Play.Click(T(292));
+        }
         Play.Until(() => PhotonNetwork.NetworkClientState == Photon.Realtime.ClientState.JoinedLobby && Play.Has(T(238)));
         Play.Click(T(238));
-        if (type != 217)
+        Play.Until(() => Play.Has(T(234)));
+        if (!Play.Has(T(type)))
         {
             Play.Click(T(217));
             Play.Click(T(type));
@@ -31,9 +43,12 @@ public class ModesTests
         foreach (string click in form) Play.Click(click);
         Play.Click(T(234));
         Play.Until(() => PhotonNetwork.InRoom && Memory.PlayerOrigine && Me.isInstantiate);
-        var second = new SecondPlayer();
-        second.Send("wait 2", "type #0 hanzo", "type #1 shuriken", "click Connexion", "wait 3", "click Skip", "wait 2",
-            "click Play", "click Online game", "wait 3", "click Join", "wait 4", "screen");
+        var second = earlier ?? new SecondPlayer();
+        if (earlier == null)
+            second.Send("wait 2", "type #0 hanzo", "type #1 shuriken", "click Connexion", "wait 3", "click Skip", "wait 2", "click Play", "click Online game");
+        else
+            second.Send("key Escape", "click Quit to the menu");
+        second.Send("wait 3", "click Join", "wait 4", "screen");
         second.Expect("ninja ");
         Play.Until(() => Memory.NumJoueur >= 2 && Other.isInstantiate && Time.time > Math.Max(Me.TimeRespawn, Other.TimeRespawn) + 3);
         return second;
@@ -70,6 +85,13 @@ public class ModesTests
         Assert.Fail($"the second game does not show {text}:\n" + string.Join("\n", last));
     }
 
+    /// <summary>The position in a screen line "... at (x, y, z), ...".</summary>
+    static Vector3 At(string line)
+    {
+        float[] v = line.Substring(line.IndexOf(" at (") + 5).Split(')')[0].Split(", ").Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+        return new Vector3(v[0], v[1], v[2]);
+    }
+
     [Fact]
     public void FreeForAllHasNoTeamsSoEveryHitCounts()
     {
@@ -88,10 +110,12 @@ public class ModesTests
     public void TeamsAreSetOnJoiningColouredAndSwitchedAndTeammatesCannotHurt()
     {
         Play.Start();
-        using var second = Room(218);
+        using var first = Room(217);
+        var second = Room(first, 218);
         FPSParams me = Me, hanzo = Other;
-        // The first in is team 2 (blue), the second team 1 (red): enemies, whose hits count.
+        // The first in is team 2 (blue), the second team 1 (red): enemies, whose hits count; so also after an earlier room.
         Assert.Equal(2, Memory.groupe);
+        Assert.Equal(2, me.groupe);
         Play.Until(() => hanzo.groupe == 1);
         Assert.Equal(Color.red, hanzo.LoginMesh.GetComponent<Renderer>().material.color);
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == T(285).Replace("##TEAM##", T(281).ToLower()));
@@ -228,6 +252,17 @@ public class ModesTests
         Play.Until(() => !me.isControllable);
         Sees(second, "The blue team wins");
         Play.Until(() => Memory.CurrentPage == Page.None && Memory.NumCapture02 == 0, 600);
+
+        // Next, a room on another map: it has its own bases and flags, and a capture counts there.
+        Room(second, 396, T(479), T(481));
+        me = Me;
+        mine = Memory.Base02;
+        theirs = Memory.Base01;
+        Play.Until(() => mine.drapeauTransform && theirs.drapeauTransform);
+        Touch(me, theirs.drapeauTransform.position + Vector3.up);
+        Play.Until(() => theirs.drapeauJoueur == me.thisJoueurCompteur);
+        Touch(me, mine.drapeauTransform.position + Vector3.up);
+        Play.Until(() => Memory.NumCapture02 == 1);
     }
 
     [Fact]
@@ -259,15 +294,23 @@ public class ModesTests
             Assert.True(boss.GetComponent<PhotonView>().IsMine);
             Sees(second, "boss ");
 
-            // Brought near hanzo, sakura far away, it attacks hanzo; beside it, sakura is hit too.
+            // Brought near hanzo (where his game shows it too), sakura far away, it attacks hanzo; beside it, sakura is
+            // killed too, which gives her nothing.
             GoTo(me, new Vector3(300, 1, 300));
             GoTo(boss, Other.transform.position + new Vector3(10, 0, 0));
+            Sees(second, "the boss where it is here", l => l.Contains("boss ") && Vector3.Distance(At(l), boss.transform.position) < 2);
             Sees(second, "a life below 400", l => l.Contains("TexteVie") && !l.Contains("\"400/400\""));
+            double xp = Xp;
             GoTo(me, boss.transform.position + new Vector3(5, 0, 0));
-            Play.Until(() => me.vieActuelle < me.vieFinal, 20);
+            Play.Until(() => me.alreadyDied, 20);
+            Assert.Equal(xp, Xp);
+
+            // A hit leaves it one life on both games.
+            boss.RemovePtsVie(30, me.gameObject, "Kunai");
+            Sees(second, "the boss's life here", l => l.Contains("boss ") && l.EndsWith(", life " + boss.vieActuelle));
 
             // Killed by sakura: 1500 xp, gone from every game, the next one scheduled.
-            double xp = Xp;
+            xp = Xp;
             boss.RemovePtsVie(100000, me.gameObject, "Kunai");
             Play.Until(() => Chat("Aaaaargh"));
             Assert.Equal(xp + 1500, Xp);
