@@ -292,11 +292,11 @@ public class CombatTests
         Transform fish = Map.Find("Fish/0"), animal = Map.Find("Animaux/0");
         Vector3 fishAt = fish.position, animalAt = animal.position;
         Play.Until(() => animal.position != animalAt, 20);
+        Assert.True(animal.GetComponent<Animation>().IsPlaying("walk") || animal.GetComponent<Animation>().IsPlaying("run"));
         Assert.Equal(fishAt, fish.position);
         GoTo(me, new Vector3(140, -8, 140));
         Assert.True(me.transform.position.y < Memory.WaterLevel);
         Assert.NotEqual(fishAt, fish.position);
-        Assert.True(animal.GetComponent<Animation>().IsPlaying("walk") || animal.GetComponent<Animation>().IsPlaying("run"));
 
         AudioSource baston = Memory.PlayerOrigine.transform.Find("Musique/Baston").GetComponent<AudioSource>();
         AudioSource calm = Memory.PlayerOrigine.transform.Find("Musique/Ambiance").GetComponent<AudioSource>();
