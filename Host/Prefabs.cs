@@ -20,7 +20,7 @@ public static class Prefabs
     static string Player(string extra) => "tag=Player AudioListener FPSWalker " + Fighter(extra
         + " FPSParams.ani=Main+Camera/ninja FPSParams.myNinja=Main+Camera/ninja/bras FPSParams.A_sort1=$Sort1"
         + string.Concat("kunai kunaiExplo sort shuriken epee kusanagi fumaa fumigene makibishi".Split(' ').Select(a => $" FPSParams.A_{a}=$Held")))
-        + " | Main Camera: y=0.8 Camera vp_FPCamera UnderwaterEffects UnderwaterEffects.underWater=$Blank | Main Camera/Interface: Interface2 Interface2.GUIElement=$GUIElement"
+        + " | Main Camera: y=0.8 tag=MainCamera Camera vp_FPCamera UnderwaterEffects UnderwaterEffects.underWater=$Blank | Main Camera/Interface: Interface2 Interface2.GUIElement=$GUIElement"
         + " | Main Camera/ninja: " + Clips + " | Main Camera/ninja/bras: SkinnedMeshRenderer | Main Camera/EpeeCollider: Sword TrailRenderer Sword.blood=$Blank"
         + " | Main Camera/ninja/Bone_brasD/Bone_avbrasD/Bone_mainD/Bone_majeurD01: | Main Camera/ninja/Bone_brasG/Bone_avbrasG/Bone_mainG/Bone_majeurG01:"
         + " | Musique: Son | Musique/Ambiance, Musique/Baston, Musique/Gong: AudioSource";
@@ -46,7 +46,7 @@ public static class Prefabs
         ["Jutsu/Phoenix"] = "Phoenix Rigidbody SphereCollider MeshRenderer | crowfire: Animation(idle) MeshRenderer | boule: ParticleSystem MeshRenderer",
         ["Jutsu/Vague"] = "Vague | Vague: VagueTrigger BoxCollider trigger",
         ["Jutsu/Pieux"] = "Pieux MeshRenderer Pieux.pieu=$Pic",
-        ["Jutsu/Tornade"] = "Tornade CapsuleCollider trigger ParticleSystem AudioSource",
+        ["Jutsu/Tornade"] = "Tornade CapsuleCollider trigger CapsuleCollider.radius=3 CapsuleCollider.height=10 ParticleSystem AudioSource",
         ["Jutsu/Kusanagi"] = "Kusanagi Rigidbody BoxCollider trigger MeshRenderer | shockwave: MeshRenderer",
         ["Jutsu/AcierRenforce"] = "AcierRenforce | fx: MeshRenderer",
         ["Jutsu/ChakraVie"] = "ChakraVie ParticleSystem",
@@ -54,10 +54,10 @@ public static class Prefabs
         ["Jutsu/TransformationAqueuse"] = "ParticleSystem",
         ["Jutsu/ProtectionBL"] = "StopProtectionBL MeshRenderer",
         ["Jutsu/Teleportation"] = " | effect: Teleportation MeshRenderer",
-        ["Jutsu/Raijin"] = "KamiRaijin XffectComponent AudioSource SphereCollider trigger",
-        ["Jutsu/Sarutahiko"] = "KamiSarutahiko XffectComponent AudioSource SphereCollider trigger",
-        ["Jutsu/Susanoo"] = "KamiSusanoo XffectComponent AudioSource SphereCollider trigger",
-        ["Jutsu/Kagutsuchi"] = "KamiKagutsuchi XffectComponent AudioSource SphereCollider trigger",
+        ["Jutsu/Raijin"] = "KamiRaijin XffectComponent AudioSource SphereCollider trigger SphereCollider.radius=1",
+        ["Jutsu/Sarutahiko"] = "KamiSarutahiko XffectComponent AudioSource SphereCollider trigger SphereCollider.radius=1",
+        ["Jutsu/Susanoo"] = "KamiSusanoo XffectComponent AudioSource SphereCollider trigger SphereCollider.radius=1",
+        ["Jutsu/Kagutsuchi"] = "KamiKagutsuchi XffectComponent AudioSource SphereCollider trigger SphereCollider.radius=1",
         ["Jutsu/Fujin"] = "KamiFujin AudioSource | sphere: | fog, fog1: ParticleSystem",
         ["Particule/Fumee"] = "Smoke ParticleSystem Smoke.thisEmitter=.",
         ["Particule/LevelUp"] = "ParticleSystem",
@@ -77,11 +77,11 @@ public static class Prefabs
         ["Ninja/FirstPersonController"] = Player(""),
         ["Ninja/FirstPersonControllerNetwork"] = Player("PhotonView NetworkInit NetworkInit.soundSuccess=$Blank"),
         ["Ninja/Ennemy"] = "tag=Ennemy AI " + Fighter(""),
-        ["Ninja/EnnemySpecial"] = "tag=Ennemy PhotonView AISpecial ParticleSystem " + Fighter("NetworkInit NetworkInit.soundSuccess=$Blank") + " | ParticleEmiter: ParticleSystem",
+        ["Ninja/EnnemySpecial"] = "tag=Ennemy PhotonView AISpecial ParticleSystem " + Fighter("NetworkInit NetworkInit.soundSuccess=$Blank") + " | ParticleEmiter: ParticleSystem | Main Camera:",
         ["Ninja/ninjaRagdollH"] = "Ragdoll Ragdoll.bonus=$Dropmunition1,$Dropvie,$Dropmunition3,$Dropmunition4,$Dropmunition5,$Dropchakra,$Dropmunition2 | ninjaRag: SkinnedMeshRenderer | Master_C: Rigidbody Rigidbody.mass=60 SphereCollider | Master_C/Hanche_C: | fx: ParticleSystem",
         ["Ninja/ninjaRagdollF"] = "Ragdoll Ragdoll.bonus=$Dropmunition1,$Dropvie,$Dropmunition3,$Dropmunition4,$Dropmunition5,$Dropchakra,$Dropmunition2 | ninjaRag: SkinnedMeshRenderer | Master_C: Rigidbody Rigidbody.mass=60 SphereCollider | Master_C/Hanche_C: | fx: ParticleSystem",
-        ["Ninja/CameraDead"] = "Camera SmoothFollow AudioListener",
-        ["Ninja/FlyCam"] = "PhotonView ExtendedFlycam AudioListener ExtendedFlycam.MainCamera=Main+Camera | Main Camera: Camera vp_FPCamera | Main Camera/Interface: Interface2 Interface2.GUIElement=$GUIElement"
+        ["Ninja/CameraDead"] = "tag=MainCamera Camera SmoothFollow AudioListener",
+        ["Ninja/FlyCam"] = "PhotonView ExtendedFlycam AudioListener ExtendedFlycam.MainCamera=Main+Camera | Main Camera: tag=MainCamera Camera vp_FPCamera | Main Camera/Interface: Interface2 Interface2.GUIElement=$GUIElement"
             + " | Musique: Son | Musique/Ambiance, Musique/Baston, Musique/Gong: AudioSource",
         ["Utils/Minimap"] = "Minimap Camera",
         ["Utils/MinimapOther"] = "Curseur MeshRenderer",

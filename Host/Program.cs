@@ -101,7 +101,7 @@ public static class Host
                 foreach (UnityEngine.UI.Text t in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().Where(t => t.enabled && t.text != ""))
                     Console.WriteLine($"  HUD {t.name} \"{t.text}\"");
                 foreach (UnityEngine.UI.Image i in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Image>().Where(i => i.enabled && i.name.StartsWith("Barre")))
-                    Console.WriteLine($"  HUD {i.name} {i.fillAmount:0.00}");
+                    Console.WriteLine($"  HUD {i.name} width {i.GetComponent<RectTransform>().sizeDelta.x:0}/96");
                 return true;
             case "click":
                 int n = 0, hash = arg.LastIndexOf(" #");

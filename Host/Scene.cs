@@ -25,6 +25,12 @@ public static class Scene
         Prefabs.Get("Utils/Parchemin").GetComponent<SphereCollider>().radius = 2;
         Prefabs.Get("Utils/Parchemin").GetComponent<Parchemin>().Mask = Blank.Scenery;
         foreach (string flag in new[] { "Utils/Sashi01", "Utils/Sashi02" }) Prefabs.Get(flag).GetComponent<BoxCollider>().size = new Vector3(3, 6, 3);
+        // The ultimates' art: a wave 12 wide reaching the ground from 6 above it, spikes 6 wide and 6 tall (their length is
+        // their z, up once raised) that pave the grid's 6 m cells, a tornado standing on the ground.
+        Prefabs.Get("Jutsu/Vague").transform.Find("Vague").GetComponent<BoxCollider>().size = new Vector3(12, 12, 2);
+        Prefabs.Get("$Pic").GetComponent<BoxCollider>().center = new Vector3(0, 0, 3);
+        Prefabs.Get("$Pic").GetComponent<BoxCollider>().size = new Vector3(6, 6, 6);
+        Prefabs.Get("Jutsu/Tornade").GetComponent<CapsuleCollider>().center = new Vector3(0, 5, 0);
         EngineHooks.BeginLoad();
         GameObject rig = Root("IntroRig", "IntroPivot: Animation(intro:30) | IntroPivot/Camera: Camera AudioListener Interface0 | Sol: layer=8 BoxCollider"
             + " | Ninja: IntroCaractere Rigidbody CapsuleCollider Animation(course)");
@@ -55,7 +61,7 @@ public static class Scene
     }
 
     /// <summary>A flat 1000 x 1000 map centred on the origin, water 5 below the ground (a pond north-east), spawn points around the centre,
-    /// a barrel and two portals (the tutorial's six signs stand in a line from the first spawn point).</summary>
+    /// a barrel and two portals (the tutorial's six signs stand in a line from the first spawn point, its enemy beyond them).</summary>
     static GameObject NewMap(string name)
     {
         GameObject map = Root(name, Map);
@@ -74,6 +80,9 @@ public static class Scene
         t.Find("Tonneau").position = new Vector3(10, 1, 10);
         t.Find("Portals/A").position = new Vector3(-40, 1, 0);
         t.Find("Portals/B").position = new Vector3(40, 1, 0);
+        // Each portal faces away from the other, so a player comes out walking away from the one he entered.
+        t.Find("Portals/A").rotation = Quaternion.Euler(0, -90, 0);
+        t.Find("Portals/B").rotation = Quaternion.Euler(0, 90, 0);
         // The relic's sign zones: the game scales them by (0.444, 0.444, 1.649) x (1 + 0.15 x players), about 26 units wide.
         foreach (BoxCollider zone in t.Find("pancartesParchemin").GetComponentsInChildren<BoxCollider>()) zone.size = new Vector3(45, 45, 12);
         // Missions north of the centre, the race's checkpoints in a line beyond them, crates in a row to the south.
@@ -101,6 +110,7 @@ public static class Scene
         t.Find("Animaux/0").position = new Vector3(-80, 0, -80);
         t.Find("Animaux/1").position = new Vector3(80, 0, -80);
         if (name == "MapTutoriel")
+        {
             for (int i = 1; i <= 6; i++)
             {
                 GameObject sign = Prefabs.Node(map, "Panneaux/" + i);
@@ -108,6 +118,9 @@ public static class Scene
                 sign.transform.position = new Vector3(0, 1, 30 + 12 * i);
                 sign.GetComponent<BoxCollider>().size = new Vector3(6, 4, 6);
             }
+            // The enemy ninja the last sign speaks of, beyond it.
+            Object.Instantiate(Prefabs.Get("Ninja/Ennemy"), new Vector3(0, 1, 120), Quaternion.identity, t).name = "Ennemy";
+        }
         foreach (string group in new[] { "Respawns", "RespawnsPancartes", "pancartes", "pancartesParchemin", "pancartesSashimono" })
         {
             Transform g = t.Find(group);

@@ -91,7 +91,7 @@ public class JutsuTests
     [Fact]
     public void DeflagrationHurtsAndPushesTheFightersAroundThenShrinksAway()
     {
-        FPSParams p = Solo(), ia = Enemy(p, 1.2f);
+        FPSParams p = Solo(), ia = Enemy(p, 4);
         int chakra = Chakra(p);
         float vie = Vie(ia), own = Vie(p);
         Vector3 at = ia.transform.position;
@@ -260,33 +260,37 @@ public class JutsuTests
     {
         FPSParams p = Solo();
         Transform a = GameObject.Find("MapSolo").transform.Find("Portals/A"), b = GameObject.Find("MapSolo").transform.Find("Portals/B");
-        p.DoMove(a.position - Vector3.forward * 2);
+        // Walking from between them into A, the player comes out of B walking on, away from A.
+        p.DoMove(a.position + Vector3.right * 3);
+        p.GetComponent<FPSWalker>().DoRotation(-90);
         EngineHooks.KeyDown(KeyCode.Z);
         Play.Until(() => Vector3.Distance(p.transform.position, b.position) < 10, 3);
-        EngineHooks.KeyUp(KeyCode.Z);
         Assert.Equal(b.GetComponent<Portal>().positionFinal.x, p.transform.position.x, 0);
+        Play.Wait(0.5f);
+        EngineHooks.KeyUp(KeyCode.Z);
+        Assert.True(p.transform.position.x > b.GetComponent<Portal>().positionFinal.x + 2);
     }
 
-    /// <summary>Selects the technique of that key, then stands the enemy where the aim marker falls (plus an offset ahead).</summary>
-    static FPSParams AimAtEnemy(FPSParams p, string key, float beyond = 0)
+    /// <summary>Selects the technique of that key, then stands the enemy where the aim marker falls (plus offsets ahead and aside).</summary>
+    static FPSParams AimAtEnemy(FPSParams p, string key, float beyond = 0, float aside = 0)
     {
         FPSParams ia = Enemy(p, 30);
         Play.Run("key " + key);
         Play.Wait(0.3f);
         Assert.NotEqual(Vector3.zero, p.cibleFind);
-        ia.DoMove(p.cibleFind + Vector3.up * 0.8f + p.transform.forward * beyond);
+        ia.DoMove(p.cibleFind + Vector3.up * 0.8f + p.transform.forward * beyond + p.transform.right * aside);
         Play.Wait(0.1f);
         return ia;
     }
 
     [Theory]
-    [InlineData("kaen", "flamme", "Phoenix", 0f)]
-    [InlineData("mizu", "vague", "Vague", 3f)]
-    [InlineData("iwao", "rocher", "Pieux", 5f)]
-    [InlineData("kaze", "tornade", "Tornade", 0f)]
-    public void UltimateSpendsTheFullRageGaugeAndStrikesAtTheAimPoint(string login, string password, string ultimate, float beyond)
+    [InlineData("kaen", "flamme", "Phoenix", 0f, 4f)]
+    [InlineData("mizu", "vague", "Vague", 3f, 3f)]
+    [InlineData("iwao", "rocher", "Pieux", 5f, 2f)]
+    [InlineData("kaze", "tornade", "Tornade", 0f, 2f)]
+    public void UltimateSpendsTheFullRageGaugeAndStrikesAtTheAimPoint(string login, string password, string ultimate, float beyond, float aside)
     {
-        FPSParams p = Solo(login, password), ia = AimAtEnemy(p, "W", beyond);
+        FPSParams p = Solo(login, password), ia = AimAtEnemy(p, "W", beyond, aside);
         Assert.Equal(ultimate, p.ArmeActuelle);
         // Without a full rage gauge it is refused.
         Play.Run("key Mouse0");
@@ -313,7 +317,7 @@ public class JutsuTests
     public void KamiZoneGivesItsEffectToWhoEntersAndTakesItBackOnLeaving(string login, string password, string kami)
     {
         // Sarutahiko slows the enemies inside; the others help the caster and allies.
-        FPSParams p = Solo(login, password), ia = kami == "Sarutahiko" ? AimAtEnemy(p, "B") : Enemy(p, 30), who = kami == "Sarutahiko" ? ia : p;
+        FPSParams p = Solo(login, password), ia = kami == "Sarutahiko" ? AimAtEnemy(p, "B", 2) : Enemy(p, 30), who = kami == "Sarutahiko" ? ia : p;
         if (who == p) Play.Run("key B");
         Play.Wait(0.3f);
         Assert.Equal(kami, p.ArmeActuelle);
@@ -323,20 +327,20 @@ public class JutsuTests
         Jutsu j = kami switch { "Raijin" => p.kamiRaijinFinal, "Sarutahiko" => p.kamiSarutahikoFinal, "Susanoo" => p.kamiSusanooFinal, _ => p.kamiKagutsuchiFinal };
         Paid(p, chakra, j.chakra);
         Kami zone = Object.FindObjectsOfType<Kami>().Single();
-        Vector3 at = zone.transform.position;
+        Vector3 at = zone.transform.position, inside = at + Vector3.up * 0.8f + p.transform.forward * 2;
         Assert.True(Vector3.Distance(at, p.cibleFind) < 1);
         bool Has() => kami switch
         {
             "Raijin" => who.kamiRaijinActif, "Sarutahiko" => who.kamiSarutahikoActif, "Susanoo" => who.kamiSusanooActif, _ => who.kamiKagutsuchiActif
         };
-        if (who == p) { Assert.False(ia.kamiRaijinActif || ia.kamiSusanooActif || ia.kamiKagutsuchiActif); p.DoMove(at + Vector3.up * 0.8f); }
+        if (who == p) { Assert.False(ia.kamiRaijinActif || ia.kamiSusanooActif || ia.kamiKagutsuchiActif); p.DoMove(inside); }
         else Assert.False(p.kamiSarutahikoActif);
-        Play.Wait(0.2f);
-        Assert.True(Has());
+        // The zone grows for 0.9 s.
+        Play.Until(Has, 1);
         who.DoMove(home);
         Play.Wait(0.2f);
         Assert.False(Has());
-        who.DoMove(at + Vector3.up * 0.8f);
+        who.DoMove(inside);
         Play.Wait(0.2f);
         Assert.True(Has());
         // It ends at its time and takes the effect back.

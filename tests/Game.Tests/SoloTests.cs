@@ -66,7 +66,8 @@ public class SoloTests
         FPSParams me = StartSolo(true);
         Assert.True(Memory.isSolo);
         Assert.Equal(4, Memory.carte);
-        Assert.Empty(GameObject.FindGameObjectsWithTag("Ennemy"));
+        // The map's own enemy ninja, which the last sign speaks of.
+        Assert.True(Assert.Single(GameObject.FindGameObjectsWithTag("Ennemy")).GetComponent<AI>().isMission);
         Assert.False(Memory.Menu.activeSelf);
         Panneau[] signs = Object.FindObjectsOfType<Panneau>().OrderBy(p => p.Numero).ToArray();
         Assert.Equal(6, signs.Length);
