@@ -118,8 +118,8 @@ public static class Scene
                 sign.transform.position = new Vector3(0, 1, 30 + 12 * i);
                 sign.GetComponent<BoxCollider>().size = new Vector3(6, 4, 6);
             }
-            // The enemy ninja the last sign speaks of, beyond it.
-            Object.Instantiate(Prefabs.Get("Ninja/Ennemy"), new Vector3(0, 1, 120), Quaternion.identity, t).name = "Ennemy";
+            // The enemy ninja the last sign speaks of, beyond it (AI takes its id from the number in its name).
+            Object.Instantiate(Prefabs.Get("Ninja/Ennemy"), new Vector3(0, 1, 120), Quaternion.identity, t).name = "IA0";
         }
         foreach (string group in new[] { "Respawns", "RespawnsPancartes", "pancartes", "pancartesParchemin", "pancartesSashimono" })
         {

@@ -66,8 +66,9 @@ public class SoloTests
         FPSParams me = StartSolo(true);
         Assert.True(Memory.isSolo);
         Assert.Equal(4, Memory.carte);
-        // The map's own enemy ninja, which the last sign speaks of.
-        Assert.True(Assert.Single(GameObject.FindGameObjectsWithTag("Ennemy")).GetComponent<AI>().isMission);
+        // The map's own enemy ninja, which the last sign speaks of, ready to fight.
+        FPSParams ia = Assert.Single(GameObject.FindGameObjectsWithTag("Ennemy")).GetComponent<FPSParams>();
+        Play.Until(() => ia.isInstantiate, 2);
         Assert.False(Memory.Menu.activeSelf);
         Panneau[] signs = Object.FindObjectsOfType<Panneau>().OrderBy(p => p.Numero).ToArray();
         Assert.Equal(6, signs.Length);
