@@ -97,6 +97,8 @@ public class CombatTests
         SmoothFollow cam = Object.FindObjectsOfType<SmoothFollow>().Single();
         Assert.Same(ai.transform, cam.target);
         Assert.False(Memory.MainCamera.enabled);
+        // The death camera is the main camera now (the tutorial's signs look for it).
+        Assert.Same(cam.GetComponent<Camera>(), Camera.main);
 
         Play.Wait(5.5f);
         Bonus drop = Object.FindObjectsOfType<Bonus>().Single(b => b.spawnFromNMI);
