@@ -141,7 +141,8 @@ public static class Play
     public static Interface1 ToMainMenu(string login = "sakura", string password = "cerisier")
     {
         Login(login, password);
-        Until(() => Memory.CurrentPage == Page.Intro && Has(Memory._TEXTES[313]));
+        // A person skips the intro after the avatar the login asked for has come (the game's HUD shows it).
+        Until(() => Memory.CurrentPage == Page.Intro && Has(Memory._TEXTES[313]) && Memory.avatar);
         Click(Memory._TEXTES[313]);
         Until(() => Memory.Interface1 && Memory.Interface1.isActiveAndEnabled && Has(Memory._TEXTES[255]));
         return Memory.Interface1;
