@@ -295,14 +295,16 @@ public class ModesTests
             Sees(second, "boss ");
 
             // Brought near hanzo (where his game shows it too), sakura far away, it attacks hanzo; beside it, sakura is
-            // killed too, which gives her nothing.
+            // hurt too, and killed by it, which gives her nothing.
             GoTo(me, new Vector3(300, 1, 300));
             GoTo(boss, Other.transform.position + new Vector3(10, 0, 0));
             Sees(second, "the boss where it is here", l => l.Contains("boss ") && Vector3.Distance(At(l), boss.transform.position) < 2);
             Sees(second, "a life below 400", l => l.Contains("TexteVie") && !l.Contains("\"400/400\""));
-            double xp = Xp;
             GoTo(me, boss.transform.position + new Vector3(5, 0, 0));
-            Play.Until(() => me.alreadyDied, 20);
+            Play.Until(() => me.vieActuelle < me.vieFinal, 20);
+            double xp = Xp;
+            Play.Until(() => { me.RemovePtsVie(50, boss.gameObject, "Kunai"); return me.alreadyDied; }, 20);
+            Play.Wait(2);
             Assert.Equal(xp, Xp);
 
             // A hit leaves it one life on both games.
