@@ -279,10 +279,7 @@ public class ModesTests
         }
         File.WriteAllLines(Path.Combine(data, "server.txt"), File.ReadAllLines(Path.Combine(data, "server.txt")).Select(l => l.StartsWith("special=") ? "special=8" : l));
         var server = new GameServer();
-        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
+        int port = Play.FreePort();
         server.Start(port, data);
         try
         {

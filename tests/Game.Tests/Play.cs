@@ -17,7 +17,7 @@ public static class Play
     static GameServer server;
     static RelayServer relay;
 
-    static int FreePort()
+    public static int FreePort()
     {
         var l = new TcpListener(IPAddress.Loopback, 0);
         l.Start();
