@@ -31,6 +31,9 @@ public static class Scene
         Prefabs.Get("$Pic").GetComponent<BoxCollider>().center = new Vector3(0, 0, 3);
         Prefabs.Get("$Pic").GetComponent<BoxCollider>().size = new Vector3(6, 6, 6);
         Prefabs.Get("Jutsu/Tornade").GetComponent<CapsuleCollider>().center = new Vector3(0, 5, 0);
+        // The project's layer collision settings: the tutorial's signs (layer 9) meet the fighters (layer 16) only.
+        for (int layer = 0; layer < 32; layer++)
+            if (layer != 16) Physics.IgnoreLayerCollision(9, layer);
         EngineHooks.BeginLoad();
         GameObject rig = Root("IntroRig", "IntroPivot: Animation(intro:30) | IntroPivot/Camera: Camera AudioListener Interface0 | Sol: layer=8 BoxCollider"
             + " | Ninja: IntroCaractere Rigidbody CapsuleCollider Animation(course)");
@@ -80,8 +83,8 @@ public static class Scene
         t.Find("Tonneau").position = new Vector3(10, 1, 10);
         t.Find("Portals/A").position = new Vector3(-40, 1, 0);
         t.Find("Portals/B").position = new Vector3(40, 1, 0);
-        // Each portal faces away from the other, so a player comes out walking away from the one he entered.
-        t.Find("Portals/A").rotation = Quaternion.Euler(0, -90, 0);
+        // The portals stand at right angles (A faces north, B east): Portal turns the player by the angle between them,
+        // so who walks into either one's front comes out of the other walking away from it.
         t.Find("Portals/B").rotation = Quaternion.Euler(0, 90, 0);
         // The relic's sign zones: the game scales them by (0.444, 0.444, 1.649) x (1 + 0.15 x players), about 26 units wide.
         foreach (BoxCollider zone in t.Find("pancartesParchemin").GetComponentsInChildren<BoxCollider>()) zone.size = new Vector3(45, 45, 12);
@@ -114,7 +117,7 @@ public static class Scene
             for (int i = 1; i <= 6; i++)
             {
                 GameObject sign = Prefabs.Node(map, "Panneaux/" + i);
-                Prefabs.Build(sign, $"Panneau BoxCollider trigger Panneau.Numero={i} | indicateur: Indicateur");
+                Prefabs.Build(sign, $"layer=9 Panneau BoxCollider trigger Panneau.Numero={i} | indicateur: Indicateur");
                 sign.transform.position = new Vector3(0, 1, 30 + 12 * i);
                 sign.GetComponent<BoxCollider>().size = new Vector3(6, 4, 6);
             }

@@ -2629,6 +2629,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 			
 			Memory.ParcheminOrigine = (GameObject)Instantiate (Memory.Parchemin, spawns [UnityEngine.Random.Range (0, spawns.Length - 1)], Quaternion.identity);
 			Memory.ParcheminOrigine.transform.parent = Memory.Map.transform;
+			Memory.parcheminTimer = Memory.parcheminStayTimer = -1; // nobody has held the new room's scroll yet
 		}
 		
 		if (Memory.partie == 4) {

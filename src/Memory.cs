@@ -495,13 +495,16 @@ public static class Memory
 
 	// ---- Level
 
-	static Dictionary<int, GameObject> cartes = new Dictionary<int, GameObject>();
+	/// <summary>The maps as the scene holds them, by the file name of their url ("" for MapSolo); each game plays a copy.</summary>
+	static Dictionary<string, GameObject> cartes = new Dictionary<string, GameObject>();
 
 	/// <summary>
-	/// Makes the map of Memory.carte the only active map: MapSolo for solo carte 0, otherwise the
-	/// root holding a Game named after mapS[carte] (file name of the url). Its Game.Initialize
-	/// then sets Map, Respawns and the terrain and clears LoadingLevel; the water level is the
-	/// height of the map's first object named "Water...", or -1000 when there is none.
+	/// Makes a newly loaded copy of the map of Memory.carte the only active map, as Unity loads a
+	/// level: of MapSolo for solo carte 0 (Memory.MapSolo is then that copy), otherwise of the
+	/// root holding a Game named after mapS[carte] (file name of the url). The copies of earlier
+	/// games, with all they left on them, are destroyed, but for MapSolo's, which the intro shows.
+	/// Its Game.Initialize then sets Map, Respawns and the terrain and clears LoadingLevel; the
+	/// water level is the height of the map's first object named "Water...", or -1000 when there is none.
 	/// </summary>
 	public static IEnumerator LoadLevel()
 	{
@@ -509,24 +512,25 @@ public static class Memory
 		LevelLoading = 0;
 		Map = null;
 		NumJoueur = 0; // a new game starts with an empty scoreboard (LeftRoom only destroys the rows' objects)
-		Base01 = Base02 = null; // and, as a freshly loaded map, with no flag and bases not yet set up
-		foreach (CTFBase b in UnityEngine.Object.FindObjectsOfType<CTFBase>(true))
+		if (!(cartes.TryGetValue("", out GameObject modele) && modele))
 		{
-			UnityEngine.Object.Destroy(b.drapeau);
-			b.groupe = 0;
-		}
-		GameObject cible;
-		if ((!isSolo || carte != 0) && !(cartes.TryGetValue(carte, out cible) && cible))
-		{
-			string nom = mapS != null && carte < mapS.Length ? Path.GetFileNameWithoutExtension(mapS[carte]) : "";
+			cartes.Clear();
 			foreach (Game g in UnityEngine.Object.FindObjectsOfType<Game>(true))
-				if (g.gameObject.name == nom)
-					cartes[carte] = g.gameObject;
+				cartes[g.gameObject == MapSolo ? "" : g.gameObject.name] = g.gameObject;
 		}
-		if (isSolo && carte == 0 || !cartes.TryGetValue(carte, out cible) || !cible)
-			cible = MapSolo;
+		string nom = isSolo && carte == 0 || mapS == null || carte >= mapS.Length ? "" : Path.GetFileNameWithoutExtension(mapS[carte]);
+		if (!cartes.TryGetValue(nom, out modele))
+			modele = cartes[nom = ""];
 		foreach (Game g in UnityEngine.Object.FindObjectsOfType<Game>(true))
+		{
 			g.gameObject.SetActive(false);
+			if (!cartes.ContainsValue(g.gameObject) && (g.gameObject != MapSolo || nom == ""))
+				UnityEngine.Object.Destroy(g.gameObject);
+		}
+		GameObject cible = UnityEngine.Object.Instantiate(modele);
+		cible.name = modele.name;
+		if (nom == "")
+			MapSolo = cible;
 		WaterLevel = -1000;
 		foreach (Transform t in cible.GetComponentsInChildren<Transform>(true))
 			if (t.name.StartsWith("Water"))

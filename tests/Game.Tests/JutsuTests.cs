@@ -256,19 +256,24 @@ public class JutsuTests
     }
 
     [Fact]
-    public void WalkingIntoAPortalComesOutOfTheOther()
+    public void WalkingIntoEitherPortalsFrontComesOutOfTheOtherOnceWalkingAwayFromIt()
     {
         FPSParams p = Solo();
-        Transform a = GameObject.Find("MapSolo").transform.Find("Portals/A"), b = GameObject.Find("MapSolo").transform.Find("Portals/B");
-        // Walking from between them into A, the player comes out of B walking on, away from A.
-        p.DoMove(a.position + Vector3.right * 3);
-        p.GetComponent<FPSWalker>().DoRotation(-90);
-        EngineHooks.KeyDown(KeyCode.Z);
-        Play.Until(() => Vector3.Distance(p.transform.position, b.position) < 10, 3);
-        Assert.Equal(b.GetComponent<Portal>().positionFinal.x, p.transform.position.x, 0);
-        Play.Wait(0.5f);
-        EngineHooks.KeyUp(KeyCode.Z);
-        Assert.True(p.transform.position.x > b.GetComponent<Portal>().positionFinal.x + 2);
+        Transform map = GameObject.Find("MapSolo").transform;
+        Portal a = map.Find("Portals/A").GetComponent<Portal>(), b = map.Find("Portals/B").GetComponent<Portal>();
+        foreach (var (from, to) in new[] { (a, b), (b, a) })
+        {
+            // From 3 in front of one portal, facing it, forward held for a second.
+            p.DoMove(from.transform.position + from.transform.forward * 3);
+            Play.Wait(0.1f);
+            p.GetComponent<FPSWalker>().DoRotation(Mathf.DeltaAngle(p.transform.eulerAngles.y, from.transform.eulerAngles.y + 180));
+            EngineHooks.KeyDown(KeyCode.Z);
+            Play.Until(() => Vector3.Distance(p.transform.position, to.transform.position) < 10, 3);
+            Assert.Equal(0, Vector3.Distance(to.positionFinal, p.transform.position), 0);
+            Play.Wait(1);
+            EngineHooks.KeyUp(KeyCode.Z);
+            Assert.True(Vector3.Dot(p.transform.position - to.positionFinal, to.transform.forward) > 4, $"{p.transform.position} after leaving {to.name}");
+        }
     }
 
     /// <summary>Selects the technique of that key, then stands the enemy where the aim marker falls (plus offsets ahead and aside).</summary>

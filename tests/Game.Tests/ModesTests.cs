@@ -193,15 +193,34 @@ public class ModesTests
         Play.Until(() => Memory.CurrentPage == Page.None && Memory.parcheminOwner == 0 && me.isControllable, 600);
         Sees(second, "The relic is free: take it!");
 
-        // Taken again, then the holder dies: it drops where it was and is free for everyone.
+        // Taken again, carried away, then the holder dies: it drops where it was and is free for everyone.
         Play.Until(() => Time.time > me.TimeRespawn + 3);
         Touch(me, Memory.ParcheminOrigine.transform.position + Vector3.right);
         Play.Until(() => Memory.parcheminOwner == Id(me));
         Sees(second, "An enemy holds the relic!");
+        GoTo(me, new Vector3(-100, 1, 100));
         me.RemovePtsVie(1000, me.gameObject, "Poison");
         Play.Until(() => Memory.parcheminOwner == 0);
         Assert.False(Memory.ParcheminOrigine.transform.IsChildOf(me.transform));
+        Vector3 dropped = Memory.ParcheminOrigine.transform.position;
         Sees(second, "The relic is free: take it!");
+
+        // A later room on the same map has only its own relic: nothing lies where the last one dropped.
+        Room(second, 220);
+        me = Me;
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<Parchemin>());
+        Touch(me, dropped);
+        Play.Wait(1);
+        Assert.Equal(0, Memory.parcheminOwner);
+
+        // Left while its holder stays in the zone: the next room starts with the relic free, its stay timer not running.
+        Touch(me, Memory.ParcheminOrigine.transform.position + Vector3.right);
+        Play.Until(() => Memory.parcheminOwner == Id(me));
+        Touch(me, Memory.parcheminPancarte.transform.position + Vector3.up);
+        Play.Until(() => Memory.parcheminStayTimer > 0);
+        Room(second, 220);
+        Assert.Equal(-1, Memory.parcheminStayTimer);
+        Assert.NotEqual(Page.ScoreBoard, Memory.CurrentPage);
     }
 
     [Fact]

@@ -61,12 +61,14 @@ public class SoloTests
     [Fact]
     public void TutorialSignsShowTheirTextsLightTheNextAndTheLastSendsBackToTheMenu()
     {
-        FPSParams me = StartSolo(true);
+        // hanzo: an enemy one level below him fires at any angle.
+        FPSParams me = StartSolo(true, "hanzo", "shuriken");
         Assert.True(Memory.isSolo);
         Assert.Equal(4, Memory.carte);
         // The map's own enemy ninja, which the last sign speaks of, ready to fight.
         FPSParams ia = Assert.Single(GameObject.FindGameObjectsWithTag("Ennemy")).GetComponent<FPSParams>();
         Play.Until(() => ia.isInstantiate, 2);
+        int life = ia.vieActuelle;
         Assert.False(Memory.Menu.activeSelf);
         Panneau[] signs = Object.FindObjectsOfType<Panneau>().OrderBy(p => p.Numero).ToArray();
         Assert.Equal(6, signs.Length);
@@ -83,10 +85,16 @@ public class SoloTests
         Assert.False(signs[2].indicateur.gameObject.activeSelf);
         Assert.True(signs[3].indicateur.gameObject.activeSelf);
 
+        me.boule = Cure.obfuscate(0); // his own stock used up
         me.DoMove(signs[4].transform.position);
         Play.Wait(0.5f);
         Assert.Equal(5, Cure.deObfuscate(me.boule));
         Assert.Equal("Boule", me.ArmeActuelle);
+        // The enemy beyond the last sign fires at the player here: its weapons, passing through the last sign, set no sign off.
+        Play.Until(() => Object.FindObjectsOfType<Arme>().Any(a => a.transform.position.z < signs[5].transform.position.z - 4), 30);
+        Play.Wait(1);
+        Assert.False(Memory.Menu.activeSelf);
+        Assert.Same(me.gameObject, GameObject.FindWithTag("Player"));
 
         me.DoMove(signs[4].transform.position + Vector3.right * 10);
         Play.Wait(0.1f);
@@ -99,6 +107,16 @@ public class SoloTests
         Assert.True(Memory.Menu.activeSelf);
         Assert.Null(GameObject.FindWithTag("Player"));
         Assert.Null(GameObject.Find("/Game/GUIElement"));
+
+        // A second tutorial is played on its map as newly loaded: a new enemy, unhurt, after the new player.
+        Play.Click(Memory._TEXTES[261]);
+        Play.Click(Memory._TEXTES[266]);
+        Play.Until(() => Me && Me.isInstantiate);
+        FPSParams ia2 = Assert.Single(GameObject.FindGameObjectsWithTag("Ennemy")).GetComponent<FPSParams>();
+        Assert.NotSame(ia, ia2);
+        Assert.Equal(life, ia2.vieActuelle);
+        Play.Until(() => ia2.GetComponent<AI>().target == Me.transform.Find("Run"), 5);
+        Assert.Equal(6, Object.FindObjectsOfType<Panneau>().Length);
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: physics queries (rays, lines, sphere/capsule casts, overlaps) and the fixed-step simulation with trigger and collision messages.
+// Stand-in for the Unity engine: physics queries (rays, lines, sphere/capsule casts, overlaps) and the fixed-step simulation with trigger and collision messages and the layer collision matrix.
 using System;
 using System.Collections.Generic;
 
@@ -46,6 +46,14 @@ namespace UnityEngine
 
         static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
         static (int, int) Key(Collider a, Collider b) => a.Id < b.Id ? (a.Id, b.Id) : (b.Id, a.Id);
+        static (int, int) Layers(int a, int b) => a < b ? (a, b) : (b, a);
+        static bool Ignored(Collider a, Collider b) => ignored.Contains(Layers(a.gameObject.layer, b.gameObject.layer));
+
+        /// <summary>The layer collision matrix: bodies of two ignored layers neither touch nor send trigger or collision messages.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) ignored.Add(Layers(layer1, layer2)); else ignored.Remove(Layers(layer1, layer2));
+        }
 
         static bool Live(Collider c) => c != null && c.enabled && c.gameObject.activeInHierarchy;
 
@@ -179,7 +187,7 @@ namespace UnityEngine
                 var (amin, amax) = boxes[a];
                 foreach (var b in all)
                 {
-                    if (a == b || (!a.isTrigger && !b.isTrigger)) continue;
+                    if (a == b || (!a.isTrigger && !b.isTrigger) || Ignored(a, b)) continue;
                     var rbB = bodyOf[b];
                     if (rbB == ra || (rbB != null && b.Id < a.Id)) continue;
                     var (bmin, bmax) = boxes[b];
@@ -248,7 +256,7 @@ namespace UnityEngine
                     {
                         if (other.isTrigger || !other.enabled) continue;
                         var ob = bodyOf[other];
-                        if (ob == rb || (ob != null && ob.transform.root == root) || ignored.Contains(Key(self, other))) continue;
+                        if (ob == rb || (ob != null && ob.transform.root == root) || Ignored(self, other)) continue;
                         other.Aabb(out var omin, out var omax);
                         if (!Overlaps(smin, smax, omin, omax, Skin)) continue;
                         self.Core(out var a, out var b, out float r);
