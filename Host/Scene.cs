@@ -3,7 +3,7 @@ using UnityEngine;
 
 public static class Scene
 {
-    /// <summary>The map roots besides MapSolo, named as the game server's map urls; Memory.LoadLevel shows one.</summary>
+    /// <summary>The map roots besides MapSolo, named as the game server's map urls; Memory.LoadLevel plays a copy of one.</summary>
     public static readonly string[] Maps = { "Map01", "Map02", "Map03", "MapTutoriel" };
 
     const string Dos = "/Master_C/Hanche_C/Taille01/Taille02/Dos01/grade: MeshRenderer";

@@ -95,6 +95,7 @@ public class SoloTests
         Play.Wait(1);
         Assert.False(Memory.Menu.activeSelf);
         Assert.Same(me.gameObject, GameObject.FindWithTag("Player"));
+        Play.StillEnemy();
 
         me.DoMove(signs[4].transform.position + Vector3.right * 10);
         Play.Wait(0.1f);
