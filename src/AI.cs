@@ -228,8 +228,8 @@ public class AI : MonoBehaviour{
         // int.Parse throws if that remainder is not an integer.
         FPSParams.id = Cure.obfuscate(10000 + (float)Cure.deObfuscate(Memory.maxid) + int.Parse(this.gameObject.name.Replace("IA", "")));
             bool ok = true;
-        // The loop rerolls the name while it is empty or matches a login among the first NumJoueur
-        // scoreboard entries. Here ok=true means "try again".
+        // The loop rerolls the name while it is empty; a name matching a login among the first
+        // NumJoueur scoreboard entries is emptied again. Here ok=true means "try again".
         while (ok && this.FPSParams.login == ""){
             if (this.FPSParams.sexe == "H"){
                 // RoundToInt(value*(Length-1)) yields an index from 0 to Length-1.
@@ -246,6 +246,7 @@ public class AI : MonoBehaviour{
                 for(; !ok && i < Memory.NumJoueur ; i++){//Verifie que le login n'existe pas déjà
                     if (Memory.ScoreBoard[i].login == this.FPSParams.login){
                         ok = true;
+                        this.FPSParams.login = "";
                     }
                 }
             }

@@ -76,7 +76,6 @@ public class AISpecial : MonoBehaviourPun, IPunObservable, IPunInstantiateMagicC
         {
             yield return null;
         }
-        Memory.Interface2.AddMessage(new Chat(Memory._TEXTES[301].Replace("##LOGIN##", Memory.getLogin(FPSParams.clan, FPSParams.login)), Memory.ChatColor[2]));
         FPSParams.force = Cure.obfuscate(200);
         FPSParams.vitesse = Cure.obfuscate(200);
         FPSParams.vie = Cure.obfuscate(200);
@@ -111,6 +110,7 @@ public class AISpecial : MonoBehaviourPun, IPunObservable, IPunInstantiateMagicC
         FPSParams.xp = Cure.encryptAES(lvl.ToString());
         FPSParams.niveau = Cure.obfuscate(Calculate.GetNiveau(lvl, 16).niveau);
         FPSParams.login = Cure.toBase64("YOKAI");
+        Memory.Interface2.AddMessage(new Chat(Memory._TEXTES[301].Replace("##LOGIN##", Memory.getLogin(FPSParams.clan, FPSParams.login)), Memory.ChatColor[2]));
         FPSParams.sexe = "H";
         FPSParams.classeFinal = Calculate.GetEnnemyClasse(Memory.classe);
         FPSParams.id = Cure.obfuscate(1);

@@ -156,7 +156,7 @@ public class Game : MonoBehaviour {
 			ParticleSystem ps = lightSnow.GetComponent(typeof(ParticleSystem)) as ParticleSystem;
 			// Runs 35 simulated seconds so snow is already falling when the level appears.
 			for (int j=0; j<35; j++) {
-				ps.Simulate(1f);
+				ps.Simulate(1f, true, j == 0);
 			}
 		}
 

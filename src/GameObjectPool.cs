@@ -42,6 +42,9 @@ public class GameObjectPool {
 		
 		GameObject obj = null;
 		
+		// Entries destroyed while waiting for reuse are dropped first.
+		while(available.Count > 0 && !(available.Peek() as GameObject)) all.Remove(available.Pop());
+		
 		if(available.Count == 0)
 		{
 			// New instances start active. The init delegate runs on every spawn, new or reused,
@@ -172,7 +175,7 @@ public class GameObjectPool {
 		{
             currentObj = all[i] as GameObject;
 			
-			if(!activeOnly || currentObj.activeSelf)
+			if(currentObj && (!activeOnly || currentObj.activeSelf))
 			{
 				func.DynamicInvoke(new object[] { currentObj } );
 			}
@@ -195,7 +198,7 @@ public class GameObjectPool {
 			
             currentObj = all[i] as GameObject;
 			
-			if (currentObj.activeSelf)
+			if (currentObj && currentObj.activeSelf)
 			{
 				result.Add(currentObj);
 			}

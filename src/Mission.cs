@@ -231,11 +231,11 @@ public class Mission : MonoBehaviour {
     ennemyToKill = new GameObject[numEnnemy +1];
 
     // On créée plusieurs ennemis, selon le niveau du joueur
-    for(int i = 0; i < numEnnemy -1; i++) {
+    for(int i = 0; i < numEnnemy; i++) {
       ennemyToKill[i] = Instantiate(Memory.Ennemy, initSpawn +UnityEngine.Random.insideUnitSphere *30.0f, Quaternion.identity) as GameObject;
       ennemyToKill[i].tag = "Ennemy";
       ennemyToKill[i].name = "IA" + (Memory.NumJoueur +i).ToString();
-      (Memory.MissionObject.GetComponent("AI") as AI).isMission = true;
+      (ennemyToKill[i].GetComponent("AI") as AI).isMission = true;
 
       yield return null;
     }

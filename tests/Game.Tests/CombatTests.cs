@@ -269,6 +269,10 @@ public class CombatTests
         Play.Until(() => Memory.MissionObject && Memory.MissionObject.GetComponent<FPSParams>().isInstantiate);
         FPSParams target = Memory.MissionObject.GetComponent<FPSParams>();
         Assert.True(target.GetComponent<AI>().isMission);
+        // Her level 15 adds one more enemy, on the mission too, which goes with the target.
+        AI extra = null;
+        Play.Until(() => (extra = Object.FindObjectsOfType<AI>().FirstOrDefault(a => a.isMission && a.gameObject != Memory.MissionObject)) != null, 5);
+        Assert.Equal(2, Object.FindObjectsOfType<AI>().Count(a => a.isMission));
         Assert.Equal(hunt.login, target.login);
         Assert.True(Vector3.Distance(hunt.initSpawn, target.transform.position) <= 30);
         Play.Until(() => Time.time > target.TimeRespawn + 3);
@@ -278,6 +282,7 @@ public class CombatTests
         Assert.Null(Memory.Mission);
         Assert.Equal(kills + 1, Cure.deObfuscate(Memory.assassinnat));
         Assert.True(target == null);
+        Assert.True(extra == null);
 
         Launch(me, "MissionA");
         Play.Until(() => Memory.MissionObject);

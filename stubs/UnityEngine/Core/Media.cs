@@ -58,7 +58,7 @@ namespace UnityEngine
         public void Stop(bool withChildren) { playing = false; if (withChildren) ForChildren(p => p.playing = false); }
         public void Clear() { }
         public void Emit(int count) { }
-        public void Simulate(float t) { }
+        public void Simulate(float t, bool withChildren = true, bool restart = true) { }
         void ForChildren(Action<ParticleSystem> a) { foreach (var p in m_GO.GetComponentsInChildren<ParticleSystem>(true)) if (p != this) a(p); }
         internal override void EngineEnable() { if (m_PlayOnAwake) playing = true; }
         internal override void EngineDisable() => playing = false;
