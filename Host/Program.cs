@@ -102,6 +102,12 @@ public static class Host
                     Console.WriteLine($"  HUD {t.name} \"{t.text}\"");
                 foreach (UnityEngine.UI.Image i in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Image>().Where(i => i.enabled && i.name.StartsWith("Barre")))
                     Console.WriteLine($"  HUD {i.name} width {i.GetComponent<RectTransform>().sizeDelta.x:0}/96");
+                foreach (UnityEngine.UI.Image i in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Image>().Where(i => i.enabled && i.name == "Avatar" && i.sprite && i.sprite.texture))
+                {
+                    Texture2D t = i.sprite.texture;
+                    Color c = t.GetPixel(t.width / 2, t.height / 2);
+                    Console.WriteLine($"  HUD Avatar {t.width}x{t.height}, middle colour {c.r * 255:0},{c.g * 255:0},{c.b * 255:0}");
+                }
                 return true;
             case "click":
                 int n = 0, hash = arg.LastIndexOf(" #");

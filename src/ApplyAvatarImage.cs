@@ -25,11 +25,13 @@ public class ApplyAvatarImage : MonoBehaviour
 			anisoLevel = 0,
 			filterMode = FilterMode.Point
 		};
-        // The avatar's raw bytes are passed to LoadImage, which decodes only PNG or JPG data and
+        // The avatar is encoded to PNG for LoadImage, which decodes only PNG or JPG data and
         // resizes the 4x4 placeholder to fit.
-        ImageConversion.LoadImage(barretAvatar, Memory.avatar.GetRawTextureData());
-		barretAvatar = rotateTexture(barretAvatar, 270);
-		barretAvatar = resizeTexture(barretAvatar, 165, 80);
+        ImageConversion.LoadImage(barretAvatar, ImageConversion.EncodeToPNG(Memory.avatar));
+		Texture2D rotated = rotateTexture(barretAvatar, 270);
+		Destroy(barretAvatar);
+		barretAvatar = resizeTexture(rotated, 165, 80);
+		Destroy(rotated);
 		for (int i = 0; i < barretAvatar.width; i++)
 		{
 			for (int j = 0; j < barretAvatar.height; j++)
@@ -38,6 +40,7 @@ public class ApplyAvatarImage : MonoBehaviour
 			}
 		}
 		texture.Apply(true);
+		Destroy(barretAvatar);
 	}
 	
 	/// <summary>
@@ -108,6 +111,7 @@ public class ApplyAvatarImage : MonoBehaviour
 			}
 		}
 		result.Apply();
+		Destroy(newTex);
 		return result;
 	}
     

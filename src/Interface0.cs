@@ -153,7 +153,7 @@ public class Interface0 : MonoBehaviour
 
         Memory.Arme14 = (GameObject)Resources.Load("Arme/Fumigene", typeof(GameObject));
         Memory.Arme8Pool = new GameObjectPool(Memory.Arme14, 4);
-        Memory.Arme7Pool.PrePopulate(5);
+        Memory.Arme8Pool.PrePopulate(5);
 
         Memory.Arme15 = (GameObject)Resources.Load("Jutsu/Kusanagi", typeof(GameObject));
         Memory.Arme9Pool = new GameObjectPool(Memory.Arme15, 4);
@@ -339,10 +339,11 @@ public class Interface0 : MonoBehaviour
             GUI.skin = skin;
         }
 
-        // Alpha moves one unit per second of scaled time, since fadeSpeed is 1. While the intro
-        // runs at timeScale 0.7, a full fade takes about 1 / 0.7 ≈ 1.43 real seconds. Clamp01
-        // keeps alpha exactly within 0..1.
-        alpha += fadeDir * fadeSpeed * Time.deltaTime;
+        // Alpha moves one unit per second of scaled time, since fadeSpeed is 1, once a frame (on
+        // its repaint). While the intro runs at timeScale 0.7, a full fade takes about 1 / 0.7 ≈
+        // 1.43 real seconds. Clamp01 keeps alpha exactly within 0..1.
+        if (Event.current.type == EventType.Repaint)
+            alpha += fadeDir * fadeSpeed * Time.deltaTime;
         alpha = Mathf.Clamp01(alpha);
 
         GUI.skin.label.normal.textColor = Color.black;
@@ -464,7 +465,7 @@ public class Interface0 : MonoBehaviour
 
         // The area is centered and 740 wide. Language buttons are 180 wide and pinned to its right
         // edge (x = 560), stacked 36 px apart.
-        GUILayout.BeginArea(new Rect((maxWidth - w) / 2, 30 , w, Memory.classeLevel.Count * 36));
+        GUILayout.BeginArea(new Rect((maxWidth - w) / 2, 30 , w, Memory.langues.Count * 36));
         for (i = 0; i < Memory.langues.Count; i++)
         {
             s = Memory.langues[i];
@@ -1431,7 +1432,7 @@ public class Interface0 : MonoBehaviour
                         iNiveau = int.Parse(multishoot.ChildNodes.Item(i).Attributes["niveau"].Value);
                         iVal1 = float.Parse(multishoot.ChildNodes.Item(i).Attributes["speed"].Value.Replace("a", Cure.Separator));
                         iVal3 = float.Parse(multishoot.ChildNodes.Item(i).Attributes["last"].Value.Replace("a", Cure.Separator));
-                        iChakra = int.Parse(acierR.ChildNodes.Item(i).Attributes["chakra"].Value);
+                        iChakra = int.Parse(multishoot.ChildNodes.Item(i).Attributes["chakra"].Value);
 
                         iJutsu = new Jutsu();
 

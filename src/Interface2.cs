@@ -744,7 +744,13 @@ public class Interface2 : MonoBehaviour {
                     builtTex.SetPixels(this.PictoConfig[updateName].pictoRage.GetPixels(0, 0, (int)this.widthPicto, picotHeight));
                     builtTex.Apply(false);
                     this.Pictos[updateName].pictoRage.GetComponent<RectTransform>().sizeDelta = new Vector2(this.widthPicto, picotHeight);
+                    // The texture and sprite of the last call are released.
+                    Sprite oldRage = this.Pictos[updateName].pictoRage.sprite;
                     this.Pictos[updateName].pictoRage.sprite = builtTex.ToSprite();
+                    if (oldRage) {
+                        Destroy(oldRage.texture);
+                        Destroy(oldRage);
+                    }
                 } else {
                     this.Pictos[updateName].pictoRage.enabled = false;
                 }
@@ -1234,7 +1240,7 @@ public class Interface2 : MonoBehaviour {
             this.ResetCible();
         } else {
             this.screenPos = Memory.MainCamera.WorldToViewportPoint(cibleFind);
-            if (this.screenPos.z > 0 && this.screenPos.y > 0 && this.screenPos.y < Screen.height) {
+            if (this.screenPos.z > 0 && this.screenPos.x > 0 && this.screenPos.x < 1 && this.screenPos.y > 0 && this.screenPos.y < 1) {
                 RectTransform rect = this.cibleGUI.GetComponent<RectTransform>();
                 rect.anchorMin = Vector2.Lerp(rect.anchorMin, (Vector2)this.screenPos, Time.deltaTime * 12.0f);
                 rect.anchorMax = Vector2.Lerp(rect.anchorMax, (Vector2)this.screenPos, Time.deltaTime * 12.0f);
@@ -1894,7 +1900,7 @@ public class Interface2 : MonoBehaviour {
         GUI.Label(new Rect(this.left, this.top, 318f, 50f), Memory._TEXTES[320], this.titreStyle);
         this.top += 50;
         //Scroll
-        this.scrollInputPosition3 = GUI.BeginScrollView(new Rect(this.left, this.top, 318f, 230f), this.scrollInputPosition3, new Rect(0f, 0f, 165f, (35 + 1) * (Memory.NumJoueur - 1)), this.hScrollbarStyle, this.vScrollbarStyle);
+        this.scrollInputPosition3 = GUI.BeginScrollView(new Rect(this.left, this.top, 318f, 230f), this.scrollInputPosition3, new Rect(0f, 0f, 165f, (18 + 36) * (Memory.NumJoueur - 1)), this.hScrollbarStyle, this.vScrollbarStyle);
         this.top = 0;
         this.left = 0;
         for (i = 0; i < Memory.NumJoueur; i++) {

@@ -289,8 +289,7 @@ public static class Memory
 	}
 
 	/// <summary>
-	/// The avatar keeps the downloaded PNG bytes as its raw data, for ApplyAvatarImage's LoadImage;
-	/// without one a blank texture stands in.
+	/// The avatar is the downloaded PNG decoded; without one a blank texture stands in.
 	/// </summary>
 	public static IEnumerator LoadAvatar(string url)
 	{
@@ -298,7 +297,7 @@ public static class Memory
 		yield return Request.loadRequest(www);
 		Texture2D t = new Texture2D(2, 2);
 		if (Ok(www))
-			t.LoadRawTextureData(www.downloadHandler.data);
+			ImageConversion.LoadImage(t, www.downloadHandler.data);
 		www.Dispose();
 		avatar = t;
 	}

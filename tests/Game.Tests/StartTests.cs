@@ -16,7 +16,20 @@ public class StartTests
         Assert.Equal("356", Memory.classe);
         Assert.True(Memory.classeLevel.Count >= 5);
         Assert.True(Memory.MapSolo.activeSelf);
+        // Multishoot costs the chakra of its own rows of the tables (3 a level).
+        Assert.All(Memory.multishootLevel.Skip(1), j => Assert.Equal(3, j.chakra));
+
+        // The avatar the server sends (one blue) is decoded, and ApplyAvatarImage pastes it onto a copy of its texture.
+        Play.Until(() => Memory.avatar);
+        Assert.Equal("40,60,120", Rgb(Memory.avatar.GetPixel(8, 8)));
+        var sign = new GameObject("Sign").AddComponent<MeshRenderer>();
+        sign.material.mainTexture = new Texture2D(256, 256);
+        sign.gameObject.AddComponent<ApplyAvatarImage>();
+        Play.Until(() => Rgb(((Texture2D)sign.material.mainTexture).GetPixel(150, 115)) == "40,60,120", 5);
+        Assert.Equal("255,255,255", Rgb(((Texture2D)sign.material.mainTexture).GetPixel(20, 20)));
     }
+
+    static string Rgb(Color c) => $"{c.r * 255:0},{c.g * 255:0},{c.b * 255:0}";
 
     [Fact]
     public void WrongPasswordIsRefusedAndTheFormComesBack()
