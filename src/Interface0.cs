@@ -343,7 +343,9 @@ public class Interface0 : MonoBehaviour
         // its repaint). While the intro runs at timeScale 0.7, a full fade takes about 1 / 0.7 ≈
         // 1.43 real seconds. Clamp01 keeps alpha exactly within 0..1.
         if (Event.current.type == EventType.Repaint)
+        {
             alpha += fadeDir * fadeSpeed * Time.deltaTime;
+        }
         alpha = Mathf.Clamp01(alpha);
 
         GUI.skin.label.normal.textColor = Color.black;
