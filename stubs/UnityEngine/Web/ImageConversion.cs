@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: PNG loading (8-bit grey, RGB or RGBA, not interlaced) and encoding (a plain RGBA PNG of the texture's pixels).
+// Stand-in for the Unity engine: PNG loading (decoded by the BigGustave package) and encoding (a plain RGBA PNG of the texture's pixels).
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -13,46 +13,16 @@ namespace UnityEngine
         public static bool LoadImage(this Texture2D tex, byte[] data, bool markNonReadable)
         {
             if (tex == null || data == null || data.Length < 24 || data[0] != 0x89 || data[1] != (byte)'P' || data[2] != (byte)'N' || data[3] != (byte)'G') return false;
-            int w = BigEndian(data, 16), h = BigEndian(data, 20), depth = data[24], n = data[25] switch { 0 => 1, 2 => 3, 4 => 2, 6 => 4, _ => 0 };
-            if (depth != 8 || n == 0 || data[28] != 0) return false;
-            // The IDAT chunks joined make one zlib stream of rows, each led by its filter type.
-            var idat = new MemoryStream();
-            for (int i = 8; i + 8 <= data.Length; i += 12 + BigEndian(data, i))
-                if (Encoding.ASCII.GetString(data, i + 4, 4) == "IDAT") idat.Write(data, i + 8, BigEndian(data, i));
-            idat.Position = 0;
-            var raw = new MemoryStream();
-            using (var z = new ZLibStream(idat, CompressionMode.Decompress)) z.CopyTo(raw);
-            byte[] r = raw.ToArray();
-            int stride = w * n;
-            if (r.Length < h * (stride + 1)) return false;
-            var row = new byte[stride];
-            var prev = new byte[stride];
-            tex.width = w;
-            tex.height = h;
-            for (int y = 0; y < h; y++)
-            {
-                int f = r[y * (stride + 1)];
-                for (int x = 0; x < stride; x++)
+            // BigGustave decodes the PNG; its rows run from the top, the texture's from the bottom.
+            BigGustave.Png png = BigGustave.Png.Open(data);
+            tex.width = png.Width;
+            tex.height = png.Height;
+            for (int y = 0; y < png.Height; y++)
+                for (int x = 0; x < png.Width; x++)
                 {
-                    int a = x >= n ? row[x - n] : 0, b = prev[x], c = x >= n ? prev[x - n] : 0, p = a + b - c;
-                    int pred = f switch
-                    {
-                        1 => a, 2 => b, 3 => (a + b) / 2,
-                        4 => Math.Abs(p - a) <= Math.Abs(p - b) && Math.Abs(p - a) <= Math.Abs(p - c) ? a : Math.Abs(p - b) <= Math.Abs(p - c) ? b : c,
-                        _ => 0
-                    };
-                    row[x] = (byte)(r[y * (stride + 1) + 1 + x] + pred);
+                    BigGustave.Pixel p = png.GetPixel(x, y);
+                    tex.SetPixel(x, png.Height - 1 - y, new Color(p.R / 255f, p.G / 255f, p.B / 255f, p.A / 255f));
                 }
-                // PNG rows run from the top, the texture's from the bottom.
-                for (int x = 0; x < w; x++)
-                {
-                    int i = x * n;
-                    tex.SetPixel(x, h - 1 - y, n < 3
-                        ? new Color(row[i] / 255f, row[i] / 255f, row[i] / 255f, n == 2 ? row[i + 1] / 255f : 1)
-                        : new Color(row[i] / 255f, row[i + 1] / 255f, row[i + 2] / 255f, n == 4 ? row[i + 3] / 255f : 1));
-                }
-                (prev, row) = (row, prev);
-            }
             return true;
         }
 
