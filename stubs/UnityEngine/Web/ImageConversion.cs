@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: PNG loading (size from the header) and encoding (a plain RGBA PNG of the texture's pixels).
+// Stand-in for the Unity engine: PNG loading (decoded by the BigGustave package) and encoding (a plain RGBA PNG of the texture's pixels).
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -13,15 +13,21 @@ namespace UnityEngine
         public static bool LoadImage(this Texture2D tex, byte[] data, bool markNonReadable)
         {
             if (tex == null || data == null || data.Length < 24 || data[0] != 0x89 || data[1] != (byte)'P' || data[2] != (byte)'N' || data[3] != (byte)'G') return false;
-            tex.width = BigEndian(data, 16);
-            tex.height = BigEndian(data, 20);
-            tex.pngData = data;
+            // BigGustave decodes the PNG; its rows run from the top, the texture's from the bottom.
+            BigGustave.Png png = BigGustave.Png.Open(data);
+            tex.width = png.Width;
+            tex.height = png.Height;
+            for (int y = 0; y < png.Height; y++)
+                for (int x = 0; x < png.Width; x++)
+                {
+                    BigGustave.Pixel p = png.GetPixel(x, y);
+                    tex.SetPixel(x, png.Height - 1 - y, new Color(p.R / 255f, p.G / 255f, p.B / 255f, p.A / 255f));
+                }
             return true;
         }
 
         public static byte[] EncodeToPNG(this Texture2D tex)
         {
-            if (tex.pngData != null) return tex.pngData;
             int w = Math.Max(1, tex.width), h = Math.Max(1, tex.height);
             var raw = new MemoryStream();
             using (var z = new ZLibStream(raw, CompressionLevel.Fastest, true))
