@@ -81,6 +81,8 @@ public static class Scene
         t.Find("MiniMap").position = new Vector3(0, 100, 0); // the top view; a spectator's fly camera stays 5 below it
         t.Find("AutoKill").position = new Vector3(0, 10, 0);
         t.Find("Tonneau").position = new Vector3(10, 1, 10);
+        // A barrel 3 tall, so the ground ray Tonneau casts from 1.3 above its centre starts inside it.
+        t.Find("Tonneau").GetComponent<BoxCollider>().size = new Vector3(1, 3, 1);
         t.Find("Portals/A").position = new Vector3(-40, 1, 0);
         t.Find("Portals/B").position = new Vector3(40, 1, 0);
         // The portals stand at right angles (A faces north, B east): Portal turns the player by the angle between them,

@@ -138,14 +138,14 @@ public class Boule : MonoBehaviour {
 			foreach (Vector3 t in colliderTest) {
 				// Network play first tests layer bit 16 (value 65536), which is the layer that
 				// DoDamage treats as players.
-				if (Physics.Linecast(oldPos, thisTransform.position, out hit, 65536, UnityEngine.QueryTriggerInteraction.Ignore)) {
+				if (Physics.Linecast(oldPos + t, thisTransform.position + t, out hit, 65536, UnityEngine.QueryTriggerInteraction.Ignore)) {
 					ok = true;
 					break;
 				}
 			}
 			if (!ok) {
 				foreach (Vector3 t in colliderTest) {
-					if (Physics.Linecast(oldPos, thisTransform.position, out hit, layermaskReseau, UnityEngine.QueryTriggerInteraction.Ignore)) {
+					if (Physics.Linecast(oldPos + t, thisTransform.position + t, out hit, layermaskReseau, UnityEngine.QueryTriggerInteraction.Ignore)) {
 						ok = true;
 						break;
 					}

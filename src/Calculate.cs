@@ -110,7 +110,7 @@ public class Calculate : MonoBehaviour
         // Reached only past every tier's upper bound, or when the table has two rows or fewer, in
         // which case force0 is still row 0. force0 is then either the last row or the row the loop
         // stopped on.
-        if (force > force0.val2)
+        if (force > force0.niveau)
         {
             force0 = Memory.forceLevel[Memory.forceLevel.Count - 1];
         }
@@ -141,7 +141,7 @@ public class Calculate : MonoBehaviour
             }
         }
         // Same exit rule as GetForce. vit0 is either the last row or the row the loop stopped on.
-        if (vitesse > vit0.val2)
+        if (vitesse > vit0.niveau)
         {
             vit0 = Memory.vitesseLevel[Memory.vitesseLevel.Count - 1];
         }
@@ -181,7 +181,7 @@ public class Calculate : MonoBehaviour
                 return (int)(val + (vie - Vie0.niveau) * Vie0.val2);
             }
         }
-        if (vie > Vie0.val2)
+        if (vie > Vie0.niveau)
         {
             Vie0 = Memory.vieLevel[Memory.vieLevel.Count - 1];
         }
@@ -213,7 +213,7 @@ public class Calculate : MonoBehaviour
                 return (int)(val + (chakra - Chakra0.niveau) * Chakra0.val2);
             }
         }
-        if (chakra > Chakra0.val2)
+        if (chakra > Chakra0.niveau)
         {
             Chakra0 = Memory.chakraLevel[Memory.chakraLevel.Count - 1];
         }
@@ -797,7 +797,7 @@ public class Calculate : MonoBehaviour
                 resultat.largeur = val1 + (pieux - pieux0.niveau) * pieux0.largeur;
                 resultat.longueur = val2 + (pieux - pieux0.niveau) * pieux0.longueur;
                 resultat.chakra = val3 + (pieux - pieux0.niveau) * pieux0.chakra;
-                resultat.distance = val4 + (pieux - pieux0.niveau + 1) * pieux0.distance;
+                resultat.distance = val4 + (pieux - pieux0.niveau) * pieux0.distance;
                 return resultat;
             }
         }

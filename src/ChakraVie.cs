@@ -45,6 +45,10 @@ public class ChakraVie : MonoBehaviour {
 	}
 	
 	public virtual void FixedUpdate () {
+		// Start sets origine once it has FPSParams and its timer.
+		if (!origine) {
+			return;
+		}
 		if (this.FPSParams.timeChakraVie < Time.time) {
 			Kill();
 			return;

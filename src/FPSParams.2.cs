@@ -292,8 +292,8 @@ public partial class FPSParams : MonoBehaviour {
 				aniCourse.speed = Mathf.Clamp(speed, 0.8f, 1.8f);
 				aniCourse.layer = -1;
 			}
-			// With no backward clip, the run clip is reused and played in reverse; its speed is
-			// overwritten just below by the clamped, always positive value.
+			// With no backward clip, the run clip is reused and played in reverse; the clamped speed
+			// just below keeps that sign.
 			if(!aniArriere && aniCourse){
 				ani.AddClip (aniCourse.clip, "arriere");
 				aniArriere = ani["arriere"];
@@ -302,7 +302,7 @@ public partial class FPSParams : MonoBehaviour {
 			}
 			if(aniArriere){
 				speed = aniArriere.length*Cure.deObfuscate(vitesse)/10f;
-				aniArriere.speed = Mathf.Clamp(speed, 0.8f, 1.8f);
+				aniArriere.speed = Mathf.Clamp(speed, 0.8f, 1.8f) * (aniArriere.speed < 0 ? -1 : 1);
 				aniArriere.layer = -1;
 			}
 			

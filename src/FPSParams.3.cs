@@ -146,7 +146,7 @@ public partial class FPSParams : MonoBehaviour
                         RunParticle.stopEmit();
                 }
 					
-				if(!isMoving && aniArriere) // Si aller arriere
+				if(vertical < 0 && aniArriere) // Si aller arriere
 				{
 					if(!ani.IsPlaying("arriere")) // Animation en arriere
 						ani.CrossFade("arriere", 0.2f);
@@ -576,11 +576,11 @@ public partial class FPSParams : MonoBehaviour
                 return;
             }
 
-            // When chakra runs short, half of the remaining chakra is taken off the damage, the
-            // rest is drained, and chakra-life is toggled off. For example, 40 chakra against 30
-            // damage leaves 10 damage.
+            // When chakra runs short, all of it is spent, taking off the damage 1 point per 2
+            // chakra, and chakra-life is toggled off. For example, 40 chakra against 30
+            // damage leaves 10 damage and no chakra.
             damage -= (Cure.deObfuscate(cas) / 2);
-            RemoveChakra((int)(damage * 2));
+            RemoveChakra((int)Cure.deObfuscate(cas));
             ChakraVie(); // On enlève chakra vie
         }
 

@@ -199,9 +199,8 @@ public partial class FPSParams : MonoBehaviour
 				if (ok == true)
 				{
 					// MultiShoot is the only J1E technique that costs chakra. The cost is checked
-					// on every call, remote ones too, but spent only on a local activation (state
-					// true, time 0).
-					if (Cure.deObfuscate(cas) < multiShootFinal.chakra)
+					// on every activation, remote ones too, but spent only on a local one (time 0).
+					if (state == true && Cure.deObfuscate(cas) < multiShootFinal.chakra)
 					{
 						if (isMine == true)
 							NoMoreFire(10); // Plus asssez de Chakra

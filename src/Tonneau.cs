@@ -35,7 +35,7 @@ public class Tonneau : MonoBehaviour {
 		if (Physics.Raycast (thisCollider.bounds.center + Vector3.up * 1.3f, -Vector3.up, out hit, 30f, 256 + 2048)) {
 			// Puts the collider bottom 0.2 above the hit and allows for the pivot offset. For
 			// example, hit 10, extents 1 and offset 1 give 10.2.
-			float newPosY = hit.point.y - thisCollider.bounds.extents.y +(thisCollider.bounds.center.y - thisRigidbody.position.y) + 0.2f;
+			float newPosY = hit.point.y + thisCollider.bounds.extents.y -(thisCollider.bounds.center.y - thisRigidbody.position.y) + 0.2f;
 			Vector3 newPos = thisRigidbody.position;
 			newPos.y = newPosY;
 			thisRigidbody.position = newPos;

@@ -14,4 +14,16 @@ public class CalculateTests
         Assert.Equal(5f + 4 * 2, Calculate.GetForce(5));
         Assert.Equal(5f + 9 * 2 + 2 * 3, Calculate.GetForce(12));
     }
+
+    [Fact]
+    public void PieuxGrowsEveryFieldByTheSameLevelsWithinATier()
+    {
+        static Jutsu Pieux(int niveau) => new Jutsu { niveau = niveau, degat = 5, longueur = 3, distance = 2 };
+        Memory.pieuxLevel = new List<Jutsu> { Pieux(0), Pieux(10), Pieux(20), Pieux(30) };
+
+        Jutsu j = Calculate.GetPieux(15);
+        Assert.Equal(5 * 5, j.degat);
+        Assert.Equal(5 * 3f, j.longueur);
+        Assert.Equal(5 * 2f, j.distance);
+    }
 }

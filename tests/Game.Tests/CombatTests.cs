@@ -164,6 +164,8 @@ public class CombatTests
     {
         FPSParams me = Solo(), ai = Ai;
         Tonneau barrel = Map.Find("Tonneau").GetComponent<Tonneau>();
+        // It rests 0.2 above the ground (at 0).
+        Assert.Equal(0.2f, barrel.GetComponent<Collider>().bounds.min.y, 2);
         ai.DoTeleport(barrel.transform.position + new Vector3(0, 0, 12));
         GoTo(me, barrel.transform.position + new Vector3(12, 0, 0));
         int aiLife = ai.vieActuelle;

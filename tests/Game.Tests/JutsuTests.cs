@@ -1,4 +1,5 @@
 using System.Linq;
+using Photon.Pun;
 using UnityEngine;
 using Xunit;
 
@@ -50,6 +51,29 @@ public class JutsuTests
         Paid(p, chakra, p.bouleFinal.chakra);
         Play.Until(() => Vie(ia) < vie, 2);
         Play.Until(() => Count<Boule>() == 0, 6);
+    }
+
+    [Fact]
+    public void OnlineBouleHurtsTheFighterItsEdgeMeets()
+    {
+        Play.Start();
+        Play.ToMainMenu("hanzo", "shuriken");
+        Play.Click(Memory._TEXTES[261]);
+        Play.Click(Memory._TEXTES[268]);
+        Play.Until(() => PhotonNetwork.NetworkClientState == Photon.Realtime.ClientState.JoinedLobby && Play.Has(Memory._TEXTES[238]));
+        Play.Click(Memory._TEXTES[238]);
+        Play.Click(Memory._TEXTES[234]);
+        Play.Until(() => PhotonNetwork.InRoom && Memory.PlayerOrigine);
+        FPSParams p = Memory.PlayerOrigine.GetComponent<FPSParams>(), sakura = null;
+        using var second = new SecondPlayer();
+        second.Send("wait 2", "type #0 sakura", "type #1 cerisier", "click Connexion", "wait 3", "click Passer", "wait 2", "click Jouer", "click Partie en ligne", "wait 3", "click Rejoindre", "wait 4");
+        second.Until(() => (sakura = Object.FindObjectsOfType<FPSParams>().FirstOrDefault(f => f != p)) && sakura.isInstantiate && Time.time > sakura.TimeRespawn + 3, 60);
+        // hanzo 12 behind her and half the boule's size aside: its centre passes her by, its edge meets her.
+        p.DoTeleport(sakura.transform.position - p.transform.forward * 12 + p.transform.right * p.bouleFinal.rayon / 2);
+        Play.Wait(0.3f);
+        float vie = Vie(sakura);
+        Cast("A");
+        Play.Until(() => Vie(sakura) < vie, 2);
     }
 
     [Fact]
@@ -163,6 +187,20 @@ public class JutsuTests
     }
 
     [Fact]
+    public void ChakraVieGivenItsOwnerAFrameLateStillStartsAndLasts()
+    {
+        FPSParams p = Solo();
+        ChakraVie effect = Object.Instantiate(Memory.Arme17, p.transform.position, p.transform.rotation).GetComponent<ChakraVie>();
+        Play.Wait(0.1f);
+        effect.timeLast = p.chakraVieFinal.last;
+        effect.FPSParams = p;
+        Play.Until(() => p.chakraVieActif, 1);
+        Play.Wait(0.5f);
+        Assert.True(effect);
+        Assert.True(p.chakraVieActif);
+    }
+
+    [Fact]
     public void KusanagiWaveCutsThroughTheEnemyThenGoesBackToItsPool()
     {
         FPSParams p = Solo(), ia = Enemy(p, 12);
@@ -220,6 +258,18 @@ public class JutsuTests
         Play.Wait(3);
         Play.Run("key X");
         Assert.True(p.J1EActif);
+    }
+
+    [Fact]
+    public void MultiShootTurnsOffWithLessChakraThanItsCost()
+    {
+        FPSParams p = Solo();
+        Play.Run("key X");
+        Assert.True(p.J1EActif);
+        p.cas = Cure.obfuscate(0);
+        Play.Run("key X");
+        Assert.False(p.J1EActif);
+        Assert.NotEqual(Memory._TEXTES[10], Memory.MissionIndication);
     }
 
     [Fact]

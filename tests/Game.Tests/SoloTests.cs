@@ -156,6 +156,13 @@ public class SoloTests
         Hold("droite", 0.5f);
         Assert.InRange(Vector3.Dot(me.transform.position - start, me.transform.right), 0.3f * me.vitesseFinal, 0.6f * me.vitesseFinal);
 
+        // Walking back plays the backward clip.
+        EngineHooks.KeyDown(K("reculer"));
+        Play.Wait(0.3f);
+        Assert.True(me.ani.IsPlaying("arriere"));
+        EngineHooks.KeyUp(K("reculer"));
+        Play.Wait(0.04f);
+
         float yaw = me.transform.eulerAngles.y;
         EngineHooks.MouseMove(10, 0);
         Play.Wait(0.3f);
