@@ -2299,7 +2299,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 										if (!data.show) {
 											data.show = true;
 											Memory.showPwd [game.Key] = data;
-										} else if (pwd != data.pwd) {
+										} else if (data.pwd == "") {
 											NetworkError = Memory._TEXTES [189];
 											TimeError = Time.time + 10;
 										} else {
@@ -2320,7 +2320,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 										Memory.hardcorePtVie = ((string)customProperties ["hardcorePtVie"] == "1");
 										Memory.hardcoreCaisse = ((string)customProperties ["hardcoreCaisse"] == "1");
 										Memory.AveragePing = Convert.ToSingle (customProperties ["ping"]);
-										Memory.password = pwd;
+										Memory.password = (pwd != "" ? data.pwd : "");
 										Memory.nbJoueur = game.Value.MaxPlayers;
 										Memory.TotalCapture = Convert.ToInt16 (customProperties ["capture"]);
 										
@@ -2648,7 +2648,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 			customProperties.Add ("carte", Memory.carte);
 			customProperties.Add ("jeu", Memory.partie);
 			customProperties.Add ("showLog", (Memory.showLog ? "1" : "0"));
-			customProperties.Add ("password", Memory.password);
+			customProperties.Add ("password", (Memory.password != "" ? "1" : "")); // only whether it is locked: the master checks the joiners' password
 			customProperties.Add ("ping", Memory.AveragePing);
 			customProperties.Add ("capture", Memory.TotalCapture);
 			customProperties.Add ("banned", "");
@@ -2664,6 +2664,9 @@ public class Interface1 : MonoBehaviourPunCallbacks
 			op.MaxPlayers = (byte)Memory.nbJoueur;
 			PhotonNetwork.CreateRoom (Memory.gameName == "" ? Memory._TEXTES [235] : Memory.gameName, op, TypedLobby.Default);
 		} else {
+			ExitGames.Client.Photon.Hashtable pwdProperty = new ExitGames.Client.Photon.Hashtable ();
+			pwdProperty.Add ("password", Memory.password);
+			PhotonNetwork.LocalPlayer.SetCustomProperties (pwdProperty);
 			PhotonNetwork.JoinRoom (Memory.gameName);
 		}
 	}

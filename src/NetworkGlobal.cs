@@ -60,6 +60,10 @@ public class NetworkGlobal : MonoBehaviourPunCallbacks {
 		if (Memory.debug) Debug.Log("OnPlayerEnteredRoom");
 		
 		if (PhotonNetwork.IsMasterClient) {
+			if (Global.password != "" && (player.CustomProperties["password"] as string) != Global.password) {
+				PhotonNetwork.CloseConnection(player);
+				return;
+			}
 			SetMakibishi(player);
 			if (Global.partie == 4) StartCoroutine(SetDrapeau(player));
 			else if (Global.partie == 2) SetTimer(player);
@@ -203,6 +207,7 @@ public class NetworkGlobal : MonoBehaviourPunCallbacks {
 		Hashtable customProperties = new Hashtable();
 		customProperties.Add("ping", ping);
 		customProperties.Add("groupe", Global.groupe);
+		customProperties.Add("password", null); // sent on joining for the master's check only
 		PhotonNetwork.LocalPlayer.SetCustomProperties(customProperties);
 		Global.ActuelPing=ping;
 	}

@@ -87,11 +87,18 @@ public class NetworkTests
         Tip(T(324));
         second.Until(() => Play.Has("hanzo"));
 
+        // The list tells only that the room is locked; an empty password is refused here, a wrong one by the room's master.
+        var listed = (System.Collections.Generic.Dictionary<string, RoomInfo>)typeof(Interface1).GetField("cachedRoomList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Memory.Interface1);
+        Assert.DoesNotContain(listed.Values, r => r.CustomProperties.ContainsValue("kunai"));
         Play.Click(T(242));
-        EngineHooks.TypeInto(0, "wrong");
-        EngineHooks.Step();
         Play.Click(T(242));
         Assert.True(Play.Has(T(189)));
+        EngineHooks.TypeInto(0, "wrong");
+        EngineHooks.Step();
+        second.Send("wait 8");
+        Play.Click(T(242));
+        Play.Until(() => PhotonNetwork.NetworkClientState != ClientState.JoinedLobby);
+        Play.Until(() => PhotonNetwork.NetworkClientState == ClientState.JoinedLobby && Play.Has("1/16"));
         Assert.False(PhotonNetwork.InRoom);
     }
 
@@ -110,7 +117,7 @@ public class NetworkTests
         var props = PhotonNetwork.CurrentRoom.CustomProperties;
         Assert.Equal(4, PhotonNetwork.CurrentRoom.MaxPlayers);
         Assert.Equal(4, props["jeu"]);
-        Assert.Equal("kunai", props["password"]);
+        Assert.Equal("1", props["password"]);
         Assert.Equal("1", props["hardcorePtVie"]);
         Assert.Equal(7, System.Convert.ToInt32(props["capture"]));
         Assert.True(PhotonNetwork.IsMasterClient);
