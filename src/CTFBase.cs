@@ -132,8 +132,8 @@ public class CTFBase : MonoBehaviour
 				
 				if (jc.spectateur == false) {
 					if (jc.FPSParams.groupe == groupe) {
-						NetworkInit = (jc.transform.gameObject as GameObject).GetComponent("NetworkInit") as NetworkInit;
-						NetworkInit.saveExperience (playerXP);
+						NetworkInit networkInit = (jc.transform.gameObject as GameObject).GetComponent("NetworkInit") as NetworkInit;
+						networkInit.saveExperience (playerXP);
 					}
 				}
 			}
@@ -156,7 +156,7 @@ public class CTFBase : MonoBehaviour
 		float height = drapeau.GetComponent<Collider>().bounds.size.y / 2;
 		
 		// When the carrier's collider is a trigger, the flag is lifted 100 units higher so the
-		// later terrain and raycast steps set its height.
+		// later terrain and raycast steps set its height (the raycast reaches as far below).
 		if ((drapeauJoueur != null) && (drapeauJoueur.collider.isTrigger == true))
 			height += 100;
 		
@@ -193,7 +193,7 @@ public class CTFBase : MonoBehaviour
 	
 		// Check if there is a collider below the flag
 		// if so, place the flag on it
-		if (Physics.Raycast( drapeauTransform.position + (Vector3.up * drapeau.GetComponent<Collider>().bounds.size.y), -Vector3.up, out hit, 30 + drapeau.GetComponent<Collider>().bounds.size.y, 2304 )){
+		if (Physics.Raycast( drapeauTransform.position + (Vector3.up * drapeau.GetComponent<Collider>().bounds.size.y), -Vector3.up, out hit, 30 + height + drapeau.GetComponent<Collider>().bounds.size.y / 2, 2304 )){
 			drapeauTransform.position = hit.point - Vector3.up;
 		}
 	}

@@ -26,6 +26,7 @@ public class ExtendedFlycam : MonoBehaviour, IPunInstantiateMagicCallback
 	CursorLockMode oldLockCursor;
 	float terrainY;
 	Transform miniMap;
+	Coroutine screenshot;
 
 	public virtual void Start()
 	{
@@ -196,8 +197,8 @@ public class ExtendedFlycam : MonoBehaviour, IPunInstantiateMagicCallback
 
         if (Input.GetKeyUp(Memory.Inputs["printscreen"].keycode) && !Memory.Interface2.showChatText)
 		{
-			StopCoroutine("Memory.ScreenshotEncode");
-			StartCoroutine(Memory.ScreenshotEncode());
+			if (screenshot != null) StopCoroutine(screenshot);
+			screenshot = StartCoroutine(Memory.ScreenshotEncode());
 		}
 
 		if (Input.GetKey(Memory.Inputs["score"].keycode))
@@ -227,6 +228,11 @@ public class ExtendedFlycam : MonoBehaviour, IPunInstantiateMagicCallback
 
 	public virtual void FixedUpdate()
 	{
+		if (this.isMine == false)
+		{
+			return;
+		}
+
 		//Rotation du Joueur
 		thisTransform.rotation = Quaternion.Slerp(thisTransform.rotation, Quaternion.AngleAxis(rotationX, Vector3.up) * Quaternion.AngleAxis(rotationY, Vector3.left), Time.deltaTime * 2.0f);
 

@@ -22,6 +22,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 	public Texture textChecked;
 	public Texture textUnchecked;
 	private Dictionary<string, RoomInfo> cachedRoomList = new Dictionary<string, RoomInfo>();
+	private Coroutine loadLevel;
 	private TypedLobby commonLobby = new TypedLobby("commonLobby", LobbyType.Default);
 	
 	private int PhotonTryConnect;
@@ -2575,10 +2576,10 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		Memory.carte = (tutoriel ? 4 : 0);
 		
 		if (Memory.LoadingLevel) {
-			StopCoroutine ("Memory.LoadLevel");
+			StopCoroutine (loadLevel);
 		}
 		
-		StartCoroutine (Memory.LoadLevel ());
+		loadLevel = StartCoroutine (Memory.LoadLevel ());
 		while ((Memory.LoadingLevel) || !(Memory.Map)) {
 			yield return null;
 		}
@@ -2605,11 +2606,11 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		
 		Memory.isSolo = false;
 		if (Memory.LoadingLevel) {
-			StopCoroutine ("Memory.LoadLevel");
+			StopCoroutine (loadLevel);
 			yield return null;
 		}
 		
-		StartCoroutine (Memory.LoadLevel ());
+		loadLevel = StartCoroutine (Memory.LoadLevel ());
 		while ((Memory.LoadingLevel) || !(Memory.Map)) {
 			yield return null;
 		}
@@ -2627,7 +2628,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 				}
 			}
 			
-			Memory.ParcheminOrigine = (GameObject)Instantiate (Memory.Parchemin, spawns [UnityEngine.Random.Range (0, spawns.Length - 1)], Quaternion.identity);
+			Memory.ParcheminOrigine = (GameObject)Instantiate (Memory.Parchemin, spawns [UnityEngine.Random.Range (0, j)], Quaternion.identity);
 			Memory.ParcheminOrigine.transform.parent = Memory.Map.transform;
 			Memory.parcheminTimer = Memory.parcheminStayTimer = -1; // nobody has held the new room's scroll yet
 		}

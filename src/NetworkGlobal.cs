@@ -134,7 +134,7 @@ public class NetworkGlobal : MonoBehaviourPunCallbacks {
 		if (!Global.Menu) return;
 		Global.Menu.SetActive(true);
 		Component[] AudioList;
-		AudioList=Global.Map.GetComponentsInChildren(typeof(AudioSource));
+		AudioList=Global.Map ? Global.Map.GetComponentsInChildren(typeof(AudioSource)) : new Component[0];
 		AudioSource audio=null;
 		foreach (Component c in AudioList) {
 			audio=c as AudioSource;

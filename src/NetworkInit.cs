@@ -242,7 +242,7 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
                 }
                 short xp = (short)((Memory.NumJoueur - 1) * 250);
                 NetworkGlobal.SendChatMessage(Memory._TEXTES[296].Replace("##GAGNANT##", Cure.fromBase64(gagnant)).Replace("##XP##", xp.ToString()));
-                if (xp > 0)
+                if (xp > 0 && gagnant != "")
                 {
                     ((NetworkInit)winner.transform.gameObject.GetComponent(typeof(NetworkInit))).saveExperience(xp);
                 }
@@ -362,12 +362,12 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
                 AmeSuscanoPos = FPSParams.KamiSusanoo.gameObject.transform.position;
 		}
 
-        thisNetworkView.RPC("DeltaValues", info.Sender, new short[] {System.Convert.ToInt16((FPSParams.timeBouclier - Time.time)*10),
-                                                                     System.Convert.ToInt16((FPSParams.timeAcierRenforce - Time.time)*10),
-                                                                     System.Convert.ToInt16((FPSParams.timeChakraVie - Time.time)*10),
-                                                                     System.Convert.ToInt16((FPSParams.timeMarcherMur - Time.time)*10),
-                                                                     System.Convert.ToInt16((FPSParams.J1ETime - Time.time)*10),
-                                                                     System.Convert.ToInt16((kiriTime - Time.time)*10)},
+        thisNetworkView.RPC("DeltaValues", info.Sender, new short[] {System.Convert.ToInt16(Mathf.Max(FPSParams.timeBouclier - Time.time, 0)*10),
+                                                                     System.Convert.ToInt16(Mathf.Max(FPSParams.timeAcierRenforce - Time.time, 0)*10),
+                                                                     System.Convert.ToInt16(Mathf.Max(FPSParams.timeChakraVie - Time.time, 0)*10),
+                                                                     System.Convert.ToInt16(Mathf.Max(FPSParams.timeMarcherMur - Time.time, 0)*10),
+                                                                     System.Convert.ToInt16(Mathf.Max(FPSParams.J1ETime - Time.time, 0)*10),
+                                                                     System.Convert.ToInt16(Mathf.Max(kiriTime - Time.time, 0)*10)},
                                                                      new byte[] { FPSParams.keyFront,
                                                                                  FPSParams.keyBack,
                                                                                  FPSParams.keyRight,
@@ -857,9 +857,10 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
 	#region Anti-Cheat/DDos
 	
 	[PunRPC]
-	public void Report(int id,short num)
+	public void Report(int id,short num,PhotonMessageInfo info)
 	{
         JoueurCompteur j = null;
+        if (info.Sender != null) num = 1; // another player's role cannot be checked here: its report weighs as a player's
         
         for (int i = 0; i < Memory.NumJoueur; i++)
         {
@@ -898,7 +899,7 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
 		if (thisNetworkView.IsMine)
 		{
 			thisNetworkView.RPC("Report",RpcTarget.Others, id, roleBase);
-			Report(id,roleBase);
+			Report(id,roleBase,new PhotonMessageInfo());
 		}
 	}
 	#endregion

@@ -272,6 +272,15 @@ public class ModesTests
         Sees(second, "The blue team wins");
         Play.Until(() => Memory.CurrentPage == Page.None && Memory.NumCapture02 == 0, 600);
 
+        // The red team winning (twice) ends the game for sakura each time: her own player is stopped and reset.
+        NetworkInit mine0 = me.GetComponent<NetworkInit>();
+        for (int n = 0; n < 2; n++)
+        {
+            theirs.EndGame();
+            Play.Until(() => !mine0.restart);
+            Play.Until(() => Memory.CurrentPage == Page.None && mine0.restart, 600);
+        }
+
         // Next, a room on another map: it has its own bases and flags, and a capture counts there.
         Room(second, 396, T(479), T(481));
         me = Me;

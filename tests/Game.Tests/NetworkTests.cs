@@ -228,6 +228,19 @@ public class NetworkTests
     }
 
     [Fact]
+    public void AnotherSpectatorsFlycamIsNotMovedByTheLocalKeys()
+    {
+        CreateRoom();
+        using var second = Hanzo("click Watch the game without playing", "click Join", "wait 4");
+        Play.Until(() => Object.FindObjectsOfType<ExtendedFlycam>().Length == 1 && Memory.NumJoueur == 2);
+        Transform cam = Object.FindObjectOfType<ExtendedFlycam>().transform;
+        Play.Wait(1);
+        Vector3 at = cam.position;
+        Press(KeyCode.Z, 1);
+        Assert.True(Vector3.Distance(at, cam.position) < 0.1f, $"{at} -> {cam.position}");
+    }
+
+    [Fact]
     public void LeavingAndRejoiningThenTheMasterLeavingPassesTheRoom()
     {
         using var second = HanzoCreatesAndSakuraJoins();
