@@ -22,6 +22,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 	public Texture textChecked;
 	public Texture textUnchecked;
 	private Dictionary<string, RoomInfo> cachedRoomList = new Dictionary<string, RoomInfo>();
+	private Coroutine loadLevel;
 	private TypedLobby commonLobby = new TypedLobby("commonLobby", LobbyType.Default);
 	
 	private int PhotonTryConnect;
@@ -2299,7 +2300,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 										if (!data.show) {
 											data.show = true;
 											Memory.showPwd [game.Key] = data;
-										} else if (pwd != data.pwd) {
+										} else if (data.pwd == "") {
 											NetworkError = Memory._TEXTES [189];
 											TimeError = Time.time + 10;
 										} else {
@@ -2320,7 +2321,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 										Memory.hardcorePtVie = ((string)customProperties ["hardcorePtVie"] == "1");
 										Memory.hardcoreCaisse = ((string)customProperties ["hardcoreCaisse"] == "1");
 										Memory.AveragePing = Convert.ToSingle (customProperties ["ping"]);
-										Memory.password = pwd;
+										Memory.password = (pwd != "" ? data.pwd : "");
 										Memory.nbJoueur = game.Value.MaxPlayers;
 										Memory.TotalCapture = Convert.ToInt16 (customProperties ["capture"]);
 										
@@ -2575,10 +2576,10 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		Memory.carte = (tutoriel ? 4 : 0);
 		
 		if (Memory.LoadingLevel) {
-			StopCoroutine ("Memory.LoadLevel");
+			StopCoroutine (loadLevel);
 		}
 		
-		StartCoroutine (Memory.LoadLevel ());
+		loadLevel = StartCoroutine (Memory.LoadLevel ());
 		while ((Memory.LoadingLevel) || !(Memory.Map)) {
 			yield return null;
 		}
@@ -2605,11 +2606,11 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		
 		Memory.isSolo = false;
 		if (Memory.LoadingLevel) {
-			StopCoroutine ("Memory.LoadLevel");
+			StopCoroutine (loadLevel);
 			yield return null;
 		}
 		
-		StartCoroutine (Memory.LoadLevel ());
+		loadLevel = StartCoroutine (Memory.LoadLevel ());
 		while ((Memory.LoadingLevel) || !(Memory.Map)) {
 			yield return null;
 		}
@@ -2627,7 +2628,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 				}
 			}
 			
-			Memory.ParcheminOrigine = (GameObject)Instantiate (Memory.Parchemin, spawns [UnityEngine.Random.Range (0, spawns.Length - 1)], Quaternion.identity);
+			Memory.ParcheminOrigine = (GameObject)Instantiate (Memory.Parchemin, spawns [UnityEngine.Random.Range (0, j)], Quaternion.identity);
 			Memory.ParcheminOrigine.transform.parent = Memory.Map.transform;
 			Memory.parcheminTimer = Memory.parcheminStayTimer = -1; // nobody has held the new room's scroll yet
 		}
@@ -2648,7 +2649,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 			customProperties.Add ("carte", Memory.carte);
 			customProperties.Add ("jeu", Memory.partie);
 			customProperties.Add ("showLog", (Memory.showLog ? "1" : "0"));
-			customProperties.Add ("password", Memory.password);
+			customProperties.Add ("password", (Memory.password != "" ? "1" : "")); // only whether it is locked: the master checks the joiners' password
 			customProperties.Add ("ping", Memory.AveragePing);
 			customProperties.Add ("capture", Memory.TotalCapture);
 			customProperties.Add ("banned", "");
@@ -2664,6 +2665,9 @@ public class Interface1 : MonoBehaviourPunCallbacks
 			op.MaxPlayers = (byte)Memory.nbJoueur;
 			PhotonNetwork.CreateRoom (Memory.gameName == "" ? Memory._TEXTES [235] : Memory.gameName, op, TypedLobby.Default);
 		} else {
+			ExitGames.Client.Photon.Hashtable pwdProperty = new ExitGames.Client.Photon.Hashtable ();
+			pwdProperty.Add ("password", Memory.password);
+			PhotonNetwork.LocalPlayer.SetCustomProperties (pwdProperty);
 			PhotonNetwork.JoinRoom (Memory.gameName);
 		}
 	}
