@@ -27,8 +27,9 @@ public class KamiKagutsuchi : Kami
 
     public override void Deactivate(FPSParams FPSParamsTrigger)
     {
-        // Clears regardless of which zone set the flag, so leaving any one zone removes the buff.
-        if (FPSParamsTrigger && FPSParamsTrigger.kamiKagutsuchiActif)
+        // Clears only a buff this zone's caster gave, whichever of their zones set the flag, so
+        // leaving any one of them removes it.
+        if (FPSParamsTrigger && FPSParamsTrigger.kamiKagutsuchiActif && FPSParamsTrigger.kamiKagutsuchiOrigine == FPSParams.kamiKagutsuchiFinal)
         {
             FPSParamsTrigger.kamiKagutsuchiActif = false;
             FPSParamsTrigger.kamiKagutsuchiOrigine = null;

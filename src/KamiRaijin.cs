@@ -26,8 +26,9 @@ public class KamiRaijin : Kami
 
     public override void Deactivate(FPSParams FPSParamsTrigger)
     {
-        // Leaving any zone clears the flag, even while another overlapping zone remains.
-        if (FPSParamsTrigger && FPSParamsTrigger.kamiRaijinActif)
+        // Leaving any zone of the caster who set the flag clears it, even while another overlapping
+        // zone remains.
+        if (FPSParamsTrigger && FPSParamsTrigger.kamiRaijinActif && FPSParamsTrigger.kamiRaijinOrigine == FPSParams.kamiRaijinFinal)
         {
             FPSParamsTrigger.kamiRaijinActif = false;
             FPSParamsTrigger.kamiRaijinOrigine = null;

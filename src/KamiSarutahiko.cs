@@ -26,8 +26,9 @@ public class KamiSarutahiko : Kami
 
     public override void Deactivate(FPSParams FPSParamsTrigger)
     {
-        // Leaving any zone clears the effect, even if another zone still covers the player.
-        if (FPSParamsTrigger && FPSParamsTrigger.kamiSarutahikoActif)
+        // Leaving any zone of the caster who gave the effect clears it, even if another zone still
+        // covers the player.
+        if (FPSParamsTrigger && FPSParamsTrigger.kamiSarutahikoActif && FPSParamsTrigger.kamiSarutahikoOrigine == FPSParams.kamiSarutahikoFinal)
         {
             FPSParamsTrigger.kamiSarutahikoActif = false;
             FPSParamsTrigger.kamiSarutahikoOrigine = null;

@@ -25,8 +25,9 @@ public class KamiSusanoo : Kami
 
     public override void Deactivate(FPSParams FPSParamsTrigger)
     {
-        // Leaving any zone clears the buff, even while another still overlaps.
-        if (FPSParamsTrigger && FPSParamsTrigger.kamiSusanooActif)
+        // Leaving any zone of the caster who gave the buff clears it, even while another still
+        // overlaps.
+        if (FPSParamsTrigger && FPSParamsTrigger.kamiSusanooActif && FPSParamsTrigger.kamiSusanooOrigine == FPSParams.kamiSusanooFinal)
         {
             FPSParamsTrigger.kamiSusanooActif = false;
             FPSParamsTrigger.kamiSusanooOrigine = null;

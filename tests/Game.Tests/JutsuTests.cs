@@ -334,20 +334,27 @@ public class JutsuTests
         Kami zone = Object.FindObjectsOfType<Kami>().Single();
         Vector3 at = zone.transform.position, inside = at + Vector3.up * 0.8f + p.transform.forward * 2;
         Assert.True(Vector3.Distance(at, p.cibleFind) < 1);
-        bool Has() => kami switch
-        {
-            "Raijin" => who.kamiRaijinActif, "Sarutahiko" => who.kamiSarutahikoActif, "Susanoo" => who.kamiSusanooActif, _ => who.kamiKagutsuchiActif
-        };
+        System.Reflection.FieldInfo Field(string end) => typeof(FPSParams).GetField("kami" + kami + end);
+        bool Has(FPSParams f = null) => (bool)Field("Actif").GetValue(f ?? who);
         if (who == p) { Assert.False(ia.kamiRaijinActif || ia.kamiSusanooActif || ia.kamiKagutsuchiActif); p.DoMove(inside); }
         else Assert.False(p.kamiSarutahikoActif);
         // The zone grows for 0.9 s.
-        Play.Until(Has, 1);
+        Play.Until(() => Has(), 1);
         who.DoMove(home);
         Play.Wait(0.2f);
         Assert.False(Has());
         who.DoMove(inside);
         Play.Wait(0.2f);
         Assert.True(Has());
+        // Whom it leaves alone keeps the effect that a zone of the enemy's side gave them, through and out of it.
+        FPSParams other = who == p ? ia : p;
+        Field("Actif").SetValue(other, true);
+        Field("Origine").SetValue(other, Field("Final").GetValue(ia));
+        other.DoMove(inside);
+        Play.Wait(0.2f);
+        other.DoMove(home);
+        Play.Wait(0.2f);
+        Assert.True(Has(other));
         // It ends at its time and takes the effect back.
         Play.Until(() => !zone, 10);
         Assert.False(Has());
