@@ -41,17 +41,17 @@ public class Parchemin : MonoBehaviour
 				// A scroll that leaves the terrain is pulled back 100 units inside the edge it
 				// crossed.
 				if (terrainX > Memory.TerrainData.size.x) {
-					float _x = Memory.TerrainData.size.x-100;
+					float _x = Memory.TerrainPos.x + Memory.TerrainData.size.x-100;
 					thisTransform.position = new Vector3(_x, thisTransform.position.y, thisTransform.position.z);
 				}
 				if (terrainX < 0)
-					thisTransform.position = new Vector3(100, thisTransform.position.y, thisTransform.position.z);
+					thisTransform.position = new Vector3(Memory.TerrainPos.x + 100, thisTransform.position.y, thisTransform.position.z);
 				if (terrainZ > Memory.TerrainData.size.z) {
-					float _z = Memory.TerrainData.size.z-100;
+					float _z = Memory.TerrainPos.z + Memory.TerrainData.size.z-100;
 					thisTransform.position = new Vector3(thisTransform.position.x, thisTransform.position.y, _z);
 				}
 				if (terrainZ < 0)
-					thisTransform.position = new Vector3(thisTransform.position.x, thisTransform.position.y, 100);
+					thisTransform.position = new Vector3(thisTransform.position.x, thisTransform.position.y, Memory.TerrainPos.z + 100);
 			}
 			// Maps 7 and 12 use a fixed height instead of terrain sampling; on map 12 the scroll
 			// then drops onto geometry from 110.

@@ -193,16 +193,18 @@ public class ModesTests
         Play.Until(() => Memory.CurrentPage == Page.None && Memory.parcheminOwner == 0 && me.isControllable, 600);
         Sees(second, "The relic is free: take it!");
 
-        // Taken again, carried away, then the holder dies: it drops where it was and is free for everyone.
+        // Taken again, carried off the map, where the holder dies: it drops, is brought 100 inside the edge (the map spans
+        // -500 to 500) and is free for everyone.
         Play.Until(() => Time.time > me.TimeRespawn + 3);
         Touch(me, Memory.ParcheminOrigine.transform.position + Vector3.right);
         Play.Until(() => Memory.parcheminOwner == Id(me));
         Sees(second, "An enemy holds the relic!");
-        GoTo(me, new Vector3(-100, 1, 100));
-        me.RemovePtsVie(1000, me.gameObject, "Poison");
+        GoTo(me, new Vector3(-100, 1, 520));
         Play.Until(() => Memory.parcheminOwner == 0);
         Assert.False(Memory.ParcheminOrigine.transform.IsChildOf(me.transform));
+        Play.Wait(0.1f);
         Vector3 dropped = Memory.ParcheminOrigine.transform.position;
+        Assert.Equal(400, dropped.z, 1);
         Sees(second, "The relic is free: take it!");
 
         // A later room on the same map has only its own relic: nothing lies where the last one dropped.
