@@ -93,8 +93,9 @@ public class Fuuma : MonoBehaviour
             // Aims at the middle of the target's capsule, half its height above its position.
             ciblePos = cible.transform.position + cible.transform.up * (cibleCollider.height * 0.5f);
         }
-        // Detonates within 1.5 units of the aim point without needing a collider hit.
-        if (Vector3.Distance(thisTransform.position, ciblePos) < 1.5f)
+        // Detonates within 1.5 units of the aim point without needing a collider hit, while the
+        // target is still there; a destroyed target's last aim point is flown through.
+        if (cible && Vector3.Distance(thisTransform.position, ciblePos) < 1.5f)
         {
             Explode(cible, ciblePos, Quaternion.identity);
             return;
