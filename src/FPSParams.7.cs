@@ -110,7 +110,7 @@ public partial class FPSParams: MonoBehaviour
 						if (isMine)
 							AddBonus(new CaisseBonus("Shuriken", 70));
 						
-						ChangeMunition3(40);
+						ChangeMunition3(70);
 					}
 					else if (sLoot < 8)
 					{
@@ -138,14 +138,14 @@ public partial class FPSParams: MonoBehaviour
 						if (isMine)
 							AddBonus(new CaisseBonus("Vie", 300));
 							
-						AddPtsVie(350);
+						AddPtsVie(300);
 					}
 					else if (sLoot < 16)
 					{
 						if (isMine)
 							AddBonus(new CaisseBonus("Chakra", 500));
 							
-						AddChakra(400);
+						AddChakra(500);
 					}
 					else if (sLoot < 18)
 					{
