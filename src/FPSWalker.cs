@@ -203,12 +203,12 @@ public class FPSWalker : MonoBehaviour
         {
             if (lastTimeSpeed > 0)
             {
-                if ((DateTime.Now.Ticks - lastTime-(Time.time-lastTimeSpeed))/2*100 > 10)
+                if ((DateTime.Now.TimeOfDay.TotalSeconds - lastTime-(Time.time-lastTimeSpeed))/2*100 > 10)
                 {
                     Debug.Log("speed hack");
                 }
             }
-            lastTime = DateTime.Now.Ticks + 2;
+            lastTime = (float)DateTime.Now.TimeOfDay.TotalSeconds + 2;
             lastTimeSpeed = Time.time + 2;
         }
         // Input is ignored while chat, history, scoreboard or menu is open, or while not
