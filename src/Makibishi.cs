@@ -16,6 +16,7 @@ public class Makibishi : MonoBehaviour{
 	private Rigidbody thisRigidbody;
 	private Transform thisTransform;
 	private bool soundWater = false;
+	private float timeThrow;
 
 	public virtual void  Awake (){
 		thisRigidbody = GetComponent<Rigidbody>();
@@ -65,6 +66,7 @@ public class Makibishi : MonoBehaviour{
 				
 				// Starting one unit behind makes the first linecast cover the spawn point itself.
 				oldPos = thisTransform.position - thisTransform.forward;
+				timeThrow = Time.time;
 				
 				for(i = 0; i < makis.Length; i++){
 					makis[i].localPosition = Vector3.zero;
@@ -123,9 +125,9 @@ public class Makibishi : MonoBehaviour{
 		
 		if(thisRigidbody.useGravity){
 			for(i = 0; i < makis.Length; i++){
-				// Time.time grows without bound, so the Slerp factor passes 1 quickly and spikes
-				// snap to their spread positions.
-				makis[i].localPosition = Vector3.Slerp(makis[i].localPosition, initMakis[i], Time.time * transiSpeed);
+				// The Slerp factor grows with the time since the throw, so the spikes open faster
+				// as the caltrop flies.
+				makis[i].localPosition = Vector3.Slerp(makis[i].localPosition, initMakis[i], (Time.time - timeThrow) * transiSpeed);
 			}
 			// Casting both ways catches a surface whichever side the collider faces, since a
 			// linecast starting inside a collider misses it.
