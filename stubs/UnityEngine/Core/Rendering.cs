@@ -101,7 +101,7 @@ namespace UnityEngine
         public int anisoLevel { get; set; } = 1;
     }
 
-    /// <summary>A pixel holder: the pixels exist once one is set; raw data is RGBA32, 4 bytes a pixel, rows from the bottom.</summary>
+    /// <summary>A pixel holder: the pixels exist once one is set.</summary>
     public sealed class Texture2D : Texture
     {
         int w, h;
@@ -141,21 +141,6 @@ namespace UnityEngine
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
-        public byte[] GetRawTextureData()
-        {
-            var b = new byte[Math.Max(0, w * h) * 4];
-            for (int i = 0; i < b.Length / 4; i++)
-            {
-                Color c = GetPixel(i % w, i / w);
-                b[4 * i] = (byte)Mathf.RoundToInt(c.r * 255); b[4 * i + 1] = (byte)Mathf.RoundToInt(c.g * 255); b[4 * i + 2] = (byte)Mathf.RoundToInt(c.b * 255); b[4 * i + 3] = (byte)Mathf.RoundToInt(c.a * 255);
-            }
-            return b;
-        }
-        public void LoadRawTextureData(byte[] data)
-        {
-            if (data == null || data.Length < w * h * 4) throw new ArgumentException("LoadRawTextureData: not enough data provided (will result in overread).");
-            for (int i = 0; i < w * h; i++) SetPixel(i % w, i / w, new Color(data[4 * i] / 255f, data[4 * i + 1] / 255f, data[4 * i + 2] / 255f, data[4 * i + 3] / 255f));
-        }
     }
 
     public sealed class Sprite : Object

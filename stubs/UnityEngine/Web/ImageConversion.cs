@@ -52,7 +52,6 @@ namespace UnityEngine
         }
 
         static byte Byte(float f) => (byte)Math.Clamp((int)Math.Round(f * 255), 0, 255);
-        static int BigEndian(byte[] b, int i) => b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3];
         static void Put(byte[] b, int i, int v) { b[i] = (byte)(v >> 24); b[i + 1] = (byte)(v >> 16); b[i + 2] = (byte)(v >> 8); b[i + 3] = (byte)v; }
 
         static void Chunk(Stream s, string type, byte[] data)
