@@ -2152,7 +2152,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 				GUILayout.Label (Memory._TEXTES [230], new GUILayoutOption[] { GUILayout.Width (300f) });
 				GUILayout.Space (42f);
 				
-				if (GetIndexListeDeroulante (typeJeu) == 4) {
+				if (GetIndexListeDeroulante (typeJeu) == (int)GameMode.CTF) {
 					GUILayout.BeginHorizontal ();
 					GUILayout.Label (new GUIContent (Memory._TEXTES [417], Memory._TEXTES [418]), new GUILayoutOption[] { GUILayout.Width (115f) });
 					this.numCapture = GUILayout.Toolbar (this.numCapture, new String[] { "3", "5", "7", "9" });
@@ -2615,7 +2615,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 			yield return null;
 		}
 		
-		if (Memory.partie == 3) {
+		if (Memory.partie == (int)GameMode.RELIQUE) {
 			Transform spawnsP = Memory.Map.transform.Find ("RespawnsPancartes");
 			Vector3[] spawns = new Vector3[spawnsP.childCount];
 			int j = 0;
@@ -2633,7 +2633,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 			Memory.parcheminTimer = Memory.parcheminStayTimer = -1; // nobody has held the new room's scroll yet
 		}
 		
-		if (Memory.partie == 4) {
+		if (Memory.partie == (int)GameMode.CTF) {
 			Memory.NumCapture01 = 0;
 			Memory.NumCapture02 = 0;
 			
@@ -2685,7 +2685,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		}
 		
 		Memory.groupe = 0;
-		if ((Memory.partie == 1) || (Memory.partie == 4)) {
+		if ((Memory.partie == (int)GameMode.EQUIPE) || (Memory.partie == (int)GameMode.CTF)) {
 			Memory.groupe = (short)((PhotonNetwork.CurrentRoom.PlayerCount % 2) + 1);
 		}
 		NetworkGlobal.UpdatePlayerData();
@@ -3007,7 +3007,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 	public virtual void OnListeDeroulanteChange(int id) {
 		if (this.listeDeroulante.Count > id) {
 			if (id == typeJeu) {
-				if (GetIndexListeDeroulante (typeJeu) == 4) {
+				if (GetIndexListeDeroulante (typeJeu) == (int)GameMode.CTF) {
 					SetListeDeroulanteAutorize (typeCarte, this.guiCTF);
 				} else {
 					SetListeDeroulanteAutorize (typeCarte, new int[] { });

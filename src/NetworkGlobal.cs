@@ -40,8 +40,8 @@ public class NetworkGlobal : MonoBehaviourPunCallbacks {
 		if (Memory.debug) Debug.Log("OnPlayerLeftRoom");
 		JoueurCompteur J = getJoueurCompteur(player.NickName);
 		if (J != null) {
-			if (Global.partie == 3 && Mathf.RoundToInt(Cure.deObfuscate(J.id)) == Global.parcheminOwner) UnsetParchemin();
-			if (Global.partie == 4) {
+			if (Global.partie == (int)GameMode.RELIQUE && Mathf.RoundToInt(Cure.deObfuscate(J.id)) == Global.parcheminOwner) UnsetParchemin();
+			if (Global.partie == (int)GameMode.CTF) {
 				if (Global.Base01.drapeauJoueur != null && Cure.deObfuscate(J.id) == Cure.deObfuscate(Global.Base01.drapeauJoueur.id)) StartCoroutine(Global.Base01.drapeauDrop(J.FPSParams.posJambe.position));
 				if (Global.Base02.drapeauJoueur != null && Cure.deObfuscate(J.id) == Cure.deObfuscate(Global.Base02.drapeauJoueur.id)) StartCoroutine(Global.Base02.drapeauDrop(J.FPSParams.posJambe.position));
 			}
@@ -65,9 +65,9 @@ public class NetworkGlobal : MonoBehaviourPunCallbacks {
 				return;
 			}
 			SetMakibishi(player);
-			if (Global.partie == 4) StartCoroutine(SetDrapeau(player));
-			else if (Global.partie == 2) SetTimer(player);
-			else if (Global.partie == 3) SetParchemin(player);
+			if (Global.partie == (int)GameMode.CTF) StartCoroutine(SetDrapeau(player));
+			else if (Global.partie == (int)GameMode.CHRONO) SetTimer(player);
+			else if (Global.partie == (int)GameMode.RELIQUE) SetParchemin(player);
 		}
 	}
 	
@@ -101,8 +101,8 @@ public class NetworkGlobal : MonoBehaviourPunCallbacks {
 			PhotonNetwork.CurrentRoom.IsVisible=true;
 			Global.TimeUpdateLobby=Time.time + 1000;
 			StartCoroutine(SpawnSpecial());
-			if (Global.partie == 2) Global.chronoTimer = PhotonNetwork.Time; // D√©marrage chrono
-			else if (Global.partie == 3) Global.parcheminOwner = 0;
+			if (Global.partie == (int)GameMode.CHRONO) Global.chronoTimer = PhotonNetwork.Time; // D√©marrage chrono
+			else if (Global.partie == (int)GameMode.RELIQUE) Global.parcheminOwner = 0;
 		}
 	}
 	

@@ -184,14 +184,14 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
         if (thisNetworkView)
         if (thisNetworkView.IsMine && restart)
         {
-	        if (Memory.partie == 2)
+	        if (Memory.partie == (int)GameMode.CHRONO)
 	        {
 		        if ((PhotonNetwork.Time - Memory.chronoTimer >= Memory.chronoTimerDuration) && (Memory.chronoTimer >= 0))
 		        {
 			        StartCoroutine("StopAndReset");
 		        }
 	        }
-	        else if(Memory.partie == 3)
+	        else if(Memory.partie == (int)GameMode.RELIQUE)
 	        {
 		        if ((PhotonNetwork.Time - Memory.parcheminStayTimer >= Cure.deObfuscate( Memory.parcheminStayDuration)) && (Memory.parcheminStayTimer != -1))
 		        {
@@ -224,11 +224,11 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
         // On annonce le gagnant pour les jouttes à vissage et on donne les xps
         if (PhotonNetwork.IsMasterClient)
         {
-            if (Memory.partie == 2)
+            if (Memory.partie == (int)GameMode.CHRONO)
             {
                 NetworkGlobal.SendChatMessage(Memory._TEXTES[295]);
             }
-            else if (Memory.partie == 3)
+            else if (Memory.partie == (int)GameMode.RELIQUE)
             {
                 string gagnant = "";
                 for (int i = 0; i < Memory.NumJoueur; i++)
@@ -259,15 +259,15 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
 
         FPSParams.SetInactif();
 
-        if (Memory.partie == 2)
+        if (Memory.partie == (int)GameMode.CHRONO)
         {
 	        while ((PhotonNetwork.Time - Memory.chronoTimer - Memory.chronoTimerDuration) < 10) yield return null;
         }
-        else if(Memory.partie == 3)
+        else if(Memory.partie == (int)GameMode.RELIQUE)
         {
 	        while ((PhotonNetwork.Time - Memory.parcheminStayTimer - Cure.deObfuscate(Memory.parcheminStayDuration)) < 10) yield return null;
         }
-        else if(Memory.partie == 4)
+        else if(Memory.partie == (int)GameMode.CTF)
         {
 	        yield return new WaitForSeconds(10);
 	        Memory.NumCapture01 = 0;
@@ -292,11 +292,11 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
         yield return null;
 
         yield return null;
-        if (Memory.partie == 2)
+        if (Memory.partie == (int)GameMode.CHRONO)
         {
 	        Memory.chronoTimer = PhotonNetwork.Time;
         }
-        else if (Memory.partie == 3)
+        else if (Memory.partie == (int)GameMode.RELIQUE)
         {
 	        if (!Memory.ParcheminOrigine)
 	        {
@@ -764,7 +764,7 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
     {
 		short groupe = (short)(FPSParams.groupe==1 ? 2 : 1);
 
-		if (Memory.partie == 4)
+		if (Memory.partie == (int)GameMode.CTF)
 		{
 			FPSParams.RemovePtsVie(1000, gameObject, "Poison", false);
 		}
