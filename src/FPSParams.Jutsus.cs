@@ -571,7 +571,7 @@ public partial class FPSParams : MonoBehaviour
 		// The dash is relayed before the local run starts, so the other players start at about the
 		// same time.
 		if (isMine == true && isNetwork == true)
-			NetworkInit.CallT();
+			NetworkInit.CallTeleportation();
 
 		// Clears the flag and waits one frame. This stops a dash still running: its loops check
 		// teleportationActif, and the camera restore loop waits for the flag to be false.

@@ -16,8 +16,7 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
     public GameObject soundSuccess;
     private bool forceUpdate = false;
 
-    byte[] _k;
-    short[] _a;
+    short[] receivedTick;
 
     public virtual void Awake()
     {
@@ -52,7 +51,7 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
             int userId = 0;
             if (DATA.Length == 35) userId = int.Parse(thisNetworkView.Owner.NickName);
 
-            FPSParams.isVisiteur = SKIN.Length == 0 ? true : false;
+            FPSParams.isVisiteur = SKIN.Length == 0;
 
             if (DATA.Length != 35 || SKIN.Length != 6)
             {
@@ -76,7 +75,7 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
                         PhotonNetwork.CloseConnection(info.Sender);
                     yield break;
                 }
-                string[] banned = ((string)PhotonNetwork.CurrentRoom.CustomProperties["banned"]).ToString().Split(new char[]{'|'});
+                string[] banned = ((string)PhotonNetwork.CurrentRoom.CustomProperties["banned"]).Split(new char[]{'|'});
                 foreach (string b in banned)
                     if (b == userId.ToString())
                     {
@@ -166,13 +165,13 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
         }
         else if (stream.IsReading && stream.Count > 0)
         {
-            _a = (short[])stream.ReceiveNext();
-            FPSParams.AddTick(_a[0], _a[1], _a[2], _a[3], _a[4], info.SentServerTime);
+            receivedTick = (short[])stream.ReceiveNext();
+            FPSParams.AddTick(receivedTick[0], receivedTick[1], receivedTick[2], receivedTick[3], receivedTick[4], info.SentServerTime);
             if (FPSParams && FPSParams.thisJoueurCompteur != null)
             {
                 JoueurCompteur compteur = FPSParams.thisJoueurCompteur;
                 compteur.numDecalage = Mathf.Min(compteur.numDecalage + 1, compteur.decalage.Length);
-                for (int i = (int)(compteur.numDecalage - 1); i > 0; i--)
+                for (int i = compteur.numDecalage - 1; i > 0; i--)
                     compteur.decalage[i] = compteur.decalage[i - 1];
                 compteur.decalage[0] = (float)(PhotonNetwork.Time - info.SentServerTime);
             }
@@ -250,9 +249,9 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
         }
 
 
-        GameObject tmp;
+        GameObject sound;
         
-        tmp=(GameObject)GameObject.Instantiate(soundSuccess,Vector3.zero,Quaternion.identity);
+        sound=GameObject.Instantiate(soundSuccess,Vector3.zero,Quaternion.identity);
         
         Memory.CurrentPage=Page.ScoreBoard;
         Memory.MainCamera.cullingMask=Memory.MainCamera.cullingMask | (1<<21);
@@ -276,7 +275,7 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
         
         StartCoroutine(FPSParams.Dy(null,null,""));
 
-        GameObject.Destroy(tmp);
+        GameObject.Destroy(sound);
 
         Cursor.lockState = CursorLockMode.Locked;
 
@@ -300,7 +299,7 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
         {
 	        if (!Memory.ParcheminOrigine)
 	        {
-		        Memory.ParcheminOrigine=(GameObject)GameObject.Instantiate(Memory.Parchemin,Vector3.zero,Quaternion.identity);
+		        Memory.ParcheminOrigine=GameObject.Instantiate(Memory.Parchemin,Vector3.zero,Quaternion.identity);
 	        }
 	        
 	        Memory.ParcheminOrigine.transform.parent = Memory.Map.transform;
@@ -318,13 +317,11 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
 		        
 		        Vector3[] vecs = new Vector3[respawnsP.childCount];
 		        n = 0;
-		        Transform tmpT=null;
 		        foreach (Transform t in respawnsP)
 		        {
-			        tmpT=t as Transform;
 			        //Test auto retrait de pancarte
-			        if(tmpT.position!=Vector3.zero){
-				        vecs[n] = tmpT.position;
+			        if(t.position!=Vector3.zero){
+				        vecs[n] = t.position;
 				        n++;
 			        }
 		        }
@@ -346,20 +343,20 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
 	[PunRPC]
 	public void Init(PhotonMessageInfo info)
 	{
-		float kiriTime= FPSParams.timeKami;
-		 Vector3 AmeSuscanoPos=Vector3.zero;
-		 if(kiriTime>Time.time)
+		float kamiTime= FPSParams.timeKami;
+		 Vector3 kamiPos=Vector3.zero;
+		 if(kamiTime>Time.time)
 		{
 			if(FPSParams.classeFinal[0]=="Doton")
-                AmeSuscanoPos = FPSParams.KamiSarutahiko.gameObject.transform.position;
+                kamiPos = FPSParams.KamiSarutahiko.gameObject.transform.position;
 			else if(FPSParams.classeFinal[0]=="Katon")
-                AmeSuscanoPos = FPSParams.KamiKagutsuchi.gameObject.transform.position;
+                kamiPos = FPSParams.KamiKagutsuchi.gameObject.transform.position;
 			else if(FPSParams.classeFinal[0]=="Raiton")
-                AmeSuscanoPos = FPSParams.KamiRaijin.gameObject.transform.position;
+                kamiPos = FPSParams.KamiRaijin.gameObject.transform.position;
 			else if(FPSParams.classeFinal[0]=="Futon")
-                AmeSuscanoPos = FPSParams.KamiFujin.gameObject.transform.position;
+                kamiPos = FPSParams.KamiFujin.gameObject.transform.position;
 			else
-                AmeSuscanoPos = FPSParams.KamiSusanoo.gameObject.transform.position;
+                kamiPos = FPSParams.KamiSusanoo.gameObject.transform.position;
 		}
 
         thisNetworkView.RPC("DeltaValues", info.Sender, new short[] {System.Convert.ToInt16(Mathf.Max(FPSParams.timeBouclier - Time.time, 0)*10),
@@ -367,14 +364,14 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
                                                                      System.Convert.ToInt16(Mathf.Max(FPSParams.timeChakraVie - Time.time, 0)*10),
                                                                      System.Convert.ToInt16(Mathf.Max(FPSParams.timeMarcherMur - Time.time, 0)*10),
                                                                      System.Convert.ToInt16(Mathf.Max(FPSParams.J1ETime - Time.time, 0)*10),
-                                                                     System.Convert.ToInt16(Mathf.Max(kiriTime - Time.time, 0)*10)},
+                                                                     System.Convert.ToInt16(Mathf.Max(kamiTime - Time.time, 0)*10)},
                                                                      new byte[] { FPSParams.keyFront,
                                                                                  FPSParams.keyBack,
                                                                                  FPSParams.keyRight,
                                                                                  FPSParams.keyLeft,
                                                                                  FPSParams.keyFire1,
                                                                                  FPSParams.keyFire2},
-                                                                     AmeSuscanoPos,
+                                                                     kamiPos,
                                                                      (FPSParams.isControllable)?System.Convert.ToByte(1):System.Convert.ToByte(0),
                                                                      Memory.GetArme(FPSParams.ArmeActuelle));
 		forceUpdate=true;
@@ -604,7 +601,7 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
 		
 		StartCoroutine(FPSParams.Teleportation());
 	}
-	public virtual void CallT()
+	public virtual void CallTeleportation()
 	{
 		if (thisNetworkView.IsMine)
 			thisNetworkView.RPC("T", RpcTarget.Others);
@@ -779,7 +776,7 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
         {
 	        c=Memory.ScoreBoard[j];
 	        if (c!=null && !c.spectateur && c.transform){
-		        n = (NetworkInit)(c.transform.gameObject.GetComponent("NetworkInit") as NetworkInit);
+		        n = c.transform.gameObject.GetComponent("NetworkInit") as NetworkInit;
 		        StartCoroutine(n.UpdateShaderForGroupe());
 	        }
         }
@@ -809,7 +806,7 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
 		if(!thisNetworkView.IsMine){
 			if(FPSParams.groupe==Memory.groupe||Memory.isSpectateur){
 				if(!cibleMinimap){
-					cibleMinimap=(GameObject)Instantiate(Memory.MinimapOther,thisTransform.position,Quaternion.identity);
+					cibleMinimap=Instantiate(Memory.MinimapOther,thisTransform.position,Quaternion.identity);
 					cibleMinimap.transform.eulerAngles=new Vector3(90,0,0);
 					((cibleMinimap.GetComponent("Curseur") as Curseur)).perso=thisTransform;
 				}
