@@ -234,7 +234,7 @@ public class NetworkGlobal : MonoBehaviourPunCallbacks {
 	                DateTime start = DateTime.ParseExact(data[0], "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 	                DateTime end = DateTime.ParseExact(data[1], "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 		        	if (DateTime.Compare(start, end) < 0) {
-						if (PhotonNetwork.IsMasterClient) TimeToSpawnSpecial=Time.time+(float)((TimeSpan)end.Subtract(start)).TotalSeconds;
+						if (PhotonNetwork.IsMasterClient) TimeToSpawnSpecial=Time.time+(float)end.Subtract(start).TotalSeconds;
 						else TimeToSpawnSpecial=0;
 		        	}
     			}
@@ -251,7 +251,7 @@ public class NetworkGlobal : MonoBehaviourPunCallbacks {
 	}
 
 	public static void SendChatMessage (int id, string texte, short color) {
-		ScenePhotonView.RPC("ChatMessagePlayer", RpcTarget.All, (int)id, texte, color);
+		ScenePhotonView.RPC("ChatMessagePlayer", RpcTarget.All, id, texte, color);
 	}
 	
 	[PunRPC]
@@ -297,21 +297,19 @@ public class NetworkGlobal : MonoBehaviourPunCallbacks {
 		int i=0;
 		if (player == null || !PhotonNetwork.InRoom) return;
 		Makibishi m=null;
-		GameObject mis=null;
-		object[] tmp = Global.Arme7Pool.GetActive();
-		object[] list;
-		list=tmp;
+		GameObject maki=null;
+		object[] list = Global.Arme7Pool.GetActive();
 		if (list.Length>0) {
 			short[] makis = new short[list.Length*4];
 			for (i=0; i < list.Length; i++) {
-				mis=list[i] as GameObject;
-				makis[i*4]=System.Convert.ToInt16((mis.transform.position.x - Global.TerrainPos.x) * 10);
-				makis[i*4+1]=System.Convert.ToInt16((mis.transform.position.y - Global.TerrainPos.y) * 10);
-				makis[i*4+2]=System.Convert.ToInt16((mis.transform.position.z - Global.TerrainPos.z) * 10);
-				m=mis.GetComponent("Makibishi") as Makibishi;
+				maki=list[i] as GameObject;
+				makis[i*4]=System.Convert.ToInt16((maki.transform.position.x - Global.TerrainPos.x) * 10);
+				makis[i*4+1]=System.Convert.ToInt16((maki.transform.position.y - Global.TerrainPos.y) * 10);
+				makis[i*4+2]=System.Convert.ToInt16((maki.transform.position.z - Global.TerrainPos.z) * 10);
+				m=maki.GetComponent("Makibishi") as Makibishi;
 				makis[i*4+3]=System.Convert.ToInt16(m.origine.name);
 			}
-			ScenePhotonView.RPC("Makibishi", player, (short[])makis);
+			ScenePhotonView.RPC("Makibishi", player, makis);
 		}
 	}
 	
@@ -319,12 +317,12 @@ public class NetworkGlobal : MonoBehaviourPunCallbacks {
 	public virtual void Makibishi (short[] makis) { // Spawn Client from Client
 		int i=0;
 		FPSParams player=null;
-		GameObject mis=null;
+		GameObject owner=null;
 		if (makis.Length>0) {
 			for (i=0; i < makis.Length; i+=4) {
-				mis=GameObject.Find("/"+makis[i+3]);
-				if (mis) {
-					player=mis.GetComponent("FPSParams") as FPSParams;
+				owner=GameObject.Find("/"+makis[i+3]);
+				if (owner) {
+					player=owner.GetComponent("FPSParams") as FPSParams;
 					Makibishi m = Global.Arme7Pool.Spawn(new Vector3((float)makis[i+0]/10+Global.TerrainPos.x, (float)makis[i+1]/10+Global.TerrainPos.y, (float)makis[i+2]/10+Global.TerrainPos.z), Quaternion.identity).GetComponent("Makibishi") as Makibishi;
 					m.fromTransform=null;
 					m.FPSParams=player;
@@ -335,7 +333,7 @@ public class NetworkGlobal : MonoBehaviourPunCallbacks {
 
 	public virtual void SetTimer (Player player) {
 		if (player == null || !PhotonNetwork.InRoom) return;
-		ScenePhotonView.RPC("Timer", player, (double)Global.chronoTimer);
+		ScenePhotonView.RPC("Timer", player, Global.chronoTimer);
 	}
 	
 	[PunRPC]
