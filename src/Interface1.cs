@@ -151,7 +151,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		this.boxStyle = new GUIStyle (this.skin.box);
 		
 		Transform frog = this.transform.Find ("frog");
-		if ((bool)frog) {
+		if (frog) {
 			frogSound = frog.GetComponent<AudioSource> ();
 		}
 		
@@ -273,7 +273,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		
 		string currentToolTip = GUI.tooltip;
 		if (currentToolTip != "") {
-			float boxWidth = (currentToolTip.Length > 45 ? (float)285 : Mathf.Ceil ((float)currentToolTip.Length * 8.5f));
+			float boxWidth = (currentToolTip.Length > 45 ? 285f : Mathf.Ceil (currentToolTip.Length * 8.5f));
 			float boxHeight = boxStyle.CalcHeight (new GUIContent (currentToolTip), boxWidth);
 			
 			float y = maxHeight - Input.mousePosition.y + 10;
@@ -436,14 +436,14 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		inputPage += 40;
 		
 		GUI.Label (new Rect (inputBordure, inputPage, 65, inputButton), Memory._TEXTES [40]);
-		float oldData2 = Memory.Sensitivity;
+		float oldSensitivity = Memory.Sensitivity;
 		float sensitivity;
 		if (float.TryParse (GUI.TextField (new Rect (100, inputPage - 5, 60, inputButton), Memory.Sensitivity.ToString ("F2", CultureInfo.CurrentCulture)), out sensitivity)) {
 			Memory.Sensitivity = sensitivity;
 		}
 		Memory.Sensitivity = GUI.HorizontalSlider (new Rect (165, inputPage + 10, 130, inputButton), Memory.Sensitivity, 0.1f, 10);
 		
-		if ((oldData2 != Memory.Sensitivity) && (Mathf.Abs (oldData2 - Memory.Sensitivity) > 0.05)) {
+		if ((oldSensitivity != Memory.Sensitivity) && (Mathf.Abs (oldSensitivity - Memory.Sensitivity) > 0.05)) {
 			PlayerPrefs.SetFloat ("nt_Sensitivity", Memory.Sensitivity);
 		}
 		
@@ -1872,7 +1872,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 	public virtual void Apparence ()
 	{
 		float decalage = 25f;
-		if ((bool)this.personnalisation) {
+		if (this.personnalisation) {
 			if ((Memory.sexe == "H" && Memory.skinsH.Count > 0) || (Memory.sexe == "F" && Memory.skinsF.Count > 0)) {
 				if ((Memory.sexe == "H" && Memory.masquesH.Count > 0) || (Memory.sexe == "F" && Memory.masquesF.Count > 0)) {
 					List<object> choix;
@@ -2086,7 +2086,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 	
 	public virtual void ShowReseau ()
 	{
-		bool voirRoom = false;
+		bool hardcoreRoom = false;
 		
 		int i = 0;
 		bool join = false;
@@ -2228,7 +2228,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 						customProperties = game.Value.CustomProperties;
 						pwd = customProperties ["password"] as String;
 
-						voirRoom = (((string)customProperties["hardcorePtVie"] == "1") || ((string)customProperties["hardcoreCaisse"] == "1"));
+						hardcoreRoom = (((string)customProperties["hardcorePtVie"] == "1") || ((string)customProperties["hardcoreCaisse"] == "1"));
 						
 						join = true;
 						if (game.Value.PlayerCount < game.Value.MaxPlayers) {
@@ -2272,7 +2272,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 								GUILayout.BeginHorizontal ();
 								GUIStyle centeredStyle = new GUIStyle ();
 								centeredStyle.padding.top = 10;
-								if (voirRoom) {
+								if (hardcoreRoom) {
 									GUILayout.Label (new GUIContent (this.hardcore, Memory._TEXTES [466]), centeredStyle, new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height (28f) });
 								}
 								if (pwd != "") {
@@ -2584,12 +2584,12 @@ public class Interface1 : MonoBehaviourPunCallbacks
 			yield return null;
 		}
 		
-		Memory.PlayerOrigine = (GameObject)Instantiate (Memory.Player, Memory.GetRespawn (), Quaternion.identity);
+		Memory.PlayerOrigine = Instantiate (Memory.Player, Memory.GetRespawn (), Quaternion.identity);
 		if (!tutoriel) {
 			GameObject clone;
 			
 			for (int i = 0; i < 1; i++) {
-				clone = (GameObject)Instantiate (Memory.Ennemy, Memory.GetRespawn (), Quaternion.identity);
+				clone = Instantiate (Memory.Ennemy, Memory.GetRespawn (), Quaternion.identity);
 				clone.tag = "Ennemy";
 				clone.name = "IA" + i;
 			}
@@ -2619,16 +2619,14 @@ public class Interface1 : MonoBehaviourPunCallbacks
 			Transform spawnsP = Memory.Map.transform.Find ("RespawnsPancartes");
 			Vector3[] spawns = new Vector3[spawnsP.childCount];
 			int j = 0;
-			Transform spawnE;
-			foreach (Transform spawnC in spawnsP) {
-				spawnE = spawnC as Transform;
-				if (spawnE.position != Vector3.zero) {
-					spawns [j] = spawnE.position;
+			foreach (Transform spawn in spawnsP) {
+				if (spawn.position != Vector3.zero) {
+					spawns [j] = spawn.position;
 					j++;
 				}
 			}
 			
-			Memory.ParcheminOrigine = (GameObject)Instantiate (Memory.Parchemin, spawns [UnityEngine.Random.Range (0, j)], Quaternion.identity);
+			Memory.ParcheminOrigine = Instantiate (Memory.Parchemin, spawns [UnityEngine.Random.Range (0, j)], Quaternion.identity);
 			Memory.ParcheminOrigine.transform.parent = Memory.Map.transform;
 			Memory.parcheminTimer = Memory.parcheminStayTimer = -1; // nobody has held the new room's scroll yet
 		}
@@ -2637,10 +2635,10 @@ public class Interface1 : MonoBehaviourPunCallbacks
 			Memory.NumCapture01 = 0;
 			Memory.NumCapture02 = 0;
 			
-			Transform objectC = Memory.Map.transform.Find ("pancartesSashimono");
-			if (objectC) {
-				Memory.Base01 = objectC.Find ("base01").gameObject.GetComponent ("CTFBase") as CTFBase;
-				Memory.Base02 = objectC.Find ("base02").gameObject.GetComponent ("CTFBase") as CTFBase;
+			Transform pancartes = Memory.Map.transform.Find ("pancartesSashimono");
+			if (pancartes) {
+				Memory.Base01 = pancartes.Find ("base01").gameObject.GetComponent ("CTFBase") as CTFBase;
+				Memory.Base02 = pancartes.Find ("base02").gameObject.GetComponent ("CTFBase") as CTFBase;
 			}
 		}
 		
@@ -2690,25 +2688,25 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		}
 		NetworkGlobal.UpdatePlayerData();
 
-		string[] dataForSpawn = null;
-		int[] dataForSpawn2 = null;
-		object[] dataForSpawn3 = null;
+		string[] playerData = null;
+		int[] skinData = null;
+		object[] instantiationData = null;
 		if (!Memory.isSpectateur) {
-			dataForSpawn = new string[] { Memory.login, Memory.classe, Memory.sexe, Memory.xp, Memory.grade, Memory.course, Memory.assassinnat, Memory.vie, Memory.force,Memory.vitesse, Memory.bouclier, Memory.boule, Memory.deflagration, Memory.changerObjet, Memory.multishoot, Memory.invisibleman, Memory.resistanceExplosion, Memory.phoenix, Memory.vague, Memory.tornade, Memory.teleportation, Memory.pieux, Memory.chakra, Memory.marcherMur, Memory.doubleSaut, Memory.transformationAqueuse, Memory.kusanagi, Memory.chakraVie, Memory.acierRenforce, Memory.clan, Memory.kamiFujin, Memory.kamiRaijin, Memory.kamiSarutahiko, Memory.kamiSusanoo, Memory.kamiKagutsuchi };
-			dataForSpawn2 = new int[] { Memory.masque, Memory.costume, Memory.couleurCostume, Memory.detailCostume, Memory.couleurMasque, Memory.detailMasque };
-			dataForSpawn3 = new object[2];
-			dataForSpawn3 [0] = dataForSpawn;
-			dataForSpawn3 [1] = dataForSpawn2;
+			playerData = new string[] { Memory.login, Memory.classe, Memory.sexe, Memory.xp, Memory.grade, Memory.course, Memory.assassinnat, Memory.vie, Memory.force,Memory.vitesse, Memory.bouclier, Memory.boule, Memory.deflagration, Memory.changerObjet, Memory.multishoot, Memory.invisibleman, Memory.resistanceExplosion, Memory.phoenix, Memory.vague, Memory.tornade, Memory.teleportation, Memory.pieux, Memory.chakra, Memory.marcherMur, Memory.doubleSaut, Memory.transformationAqueuse, Memory.kusanagi, Memory.chakraVie, Memory.acierRenforce, Memory.clan, Memory.kamiFujin, Memory.kamiRaijin, Memory.kamiSarutahiko, Memory.kamiSusanoo, Memory.kamiKagutsuchi };
+			skinData = new int[] { Memory.masque, Memory.costume, Memory.couleurCostume, Memory.detailCostume, Memory.couleurMasque, Memory.detailMasque };
+			instantiationData = new object[2];
+			instantiationData [0] = playerData;
+			instantiationData [1] = skinData;
 
-			Memory.PlayerOrigine = PhotonNetwork.Instantiate ("Ninja/FirstPersonControllerNetwork", Memory.GetRespawn (), Quaternion.identity, 0, dataForSpawn3);
+			Memory.PlayerOrigine = PhotonNetwork.Instantiate ("Ninja/FirstPersonControllerNetwork", Memory.GetRespawn (), Quaternion.identity, 0, instantiationData);
 		} else {
-			dataForSpawn = new string[] { Memory.login, Memory.classe, Memory.xp, Memory.grade, Memory.clan };
-			dataForSpawn2 = new int[] {};
-			dataForSpawn3 = new object[2];
-			dataForSpawn3 [0] = dataForSpawn;
-			dataForSpawn3 [1] = dataForSpawn2;
+			playerData = new string[] { Memory.login, Memory.classe, Memory.xp, Memory.grade, Memory.clan };
+			skinData = new int[] {};
+			instantiationData = new object[2];
+			instantiationData [0] = playerData;
+			instantiationData [1] = skinData;
 
-			Memory.PlayerOrigine = PhotonNetwork.Instantiate ("Ninja/FlyCam", Memory.GetRespawn (), Quaternion.identity, 0, dataForSpawn3);
+			Memory.PlayerOrigine = PhotonNetwork.Instantiate ("Ninja/FlyCam", Memory.GetRespawn (), Quaternion.identity, 0, instantiationData);
 		}
 
 		isLaunchingNetwork = false;
@@ -2719,9 +2717,9 @@ public class Interface1 : MonoBehaviourPunCallbacks
 	public virtual void EndStart ()
 	{
 		Memory.MainCamera = Memory.PlayerOrigine.transform.Find ("Main Camera").gameObject.GetComponent<Camera> ();
-		GameObject mm = (GameObject)Instantiate (Memory.Minimap, Memory.PlayerOrigine.transform.position, Quaternion.identity);
-		mm.transform.eulerAngles = new Vector3 (90f, 0f, 0f);
-		(mm.GetComponent ("Minimap") as Minimap).perso = Memory.PlayerOrigine.transform;
+		GameObject minimap = Instantiate (Memory.Minimap, Memory.PlayerOrigine.transform.position, Quaternion.identity);
+		minimap.transform.eulerAngles = new Vector3 (90f, 0f, 0f);
+		(minimap.GetComponent ("Minimap") as Minimap).perso = Memory.PlayerOrigine.transform;
 		
 		Cursor.lockState = CursorLockMode.Locked;
 		
