@@ -128,11 +128,11 @@ public class CTFBase : MonoBehaviour
 			// Only the master client saves experience, and only for non-spectators on this base's
 			// team.
 			for (i = 0; i < Memory.NumJoueur; i++) {
-				jc = Memory.ScoreBoard[i] as JoueurCompteur;
+				jc = Memory.ScoreBoard[i];
 				
 				if (jc.spectateur == false) {
 					if (jc.FPSParams.groupe == groupe) {
-						NetworkInit networkInit = (jc.transform.gameObject as GameObject).GetComponent("NetworkInit") as NetworkInit;
+						NetworkInit networkInit = jc.transform.gameObject.GetComponent("NetworkInit") as NetworkInit;
 						networkInit.saveExperience (playerXP);
 					}
 				}
@@ -271,7 +271,7 @@ public class CTFBase : MonoBehaviour
 		JoueurCompteur adversaire = null;
 		
 		for (i = 0; i < Memory.NumJoueur; i++) {
-			jc = Memory.ScoreBoard[i] as JoueurCompteur;
+			jc = Memory.ScoreBoard[i];
 			// Players are matched by their decoded id, and spectators are skipped.
 			if ((jc.spectateur == false) && (Cure.deObfuscate(jc.id) == joueur)) {
 				
@@ -302,7 +302,7 @@ public class CTFBase : MonoBehaviour
 							// This reuses the outer loop index, so the outer search always ends
 							// through the return below.
 							for (i = 0; i < Memory.NumJoueur; i++) {
-								adversaire = Memory.ScoreBoard[i] as JoueurCompteur;
+								adversaire = Memory.ScoreBoard[i];
 								
 								if (groupe != adversaire.FPSParams.groupe) {
 									teamAdverseActive = true;

@@ -18,7 +18,7 @@ public class ExtendedFlycam : MonoBehaviour, IPunInstantiateMagicCallback
 	float forward = 0;
 	float up = 0;
 	Vector3 direction = Vector3.zero;
-	float repos;
+	float glissements;
 	RaycastHit hit;
 	float rotationX = 0.0f;
 	float rotationY = 0.0f;
@@ -55,12 +55,12 @@ public class ExtendedFlycam : MonoBehaviour, IPunInstantiateMagicCallback
 		}
 
 		this.isMine = this.thisNetworkView.IsMine;
-		object[] data = (object[])this.thisNetworkView.InstantiationData;
+		object[] data = this.thisNetworkView.InstantiationData;
 		string[] player = (data != null && data.Length > 1) ? data[0] as string[] : null;
-		int[] classe = (data != null && data.Length > 1) ? data[1] as int[] : null;
+		int[] skin = (data != null && data.Length > 1) ? data[1] as int[] : null;
 		int id = 0;
 
-		if ((player != null) && (classe != null) && (player.Length == 5) && (classe.Length == 0)
+		if ((player != null) && (skin != null) && (player.Length == 5) && (skin.Length == 0)
 			&& this.thisNetworkView.Owner != null
 			&& int.TryParse(this.thisNetworkView.Owner.NickName, out id))
         {
@@ -122,10 +122,10 @@ public class ExtendedFlycam : MonoBehaviour, IPunInstantiateMagicCallback
 					#if !UNITY_EDITOR
 					if (PhotonNetwork.IsMasterClient)
                     {
-                        PhotonView n = (PhotonView)Memory.ScoreBoard[i].transform.gameObject.GetComponent(typeof(PhotonView));
-                        if (n)
+                        PhotonView v = (PhotonView)Memory.ScoreBoard[i].transform.gameObject.GetComponent(typeof(PhotonView));
+                        if (v)
                         {
-                            PhotonNetwork.CloseConnection(n.Owner);
+                            PhotonNetwork.CloseConnection(v.Owner);
                         }
                         PhotonNetwork.CloseConnection(info.Sender);
                     }
@@ -284,12 +284,12 @@ public class ExtendedFlycam : MonoBehaviour, IPunInstantiateMagicCallback
 
 		if (right != 0 || forward != 0 || up != 0)
 		{
-			repos = 0;
+			glissements = 0;
 
-			while (Physics.Raycast(thisTransform.position, direction, out hit, 5, Memory.LayerWalkable) && (repos < 4))
+			while (Physics.Raycast(thisTransform.position, direction, out hit, 5, Memory.LayerWalkable) && (glissements < 4))
 			{
 				direction = Vector3.Cross(Vector3.Cross(hit.normal, direction), hit.normal).normalized * direction.magnitude;
-				repos += 1;
+				glissements += 1;
 			}
 
 			thisTransform.position += direction * Time.deltaTime;
