@@ -1937,20 +1937,20 @@ public class Interface2 : MonoBehaviour {
             if (noreported) {
                 // Reporting takes two steps: the first button reveals the confirm and cancel
                 // buttons. A reported id is remembered so the buttons do not come back.
-                if (this.jc.state == true) {
+                if (this.jc.confirmerReport == true) {
                     if (GUI.Button(new Rect(140 + this.left, this.top, 85, 36), Memory._TEXTES[330], this.button2Style)) {
-                        this.jc.state = false;
+                        this.jc.confirmerReport = false;
                     }
                     if (GUI.Button(new Rect(140 + this.left + 90, this.top, 80, 36), Memory._TEXTES[329], this.button2Style)) {
                         int rep = (int)CURE.deObfuscate(this.jc.id);
                         Memory.reports.Add(rep);
                         this.NetworkInit.ReportLocal(rep);
                         NetworkGlobal.SendChatMessage(Memory._TEXTES[331].Replace("##LOGIN1##", Memory.getLogin(this.jc.clan, this.jc.login)).Replace("##LOGIN2##", Memory.getLogin(Memory.clan, Memory.login)), (short)3);
-                        this.jc.state = false;
+                        this.jc.confirmerReport = false;
                     }
                 } else {
                     if (GUI.Button(new Rect(140 + this.left, this.top, 170, 36), Memory._TEXTES[322], this.button2Style)) {
-                        this.jc.state = true;
+                        this.jc.confirmerReport = true;
                     }
                 }
             } else {

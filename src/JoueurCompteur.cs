@@ -15,7 +15,7 @@ public class JoueurCompteur
 	public int report;
 	public float[] decalage = new float[10];
 	public int numDecalage;
-	public bool spectateur, state;
+	public bool spectateur, confirmerReport;
 
 	// A spectator.
 	public JoueurCompteur(string login, string clan, string classe, string id)
