@@ -714,7 +714,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		double xp = Convert.ToDouble (Cure.decryptAES (Memory.xp));
 		int grade = (int)(Cure.deObfuscate (Memory.grade));
 		
-		Jutsu dataU = Calculate.GetNiveau (xp, grade);
+		Jutsu monNiveau = Calculate.GetNiveau (xp, grade);
 		
 		data = Calculate.GetNextNiveau (xp, grade);
 		
@@ -744,7 +744,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		GUILayout.BeginVertical (new GUILayoutOption[1] { GUILayout.Width (250f) });
 		
 		GUILayout.Label (Cure.fromBase64 (Memory.login), this.titre1Style);
-		GUILayout.Label (new GUIContent (Memory._TEXTES [110].Replace ("##LEVEL##", dataU.niveau + "").Replace ("##NOM##", dataU.name), Memory._TEXTES [111].Replace ("##XP##", (data.val1 - (xp - (grade * levelUp.val1))) + "")));
+		GUILayout.Label (new GUIContent (Memory._TEXTES [110].Replace ("##LEVEL##", monNiveau.niveau + "").Replace ("##NOM##", monNiveau.name), Memory._TEXTES [111].Replace ("##XP##", (data.val1 - (xp - (grade * levelUp.val1))) + "")));
 		
 		
 		if ((grade > 0) || ((xp - (grade * levelUp.val1)) > levelUp.val1)) {
