@@ -51,7 +51,7 @@ public class ApplyAvatarImage : MonoBehaviour
 	{
 		float ratioX = 0f;
 		float ratioY = 0f;
-		float yPixel = 0f; 
+		float ratioY1 = 0f; 
 		int p1 = 0;
 		int p2 = 0;
 		int p3 = 0;
@@ -71,14 +71,14 @@ public class ApplyAvatarImage : MonoBehaviour
 		v2 = new Color();
 		v3 = new Color();
 		v4 = new Color();
-		float angleSol = (float)newTex.width / width;
-		float anglegp = (float)newTex.height / height;
+		float stepX = (float)newTex.width / width;
+		float stepY = (float)newTex.height / height;
 		for (int inX = 0 ; inX < width ; inX++) 
 		{
 			for (int inY = 0 ; inY < height ; inY++) 
 			{
-				p3 = (int) Mathf.Floor(inX * angleSol);
-				p4 = (int) Mathf.Floor(inY * anglegp);
+				p3 = (int) Mathf.Floor(inX * stepX);
+				p4 = (int) Mathf.Floor(inY * stepY);
 				p1 = p3 + 1;
 				// Neighbours past the last row or column are clamped to the edge pixel.
 				if (p1 >= newTex.width)
@@ -90,23 +90,23 @@ public class ApplyAvatarImage : MonoBehaviour
 				{
 					p2 = p4;
 				}
-				ratioX = inX * angleSol - p3;
-				ratioY = inY * anglegp - p4;
+				ratioX = inX * stepX - p3;
+				ratioY = inY * stepY - p4;
 				float ratioX1 = 1 - ratioX;
-				yPixel = 1 - ratioY;
+				ratioY1 = 1 - ratioY;
 				v1 = newTex.GetPixel(p3, p4);
 				v2 = newTex.GetPixel(p1, p4);
 				v3 = newTex.GetPixel(p3, p2);
 				v4 = newTex.GetPixel(p1, p2);
 				part1 = ratioX1 * v1.b +  ratioX * v2.b;
 				part2 = ratioX1 * v3.b +  ratioX * v4.b;
-				blue = yPixel * part1 + ratioY * part2;
+				blue = ratioY1 * part1 + ratioY * part2;
 				part1 = ratioX1 * v1.g +  ratioX * v2.g;
 				part2 = ratioX1 * v3.g +  ratioX * v4.g;
-				green = yPixel * part1 + ratioY * part2;
+				green = ratioY1 * part1 + ratioY * part2;
 				part1 = ratioX1 * v1.r +  ratioX * v2.r;
 				part2 = ratioX1 * v3.r +  ratioX * v4.r;
-				red = yPixel * part1 + ratioY * part2;
+				red = ratioY1 * part1 + ratioY * part2;
 				result.SetPixel(inX, inY, new Color(red, green, blue));
 			}
 		}
@@ -148,7 +148,7 @@ public class ApplyAvatarImage : MonoBehaviour
 				// so the loop names are swapped relative to the unit vectors.
 				columnX = columnX + ix;
 				columnY = columnY + iy;
-				result.SetPixel(Mathf.FloorToInt(x2), Mathf.FloorToInt(y2), getPixel(tex, columnX, columnY));
+				result.SetPixel(x2, y2, getPixel(tex, columnX, columnY));
 			}
 			originalX = originalX + jx;
 			originalY = originalY + jy;
@@ -163,19 +163,19 @@ public class ApplyAvatarImage : MonoBehaviour
 	/// </summary>
 	private Color getPixel(Texture2D tex, float x, float y)
 	{
-		Color couleurSol;
-		couleurSol = new Color();
+		Color color;
+		color = new Color();
 		int intX = Mathf.FloorToInt(x);
 		int intY = Mathf.FloorToInt(y);
 		if (intX > tex.width || intX < 0 || intY > tex.height || intY < 0) 
 		{
-			couleurSol = Color.clear;
+			color = Color.clear;
 		} 
 		else 
 		{
-			couleurSol = tex.GetPixel(intX, intY);
+			color = tex.GetPixel(intX, intY);
 		}
-		return couleurSol;
+		return color;
 	}
     
 	/// <summary>
@@ -183,15 +183,15 @@ public class ApplyAvatarImage : MonoBehaviour
 	/// </summary>
 	private float rot_x(float angle, float x, float y)
 	{
-		float cos = Mathf.Cos(angle / 180f * 3.14159274f);
-		float sin = Mathf.Sin(angle / 180f * 3.14159274f);
+		float cos = Mathf.Cos(angle / 180f * Mathf.PI);
+		float sin = Mathf.Sin(angle / 180f * Mathf.PI);
 		return x * cos + y * -sin;
 	}
     
 	private float rot_y(float angle, float x, float y)
 	{
-		float cos = Mathf.Cos(angle / 180f * 3.14159274f);
-		float sin = Mathf.Sin(angle / 180f * 3.14159274f);
+		float cos = Mathf.Cos(angle / 180f * Mathf.PI);
+		float sin = Mathf.Sin(angle / 180f * Mathf.PI);
 		return x * sin + y * cos;
 	}
 }
