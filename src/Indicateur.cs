@@ -37,10 +37,9 @@ public class Indicateur : MonoBehaviour {
   /// A chaque tick physique
   /// </summary>
   public virtual void FixedUpdate() {
-    float temp = y;
-    Vector3 tranform = thisTransform.localPosition;
-    tranform.y = temp;
-    thisTransform.localPosition = tranform;
+    Vector3 position = thisTransform.localPosition;
+    position.y = y;
+    thisTransform.localPosition = position;
 
     // The direction flips past the bounds, so y can overshoot by about one tick's step.
     if(y > 2.8f) {

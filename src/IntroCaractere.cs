@@ -9,13 +9,11 @@ public class IntroCaractere : MonoBehaviour {
 	/// </summary>
 	public virtual void FixedUpdate () {
 		GetComponent<UnityEngine.Rigidbody>().AddForce(new UnityEngine.Vector3(0, -10 * GetComponent<UnityEngine.Rigidbody>().mass, 0));
-		float posX = 32;
 		UnityEngine.Vector3 localPosition = transform.localPosition;
-		localPosition.z = posX;
+		localPosition.z = 32;
 		transform.localPosition = localPosition;
-		int posY = 0;
 		UnityEngine.Vector3 localPosition1 = transform.localPosition;
-		localPosition1.x = posY;
+		localPosition1.x = 0;
 		transform.localPosition = localPosition1;
 		// Restarts the run animation whenever it stops, so it loops even if the clip itself does
 		// not.

@@ -14,7 +14,7 @@ public class IntroText : MonoBehaviour {
 	}
 	
 	public virtual void Start () {
-		((UnityEngine.TextMesh)(object)GetComponent(typeof(UnityEngine.TextMesh))).text = texte;
+		((UnityEngine.TextMesh)GetComponent(typeof(UnityEngine.TextMesh))).text = texte;
 	}
 
 }
