@@ -1,16 +1,16 @@
 using UnityEngine;
 
-// A chat line: text, colour, and e, the time it was posted (it fades in from there).
+// A chat line: its text, its colour, and the time it was posted (it fades in from there).
 public class Chat
 {
-	public string t;
-	public Color c;
-	public float e;
+	public string texte;
+	public Color couleur;
+	public float temps;
 
-	public Chat(string t, Color c)
+	public Chat(string texte, Color couleur)
 	{
-		this.t = t;
-		this.c = c;
-		e = Time.time;
+		this.texte = texte;
+		this.couleur = couleur;
+		temps = Time.time;
 	}
 }

@@ -80,8 +80,8 @@ public class Interface2 : MonoBehaviour {
     //Icones
     public Texture2D BarreEmpty, BarreFull;
     public Texture2D Epee, Kunai, KunaiOff, KunaiExplosif, KunaiExplosifOff, Shuriken, ShurikenOff, ShurikenOmbre, ShurikenOmbreOff, ChakraIcone, VieIcone, Protection, Bouclier, BouclierOff, Boule, BouleOff, Deflagration, DeflagrationOff, ChangerObjet, ChangerObjetOff, TransformationAqueuse, TransformationAqueuseOff, MarcherMur, MarcherMurOff, DoubleSaut, MultiShoot, MultiShootOff, Resistance, ResistanceOff, Invisibilite, InvisibiliteOff, Pieux, PieuxNB, Phoenix, PhoenixNB, Teleportation, TeleportationOff, Vague, VagueNB, Tornade, TornadeNB, Tonneau, Poison, Makibishi, MakibishiOff, Fumigene, FumigeneOff, Kusanagi, KusanagiOff, AcierRenforce, AcierRenforceOff, ChakraVie, ChakraVieOff, Feu, KamiFujin, KamiFujinOff, KamiRaijin, KamiRaijinOff, KamiSarutahiko, KamiSarutahikoOff, KamiSusanoo, KamiSusanooOff, KamiKagutsuchi, KamiKagutsuchiOff;
-    private Vector2 scrollInputPosition6 = Vector2.zero;
-    private float maxheight;
+    private Vector2 scrollHistoriquePosition = Vector2.zero;
+    private float historiqueHeight;
     private Vector2 scrollInputPosition3;
     //Cible mission
     public Texture2D cibleCentre;
@@ -1763,8 +1763,8 @@ public class Interface2 : MonoBehaviour {
     public virtual void ShowMessage() {
         float lenghtmsg = 0;
         float alpha = 0;
-        int num = Memory.NumChat;
-        if (num <= 0) {
+        int nbMessages = Memory.NumChat;
+        if (nbMessages <= 0) {
             return;
         }
         if (Memory.CurrentPage == Page.MainMenu || Memory.CurrentPage == Page.Network) {
@@ -1772,9 +1772,9 @@ public class Interface2 : MonoBehaviour {
             return;
         }
         // At most the 10 newest messages are shown.
-        int num2 = 10;
-        if (num2 > num) {
-            num2 = num;
+        int nbAffiches = 10;
+        if (nbAffiches > nbMessages) {
+            nbAffiches = nbMessages;
         }
         float longTotalMsg = 0;
         float heightMax = 420;
@@ -1791,11 +1791,11 @@ public class Interface2 : MonoBehaviour {
         heightMax -= this.top;
         Chat msg = null;
         string msgText = null;
-        for (int i = 0; i < num2; i++) {
+        for (int i = 0; i < nbAffiches; i++) {
             msg = Memory.ListChat[i];
-            msgText = msg.t;
+            msgText = msg.texte;
             alpha = 1f;
-            this.f = msg.e;
+            this.f = msg.temps;
             // A new message fades in over 1.5 s, and its row height grows with it.
             if (this.f < Time.time + 1.5f) {
                 alpha = (Time.time - this.f) / 1.5f;
@@ -1803,7 +1803,7 @@ public class Interface2 : MonoBehaviour {
             if (alpha > 1) {
                 alpha = 1;
             }
-            this.skinLabelNormal.textColor = new Color(msg.c.r, msg.c.g, msg.c.b, alpha);
+            this.skinLabelNormal.textColor = new Color(msg.couleur.r, msg.couleur.g, msg.couleur.b, alpha);
             lenghtmsg = this.labelStyle.CalcHeight(new GUIContent(msgText), 250) - 20f;
             longTotalMsg += lenghtmsg;
             if (longTotalMsg > heightMax) { //Si depasse hauteur max box chat
@@ -1814,8 +1814,8 @@ public class Interface2 : MonoBehaviour {
         }
     }
     public virtual void ShowHistorique() {
-        int num = Memory.NumChat;
-        if (num <= 0) {
+        int nbMessages = Memory.NumChat;
+        if (nbMessages <= 0) {
             return;
         }
         if (Memory.CurrentPage == Page.MainMenu) {
@@ -1832,17 +1832,17 @@ public class Interface2 : MonoBehaviour {
         this.top += 20;
         heightPick -= (int)this.top;
         GUI.DrawTexture(new Rect(5f, this.top, 300f, heightPick), this.fadeOutTexture);
-        this.scrollInputPosition6 = GUI.BeginScrollView(new Rect(5f, this.top, 300f, heightPick), this.scrollInputPosition6, new Rect(0f, 0f, 280f, this.maxheight), this.hScrollbarStyle, this.vScrollbarStyle);
+        this.scrollHistoriquePosition = GUI.BeginScrollView(new Rect(5f, this.top, 300f, heightPick), this.scrollHistoriquePosition, new Rect(0f, 0f, 280f, this.historiqueHeight), this.hScrollbarStyle, this.vScrollbarStyle);
         this.top = 0;
         string msgText = null;
-        for (int i = 0; i < num; i++) {
+        for (int i = 0; i < nbMessages; i++) {
             Chat chat = Memory.ListChat[i];
-            msgText = chat.t;
+            msgText = chat.texte;
             heightPick = (int)this.labelStyle.CalcHeight(new GUIContent(msgText), 280f) - 20;
             // Only rows within 270 px of the scroll position are drawn; all rows still advance
             // top.
-            if (this.top <= this.scrollInputPosition6.y + 270 && this.top + heightPick >= this.scrollInputPosition6.y) {
-                this.skinLabelNormal.textColor = chat.c;
+            if (this.top <= this.scrollHistoriquePosition.y + 270 && this.top + heightPick >= this.scrollHistoriquePosition.y) {
+                this.skinLabelNormal.textColor = chat.couleur;
                 GUI.Label(new Rect(0f, this.top - 10f, 280f, heightPick), msgText, this.labelStyle);
             }
             this.top += heightPick;
@@ -1855,32 +1855,32 @@ public class Interface2 : MonoBehaviour {
     /// capped at Length - 1, so the last slot only ever receives shifted entries.
     /// </summary>
     public virtual void AddMessage(Chat mess) {
-        int num = 0;
+        int i = 0;
         if (Memory.NumChat == 0) {
-            this.maxheight = 0;
+            this.historiqueHeight = 0;
         }
         string[] lstBanWords = new string[] { "foutre", "conne", "pede", "pédé", "pede", "encul", "bougnoul", "connard", "connar", "conar", "couille", "branle", "connasse", "salope", "bite", "fuck", "putain", "trouduk", "enfoiré", "enfoire", "gouine", "tapette", "baltringue", "grognasse", "pédale", "pedale", "pouffiasse", "pétasse", "petasse", "enflure", "bordel", "tarlouze", "bâtard", "batard", "poufiasse", "pouffiasse", "cu", "cul", "con", "chiotte", "emmerde", "gueule", "niquer", "fiotte", "pute", "racaille", "grognasse", "pourriture", "branleur", "sale porc", "ducon", "facho", "mange-merde", "enculé", "encule", "duc", "nique", "tantouse", "tantouze", "tg", "fdp", "ntm", "pd", "mongolien", "gogol", "trizo", "triso", "trisomique", "sob", "bitch", "whore", "hooker", "slut", "fuck", "fucker", "motherfucker", "mofo", "unclefucker", "motherfucking", "asshole", "shit", "dick", "prick", "bastard", "cunt", "twat", "piss", "screw", "cock", "putin" };
         // Each word matches alone or with an "s" added, and must be surrounded by characters other
         // than letters, digits, "_" or ":". The appended space allows a match at the end.
-        string limit2 = "(" + string.Join("|", lstBanWords) + "|" + string.Join("s|", lstBanWords) + ")";
-        mess.t = Regex.Replace(mess.t + " ", "[^A-Za-z0-9_:]+" + limit2 + "[^A-Za-z0-9_:]+", " rogntudju ", RegexOptions.IgnoreCase);
-        mess.t = System.DateTime.Now.ToString("HH:mm") + " - " + mess.t;
-        num = Memory.NumChat;
-        while (num > 0) {
-            Memory.ListChat[num] = Memory.ListChat[num - 1];
-            num--;
+        string banPattern = "(" + string.Join("|", lstBanWords) + "|" + string.Join("s|", lstBanWords) + ")";
+        mess.texte = Regex.Replace(mess.texte + " ", "[^A-Za-z0-9_:]+" + banPattern + "[^A-Za-z0-9_:]+", " rogntudju ", RegexOptions.IgnoreCase);
+        mess.texte = System.DateTime.Now.ToString("HH:mm") + " - " + mess.texte;
+        i = Memory.NumChat;
+        while (i > 0) {
+            Memory.ListChat[i] = Memory.ListChat[i - 1];
+            i--;
         }
         Memory.ListChat[0] = mess;
         Memory.NumChat = Mathf.Min(Memory.NumChat + 1, Memory.ListChat.Length - 1);
         if (this.labelStyle != null) {
-            // maxheight is the content height of the history scroll view. It is reset when the
+            // historiqueHeight is the content height of the history scroll view. It is reset when the
             // list is empty.
-            this.maxheight += this.labelStyle.CalcHeight(new GUIContent(mess.t), 280);
+            this.historiqueHeight += this.labelStyle.CalcHeight(new GUIContent(mess.texte), 280);
         } else {
-            this.maxheight += 16 * Mathf.Ceil(mess.t.Length / 47f);//Kind of high heigth
+            this.historiqueHeight += 16 * Mathf.Ceil(mess.texte.Length / 47f);//Kind of high heigth
         }
-        if (this.scrollInputPosition6.x == 0 || this.scrollInputPosition6.y / 15 == 0) {
-            this.scrollInputPosition6.y = 0;
+        if (this.scrollHistoriquePosition.x == 0 || this.scrollHistoriquePosition.y / 15 == 0) {
+            this.scrollHistoriquePosition.y = 0;
         }
     }
     public virtual void ShowSocial() {

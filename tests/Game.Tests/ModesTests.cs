@@ -13,7 +13,7 @@ public class ModesTests
     static FPSParams Other => UnityEngine.Object.FindObjectsOfType<FPSParams>().Single(p => p.gameObject != Memory.PlayerOrigine && !p.AISpecial);
     static int Id(FPSParams p) => Mathf.RoundToInt(Cure.deObfuscate(p.id));
     static double Xp => Convert.ToDouble(Cure.decryptAES(Memory.xp));
-    static bool Chat(string text) => Memory.ListChat.Any(c => c != null && c.t.Contains(text));
+    static bool Chat(string text) => Memory.ListChat.Any(c => c != null && c.texte.Contains(text));
 
     /// <summary>sakura creates a room of the game type labelled T[type] (after the form's extra clicks); hanzo joins it.</summary>
     static SecondPlayer Room(int type, params string[] form) => Room(null, type, form);

@@ -162,7 +162,7 @@ public class NetworkTests
         CreateRoom();
         using var second = HanzoJoins();
         second.Send("key Return", "wait 0.3", "type #0 hello sakura", "key Return", "wait 1");
-        second.Until(() => Memory.ListChat.Any(c => c != null && c.t.Contains("hanzo : hello sakura")));
+        second.Until(() => Memory.ListChat.Any(c => c != null && c.texte.Contains("hanzo : hello sakura")));
 
         Press(KeyCode.H);
         Assert.True(Memory.Interface2.showHistorique);
@@ -191,7 +191,7 @@ public class NetworkTests
 
         Play.Click(T(322));
         Play.Click(T(329));
-        Play.Until(() => Memory.ListChat.Any(c => c != null && c.t.Contains(T(331).Replace("##LOGIN1##", "[Kumo] hanzo").Replace("##LOGIN2##", "[Kiri] sakura"))));
+        Play.Until(() => Memory.ListChat.Any(c => c != null && c.texte.Contains(T(331).Replace("##LOGIN1##", "[Kumo] hanzo").Replace("##LOGIN2##", "[Kiri] sakura"))));
         Play.Until(() => Memory.NumJoueur == 1 && PhotonNetwork.PlayerList.Length == 1);
         Assert.NotEqual("", PhotonNetwork.CurrentRoom.CustomProperties["banned"]);
         second.Send("wait 1", "screen");
@@ -259,6 +259,6 @@ public class NetworkTests
 
         second.Send("key Escape", "click Quit to the menu", "wait 2", "screen");
         second.Until(() => PhotonNetwork.IsMasterClient && Memory.NumJoueur == 1);
-        Play.Until(() => Memory.ListChat[0]?.t.Contains(T(302).Replace("##LOGIN##", "[Kumo] hanzo")) == true);
+        Play.Until(() => Memory.ListChat[0]?.texte.Contains(T(302).Replace("##LOGIN##", "[Kumo] hanzo")) == true);
     }
 }
