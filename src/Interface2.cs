@@ -82,13 +82,13 @@ public class Interface2 : MonoBehaviour {
     public Texture2D Epee, Kunai, KunaiOff, KunaiExplosif, KunaiExplosifOff, Shuriken, ShurikenOff, ShurikenOmbre, ShurikenOmbreOff, ChakraIcone, VieIcone, Protection, Bouclier, BouclierOff, Boule, BouleOff, Deflagration, DeflagrationOff, ChangerObjet, ChangerObjetOff, TransformationAqueuse, TransformationAqueuseOff, MarcherMur, MarcherMurOff, DoubleSaut, MultiShoot, MultiShootOff, Resistance, ResistanceOff, Invisibilite, InvisibiliteOff, Pieux, PieuxNB, Phoenix, PhoenixNB, Teleportation, TeleportationOff, Vague, VagueNB, Tornade, TornadeNB, Tonneau, Poison, Makibishi, MakibishiOff, Fumigene, FumigeneOff, Kusanagi, KusanagiOff, AcierRenforce, AcierRenforceOff, ChakraVie, ChakraVieOff, Feu, KamiFujin, KamiFujinOff, KamiRaijin, KamiRaijinOff, KamiSarutahiko, KamiSarutahikoOff, KamiSusanoo, KamiSusanooOff, KamiKagutsuchi, KamiKagutsuchiOff;
     private Vector2 scrollHistoriquePosition = Vector2.zero;
     private float historiqueHeight;
-    private Vector2 scrollInputPosition3;
+    private Vector2 scrollSocialPosition;
     //Cible mission
     public Texture2D cibleCentre;
     public Texture2D cibleGauche;
     public Texture2D cibleGaucheBleue;
     public Texture2D cibleGaucheRouge;
-    private Vector2 scrollInputPosition4;
+    private Vector2 scrollMissionPosition;
     private string loginMission = "";
     //cible drapeau
     public Texture2D sashi01, sashi02; //Picto des drapeaux
@@ -714,9 +714,9 @@ public class Interface2 : MonoBehaviour {
         string[] updates = new string[] { "Boule", "Bouclier", "MultiShoot", "AcierRenforce", "Deflagration", "ChakraVie", "MarcherMur", "Phoenix", "Vague", "Pieux", "Teleportation", "Tornade", "Kusanagi", "Raijin", "Sarutahiko", "Fujin", "Susanoo", "Kagutsuchi" };
         foreach (string updateName in updates) {
             if (this.Pictos.ContainsKey(updateName)) {
-                Texture2D rage = this.getPicto(updateName);
-                if (rage) {
-                    this.Pictos[updateName].texGen.sprite = rage.ToSprite();
+                Texture2D pic = this.getPicto(updateName);
+                if (pic) {
+                    this.Pictos[updateName].texGen.sprite = pic.ToSprite();
                 }
             }
         }
@@ -732,18 +732,18 @@ public class Interface2 : MonoBehaviour {
         string[] updates = new string[] { "Phoenix", "Vague", "Pieux", "Tornade" };
         foreach (string updateName in updates) {
             if (this.Pictos.ContainsKey(updateName)) {
-                int picotHeight = Mathf.RoundToInt(this.heightPicto * ratioRage);
-                if (picotHeight > this.heightPicto) {
-                    picotHeight = (int)this.heightPicto;
+                int pictoHeight = Mathf.RoundToInt(this.heightPicto * ratioRage);
+                if (pictoHeight > this.heightPicto) {
+                    pictoHeight = (int)this.heightPicto;
                 }
-                if (picotHeight > 0) {
+                if (pictoHeight > 0) {
                     this.Pictos[updateName].pictoRage.enabled = true;
                     // A new texture is built on each call from the bottom rows of the rage
                     // texture. GetPixels requires the source texture to be readable.
-                    Texture2D builtTex = new Texture2D((int)this.widthPicto, picotHeight, TextureFormat.ARGB32, false);
-                    builtTex.SetPixels(this.PictoConfig[updateName].pictoRage.GetPixels(0, 0, (int)this.widthPicto, picotHeight));
+                    Texture2D builtTex = new Texture2D((int)this.widthPicto, pictoHeight, TextureFormat.ARGB32, false);
+                    builtTex.SetPixels(this.PictoConfig[updateName].pictoRage.GetPixels(0, 0, (int)this.widthPicto, pictoHeight));
                     builtTex.Apply(false);
-                    this.Pictos[updateName].pictoRage.GetComponent<RectTransform>().sizeDelta = new Vector2(this.widthPicto, picotHeight);
+                    this.Pictos[updateName].pictoRage.GetComponent<RectTransform>().sizeDelta = new Vector2(this.widthPicto, pictoHeight);
                     // The texture and sprite of the last call are released.
                     Sprite oldRage = this.Pictos[updateName].pictoRage.sprite;
                     this.Pictos[updateName].pictoRage.sprite = builtTex.ToSprite();
@@ -1900,7 +1900,7 @@ public class Interface2 : MonoBehaviour {
         GUI.Label(new Rect(this.left, this.top, 318f, 50f), Memory._TEXTES[320], this.titreStyle);
         this.top += 50;
         //Scroll
-        this.scrollInputPosition3 = GUI.BeginScrollView(new Rect(this.left, this.top, 318f, 230f), this.scrollInputPosition3, new Rect(0f, 0f, 165f, (18 + 36) * (Memory.NumJoueur - 1)), this.hScrollbarStyle, this.vScrollbarStyle);
+        this.scrollSocialPosition = GUI.BeginScrollView(new Rect(this.left, this.top, 318f, 230f), this.scrollSocialPosition, new Rect(0f, 0f, 165f, (18 + 36) * (Memory.NumJoueur - 1)), this.hScrollbarStyle, this.vScrollbarStyle);
         this.top = 0;
         this.left = 0;
         for (i = 0; i < Memory.NumJoueur; i++) {
@@ -2453,7 +2453,7 @@ public class Interface2 : MonoBehaviour {
         if (height > heightMax) {
             f -= 15;
             height = this.labelStyle.CalcHeight(new GUIContent(texte), f);
-            this.scrollInputPosition4 = GUI.BeginScrollView(new Rect(this.left, this.top, 318f, heightMax), this.scrollInputPosition4, new Rect(0f, 0f, f, height), this.hScrollbarStyle, this.vScrollbarStyle);
+            this.scrollMissionPosition = GUI.BeginScrollView(new Rect(this.left, this.top, 318f, heightMax), this.scrollMissionPosition, new Rect(0f, 0f, f, height), this.hScrollbarStyle, this.vScrollbarStyle);
             GUI.Label(new Rect(0f, 0f, f, height), texte, this.labelStyle);
             GUI.EndScrollView();
             this.top += heightMax;
@@ -2700,9 +2700,9 @@ public class Interface2 : MonoBehaviour {
         }
         // Depth of field can be toggled only at quality 3 and above.
         if (Memory.Quality > 2.5f) {
-            bool numC = Memory.DepthOfField;
+            bool depthOfField = Memory.DepthOfField;
             Memory.DepthOfField = GUI.Toggle(new Rect(43f, 480f, 318f, 40f), Memory.DepthOfField, Memory._TEXTES[427], this.toggleStyle);
-            if (numC != Memory.DepthOfField) {
+            if (depthOfField != Memory.DepthOfField) {
                 PlayerPrefs.SetInt("nt_dof", Memory.DepthOfField ? 1 : 0);
                 Memory.ForceQualityUpdate = true;
             }
