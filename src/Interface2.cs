@@ -549,11 +549,11 @@ public class Interface2 : MonoBehaviour {
         Transform finder = null;
         Transform finder2 = null;
         GameObject gameObj = null;
-        GameObject text = null;
-        Text prefabText = null;
+        GameObject toucheObj = null;
+        Text prefabTouche = null;
         Image prefabImage = null;
-        GameObject gameObj2 = null;
-        Text prefabText2 = null;
+        GameObject restantObj = null;
+        Text prefabRestant = null;
         GameObject barreVideMask = null;
         Image prefabBarreVide = null;
         GameObject barreRemplieMask = null;
@@ -572,7 +572,7 @@ public class Interface2 : MonoBehaviour {
             finder.position = Vector3.zero;
             finder.localPosition = Vector3.zero;
         }
-        prefabImage = (Image)gameObj.GetComponent<Image>();
+        prefabImage = gameObj.GetComponent<Image>();
         prefabImage.sprite = pictoConf.pictoOn.ToSprite();
         RectTransform prefabRect = prefabImage.GetComponent<RectTransform>();
         // y = 5 places the icon inside the skill bar. x is the slot position computed by the
@@ -583,49 +583,49 @@ public class Interface2 : MonoBehaviour {
         //Cherche le texte des touches si existe
         finder2 = finder.Find(nom + "Touche");
         if (finder2) {
-            text = finder2.gameObject;
+            toucheObj = finder2.gameObject;
         } else {
-            text = new GameObject(nom + "Touche");
-            text.layer = 31;
-            text.AddComponent<Text>();
+            toucheObj = new GameObject(nom + "Touche");
+            toucheObj.layer = 31;
+            toucheObj.AddComponent<Text>();
         }
-        prefabText = (Text)text.GetComponent<Text>();
+        prefabTouche = toucheObj.GetComponent<Text>();
         // An action with no entry in Memory.Inputs shows an empty key label.
         if (Memory.Inputs.ContainsKey(pictoConf.input)) {
-            prefabText.text = Memory.Inputs[pictoConf.input].name;
+            prefabTouche.text = Memory.Inputs[pictoConf.input].name;
         } else {
-            prefabText.text = "";
+            prefabTouche.text = "";
         }
-        prefabText.alignment = TextAnchor.UpperCenter;
-        prefabText.font = this.ArialSFont;
-        prefabText.fontSize = 9;
-        prefabText.material = this.ArialSFont.material;
-        prefabText.color = new Color(1, 1, 1, 0.8f);
-        prefabText.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -this.heightPicto);
-        prefabText.GetComponent<RectTransform>().sizeDelta = new Vector2(this.widthPicto * 2, this.heightPicto);
+        prefabTouche.alignment = TextAnchor.UpperCenter;
+        prefabTouche.font = this.ArialSFont;
+        prefabTouche.fontSize = 9;
+        prefabTouche.material = this.ArialSFont.material;
+        prefabTouche.color = new Color(1, 1, 1, 0.8f);
+        prefabTouche.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -this.heightPicto);
+        prefabTouche.GetComponent<RectTransform>().sizeDelta = new Vector2(this.widthPicto * 2, this.heightPicto);
 
-        text.transform.SetParent(gameObj.transform, false);
+        toucheObj.transform.SetParent(gameObj.transform, false);
         //Cherche le texte des munitions si existe
         if (nom == nameof(this.Kunai) || nom == nameof(this.KunaiExplosif) || nom == nameof(this.Shuriken) || nom == nameof(this.ShurikenOmbre) || nom == nameof(this.Fumigene) || nom == nameof(this.Makibishi)) {
             finder2 = finder.Find(nom + "Restant");
             if (finder2) {
-                gameObj2 = finder2.gameObject;
+                restantObj = finder2.gameObject;
             } else {
-                gameObj2 = new GameObject(nom + "Restant");
-                gameObj2.layer = 31;
-                gameObj2.AddComponent<Text>();
+                restantObj = new GameObject(nom + "Restant");
+                restantObj.layer = 31;
+                restantObj.AddComponent<Text>();
             }
-            prefabText2 = (Text)gameObj2.GetComponent<Text>();
-            prefabText2.text = "";
-            prefabText2.alignment = TextAnchor.LowerCenter;
-            prefabText2.font = this.ArialFont;
-            prefabText2.fontSize = 14;
-            prefabText2.material = this.ArialFont.material;
-            prefabText2.color = Color.black;
-            prefabText2.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
-            prefabText2.GetComponent<RectTransform>().sizeDelta = new Vector2(this.widthPicto, this.heightPicto);
+            prefabRestant = restantObj.GetComponent<Text>();
+            prefabRestant.text = "";
+            prefabRestant.alignment = TextAnchor.LowerCenter;
+            prefabRestant.font = this.ArialFont;
+            prefabRestant.fontSize = 14;
+            prefabRestant.material = this.ArialFont.material;
+            prefabRestant.color = Color.black;
+            prefabRestant.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
+            prefabRestant.GetComponent<RectTransform>().sizeDelta = new Vector2(this.widthPicto, this.heightPicto);
 
-            gameObj2.transform.SetParent(gameObj.transform, false);
+            restantObj.transform.SetParent(gameObj.transform, false);
         }
         //Generation des barres timer
         if (this.getTimer(nom) != -1000f) {
@@ -638,7 +638,7 @@ public class Interface2 : MonoBehaviour {
                 barreVideMask.layer = 31;
                 barreVideMask.AddComponent<Image>();
             }
-            prefabBarreVide = (Image)barreVideMask.GetComponent<Image>();
+            prefabBarreVide = barreVideMask.GetComponent<Image>();
             prefabBarreVide.sprite = this.BarreEmpty.ToSprite();
             barreVideMask.transform.SetParent(gameObj.transform, false);
             prefabBarreVide.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -this.heightPicto / 2);
@@ -654,7 +654,7 @@ public class Interface2 : MonoBehaviour {
                 barreRemplieMask.layer = 31;
                 barreRemplieMask.AddComponent<Image>();
             }
-            prefabBarreRemplie = (Image)barreRemplieMask.GetComponent<Image>();
+            prefabBarreRemplie = barreRemplieMask.GetComponent<Image>();
             prefabBarreRemplie.sprite = this.BarreFull.ToSprite();
             barreRemplieMask.transform.SetParent(gameObj.transform, false);
             prefabBarreRemplie.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -this.heightPicto / 2);
@@ -680,7 +680,7 @@ public class Interface2 : MonoBehaviour {
             prefabRage.GetComponent<RectTransform>().sizeDelta = new Vector2(this.widthPicto, this.heightPicto);
             rageMask.transform.SetParent(gameObj.transform, false);
         }
-        return new Picto(left, prefabText2, prefabText, prefabImage, prefabBarreVide, prefabBarreRemplie, prefabRage);
+        return new Picto(left, prefabRestant, prefabTouche, prefabImage, prefabBarreVide, prefabBarreRemplie, prefabRage);
     }
 
     /// <summary>
