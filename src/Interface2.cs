@@ -381,38 +381,38 @@ public class Interface2 : MonoBehaviour {
         this.jutsuRockFeuGUI = this.GUIElementI.transform.Find("JutsuRockFeu").GetComponent<Image>();
         this.jutsuRockFeuGUI.enabled = false;
         this.cibleGUI = this.GUIElementI.transform.Find("Cible").GetComponent<Image>();
-        Transform temp = this.GUIElementI.transform.Find("Mission");
-        if (temp) {
-            this.missionBG = temp.GetComponent<Image>();
-            this.missionCourse = temp.Find("Course").GetComponent<Image>();
+        Transform panel = this.GUIElementI.transform.Find("Mission");
+        if (panel) {
+            this.missionBG = panel.GetComponent<Image>();
+            this.missionCourse = panel.Find("Course").GetComponent<Image>();
             this.missionCourse.enabled = false;
-            this.missionAssassinat = temp.Find("Assassinat").GetComponent<Image>();
+            this.missionAssassinat = panel.Find("Assassinat").GetComponent<Image>();
             this.missionAssassinat.enabled = false;
-            this.missionTitre = temp.Find("Titre").GetComponent<Text>();
+            this.missionTitre = panel.Find("Titre").GetComponent<Text>();
             this.missionTitre.enabled = false;
-            this.missionDescription = temp.Find("Description").GetComponent<Text>();
+            this.missionDescription = panel.Find("Description").GetComponent<Text>();
             this.missionDescription.enabled = false;
-            this.missionTemps = temp.Find("Temps").GetComponent<Text>();
+            this.missionTemps = panel.Find("Temps").GetComponent<Text>();
             this.missionTemps.enabled = false;
             this.missionBG.enabled = false;
         }
-        temp = this.GUIElementI.transform.Find("Reseau");
-        if (temp) {
-            this.reseauBG = temp.GetComponent<Image>();
-            this.reseauTitre = temp.Find("Titre").GetComponent<Text>();
+        panel = this.GUIElementI.transform.Find("Reseau");
+        if (panel) {
+            this.reseauBG = panel.GetComponent<Image>();
+            this.reseauTitre = panel.Find("Titre").GetComponent<Text>();
             this.reseauTitre.enabled = false;
-            this.reseauDescription = temp.Find("Description").GetComponent<Text>();
+            this.reseauDescription = panel.Find("Description").GetComponent<Text>();
             this.reseauDescription.enabled = false;
-            this.reseauTemps = temp.Find("Temps").GetComponent<Text>();
+            this.reseauTemps = panel.Find("Temps").GetComponent<Text>();
             this.reseauTemps.enabled = false;
             this.reseauBG.enabled = false;
         }
-        temp = this.GUIElementI.transform.Find("CTF");
-        if (temp) {
-            this.ctfBG = temp.GetComponent<Image>();
-            this.ctfBleu = temp.Find("scoreBleu").GetComponent<Text>();
+        panel = this.GUIElementI.transform.Find("CTF");
+        if (panel) {
+            this.ctfBG = panel.GetComponent<Image>();
+            this.ctfBleu = panel.Find("scoreBleu").GetComponent<Text>();
             this.ctfBleu.enabled = false;
-            this.ctfRouge = temp.Find("scoreRed").GetComponent<Text>();
+            this.ctfRouge = panel.Find("scoreRed").GetComponent<Text>();
             this.ctfRouge.enabled = false;
             this.ctfBG.enabled = false;
         }
@@ -1521,7 +1521,7 @@ public class Interface2 : MonoBehaviour {
                 this.msgChatText = GUI.TextField(new Rect(5f, Memory.partie > 0 ? 190f : 130f, 230f, 20f), this.msgChatText, 80);
                 GUI.FocusControl("ChatTextField"); // fix l'erreur de focus sur le chat lors de la selection d'un input
             }
-            if ((int)Memory.CurrentPage != (int)Page.None) {
+            if (Memory.CurrentPage != Page.None) {
                 string mouseHoveringText = GUI.tooltip;
                 if (mouseHoveringText != "") {
                     // Tooltip width is about 8.5 px per character, capped at 285 px. The box is
@@ -2536,7 +2536,7 @@ public class Interface2 : MonoBehaviour {
         this.EndPage();
     }
     public virtual void ShowBackButton() {
-        if ((int)Memory.CurrentPage == (int)Page.None) {
+        if (Memory.CurrentPage == Page.None) {
             return;
         }
         if (Memory.CurrentPage == Page.GameMission) {
@@ -2552,7 +2552,7 @@ public class Interface2 : MonoBehaviour {
         }
     }
     public virtual void ShowFullScreen() {
-        if ((int)Memory.CurrentPage == (int)Page.None) {
+        if (Memory.CurrentPage == Page.None) {
             return;
         }
         if (GUI.Button(new Rect(10f, 10f, 120f, 70f), Memory._TEXTES[312], this.pleinEcranStyle)) {
