@@ -1568,7 +1568,7 @@ public class Interface2 : MonoBehaviour {
             if (kill == null) {
                 continue;
             }
-            this.f = kill.t;
+            this.f = kill.temps;
             float a = 1;
             if ((Time.time - this.f) < 1.5) {
                 a = (Time.time - this.f) / 1.5f;
@@ -1577,8 +1577,8 @@ public class Interface2 : MonoBehaviour {
             }
             if ((Time.time - this.f) < 13) {
                 GUI.color = new Color(1, 1, 1, a);
-                GUI.DrawTexture(new Rect(5, this.top, 17, 17), this.GetIconeTexture(Memory.ListKill[i].a));
-                GUI.Label(new Rect(30f, this.top - 10f, this.maxWidth, 18f), Memory._TEXTES[275].Replace("##VICTIME##", Memory.ListKill[i].k1).Replace("##TUEUR##", Memory.ListKill[i].k2), this.labelStyle);
+                GUI.DrawTexture(new Rect(5, this.top, 17, 17), this.GetIconeTexture(Memory.ListKill[i].arme));
+                GUI.Label(new Rect(30f, this.top - 10f, this.maxWidth, 18f), Memory._TEXTES[275].Replace("##VICTIME##", Memory.ListKill[i].victime).Replace("##TUEUR##", Memory.ListKill[i].tueur), this.labelStyle);
                 this.top += (int)(18 * (a * 3f) > 18f ? 18f : 18 * (a * 3f));
             } else {
                 // An expired row reduces the count, which drops the last index. This assumes the

@@ -1,16 +1,16 @@
 using UnityEngine;
 
-// A kill-feed row: k1 the one killed, k2 the killer, a the weapon, t the time.
+// A kill-feed row: the one killed, the killer, the weapon and the time.
 public class Kill
 {
-	public string k1, k2, a;
-	public float t;
+	public string victime, tueur, arme;
+	public float temps;
 
-	public Kill(string k1, string k2, string a)
+	public Kill(string victime, string tueur, string arme)
 	{
-		this.k1 = k1;
-		this.k2 = k2;
-		this.a = a;
-		t = Time.time;
+		this.victime = victime;
+		this.tueur = tueur;
+		this.arme = arme;
+		temps = Time.time;
 	}
 }

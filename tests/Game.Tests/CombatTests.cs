@@ -88,8 +88,8 @@ public class CombatTests
 
         Assert.True(me.alreadyDied);
         Assert.False(me.isControllable);
-        Assert.Equal(Memory.getLogin(ai.clan, ai.login), Memory.ListKill[0].k2);
-        Assert.Equal("[Kiri] sakura", Memory.ListKill[0].k1);
+        Assert.Equal(Memory.getLogin(ai.clan, ai.login), Memory.ListKill[0].tueur);
+        Assert.Equal("[Kiri] sakura", Memory.ListKill[0].victime);
         Assert.Equal(1, ai.thisJoueurCompteur.score);
         Assert.Equal(1, me.thisJoueurCompteur.mort);
         GameObject ragdoll = GameObject.Find("ninjaRagdollF(Clone)");
@@ -176,7 +176,7 @@ public class CombatTests
         Play.Wait(1);
         Assert.True(ai.vieActuelle < aiLife);
         Assert.True(me.alreadyDied, "the blast kills its own thrower");
-        Assert.Equal("Tonneau", Memory.ListKill[0].a);
+        Assert.Equal("Tonneau", Memory.ListKill[0].arme);
         Assert.Equal('1', Memory.accomplissement[9]);
         Assert.False(barrel.GetComponent<MeshRenderer>().enabled);
         Assert.True(barrel.GetComponent<Collider>().isTrigger);
@@ -340,7 +340,7 @@ public class CombatTests
         Ai.RemovePtsVie(5000, me.gameObject, "Kunai");
         Play.Wait(0.5f);
         Assert.Equal("+42", Hud("TexteExperienceGet").text);
-        Assert.True(Play.Has(Memory._TEXTES[275].Replace("##VICTIME##", Memory.ListKill[0].k1).Replace("##TUEUR##", "[Kiri] sakura")));
+        Assert.True(Play.Has(Memory._TEXTES[275].Replace("##VICTIME##", Memory.ListKill[0].victime).Replace("##TUEUR##", "[Kiri] sakura")));
 
         // A skill's picto shows its time running out.
         Play.Run("key " + Key("wallwalk"));

@@ -32,7 +32,7 @@ public class OwnClassesTests
         Assert.Equal(6, victim.thisJoueurCompteur.mort);
         Assert.Equal(4, Memory.NumKill);
         Kill last = Memory.ListKill[0];
-        Assert.Equal(("[Kiri] sakura", "hanzo", "Shuriken"), (last.k1, last.k2, last.a));
-        Assert.Equal("Kunai", Memory.ListKill[4].a);
+        Assert.Equal(("[Kiri] sakura", "hanzo", "Shuriken"), (last.victime, last.tueur, last.arme));
+        Assert.Equal("Kunai", Memory.ListKill[4].arme);
     }
 }
