@@ -53,8 +53,8 @@ public class AI : MonoBehaviour{
     private UnityEngine.AI.NavMeshHit navmeshHit;
     private Vector3[] navmeshPositions;
     private int navmeshCurrent = 0;
-    private float navmeshLastProx_ = 0f;
-    private float navmeshCurrentProx_= 0f;
+    private float navmeshLastProx = 0f;
+    private float navmeshCurrentProx= 0f;
     [System.NonSerialized]
     public bool wakeUp;
     [System.NonSerialized]
@@ -108,15 +108,16 @@ public class AI : MonoBehaviour{
         if (Cure.deObfuscate(FPSParams.niveau) > 1) {
             FPSParams.niveau = Cure.obfuscate(Cure.deObfuscate(FPSParams.niveau) - 1);
         }
-        // val and val2 are ints, so val/4 and val2/7 below are integer divisions done before
-        // modificateur is applied. Example: val=10 gives 2*modificateur, not 2.5*modificateur.
-        int val = (int)(Memory.levelUpCapaciteD + Memory.levelUpCapacite *Cure.deObfuscate(FPSParams.niveau));
-        int val2 =  (int)(Memory.levelUpAptitudeD + Memory.levelUpAptitude* Cure.deObfuscate(FPSParams.niveau));
+        // pointsCapacite and pointsAptitude are ints, so the divisions by 4 and 7 below are integer
+        // divisions done before modificateur is applied. Example: pointsCapacite=10 gives
+        // 2*modificateur, not 2.5*modificateur.
+        int pointsCapacite = (int)(Memory.levelUpCapaciteD + Memory.levelUpCapacite *Cure.deObfuscate(FPSParams.niveau));
+        int pointsAptitude =  (int)(Memory.levelUpAptitudeD + Memory.levelUpAptitude* Cure.deObfuscate(FPSParams.niveau));
         FPSParams.classeFinal = Calculate.GetEnnemyClasse(Memory.classe);
-        FPSParams.force = Cure.obfuscate(Mathf.Round(val/4*modificateur))  ;
-        FPSParams.vitesse =  Cure.obfuscate(Mathf.Round(val/4* modificateur)) ;
-        FPSParams.vie = Cure.obfuscate(Mathf.Round(val/4* modificateur)) ;
-        FPSParams.chakra = Cure.obfuscate(Mathf.Round(val/4* modificateur));
+        FPSParams.force = Cure.obfuscate(Mathf.Round(pointsCapacite/4*modificateur))  ;
+        FPSParams.vitesse =  Cure.obfuscate(Mathf.Round(pointsCapacite/4* modificateur)) ;
+        FPSParams.vie = Cure.obfuscate(Mathf.Round(pointsCapacite/4* modificateur)) ;
+        FPSParams.chakra = Cure.obfuscate(Mathf.Round(pointsCapacite/4* modificateur));
         FPSParams.grade = Memory.grade;
 
         // Every skill is zeroed first, so only the level checks below decide which skills the bot
@@ -149,24 +150,24 @@ public class AI : MonoBehaviour{
         // wall walking threshold. Otherwise the double jump threshold is used.
         j = Memory.marcherMurLevel[0];
         if (Cure.deObfuscate(FPSParams.niveau) >= j.niveau) {
-            FPSParams.marcherMur = Cure.obfuscate(Mathf.Round(val2/7*modificateur));
+            FPSParams.marcherMur = Cure.obfuscate(Mathf.Round(pointsAptitude/7*modificateur));
         } else {
         j = Memory.doubleSautLevel[0];
         }
         if (Cure.deObfuscate(FPSParams.niveau) >= j.niveau) {
-            FPSParams.doubleSaut = Cure.obfuscate(Mathf.Round(val2/7* modificateur));
+            FPSParams.doubleSaut = Cure.obfuscate(Mathf.Round(pointsAptitude/7* modificateur));
         }
         j = Memory.bouleLevel[0];
         if (Cure.deObfuscate(FPSParams.niveau) >= j.niveau) {
-            FPSParams.boule = Cure.obfuscate(Mathf.Round(val2/7* modificateur));
+            FPSParams.boule = Cure.obfuscate(Mathf.Round(pointsAptitude/7* modificateur));
         }
         j = Memory.bouclierLevel[0];
         if (Cure.deObfuscate(FPSParams.niveau) >= j.niveau) {
-            FPSParams.bouclier =  Cure.obfuscate(Mathf.Round(val2/7* modificateur));
+            FPSParams.bouclier =  Cure.obfuscate(Mathf.Round(pointsAptitude/7* modificateur));
         }
         j = Memory.deflagrationLevel[0];
         if (Cure.deObfuscate(FPSParams.niveau) >= j.niveau) {
-            FPSParams.deflagration = Cure.obfuscate(Mathf.Round(val2/7* modificateur));
+            FPSParams.deflagration = Cure.obfuscate(Mathf.Round(pointsAptitude/7* modificateur));
         }
         
         // Each class code grants its own pair of skills. Codes not listed add none.
@@ -175,62 +176,62 @@ public class AI : MonoBehaviour{
             case "355" :
                 j = Memory.resistanceExplosionLevel[0];
                 if (Cure.deObfuscate(FPSParams.niveau) >= j.niveau) {
-                    FPSParams.resistanceExplosion =  Cure.obfuscate(Mathf.Round(val2/7* modificateur));
+                    FPSParams.resistanceExplosion =  Cure.obfuscate(Mathf.Round(pointsAptitude/7* modificateur));
                 }
                 j = Memory.phoenixLevel[0];
                 if (Cure.deObfuscate(FPSParams.niveau) >= j.niveau) {
-                    FPSParams.phoenix =  Cure.obfuscate(Mathf.Round(val2/7* modificateur));
+                    FPSParams.phoenix =  Cure.obfuscate(Mathf.Round(pointsAptitude/7* modificateur));
                 }
                 break;
             case "356" :
                 j = Memory.transformationAqueuseLevel[0];
                 if (Cure.deObfuscate(FPSParams.niveau) >= j.niveau) {
-                    FPSParams.transformationAqueuse =  Cure.obfuscate(Mathf.Round(val2/7* modificateur));
+                    FPSParams.transformationAqueuse =  Cure.obfuscate(Mathf.Round(pointsAptitude/7* modificateur));
                 }
                 j = Memory.vagueLevel[0];
                 if (Cure.deObfuscate(FPSParams.niveau) >= j.niveau) {
-                    FPSParams.vague =  Cure.obfuscate(Mathf.Round(val2/7* modificateur));
+                    FPSParams.vague =  Cure.obfuscate(Mathf.Round(pointsAptitude/7* modificateur));
                 }
                 break;
             case "357" :
                 j = Memory.changerObjetLevel[0];
                 if (Cure.deObfuscate(FPSParams.niveau) >= j.niveau) {
-                    FPSParams.changerObjet =  Cure.obfuscate(Mathf.Round(val2/7* modificateur));
+                    FPSParams.changerObjet =  Cure.obfuscate(Mathf.Round(pointsAptitude/7* modificateur));
                 }
                 j = Memory.pieuxLevel[0];
                 if (Cure.deObfuscate(FPSParams.niveau) >= j.niveau) {
-                    FPSParams.pieux =  Cure.obfuscate(Mathf.Round(val2/7* modificateur));
+                    FPSParams.pieux =  Cure.obfuscate(Mathf.Round(pointsAptitude/7* modificateur));
                 }
                 break;
             case "358" :
                 j = Memory.multishootLevel[0];
                 if (Cure.deObfuscate(FPSParams.niveau) >= j.niveau) {
-                    FPSParams.multishoot = Cure.obfuscate(Mathf.Round(val2/7* modificateur));
+                    FPSParams.multishoot = Cure.obfuscate(Mathf.Round(pointsAptitude/7* modificateur));
                 }
                 j = Memory.teleportationLevel[0];
                 if (Cure.deObfuscate(FPSParams.niveau) >= j.niveau) {
-                    FPSParams.teleportation =  Cure.obfuscate(Mathf.Round(val2/7* modificateur));
+                    FPSParams.teleportation =  Cure.obfuscate(Mathf.Round(pointsAptitude/7* modificateur));
                 }
                 break;
             case "359" :
                 j = Memory.invisiblemanLevel[0];
                 if (Cure.deObfuscate(FPSParams.niveau) >= j.niveau) {
-                    FPSParams.invisibleman =  Cure.obfuscate(Mathf.Round(val2/7* modificateur));
+                    FPSParams.invisibleman =  Cure.obfuscate(Mathf.Round(pointsAptitude/7* modificateur));
                 }
                 j = Memory.tornadeLevel[0];
                 if (Cure.deObfuscate(FPSParams.niveau) >= j.niveau) {
-                    FPSParams.tornade =  Cure.obfuscate(Mathf.Round(val2/7* modificateur));
+                    FPSParams.tornade =  Cure.obfuscate(Mathf.Round(pointsAptitude/7* modificateur));
                 }
                 break;
         }
         FPSParams.sexe = Random.value>0.7f ? "F" : "H" ;
         // The id is 10000 + maxid + the number left after removing "IA" from the object name.
         // int.Parse throws if that remainder is not an integer.
-        FPSParams.id = Cure.obfuscate(10000 + (float)Cure.deObfuscate(Memory.maxid) + int.Parse(this.gameObject.name.Replace("IA", "")));
-            bool ok = true;
+        FPSParams.id = Cure.obfuscate(10000 + Cure.deObfuscate(Memory.maxid) + int.Parse(this.gameObject.name.Replace("IA", "")));
+            bool recommencer = true;
         // The loop rerolls the name while it is empty; a name matching a login among the first
-        // NumJoueur scoreboard entries is emptied again. Here ok=true means "try again".
-        while (ok && this.FPSParams.login == ""){
+        // NumJoueur scoreboard entries is emptied again.
+        while (recommencer && this.FPSParams.login == ""){
             if (this.FPSParams.sexe == "H"){
                 // RoundToInt(value*(Length-1)) yields an index from 0 to Length-1.
                 i = Mathf.Max(0, Mathf.RoundToInt(Random.value*(Memory.PrenomJaponaisH.Length-1 )));
@@ -240,12 +241,12 @@ public class AI : MonoBehaviour{
                 this.FPSParams.login = Cure.toBase64(Memory.PrenomJaponaisF[i]);
             }
             if (this.FPSParams.login != ""){
-                ok = false;
+                recommencer = false;
                 i = 0; 
                 // The scan stops at the first duplicate found.
-                for(; !ok && i < Memory.NumJoueur ; i++){//Verifie que le login n'existe pas déjà
+                for(; !recommencer && i < Memory.NumJoueur ; i++){//Verifie que le login n'existe pas déjà
                     if (Memory.ScoreBoard[i].login == this.FPSParams.login){
-                        ok = true;
+                        recommencer = true;
                         this.FPSParams.login = "";
                     }
                 }
@@ -412,15 +413,15 @@ public class AI : MonoBehaviour{
             }
             if (navmeshPositions.Length != 0){
                 if (navmeshCurrent < navmeshPositions.Length ){
-                    navmeshCurrentProx_ = (new Vector2(thisTransform.position.x, thisTransform.position.z) - new Vector2(navmeshPositions[navmeshCurrent].x, navmeshPositions[navmeshCurrent].z)).magnitude;
+                    navmeshCurrentProx = (new Vector2(thisTransform.position.x, thisTransform.position.z) - new Vector2(navmeshPositions[navmeshCurrent].x, navmeshPositions[navmeshCurrent].z)).magnitude;
                     // The bot moves to the next corner once it is within navmeshProx horizontally,
                     // or, outside the tutorial, once its distance stops changing by more than 0.01
                     // between steps while it walks forward (not while it turns on the spot).
-                    if (navmeshCurrentProx_ < navmeshProx || (!isMapTutoriel && FPSParams.keyFront == 1 && Mathf.Abs(navmeshCurrentProx_ - navmeshLastProx_) < 0.01f)){
+                    if (navmeshCurrentProx < navmeshProx || (!isMapTutoriel && FPSParams.keyFront == 1 && Mathf.Abs(navmeshCurrentProx - navmeshLastProx) < 0.01f)){
                         navmeshCurrent++;
-                        navmeshCurrentProx_ = 0;
+                        navmeshCurrentProx = 0;
                     }
-                    navmeshLastProx_ = navmeshCurrentProx_;
+                    navmeshLastProx = navmeshCurrentProx;
                 }
                 if (navmeshCurrent < navmeshPositions.Length){
                     // While firing, the bot closes in only if the target is beyond sword range.
@@ -429,8 +430,8 @@ public class AI : MonoBehaviour{
                     }
                     if (tirer == 0){
                         quaternionX = Quaternion.LookRotation(navmeshPositions[navmeshCurrent]-thisTransform.position);
-                        // The pitch uses the reversed vector, the same convention as the aiming at
-                        // 398.
+                        // The pitch uses the reversed vector, the same convention as the aiming while
+                        // firing below.
                         quaternionY = Quaternion.LookRotation( thisTransform.position - navmeshPositions[navmeshCurrent]);                                 
                     }
                 }else{
