@@ -39,9 +39,6 @@ public class AISpecial : MonoBehaviourPun, IPunObservable, IPunInstantiateMagicC
     float TimeDeflagration = 0.0f;
     float TimeBoule = 0.0f;
     Vector3 p;
-    double interpolationTime;
-    double l;
-    float t;
     public int stateCount;
 
     public virtual void Awake()
@@ -53,7 +50,7 @@ public class AISpecial : MonoBehaviourPun, IPunObservable, IPunInstantiateMagicC
         FPSParams = GetComponent("FPSParams") as FPSParams;
         // The object is named after the owner's actor number so Boule can find a target by path
         // "/" + name.
-        name = thisNetworkView.Owner.ActorNumber.ToString() ?? "";
+        name = thisNetworkView.Owner.ActorNumber.ToString();
     }
 
     /// <summary>
@@ -158,7 +155,7 @@ public class AISpecial : MonoBehaviourPun, IPunObservable, IPunInstantiateMagicC
     public virtual void OnDisconnectedFromServer()
     {
         NetworkGlobal.SendChatMessage(Cure.fromBase64(FPSParams.login) + " : Warped !", 3);
-        NetworkGlobal.ScenePhotonView.RPC("DisconnectedMessage", RpcTarget.All, (int)Mathf.RoundToInt(Cure.deObfuscate(FPSParams.id)));
+        NetworkGlobal.ScenePhotonView.RPC("DisconnectedMessage", RpcTarget.All, Mathf.RoundToInt(Cure.deObfuscate(FPSParams.id)));
         StartCoroutine(Dy());
     }
 
@@ -308,17 +305,17 @@ public class AISpecial : MonoBehaviourPun, IPunObservable, IPunInstantiateMagicC
         ((Instantiate(Memory.Arme5, thisRotation.position, Quaternion.identity) as GameObject).GetComponent("Deflagration") as Deflagration).FPSParams = FPSParams;
     }
     /// <summary>
-    /// t is the target object's name and is looked up as a root object by path. Non-master clients
+    /// nomCible is the target object's name and is looked up as a root object by path. Non-master clients
     /// also turn the body here, because only the master turns it in FixedUpdate.
     /// </summary>
     [PunRPC]
-    public virtual void Boule(string t)
+    public virtual void Boule(string nomCible)
     {
         if (!FPSParams.isInstantiate)
         {
             return;
         }
-        GameObject cible = GameObject.Find("/" + t);
+        GameObject cible = GameObject.Find("/" + nomCible);
         thisRotation.LookAt(cible.transform.position);
         if (!PhotonNetwork.IsMasterClient)
         {
@@ -366,8 +363,8 @@ public class AISpecial : MonoBehaviourPun, IPunObservable, IPunInstantiateMagicC
         {
             return;
         }
-        //Rotate the ennemy by myRotationSpeed * time.deltatime in the y axis
-        Quaternion rotation = Quaternion.Slerp(thisTransform.rotation, Quaternion.LookRotation(vectorToTarget), (float)(rotationSpeed * Time.deltaTime));
+        //Rotate the ennemy by rotationSpeed * Time.deltaTime in the y axis
+        Quaternion rotation = Quaternion.Slerp(thisTransform.rotation, Quaternion.LookRotation(vectorToTarget), rotationSpeed * Time.deltaTime);
         //Lock the x and z so the ennemy cannot rotate in these axis
         float rotationY = rotation.eulerAngles.y;
         Vector3 angle = thisTransform.eulerAngles;
