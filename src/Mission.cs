@@ -99,7 +99,7 @@ public class Mission : MonoBehaviour {
     thisMaterial = GetComponent<Renderer>().material;
     // The hint text names the key bound to "chat", which is the same key OnTriggerStay checks to
     // launch the mission.
-    indication = Memory._TEXTES[294].Replace("##TOUCHE##", Memory.Inputs["chat"].description).Replace("##TYPE##", (int)Type == (int)MissionName.Assassinat ? Memory._TEXTES[286] : Memory._TEXTES[287]);
+    indication = Memory._TEXTES[294].Replace("##TOUCHE##", Memory.Inputs["chat"].description).Replace("##TYPE##", Type == MissionName.Assassinat ? Memory._TEXTES[286] : Memory._TEXTES[287]);
   }
 
   /// <summary>
@@ -199,8 +199,8 @@ public class Mission : MonoBehaviour {
   /// <summary>
   /// Mission assassinat
   /// </summary>
-  /// <param name="p1">Pseudo du joueur</param>
-  public virtual IEnumerator Assassinat(string p1) {
+  /// <param name="pseudo">Pseudo du joueur</param>
+  public virtual IEnumerator Assassinat(string pseudo) {
     isMission = true;
     Duration = 180.0f;
 
@@ -214,8 +214,8 @@ public class Mission : MonoBehaviour {
     ai.isMission = true;
     ai.modificateur = 1.7f;
 
-    FPSParams.login = Cure.toBase64(p1);
-    login = Cure.toBase64(p1);
+    FPSParams.login = Cure.toBase64(pseudo);
+    login = Cure.toBase64(pseudo);
 
     // Waits one frame so the spawned enemy's components have run Start before its level is read.
     yield return null;
@@ -287,10 +287,10 @@ public class Mission : MonoBehaviour {
     DeleteMission();
     Memory.saveExp(Cure.obfuscate(nombre));
 
-    GameObject tmp = Instantiate(soundSuccess, Vector3.zero, Quaternion.identity) as GameObject;
+    GameObject son = Instantiate(soundSuccess, Vector3.zero, Quaternion.identity) as GameObject;
     // The sound object is kept for 2 s so it can finish playing, then destroyed.
     yield return new WaitForSeconds(2.0f);
-    Destroy(tmp);
+    Destroy(son);
   }
 
   /// <summary>
@@ -301,10 +301,10 @@ public class Mission : MonoBehaviour {
     if(isMission != false) {
       DeleteMission();
 
-      GameObject tmp = Instantiate(soundFail, Vector3.zero, Quaternion.identity) as GameObject;
+      GameObject son = Instantiate(soundFail, Vector3.zero, Quaternion.identity) as GameObject;
       yield return new WaitForSeconds(4.0f); 
 
-      Destroy(tmp);
+      Destroy(son);
     }
   }
 
@@ -336,18 +336,18 @@ public class Mission : MonoBehaviour {
       for(int i = 0; i < ennemyToKill.Length; i++) {
         if(ennemyToKill[i] != null) {
           FPSParams p = ennemyToKill[i].GetComponent("FPSParams") as FPSParams;
-          bool ok = false;
+          bool trouve = false;
 
           // Removes the enemy's scoreboard row by shifting later rows down one place, then shrinks
           // NumJoueur.
-          for(int j = 0; j < Memory.NumJoueur && ok != true; j++) {
+          for(int j = 0; j < Memory.NumJoueur && trouve != true; j++) {
             if(Memory.ScoreBoard[j].id == p.id) {
               for(int k = j; k < Memory.NumJoueur -1; k++) {
                 Memory.ScoreBoard[k] = Memory.ScoreBoard[k +1];
               }
 
               Memory.NumJoueur--;
-              ok = true;
+              trouve = true;
             }
           }
 
