@@ -124,13 +124,11 @@ public class Game : MonoBehaviour {
 		// ---------------------------
 
 		Transform respawns = thisTransform.Find("Respawns");
-		Transform respawnPos = null;
 		// Sized to all children, but children at the origin are skipped, so trailing entries stay
 		// Vector3.zero. For example, 5 children with one at the origin leave the last entry zero.
 		Memory.Respawns = new Vector3[respawns.childCount];
 		int i = 0;
-		foreach (Transform respawn in respawns) {
-			respawnPos = respawn as Transform;
+		foreach (Transform respawnPos in respawns) {
 			if (respawnPos.position != Vector3.zero) {
 				// Spawn 2 units above the marker.
 				Memory.Respawns[i] = respawnPos.position + Vector3.up*2;
@@ -168,9 +166,7 @@ public class Game : MonoBehaviour {
 			NetworkInit();
 		}
 		Component[] musik = gameObject.GetComponentsInChildren(typeof(AudioSource));
-		AudioSource musique = null;
-		foreach (AudioSource cam in musik) {
-			musique = cam as AudioSource;
+		foreach (AudioSource musique in musik) {
 			if (!musique.isPlaying && musique.loop)
 				musique.Play();
 		}
@@ -194,12 +190,10 @@ public class Game : MonoBehaviour {
 
 	public virtual void NetworkInit() {
 		int i = 0;
-		Transform pancarte = null;
 		if (pancartes) {
 			Memory.Respawns = new Vector3[pancartes.childCount];
 			i = 0;
-			foreach (Transform respawn in pancartes) {
-				pancarte = respawn as Transform;
+			foreach (Transform pancarte in pancartes) {
 				if (pancarte.position != Vector3.zero) {
 					Memory.Respawns[i] = pancarte.position + Vector3.up*2;
 					(pancarte.GetComponent(typeof(Collider)) as Collider).enabled = false;
@@ -226,8 +220,7 @@ public class Game : MonoBehaviour {
 			pancartesParchemin.gameObject.SetActive(true);
 			Memory.parcheminPancartes = new GameObject[pancartesParchemin.childCount];
 			i = 0;
-			foreach (Transform parche in pancartesParchemin) {
-				pancarte = parche as Transform;
+			foreach (Transform pancarte in pancartesParchemin) {
 				Memory.parcheminPancartes[i] = pancarte.gameObject;
 				Memory.parcheminPancartes[i].SetActive(false);
 				i++;
