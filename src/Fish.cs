@@ -81,10 +81,9 @@ public class Fish : MonoBehaviour
 
 				if (this.child)
 				{
-					float x2 = this.freille;
-					Vector3 RuR = this.child.localEulerAngles;
-					RuR.y = x2;
-					this.child.localEulerAngles = RuR;
+					Vector3 angles = this.child.localEulerAngles;
+					angles.y = this.freille;
+					this.child.localEulerAngles = angles;
 					// The tail swings between -10 and +10 degrees, reversing direction at each
 					// limit.
 					this.freille = this.freille + this.sens * this.speed * 100f;

@@ -48,7 +48,7 @@ public class Portal : MonoBehaviour
 		// Confirm safe collider
 		if (!collid.isTrigger) {
 			// Collider is a player?
-			GameObject go = collid.gameObject as GameObject;
+			GameObject go = collid.gameObject;
 			if (go.tag == "Player") {
 				FPSParams fpsParams = go.GetComponent("FPSParams") as FPSParams;
 				

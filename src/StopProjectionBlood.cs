@@ -48,9 +48,8 @@ public class StopProjectionBlood : MonoBehaviour
 			// hold.
 			while(thisMaterial.color.a > 0)
 			{
-				var a = thisMaterial.color.a - Time.deltaTime * 2;
 				Color couleurMat = thisMaterial.color;
-				couleurMat.a = a;
+				couleurMat.a -= Time.deltaTime * 2;
 				thisMaterial.color = couleurMat;
 				yield return null;
 			}
@@ -58,10 +57,9 @@ public class StopProjectionBlood : MonoBehaviour
 			gameObject.SetActive(false);
 			
 			// Alpha is restored to 1 before pooling so the next spawn starts fully visible.
-			int a2 = 1;
-			Color couleurMat2 = thisMaterial.color;
-			couleurMat2.a = a2;
-			thisMaterial.color = couleurMat2;
+			Color couleurOpaque = thisMaterial.color;
+			couleurOpaque.a = 1;
+			thisMaterial.color = couleurOpaque;
 			
 			Memory.ProjectionBlood.Unspawn(gameObject);
 		}

@@ -38,10 +38,9 @@ public class sceau : MonoBehaviour
             // Spin-down is four times faster than spin-up, and speed never goes below zero.
             this.vitesse = Mathf.Max(this.vitesse - Time.deltaTime * 40f, 0f);
         }
-        float _angleSol = this.thisTransform.localEulerAngles.y + this.vitesse * 30f * Time.deltaTime;
-        Vector3 RuR = this.thisTransform.localEulerAngles;
-        RuR.y = _angleSol;
-        this.thisTransform.localEulerAngles = RuR;
+        Vector3 angles = this.thisTransform.localEulerAngles;
+        angles.y += this.vitesse * 30f * Time.deltaTime;
+        this.thisTransform.localEulerAngles = angles;
         projector.orthographicSize = this.vitesse;
     }
 }
