@@ -453,32 +453,32 @@ public static class Memory
 		s.state = ok ? 1 : -1;
 	}
 
-	public static IEnumerator updateCostume(GameObject g, int a, int b, int c)
+	public static IEnumerator updateCostume(GameObject g, int indexSkin, int indexCouleur, int indexDetail)
 	{
-		return AppliquerSkin(g, "body", sexe == "F" ? skinsF : skinsH, 0, a, b, c);
+		return AppliquerSkin(g, "body", sexe == "F" ? skinsF : skinsH, 0, indexSkin, indexCouleur, indexDetail);
 	}
 
-	public static IEnumerator updateMasque(GameObject g, int a, int b, int c)
+	public static IEnumerator updateMasque(GameObject g, int indexSkin, int indexCouleur, int indexDetail)
 	{
-		return AppliquerSkin(g, "head", sexe == "F" ? masquesF : masquesH, 1, a, b, c);
+		return AppliquerSkin(g, "head", sexe == "F" ? masquesF : masquesH, 1, indexSkin, indexCouleur, indexDetail);
 	}
 
 	static int[] demandes = new int[2];
 
 	/// <summary>
-	/// Puts skin a, colour b, detail c on material slot (0 body, 1 head) of g's renderer; only the
-	/// latest request of a slot is applied.
+	/// Puts skin indexSkin, colour indexCouleur, detail indexDetail on material slot (0 body, 1 head)
+	/// of g's renderer; only the latest request of a slot is applied.
 	/// </summary>
-	static IEnumerator AppliquerSkin(GameObject g, string type, ArrayList liste, int slot, int a, int b, int c)
+	static IEnumerator AppliquerSkin(GameObject g, string type, ArrayList liste, int slot, int indexSkin, int indexCouleur, int indexDetail)
 	{
 		int demande = ++demandes[slot];
-		if (a < 0 || a >= liste.Count)
+		if (indexSkin < 0 || indexSkin >= liste.Count)
 			yield break;
-		object[] skin = (object[])liste[a];
+		object[] skin = (object[])liste[indexSkin];
 		List<object> couleurs = (List<object>)skin[2], details = (List<object>)skin[3];
-		if (b < 0 || b >= couleurs.Count || c < 0 || c >= details.Count)
+		if (indexCouleur < 0 || indexCouleur >= couleurs.Count || indexDetail < 0 || indexDetail >= details.Count)
 			yield break;
-		SkinTexture s = GetSkinTexture(type + "/" + sexe + "/" + skin[1] + "/" + ((object[])couleurs[b])[1] + "/" + ((object[])details[c])[1]);
+		SkinTexture s = GetSkinTexture(type + "/" + sexe + "/" + skin[1] + "/" + ((object[])couleurs[indexCouleur])[1] + "/" + ((object[])details[indexDetail])[1]);
 		while (s.state == 0)
 			yield return null;
 		if (s.state != 1 || demande != demandes[slot] || !g)
