@@ -4,8 +4,8 @@ using System.Collections;
 [System.Serializable]
 public class StopBlood : MonoBehaviour
 {
-	private ParticleSystem pe1;
-	private ParticleSystem pe2;
+	private ParticleSystem etincelle;
+	private ParticleSystem halo;
 	private Onomatopee onomatopee;
 	
 	private bool initialized;
@@ -14,11 +14,11 @@ public class StopBlood : MonoBehaviour
     public virtual void Awake()
     {
     	// The children "Etincelle", "Halo" and "onomatopee" must exist, or Awake throws.
-    	pe1 = transform.Find("Etincelle").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
-		pe1.Stop();
+    	etincelle = transform.Find("Etincelle").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
+		etincelle.Stop();
 
-		pe2 = transform.Find("Halo").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
-		pe2.Stop();
+		halo = transform.Find("Halo").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
+		halo.Stop();
 		
 		onomatopee = transform.Find("onomatopee").GetComponent("Onomatopee") as Onomatopee;
     }
@@ -39,14 +39,14 @@ public class StopBlood : MonoBehaviour
 	
 	public virtual IEnumerator Initialize () {
 		initialized = true;
-		pe1.Play();
-		pe2.Play();
+		etincelle.Play();
+		halo.Play();
 
 		StartCoroutine(onomatopee.Launch());
 		
 		yield return null;
-		pe1.Stop();
-		pe2.Stop();
+		etincelle.Stop();
+		halo.Stop();
 		
 		yield return new WaitForSeconds(2f);
 	

@@ -4,19 +4,19 @@ using System.Collections;
 [System.Serializable]
 public class StopDirtAndDust : MonoBehaviour
 {
-	private ParticleSystem pe1;
-	private ParticleSystem pe2;
+	private ParticleSystem dirt;
+	private ParticleSystem dust;
 	
 	private bool initialized;
 	
 	
     public virtual void Awake()
     {
-    	pe1 = transform.Find("Dirt").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
-		pe1.Stop();
+    	dirt = transform.Find("Dirt").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
+		dirt.Stop();
 
-		pe2 = transform.Find("Dust").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
-		pe2.Stop();
+		dust = transform.Find("Dust").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
+		dust.Stop();
     }
 
     public virtual void FixedUpdate()
@@ -38,11 +38,11 @@ public class StopDirtAndDust : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator Initialize () {
 		initialized = true;
-		pe1.Play();
-		pe2.Play();
+		dirt.Play();
+		dust.Play();
 		yield return null;
-		pe1.Stop();
-		pe2.Stop();
+		dirt.Stop();
+		dust.Stop();
 		yield return new WaitForSeconds(1f);
 	
 		Memory.DirtDust.Unspawn(gameObject);

@@ -4,8 +4,8 @@ using System.Collections;
 [System.Serializable]
 public class StopExplosionPhoenix : MonoBehaviour
 {
-	private ParticleSystem pe1;
-	private ParticleSystem pe2;
+	private ParticleSystem explosion;
+	private ParticleSystem smoke;
 	private Onomatopee onomatopee1;
 	private Onomatopee onomatopee2;
 	private Deform deform;
@@ -16,11 +16,11 @@ public class StopExplosionPhoenix : MonoBehaviour
 	
     public virtual void Awake()
     {
-    	pe1 = transform.Find("explosion").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
-		pe1.Stop();
+    	explosion = transform.Find("explosion").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
+		explosion.Stop();
 
-		pe2 = transform.Find("smoke").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
-		pe2.Stop();
+		smoke = transform.Find("smoke").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
+		smoke.Stop();
 
 		onomatopee1 = transform.Find("onomatopee1").GetComponent("Onomatopee") as Onomatopee;
 		onomatopee2 = transform.Find("onomatopee2").GetComponent("Onomatopee") as Onomatopee;
@@ -45,8 +45,8 @@ public class StopExplosionPhoenix : MonoBehaviour
 	
 	public virtual IEnumerator Initialize () {
 		initialized = true;
-		pe1.Play();
-		pe2.Play();
+		explosion.Play();
+		smoke.Play();
 
 		// The light is used only at quality levels above 3. Otherwise it stays off.
 		if(QualitySettings.GetQualityLevel() > 3)
@@ -64,8 +64,8 @@ public class StopExplosionPhoenix : MonoBehaviour
 		StartCoroutine(deform.Launch());
 		
 		yield return null;
-		pe1.Stop();
-		pe2.Stop();
+		explosion.Stop();
+		smoke.Stop();
 
 		// Dropping 0.1 per frame from 6 to 1 takes about 50 frames.
 		while(thisLight.intensity > 1)

@@ -4,9 +4,9 @@ using System.Collections;
 [System.Serializable]
 public class StopExplosionTonneau : MonoBehaviour
 {
-	private ParticleSystem pe1;
-	private ParticleSystem pe2;
-	private ParticleSystem pe3;
+	private ParticleSystem woodParticles;
+	private ParticleSystem explosion;
+	private ParticleSystem smoke;
 	private Onomatopee onomatopee;
 	private Deform deform;
 	private Light thisLight;
@@ -16,14 +16,14 @@ public class StopExplosionTonneau : MonoBehaviour
 	
     public virtual void Awake()
     {
-    	pe1 = transform.Find("woodParticles").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
-		pe1.Stop();
+    	woodParticles = transform.Find("woodParticles").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
+		woodParticles.Stop();
 
-		pe2 = transform.Find("explosion").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
-		pe2.Stop();
+		explosion = transform.Find("explosion").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
+		explosion.Stop();
 
-		pe3 = transform.Find("smoke").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
-		pe3.Stop();
+		smoke = transform.Find("smoke").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
+		smoke.Stop();
 		
 		onomatopee = transform.Find("onomatopee").GetComponent("Onomatopee") as Onomatopee;
 		deform = transform.Find("impactDeform").GetComponent("Deform") as Deform;
@@ -47,9 +47,9 @@ public class StopExplosionTonneau : MonoBehaviour
 	
 	public virtual IEnumerator Initialize () {
 		initialized = true;
-		pe1.Play();
-		pe2.Play();
-		pe3.Play();
+		woodParticles.Play();
+		explosion.Play();
+		smoke.Play();
 
 		// The light is used only at quality levels above 3. Otherwise it stays off.
 		if(QualitySettings.GetQualityLevel() > 3)
@@ -66,9 +66,9 @@ public class StopExplosionTonneau : MonoBehaviour
 		StartCoroutine(deform.Launch());
 		
 		yield return null;
-		pe1.Stop();
-		pe2.Stop();
-		pe3.Stop();
+		woodParticles.Stop();
+		explosion.Stop();
+		smoke.Stop();
 
 		// Dropping 0.1 per frame from 6 to 1 takes about 50 frames.
 		while(thisLight.intensity > 1)
