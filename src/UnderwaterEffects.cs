@@ -43,7 +43,7 @@ public class UnderwaterEffects : MonoBehaviour {
 			yield return null;
 		}
 		Component[] sound = Memory.Map.GetComponentsInChildren(typeof(AudioSource));
-		AudioSource sons2 = null;
+		AudioSource son = null;
 		int nb = 0;
 		// The first pass counts looping sources so the second pass can fill an array of exact
 		// size.
@@ -54,9 +54,9 @@ public class UnderwaterEffects : MonoBehaviour {
 		sons = new AudioSource[nb];
 		int j = 0;
 		for(int i = 0; i < sound.Length; i ++) {
-			sons2 = sound[i] as AudioSource;
-			if (sons2.loop) {
-				sons[j] = sons2;
+			son = sound[i] as AudioSource;
+			if (son.loop) {
+				sons[j] = son;
 				j ++;
 			}
 		}
