@@ -38,7 +38,6 @@ public class AISpecial : MonoBehaviourPun, IPunObservable, IPunInstantiateMagicC
     bool wakeUp = false;
     float TimeDeflagration = 0.0f;
     float TimeBoule = 0.0f;
-    Vector3 p;
     public int stateCount;
 
     public virtual void Awake()
@@ -177,12 +176,11 @@ public class AISpecial : MonoBehaviourPun, IPunObservable, IPunInstantiateMagicC
     {
         if (stream.IsWriting)
         {
-            p = thisTransform.position;
-            stream.SendNext(p);
+            stream.SendNext(thisTransform.position);
         }
         else if (stream.IsReading)
         {
-            thisTransform.position = p = (Vector3)stream.ReceiveNext();
+            thisTransform.position = (Vector3)stream.ReceiveNext();
         }
     }
     public virtual void WakeUpStupid()
