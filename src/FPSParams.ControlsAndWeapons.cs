@@ -237,22 +237,22 @@ public partial class FPSParams  : MonoBehaviour
 		currentDashTime = Time.time;
 		// Dash impulse is 1.5 times the final movement speed. An unknown key still resets the
 		// cooldown but applies no force.
-		float num = vitesseFinal * 1.5f;
+		float dashForce = vitesseFinal * 1.5f;
 		if (key == "forward")
 		{
-			AddForceInternal(thisRotation.forward * num);
+			AddForceInternal(thisRotation.forward * dashForce);
 		}
 		else if (key == "backward")
 		{
-			AddForceInternal(-thisRotation.forward * num);
+			AddForceInternal(-thisRotation.forward * dashForce);
 		}
 		else if (key == "right")
 		{
-			AddForceInternal(thisRotation.right * num);
+			AddForceInternal(thisRotation.right * dashForce);
 		}
 		else if (key == "left")
 		{
-			AddForceInternal(-thisRotation.right * num);
+			AddForceInternal(-thisRotation.right * dashForce);
 		}
 	}
 	
@@ -497,12 +497,12 @@ public partial class FPSParams  : MonoBehaviour
 		marcherMurActif = marche;
 		if (marcherMurActif)
 		{
-			int num = marcherMurFinal.chakra;
+			int cost = marcherMurFinal.chakra;
 			// Chakra has to be strictly greater than the cost. Holding exactly the cost fails.
-			if (Cure.deObfuscate(cas) > num)
+			if (Cure.deObfuscate(cas) > cost)
 			{
 				Animate("sortKyuchuse", 0.8f);
-				RemoveChakra(num);
+				RemoveChakra(cost);
 				timeMarcherMur = Time.time + marcherMurFinal.last;
 				m_SlideForce = Vector3.zero;
 				if ((Memory.Interface2 && isMine))
@@ -566,7 +566,7 @@ public partial class FPSParams  : MonoBehaviour
 		List<object> _Labels = null;
 		object[] _Skin = null;
 		object[] _Second = null;
-		string text2;
+		string skinPath;
 		Texture2D texHead = headDefault;
 		// Together with the checks inside, this means an out-of-range masque falls back to the
 		// default head texture. Colour and detail indices that are out of range are reset to 0.
@@ -601,8 +601,8 @@ public partial class FPSParams  : MonoBehaviour
 				detailMasque = 0;
 			}
 			_Second = _Labels[detailMasque] as object[];
-			text2 = string.Concat("head/", sexe, "/", _Masque[1].ToString(), "/", _Skin[1].ToString(), "/", _Second[1].ToString());
-			SkinTexture _S0 = Memory.GetSkinTexture(text2);
+			skinPath = string.Concat("head/", sexe, "/", _Masque[1].ToString(), "/", _Skin[1].ToString(), "/", _Second[1].ToString());
+			SkinTexture _S0 = Memory.GetSkinTexture(skinPath);
 			// The coroutine waits while the texture is loading (state 0). Only state 1 replaces
 			// the default texture. Any other state keeps the default.
 			while (_S0.state == 0)
@@ -646,8 +646,8 @@ public partial class FPSParams  : MonoBehaviour
 				detailCostume = 0;
 			}
 			_Second = _Labels[detailCostume] as object[];
-			text2 = string.Concat("body/", sexe, "/", _Skin2[1].ToString(), "/", _Skin[1].ToString(), "/", _Second[1].ToString());
-			SkinTexture _S = Memory.GetSkinTexture(text2);
+			skinPath = string.Concat("body/", sexe, "/", _Skin2[1].ToString(), "/", _Skin[1].ToString(), "/", _Second[1].ToString());
+			SkinTexture _S = Memory.GetSkinTexture(skinPath);
 			while (_S.state == 0)
 			{
 				yield return null;
@@ -879,13 +879,13 @@ public partial class FPSParams  : MonoBehaviour
 	{
 		// Only these four weapons have a pool. Any other weapon spawns nothing and returns false,
 		// so no ammo is consumed.
-		GameObjectPool pool = ((ArmeActuelle == "Kunai") ? Memory.Arme1Pool : ((ArmeActuelle == "KunaiExplosif") ? Memory.Arme2Pool : ((ArmeActuelle == "Shuriken") ? Memory.Arme3Pool : ((!(ArmeActuelle == "Fumigene")) ? ((GameObjectPool)null) : Memory.Arme8Pool))));
+		GameObjectPool pool = ((ArmeActuelle == "Kunai") ? Memory.Arme1Pool : ((ArmeActuelle == "KunaiExplosif") ? Memory.Arme2Pool : ((ArmeActuelle == "Shuriken") ? Memory.Arme3Pool : ((ArmeActuelle == "Fumigene") ? Memory.Arme8Pool : null))));
 		if (pool != null)
 		{
-			GameObject gameObject = pool.Spawn(position, rotation);
-			if (gameObject)
+			GameObject projectile = pool.Spawn(position, rotation);
+			if (projectile)
 			{
-				((Arme)gameObject.GetComponent("Arme")).FPSParams = this;
+				((Arme)projectile.GetComponent("Arme")).FPSParams = this;
 				return true;
 			}
 		}
@@ -894,25 +894,25 @@ public partial class FPSParams  : MonoBehaviour
 
 	public  virtual void Armes(float updateInterval)
 	{
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
+		float count = 0f;
+		float i = 0f;
+		float spread = 0f;
 		if (!isControllable)
 		{
 			return;
 		}
-		Quaternion quaternion = Quaternion.identity;
+		Quaternion rotation = Quaternion.identity;
 		if (doFire == 0)
 		{
-			num = (float)Cure.deObfuscate(tirSecondaire);
-			if (num > 0f)
+			count = Cure.deObfuscate(tirSecondaire);
+			if (count > 0f)
 			{
 				Animate("jet", updateInterval);
 				TimeArme[ArmeActuelle] = Time.time + updateInterval;
-				quaternion = thisRotation.rotation;
-				if (num == 1f)
+				rotation = thisRotation.rotation;
+				if (count == 1f)
 				{
-					ArmesBaseInit(quaternion, thisRotation.position + thisFireDecalage);
+					ArmesBaseInit(rotation, thisRotation.position + thisFireDecalage);
 				}
 
 				else if ((ArmeActuelle == "KunaiExplosif" || ArmeActuelle == "Fumigene"))
@@ -920,19 +920,19 @@ public partial class FPSParams  : MonoBehaviour
 					// Explosive kunai and smoke bombs fan out horizontally at 3 degrees per
 					// projectile. For example, 4 projectiles give a 12-degree spread at -6, -3, 0
 					// and 3 degrees.
-					num3 = 3f * num;
-					for (num2 = 0f; num2 < num; num2++)
+					spread = 3f * count;
+					for (i = 0f; i < count; i++)
 					{
-						ArmesBaseInit(quaternion * Quaternion.Euler(0f, num3 / num * num2 - num3 / 2f, 0f), thisRotation.position + thisFireDecalage);
+						ArmesBaseInit(rotation * Quaternion.Euler(0f, spread / count * i - spread / 2f, 0f), thisRotation.position + thisFireDecalage);
 					}
 				}
 				else
 				{
-					for (num2 = 0f; num2 < num; num2++)
+					for (i = 0f; i < count; i++)
 					{
 						// Other weapons form a ring of radius 1.5 around the forward axis. For
 						// example, 4 projectiles are placed at 0, 90, 180 and 270 degrees.
-						ArmesBaseInit(quaternion, thisRotation.position + thisFireDecalage + Quaternion.AngleAxis(360f * num2 / num, thisRotation.forward) * thisRotation.right * 1.5f);
+						ArmesBaseInit(rotation, thisRotation.position + thisFireDecalage + Quaternion.AngleAxis(360f * i / count, thisRotation.forward) * thisRotation.right * 1.5f);
 					}
 				}
 				// The charge is cleared after the throw, so a later release does not throw it
@@ -962,10 +962,10 @@ public partial class FPSParams  : MonoBehaviour
 				// while ammo remains.
 				if (Cure.deObfuscate(tirSecondaire) < Cure.deObfuscate(Memory.StartMaxTirSecondaire) && getMunitionActuel() - 1 >= 0)
 				{
-					num = (float)Cure.deObfuscate(tirSecondaire);
-					tirSecondaire = Cure.obfuscate(num + 1f);
+					count = Cure.deObfuscate(tirSecondaire);
+					tirSecondaire = Cure.obfuscate(count + 1f);
 					ChangeMunitionActuel(-1);
-					if (num > 0f)
+					if (count > 0f)
 					{
 						StartCoroutine(AnimateArme(ArmeActuelle));
 					}
@@ -999,8 +999,7 @@ public partial class FPSParams  : MonoBehaviour
 			return;
 		}
 		TimeArme[ArmeActuelle] = Time.time + updateInterval;
-		string text = ArmeActuelle;
-		if (text == "Epee")
+		if (ArmeActuelle == "Epee")
 		{
 			if (doFire == 2)
 			{
@@ -1015,7 +1014,7 @@ public partial class FPSParams  : MonoBehaviour
 			Sword.StopActivate();
 			StartCoroutine(Sword.Activate(updateInterval, doFire));
 		}
-		else if (text == "Boule")
+		else if (ArmeActuelle == "Boule")
 		{
 			Animate("sortSigne", 0.5f);
 			RemoveChakra(bouleFinal.chakra);
@@ -1023,7 +1022,7 @@ public partial class FPSParams  : MonoBehaviour
 			boule.FPSParams = this;
 			boule.fromTransform = thisRotation;
 		}
-		else if (text == "Makibishi")
+		else if (ArmeActuelle == "Makibishi")
 		{
 			if (ReachedMaxMakibishi())
 			{
@@ -1042,7 +1041,7 @@ public partial class FPSParams  : MonoBehaviour
 			makibishi.fromTransform = thisRotation;
 			AutoArmeSwitch();
 		}
-		else if (text == "Kusanagi")
+		else if (ArmeActuelle == "Kusanagi")
 		{
 			Animate("katana", 0.85f);
 			RemoveChakra(kusanagiFinal.chakra);
