@@ -3,12 +3,12 @@ using UnityEngine;
 // A pickup-feed row: the items of a crate and the time it was taken.
 public class Caisse
 {
-	public CaisseBonus[] cb;
-	public float t;
+	public CaisseBonus[] bonus;
+	public float time;
 
-	public Caisse(CaisseBonus[] cb)
+	public Caisse(CaisseBonus[] bonus)
 	{
-		this.cb = cb;
-		t = Time.time;
+		this.bonus = bonus;
+		time = Time.time;
 	}
 }

@@ -1,12 +1,12 @@
-// One item of a crate: a the weapon name, n the count (negative when taken away).
+// One item of a crate: the weapon name and the count (negative when taken away).
 public class CaisseBonus
 {
-	public string a;
-	public int n;
+	public string arme;
+	public int nombre;
 
-	public CaisseBonus(string a, int n)
+	public CaisseBonus(string arme, int nombre)
 	{
-		this.a = a;
-		this.n = n;
+		this.arme = arme;
+		this.nombre = nombre;
 	}
 }

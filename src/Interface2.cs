@@ -1608,7 +1608,7 @@ public class Interface2 : MonoBehaviour {
             if (caisse == null) {
                 continue;
             }
-            this.f = caisse.t;
+            this.f = caisse.time;
             float a = 1;
             if ((Time.time - this.f) < 1.5) {
                 a = (Time.time - this.f) / 1.5f;
@@ -1618,10 +1618,10 @@ public class Interface2 : MonoBehaviour {
             if ((Time.time - this.f) < 13) {
                 GUI.color = new Color(1, 1, 1, a);
                 int left = 5;
-                foreach (CaisseBonus item in caisse.cb) {
-                    GUI.DrawTexture(new Rect(left, this.top, 17, 17), this.GetIconeTexture(item.a));
+                foreach (CaisseBonus item in caisse.bonus) {
+                    GUI.DrawTexture(new Rect(left, this.top, 17, 17), this.GetIconeTexture(item.arme));
                     left += 22;
-                    GUIContent texte = new GUIContent((item.n < 0 ? "-" : "+") + " " + Mathf.Abs(item.n));
+                    GUIContent texte = new GUIContent((item.nombre < 0 ? "-" : "+") + " " + Mathf.Abs(item.nombre));
                     end = this.labelStyle.CalcSize(texte);
                     GUI.Label(new Rect(left, this.top - 10f, end.x, end.y), texte, this.labelStyle);
                     left += (int)end.x + 5;

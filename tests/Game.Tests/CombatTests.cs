@@ -35,7 +35,7 @@ public class CombatTests
         FPSParams me = Solo(), ai = Ai;
         GoTo(me, Map.Find("Feu").position);
         Assert.Equal(70, me.vieActuelle);
-        Assert.Equal("Feu", Memory.ListCaisse[0].cb[0].a);
+        Assert.Equal("Feu", Memory.ListCaisse[0].bonus[0].arme);
         // Deep water: 10 a step while more than 100 below the surface.
         GoTo(me, new Vector3(0, Memory.WaterLevel - 110, 0));
         Assert.InRange(me.vieActuelle, 1, 60);
@@ -133,8 +133,8 @@ public class CombatTests
         float kunai = Ammo(me.munition1);
         GoTo(me, crates.Find("munition1").position);
         Assert.Equal(kunai + 25, Ammo(me.munition1));
-        Assert.Equal("Kunai", Memory.ListCaisse[0].cb[0].a);
-        Assert.Equal(25, Memory.ListCaisse[0].cb[0].n);
+        Assert.Equal("Kunai", Memory.ListCaisse[0].bonus[0].arme);
+        Assert.Equal(25, Memory.ListCaisse[0].bonus[0].nombre);
         Assert.True(Play.Has("+ 25"));
         Assert.False(crates.Find("munition1/Armature").gameObject.activeSelf);
         GoTo(me, Vector3.zero);
@@ -145,7 +145,7 @@ public class CombatTests
         GoTo(me, crates.Find("vie").position);
         Assert.Equal(80, me.vieActuelle);
         GoTo(me, crates.Find("chakra").position);
-        Assert.Equal("Chakra", Memory.ListCaisse[0].cb[0].a);
+        Assert.Equal("Chakra", Memory.ListCaisse[0].bonus[0].arme);
         Assert.Equal(me.chakraFinal, me.chakraActuel);
 
         // The random crate picks by the clock: second 1 of 20 gives 70 Kunai.
