@@ -331,17 +331,17 @@ public class FPSWalker : MonoBehaviour
             float weight = 1;
             Vector2 average = Vector2.zero;
             float weightSum = 0;
-            float FPS = Time.deltaTime * 60;
+            float frameFactor = Time.deltaTime * 60;
 
-            // Newest sample first. Each older one weighs MouseSmoothWeight / FPS times the
-            // previous; at 60 fps (FPS = 1) with weight 0.5 that gives 1, 0.5, 0.25... Index 0 is
-            // never counted.
+            // Newest sample first. Each older one weighs MouseSmoothWeight / frameFactor times the
+            // previous; at 60 fps (frameFactor = 1) with weight 0.5 that gives 1, 0.5, 0.25...
+            // Index 0 is never counted.
             for (int i = m_MouseSmoothBuffer.Count - 1; i > 0; --i)
             {
                 average += m_MouseSmoothBuffer[i] * weight;
                 weightSum += 1 * weight;
 
-                weight *= MouseSmoothWeight / FPS;
+                weight *= MouseSmoothWeight / frameFactor;
             }
 
             // Keeps the divisor at least 1. With a single sample the loop adds nothing, so the
@@ -356,7 +356,7 @@ public class FPSWalker : MonoBehaviour
 
                 // Speed per 60 fps frame: a smoothed move of (0.3, 0.4) at 60 fps gives 0.5, above
                 // the 0.4 threshold, so 0.5 is added to sensitivity.
-                acceleration = (float)(Math.Sqrt(Math.Pow(xAbs, 2) + Math.Pow(yAbs, 2)) / FPS);
+                acceleration = (float)(Math.Sqrt(Math.Pow(xAbs, 2) + Math.Pow(yAbs, 2)) / frameFactor);
                 acceleration = acceleration <= MouseAccelerationThreshold ? 0 : acceleration;
             }
 
