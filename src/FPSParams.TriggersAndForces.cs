@@ -25,16 +25,16 @@ public partial class FPSParams: MonoBehaviour
             return;
         }
 
-		GameObject	gameObject;
+		GameObject	touched;
 		
-		gameObject = other.gameObject;
+		touched = other.gameObject;
 		
-		switch (gameObject.tag) {
+		switch (touched.tag) {
 			case "arbre":
 				Arbre = true;
 				break;
 			case "munition1":
-				bonus = gameObject.transform.parent.gameObject.GetComponent("Bonus") as Bonus;
+				bonus = touched.transform.parent.gameObject.GetComponent("Bonus") as Bonus;
                 if (bonus)
                 {
 					ChangeMunition1(25);
@@ -48,7 +48,7 @@ public partial class FPSParams: MonoBehaviour
 				}
 				break;
 			case "munition2":
-				bonus = gameObject.transform.parent.gameObject.GetComponent("Bonus") as Bonus;
+				bonus = touched.transform.parent.gameObject.GetComponent("Bonus") as Bonus;
                 if (bonus)
                 {
 					if (isMine)
@@ -59,7 +59,7 @@ public partial class FPSParams: MonoBehaviour
 				}
 				break;
 			case "munition3":
-				bonus = gameObject.transform.parent.gameObject.GetComponent("Bonus") as Bonus;
+				bonus = touched.transform.parent.gameObject.GetComponent("Bonus") as Bonus;
                 if (bonus)
                 {
 					if (isMine)
@@ -70,7 +70,7 @@ public partial class FPSParams: MonoBehaviour
 				}
 				break;
 			case "munition4":
-				bonus = gameObject.transform.parent.gameObject.GetComponent("Bonus") as Bonus;
+				bonus = touched.transform.parent.gameObject.GetComponent("Bonus") as Bonus;
                 if (bonus)
                 {
 					if (isMine)
@@ -81,7 +81,7 @@ public partial class FPSParams: MonoBehaviour
 				}
 				break;
 			case "munition5":
-				bonus = gameObject.transform.parent.gameObject.GetComponent("Bonus") as Bonus;
+				bonus = touched.transform.parent.gameObject.GetComponent("Bonus") as Bonus;
                 if (bonus)
                 {
 					// Both clocks are rounded, reduced modulo 20 and split into ten buckets of
@@ -180,7 +180,7 @@ public partial class FPSParams: MonoBehaviour
 				}
 				break;
 			case "munition6":
-				bonus = gameObject.transform.parent.gameObject.GetComponent("Bonus") as Bonus;
+				bonus = touched.transform.parent.gameObject.GetComponent("Bonus") as Bonus;
                 if (bonus)
                 {
 					if (isMine)
@@ -198,10 +198,10 @@ public partial class FPSParams: MonoBehaviour
 				// Only the owner pushes itself, and only online. The push starts at the fire's
 				// position with radius 20.
 				if (isMine && isNetwork)
-					AddForce(gameObject.transform.position, 15.0f, 20.0f);
+					AddForce(touched.transform.position, 15.0f, 20.0f);
 				break;
 			case "vie":
-				bonus = gameObject.transform.parent.gameObject.GetComponent("Bonus") as Bonus;
+				bonus = touched.transform.parent.gameObject.GetComponent("Bonus") as Bonus;
                 if (bonus)
                 {
 					if (isMine)
@@ -212,7 +212,7 @@ public partial class FPSParams: MonoBehaviour
 				}
 				break;
 			case "chakra":
-				bonus = gameObject.transform.parent.gameObject.GetComponent("Bonus") as Bonus;
+				bonus = touched.transform.parent.gameObject.GetComponent("Bonus") as Bonus;
 				
 				if (bonus)
 				{
@@ -226,7 +226,7 @@ public partial class FPSParams: MonoBehaviour
 			case "bonus":
 				if (Memory.Mission)
                 {
-					check = gameObject.GetComponent("CheckPoint") as CheckPoint;
+					check = touched.GetComponent("CheckPoint") as CheckPoint;
                     if (check)
                     {
 						check.FX();
@@ -244,7 +244,7 @@ public partial class FPSParams: MonoBehaviour
 		{
 			// A layer 21 trigger grants the scroll only while nobody holds it (owner 0). The stay
 			// timer is reset to -1.
-			if (Memory.parcheminOwner == 0 && gameObject.layer == 21)
+			if (Memory.parcheminOwner == 0 && touched.layer == 21)
 			{
 				Memory.parcheminOwner = (int)Cure.deObfuscate(this.id);
 				Memory.parcheminTimer = PhotonNetwork.Time;
@@ -261,15 +261,15 @@ public partial class FPSParams: MonoBehaviour
 				
 				// The sign grows by 15% per player. With NumJoueur 4, the factor is 1.6, which
 				// gives a projector size of 51.2.
-				float sLoot = 1 + Memory.NumJoueur * 0.15f;
-				Memory.parcheminPancarte.transform.localScale = new Vector3(0.444f, 0.444f, 1.649f) * sLoot;
-				((Projector)Memory.parcheminPancarte.transform.Find("sceau").GetComponent(typeof(Projector))).orthographicSize = 32 * sLoot;
+				float scale = 1 + Memory.NumJoueur * 0.15f;
+				Memory.parcheminPancarte.transform.localScale = new Vector3(0.444f, 0.444f, 1.649f) * scale;
+				((Projector)Memory.parcheminPancarte.transform.Find("sceau").GetComponent(typeof(Projector))).orthographicSize = 32 * scale;
 				Memory.parcheminPancarte.GetComponent<AudioSource>().enabled = true;
 				
 				NetworkGlobal.PlayerParchemin();
 				NetworkGlobal.ScenePhotonView.RPC("Parchemin", RpcTarget.Others, new System.Object[] { Memory.parcheminOwner, Memory.parcheminPancarteNum, Memory.parcheminTimer, Memory.parcheminStayTimer });
 			}
-			else if (Memory.parcheminOwner != 0 && gameObject.layer == 22)
+			else if (Memory.parcheminOwner != 0 && touched.layer == 22)
 			{
 				if (Cure.deObfuscate(this.id) == Memory.parcheminOwner)
                 {
