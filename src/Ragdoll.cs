@@ -29,42 +29,42 @@ public class Ragdoll : MonoBehaviour
             // [2], under 70 → [3], under 75 → [4], under 90 → [5], else [6]; bonus needs seven
             // entries.
             float rand = Mathf.Round((float)(Memory.isSolo ? Time.time : (PhotonNetwork.Time + 1000) / 10)) % 100;
-            GameObject TestBonus = null;
+            GameObject bonusPrefab = null;
             if (rand < 25)
             {
-                TestBonus = bonus[0];
+                bonusPrefab = bonus[0];
             }
             else if (rand < 40)
             {
-                TestBonus = bonus[1];
+                bonusPrefab = bonus[1];
             }
             else if (rand < 65)
             {
-                TestBonus = bonus[2];
+                bonusPrefab = bonus[2];
             }
             else if (rand < 70)
             {
-                TestBonus = bonus[3];
+                bonusPrefab = bonus[3];
             }
             else if (rand < 75)
             {
-                TestBonus = bonus[4];
+                bonusPrefab = bonus[4];
             }
             else if (rand < 90)
             {
-                TestBonus = bonus[5];
+                bonusPrefab = bonus[5];
             }
             else
             {
-                TestBonus = bonus[6];
+                bonusPrefab = bonus[6];
             }
-			GameObject TestBonusIns = Instantiate(TestBonus, posStuff, Quaternion.identity);
-            if (TestBonusIns)
+			GameObject bonusInstance = Instantiate(bonusPrefab, posStuff, Quaternion.identity);
+            if (bonusInstance)
             {
-                Bonus TestBonusCsharp = (Bonus)TestBonusIns.GetComponent(typeof(Bonus));
+                Bonus bonusScript = (Bonus)bonusInstance.GetComponent(typeof(Bonus));
                 // Marks the pickup as dropped by an enemy and parents it under the map.
-                TestBonusCsharp.spawnFromNMI = true;
-                TestBonusIns.transform.parent = Memory.Map.transform;
+                bonusScript.spawnFromNMI = true;
+                bonusInstance.transform.parent = Memory.Map.transform;
             }
         }
         yield return new WaitForSeconds(1.5f);
