@@ -315,22 +315,20 @@ public partial class FPSParams : MonoBehaviour
 					if (Renderers == null)
 						break;
 
-					foreach (Component renderer in Renderers)
+					foreach (Component element in Renderers)
 					{
-						Component tmpRenderer = renderer;
-						
-						if (tmpRenderer == null)
+						if (element == null)
 							continue;
 
 						// Cacher/Afficher les éléments le composant MeshRenderer
-						Renderer renderer3 = tmpRenderer as Renderer;
+						Renderer renderer = element as Renderer;
 
 						// While hidden as an object, the sword and its effect renderers stay
 						// visible; on reveal every renderer is re-enabled.
-						if (state == true && (renderer3.name == "epee" || renderer3.name == "KusanagiEffect"))
+						if (state == true && (renderer.name == "epee" || renderer.name == "KusanagiEffect"))
 							continue;
 
-						renderer3.enabled = ! state;
+						renderer.enabled = ! state;
 					}
 				}
 				break;
@@ -381,20 +379,18 @@ public partial class FPSParams : MonoBehaviour
 					if (Renderers == null)
 						break;
 
-					foreach (Component renderer in Renderers)
+					foreach (Component element in Renderers)
 					{
-						Component tmpRenderer = renderer;
-						
-						if (tmpRenderer == null)
+						if (element == null)
 							continue;
 
 						// Cacher/Afficher les éléments le composant MeshRenderer
-						Renderer renderer3 = tmpRenderer as Renderer;
+						Renderer renderer = element as Renderer;
 
-						if (renderer3 == null)
+						if (renderer == null)
 							continue;
 
-						if (renderer3.name == "epee" || renderer3.name == "KusanagiEffect" || renderer3.name == "Trail" || renderer3.name == "grade")
+						if (renderer.name == "epee" || renderer.name == "KusanagiEffect" || renderer.name == "Trail" || renderer.name == "grade")
 							continue;
 						else if (Memory.partie == 1 || Memory.partie == 4)
 						{
@@ -404,41 +400,41 @@ public partial class FPSParams : MonoBehaviour
 								continue;
 						}
 
-						for (int j = 0; j < renderer3.materials.Length; j++)
+						for (int j = 0; j < renderer.materials.Length; j++)
 						{
-							if (renderer3.name == "bandeaux")
+							if (renderer.name == "bandeaux")
 							{
 								if (state == true)
-									renderer3.materials[j].shader = Memory.shaderTransparentDouble;
+									renderer.materials[j].shader = Memory.shaderTransparentDouble;
 								else
-									renderer3.materials[j].shader = Memory.shaderDiffuseDouble;
+									renderer.materials[j].shader = Memory.shaderDiffuseDouble;
 							}
 							else
 							{
 								if (state == true)
-									renderer3.materials[j].shader = Memory.shaderTransparent;
+									renderer.materials[j].shader = Memory.shaderTransparent;
 								else
-									renderer3.materials[j].shader = Memory.shaderDiffuse;
+									renderer.materials[j].shader = Memory.shaderDiffuse;
 							}
 
 							// Materials whose colour is Color.clear keep that colour, so a
 							// deliberately invisible part does not get alpha raised back to 1.
-							if (renderer3.materials[j].color.Equals(Color.clear) == false)
+							if (renderer.materials[j].color.Equals(Color.clear) == false)
 							{
 								if (state == true)
 								{
 									float alpha = (100f - invisibleManFinal.val2) / 100f;
 									
-									Color ColorPerso = renderer3.materials[j].color;
+									Color ColorPerso = renderer.materials[j].color;
 									ColorPerso.a = alpha;
-									renderer3.materials[j].color = ColorPerso;
+									renderer.materials[j].color = ColorPerso;
 								}
 								else
 								{
 									int alpha = 1;
-									Color ColorPerso = renderer3.materials[j].color;
+									Color ColorPerso = renderer.materials[j].color;
 									ColorPerso.a = alpha;
-									renderer3.materials[j].color = ColorPerso;
+									renderer.materials[j].color = ColorPerso;
 								}
 							}
 						}
