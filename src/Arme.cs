@@ -186,7 +186,7 @@ public class Arme : MonoBehaviour
     /// Returns true when the hit consumed the projectile, so the caller stops this step. Hits on
     /// the thrower are ignored.
     /// </summary>
-    public virtual bool Explode(GameObject go, Vector3 collPoint, Quaternion collNormal)
+    public virtual bool Explode(GameObject go, Vector3 collPoint, Quaternion collRotation)
     {
         if (go == origine)
         {
@@ -202,8 +202,8 @@ public class Arme : MonoBehaviour
                 }
                 else if (ArmeS == "Fumigene")
                 {
-                    Memory.DirtDust.Spawn(collPoint, collNormal);
-                    Memory.Arme6Pool.Spawn(collPoint, collNormal);
+                    Memory.DirtDust.Spawn(collPoint, collRotation);
+                    Memory.Arme6Pool.Spawn(collPoint, collRotation);
                 }
                 Kill();
                 return true;
@@ -221,7 +221,7 @@ public class Arme : MonoBehaviour
                         t.RemovePtsVie(damage, origine);
                     }
                 }
-                Memory.DirtDust.Spawn(collPoint, collNormal);
+                Memory.DirtDust.Spawn(collPoint, collRotation);
                 Kill();
             }
             else
@@ -237,8 +237,8 @@ public class Arme : MonoBehaviour
             else
             if (ArmeS == "Fumigene")
             {
-                Memory.DirtDust.Spawn(collPoint, collNormal);
-                Memory.Arme6Pool.Spawn(collPoint, collNormal);
+                Memory.DirtDust.Spawn(collPoint, collRotation);
+                Memory.Arme6Pool.Spawn(collPoint, collRotation);
                 Kill();
             }
             return true;
