@@ -10,11 +10,11 @@ public partial class FPSParams  : MonoBehaviour
 	/// <summary>
 	/// Makibishi are only counted for the local player while Interface2 exists.
 	/// </summary>
-	public  virtual   void StoreMakibishi(int num)
+	public  virtual   void StoreMakibishi(int count)
 	{
 		if ((Memory.Interface2 && isMine))
 		{
-			Memory.CurrentMakibishi = Cure.obfuscate((Cure.deObfuscate(Memory.CurrentMakibishi) + num));
+			Memory.CurrentMakibishi = Cure.obfuscate((Cure.deObfuscate(Memory.CurrentMakibishi) + count));
 		}
 	}
 	
@@ -848,16 +848,16 @@ public partial class FPSParams  : MonoBehaviour
         yield break;
     }
 	
-    public  virtual   void SetFire(short num)
+    public  virtual   void SetFire(short mode)
     {
-		if (doFire == num)
+		if (doFire == mode)
 		{
 			return;
 		}
 		// This must be computed before doFire is overwritten, because it depends on whether the
 		// previous mode was charging (2) with a throwable weapon.
 		bool _HasFire = doFire == 2 && (ArmeActuelle == "Kunai" || ArmeActuelle == "KunaiExplosif" || ArmeActuelle == "Shuriken" || ArmeActuelle == "Fumigene");
-		doFire = num;
+		doFire = mode;
 		if (_HasFire)
 		{
 			if (doFire == 0)

@@ -976,18 +976,18 @@ public partial class FPSParams : MonoBehaviour
 
 		En fonction de son arme actuelle, change les muntions du type actuelle.
 	*/
-    public virtual void ChangeMunitionActuel(int num)
+    public virtual void ChangeMunitionActuel(int amount)
     {
         // Weapons without ammunition, such as Epee, are ignored. getMunitionActuel returns 0 and
         // hasMunitionActuel returns false for them.
         switch (ArmeActuelle)
         {
-            case "Kunai": ChangeMunition1(num); break;
-            case "KunaiExplosif": ChangeMunition2(num); break;
-            case "Shuriken": ChangeMunition3(num); break;
-            case "ShurikenOmbre": ChangeMunition4(num); break;
-            case "Fumigene": ChangeMunition5(num); break;
-            case "Makibishi": ChangeMunition6(num); break;
+            case "Kunai": ChangeMunition1(amount); break;
+            case "KunaiExplosif": ChangeMunition2(amount); break;
+            case "Shuriken": ChangeMunition3(amount); break;
+            case "ShurikenOmbre": ChangeMunition4(amount); break;
+            case "Fumigene": ChangeMunition5(amount); break;
+            case "Makibishi": ChangeMunition6(amount); break;
         }
     }
 
@@ -1043,10 +1043,10 @@ public partial class FPSParams : MonoBehaviour
 
 		Ajoute des munitions au type d'attaque sélectionné.
 	*/
-    public virtual void ChangeMunition1(int num)
+    public virtual void ChangeMunition1(int amount)
     {
-        // Ammunition is not clamped, so a negative num can drive the count below zero.
-        munition1 = Cure.obfuscate(Cure.deObfuscate(munition1) + num);
+        // Ammunition is not clamped, so a negative amount can drive the count below zero.
+        munition1 = Cure.obfuscate(Cure.deObfuscate(munition1) + amount);
 
         if (Memory.Interface2 && isMine)
             StartCoroutine(Memory.Interface2.UpdateMunition(new string[] { "Kunai" }, new float[] { Cure.deObfuscate(munition1) })); // Mis à jour de l'interface
@@ -1056,9 +1056,9 @@ public partial class FPSParams : MonoBehaviour
         return (Cure.deObfuscate(munition1) > 0);
     }
 
-    public virtual void ChangeMunition2(int num)
+    public virtual void ChangeMunition2(int amount)
     {
-        munition2 = Cure.obfuscate(Cure.deObfuscate(munition2) + num);
+        munition2 = Cure.obfuscate(Cure.deObfuscate(munition2) + amount);
 
         if (Memory.Interface2 && isMine)
             StartCoroutine(Memory.Interface2.UpdateMunition(new string[] { "KunaiExplosif" }, new float[] { Cure.deObfuscate(munition2) })); // Mis à jour de l'interface
@@ -1068,9 +1068,9 @@ public partial class FPSParams : MonoBehaviour
         return (Cure.deObfuscate(munition2) > 0);
     }
 
-    public virtual void ChangeMunition3(int num)
+    public virtual void ChangeMunition3(int amount)
     {
-        munition3 = Cure.obfuscate(Cure.deObfuscate(munition3) + num);
+        munition3 = Cure.obfuscate(Cure.deObfuscate(munition3) + amount);
 
         if (Memory.Interface2 && isMine)
             StartCoroutine(Memory.Interface2.UpdateMunition(new string[] { "Shuriken" }, new float[] { Cure.deObfuscate(munition3) })); // Mis à jour de l'interface
@@ -1080,14 +1080,14 @@ public partial class FPSParams : MonoBehaviour
         return (Cure.deObfuscate(munition3) > 0);
     }
 
-    public virtual void ChangeMunition4(int num)
+    public virtual void ChangeMunition4(int amount)
     {
-        int temp = (int)(Cure.deObfuscate(munition4) + num);
-        munition4 = Cure.obfuscate(temp);
+        int count = (int)(Cure.deObfuscate(munition4) + amount);
+        munition4 = Cure.obfuscate(count);
 
         // This achievement fires on any change that leaves more than 5 shadow shurikens, including
         // repeat changes.
-        if (isMine && temp > 5)
+        if (isMine && count > 5)
             Memory.DoCoroutine(Memory.saveAccomplissement(16));
 
         if (Memory.Interface2 && isMine)
@@ -1098,9 +1098,9 @@ public partial class FPSParams : MonoBehaviour
         return (Cure.deObfuscate(munition4) > 0);
     }
 
-    public virtual void ChangeMunition5(int num)
+    public virtual void ChangeMunition5(int amount)
     {
-        munition5 = Cure.obfuscate(Cure.deObfuscate(munition5) + num);
+        munition5 = Cure.obfuscate(Cure.deObfuscate(munition5) + amount);
 
         if (Memory.Interface2 && isMine)
             StartCoroutine(Memory.Interface2.UpdateMunition(new string[] { "Fumigene" }, new float[] { Cure.deObfuscate(munition5) })); // Mis à jour de l'interface
@@ -1110,9 +1110,9 @@ public partial class FPSParams : MonoBehaviour
         return (Cure.deObfuscate(munition5) > 0);
     }
 
-    public virtual void ChangeMunition6(int num)
+    public virtual void ChangeMunition6(int amount)
     {
-        munition6 = Cure.obfuscate(Cure.deObfuscate(munition6) + num);
+        munition6 = Cure.obfuscate(Cure.deObfuscate(munition6) + amount);
 
         if (Memory.Interface2 && isMine)
             StartCoroutine(Memory.Interface2.UpdateMunition(new string[] { "Makibishi" }, new float[] { Cure.deObfuscate(munition6) })); // Mis à jour de l'interface
