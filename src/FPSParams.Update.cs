@@ -74,21 +74,21 @@ public partial class FPSParams : MonoBehaviour
                         // This equals nbr * (duration - elapsed) / 2, so it falls linearly to 0
                         // when the carry window ends. Example: duration 20, elapsed 6, nbr 5 gives
                         // 35.
-                        int Bonus = Mathf.RoundToInt((float)((Memory.parcheminTimerDuration / 2) * nbr - ((PhotonNetwork.Time - Memory.parcheminTimer) / 2) * nbr));
+                        int parcheminBonus = Mathf.RoundToInt((float)((Memory.parcheminTimerDuration / 2) * nbr - ((PhotonNetwork.Time - Memory.parcheminTimer) / 2) * nbr));
 
 
-                        int force1 = Mathf.RoundToInt(Cure.deObfuscate(force)) + Bonus; // Bonus à partir qu'il a le parchemin ...
+                        int force1 = Mathf.RoundToInt(Cure.deObfuscate(force)) + parcheminBonus; // Bonus à partir qu'il a le parchemin ...
                         if (Cure.deObfuscate(assassinnat) >= 25)
                         {
                             force1 += 5;
                         }
-                        int vitesse1 = Mathf.RoundToInt(Cure.deObfuscate(vitesse)) + Bonus; // Bonus à partir qu'il a le parchemin ...
+                        int vitesse1 = Mathf.RoundToInt(Cure.deObfuscate(vitesse)) + parcheminBonus; // Bonus à partir qu'il a le parchemin ...
                         if (Cure.deObfuscate(course) >= 40)
                         {
                             vitesse1 += 5;
                         }
-                        int vie1 = Mathf.RoundToInt(Cure.deObfuscate(vie)) + Bonus; // Bonus à partir qu'il a le parchemin ...
-                        int chakra1 = Mathf.RoundToInt(Cure.deObfuscate(chakra)) + Bonus;
+                        int vie1 = Mathf.RoundToInt(Cure.deObfuscate(vie)) + parcheminBonus; // Bonus à partir qu'il a le parchemin ...
+                        int chakra1 = Mathf.RoundToInt(Cure.deObfuscate(chakra)) + parcheminBonus;
 
                         forceFinal = Calculate.GetForce(force1);
                         vitesseFinal = Calculate.GetVitesse(vitesse1);
