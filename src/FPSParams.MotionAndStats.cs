@@ -239,10 +239,10 @@ public partial class FPSParams : MonoBehaviour
 				{
 					// Slide speed grows exponentially with the excess angle, by e^4 per 45
 					// degrees. 10 degrees over the limit gives about 2.4.
-					float floatTemp = Mathf.Exp((angle - Memory.slopeAngle) / 45 * 4);
-					m_SlopeSlideSpeed = Mathf.Max(floatTemp, m_SlopeSlideSpeed);
+					float slopeFactor = Mathf.Exp((angle - Memory.slopeAngle) / 45 * 4);
+					m_SlopeSlideSpeed = Mathf.Max(slopeFactor, m_SlopeSlideSpeed);
 					// The speed keeps rising the longer the player stays on steep ground.
-					m_SlopeSlideSpeed += (Time.time - m_OnSteepGroundSince) * floatTemp / 5;
+					m_SlopeSlideSpeed += (Time.time - m_OnSteepGroundSince) * slopeFactor / 5;
 					
 					// Glisser
 					m_SlideForce = alignVectorToNormal(m_SlideForce, normalToWalk);
@@ -553,10 +553,10 @@ public partial class FPSParams : MonoBehaviour
 				// attacker.
 				if(!isMine)
 				{
-					GameObject prefabTemp = Memory.ProtectionBL.Spawn(posJambe.position + thisTransform.up * thisCollider.height / 2 - (posJambe.position - origine.transform.position).normalized * 5, Quaternion.identity);
-					prefabTemp.transform.localScale = Vector3.one * 0.5f;
-					prefabTemp.transform.LookAt(origine.transform.position);
-					prefabTemp.transform.parent = thisTransform;
+					GameObject protection = Memory.ProtectionBL.Spawn(posJambe.position + thisTransform.up * thisCollider.height / 2 - (posJambe.position - origine.transform.position).normalized * 5, Quaternion.identity);
+					protection.transform.localScale = Vector3.one * 0.5f;
+					protection.transform.LookAt(origine.transform.position);
+					protection.transform.parent = thisTransform;
 				}
 			}
         }
@@ -652,9 +652,9 @@ public partial class FPSParams : MonoBehaviour
                 Vector3 sphere = UnityEngine.Random.onUnitSphere;
                 if (Physics.Raycast(posJambe.position + Vector3.up, thisTransform.TransformDirection(sphere), out hit, 10, Memory.LayerWalkable))
                 {
-                    GameObject prefabTemp = Memory.ProjectionBlood.Spawn(hit.point + Vector3.up * 0.5f, Quaternion.FromToRotation(Vector3.up, hit.normal));
-                    prefabTemp.transform.localScale = Vector3.one * UnityEngine.Random.Range(0.3f, 0.7f);
-                    prefabTemp.transform.RotateAround(hit.point, hit.normal, UnityEngine.Random.Range(0, 359));
+                    GameObject bloodSplash = Memory.ProjectionBlood.Spawn(hit.point + Vector3.up * 0.5f, Quaternion.FromToRotation(Vector3.up, hit.normal));
+                    bloodSplash.transform.localScale = Vector3.one * UnityEngine.Random.Range(0.3f, 0.7f);
+                    bloodSplash.transform.RotateAround(hit.point, hit.normal, UnityEngine.Random.Range(0, 359));
                 }
             }
         }
@@ -664,24 +664,24 @@ public partial class FPSParams : MonoBehaviour
         else
         {
             // Effet de sang
-            GameObject goTemp = null;
+            GameObject blood = null;
             if (Memory.age >= Memory.pegi12)
-                goTemp = Memory.BloodReal.Spawn(thisTransform.position + thisTransform.up, Quaternion.identity); // Effet de sang
+                blood = Memory.BloodReal.Spawn(thisTransform.position + thisTransform.up, Quaternion.identity); // Effet de sang
             else
-                goTemp = Memory.Blood.Spawn(thisTransform.position + thisTransform.up, Quaternion.identity); // Effet de sang
+                blood = Memory.Blood.Spawn(thisTransform.position + thisTransform.up, Quaternion.identity); // Effet de sang
 
             // Any value other than "H" uses the female sound.
             if (sexe == "H")
-                goTemp.GetComponent<AudioSource>().clip = BloodHomme;
+                blood.GetComponent<AudioSource>().clip = BloodHomme;
             else
-                goTemp.GetComponent<AudioSource>().clip = BloodFemme;
+                blood.GetComponent<AudioSource>().clip = BloodFemme;
 
-            goTemp.GetComponent<AudioSource>().Play();
-            goTemp.transform.parent = thisTransform;
+            blood.GetComponent<AudioSource>().Play();
+            blood.transform.parent = thisTransform;
             int roty = 180; // P sur de face
-            Vector3 temp = goTemp.transform.localEulerAngles;
-			temp.y = roty;
-			goTemp.transform.localEulerAngles = temp;
+            Vector3 angles = blood.transform.localEulerAngles;
+			angles.y = roty;
+			blood.transform.localEulerAngles = angles;
         }
 
         if (vie <= 0)
