@@ -56,25 +56,20 @@ public partial class FPSParams  : MonoBehaviour
 		if (myNinja)
 		{
 			myNinja.transform.parent.gameObject.SetActive(false);
-			((Component)myNinja).gameObject.SetActive(false);
+			myNinja.gameObject.SetActive(false);
 		}
 		if (Renderers != null)
 		{
-			Renderer renderer = null;
+			foreach (Component element in Renderers)
 			{
-				IEnumerator enumerator = Renderers.GetEnumerator();
-				while (enumerator.MoveNext())
+				if (element)
 				{
-					Component type = (Component)enumerator.Current;
-					if (type)
+					Renderer renderer = element as Renderer;
+					// The sword and Kusanagi effect renderers are skipped here because
+					// hideSword and hideKusanagi control them.
+					if (renderer.name != "epee" && renderer.name != "KusanagiEffect")
 					{
-						renderer = type as Renderer;
-						// The sword and Kusanagi effect renderers are skipped here because
-						// hideSword and hideKusanagi control them.
-						if (((Object)renderer).name != "epee" && ((Object)renderer).name != "KusanagiEffect")
-						{
-							renderer.enabled = false;
-						}
+						renderer.enabled = false;
 					}
 				}
 			}
@@ -111,23 +106,18 @@ public partial class FPSParams  : MonoBehaviour
 		if (myNinja)
 		{
 			myNinja.transform.parent.gameObject.SetActive(true);
-			((Component)myNinja).gameObject.SetActive(true);
+			myNinja.gameObject.SetActive(true);
 		}
 		if (Renderers != null)
 		{
-			Renderer renderer = null;
+			foreach (Component element in Renderers)
 			{
-				IEnumerator enumerator = Renderers.GetEnumerator();
-				while (enumerator.MoveNext())
+				if (element)
 				{
-					Component type = (Component)enumerator.Current;
-					if (type)
+					Renderer renderer = element as Renderer;
+					if (renderer.name != "epee" && renderer.name != "KusanagiEffect")
 					{
-						renderer = type as Renderer;
-						if (((Object)renderer).name != "epee" && ((Object)renderer).name != "KusanagiEffect")
-						{
-							renderer.enabled = true;
-						}
+						renderer.enabled = true;
 					}
 				}
 			}
@@ -171,11 +161,9 @@ public partial class FPSParams  : MonoBehaviour
 	{
 		if (kusanagiGO)
 		{
-			IEnumerator enumerator = kusanagiGO.GetComponentsInChildren(typeof(MeshRenderer)).GetEnumerator();
-			while (enumerator.MoveNext())
+			foreach (Component element in kusanagiGO.GetComponentsInChildren(typeof(MeshRenderer)))
 			{
-				Component type = (Component)enumerator.Current;
-				(type as Renderer).enabled = !state;
+				(element as Renderer).enabled = !state;
 			}
 			if (state)
 			{
