@@ -325,7 +325,7 @@ public partial class FPSParams : MonoBehaviour {
 			
 			find = thisTransform.Find("Blood");
 			if(find){
-				(find.GetComponent<AudioSource>() as AudioSource).clip = BloodFemme;
+				find.GetComponent<AudioSource>().clip = BloodFemme;
 			}
 		}
 		
