@@ -277,10 +277,10 @@ public partial class FPSParams : MonoBehaviour
 			// Des raycast se font ( sujet d'optimisation ) pour déterminer ou poussé le joueur.
 			for(int i = 0; i < 8; i++)
 			{
-				Vector3 ray1 = posJambe.position + thisTransform.up * thisCollider.height / 2;
-				Vector3 ray2 = posJambe.position + Quaternion.AngleAxis(45 * i, thisTransform.up) * thisTransform.right  * (thisCollider.radius + 0.2f) - thisTransform.up * 0.2f;
+				Vector3 rayStart = posJambe.position + thisTransform.up * thisCollider.height / 2;
+				Vector3 rayEnd = posJambe.position + Quaternion.AngleAxis(45 * i, thisTransform.up) * thisTransform.right  * (thisCollider.radius + 0.2f) - thisTransform.up * 0.2f;
 				
-				if(Physics.Linecast(ray1, ray2, out hit, Memory.LayerWalkable))
+				if(Physics.Linecast(rayStart, rayEnd, out hit, Memory.LayerWalkable))
 					AddForce(hit.normal);
 			}			
 

@@ -966,16 +966,16 @@ public partial class FPSParams : MonoBehaviour
         if (m_SlideForce == Vector3.zero && Grounded)
         {
             Vector3 plus = Vector3.zero;
-            float i2 = 1;
-            while (i2 < 5) // Scan obstacle
+            float step = 1;
+            while (step < 5) // Scan obstacle
             {
                 // Four rays at rising heights probe for obstacles ahead, and their normals are
                 // averaged.
-                if (Physics.Raycast(pos + thisTransform.up * ((thisCollider.height - thisCollider.radius) * i2 / 5 + thisCollider.radius), moveDirection, out this.hit, thisCollider.radius * 2.5f, (int)Memory.LayerWalkable))
+                if (Physics.Raycast(pos + thisTransform.up * ((thisCollider.height - thisCollider.radius) * step / 5 + thisCollider.radius), moveDirection, out this.hit, thisCollider.radius * 2.5f, (int)Memory.LayerWalkable))
                 {
                     plus += hit.normal.normalized / 4;
                 }
-                i2++;
+                step++;
             }
             if (plus != Vector3.zero)
             {
