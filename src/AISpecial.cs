@@ -321,7 +321,7 @@ public class AISpecial : MonoBehaviourPun, IPunObservable, IPunInstantiateMagicC
         }
         // Spawns the ball from the pool at the rotation point, offset upward by 0.7 along the
         // body's up axis taken at Awake.
-        Boule b = Memory.Arme5Pool.Spawn(thisRotation.position + thisFireDecalage, thisRotation.rotation).GetComponent("Boule") as Boule;
+        Boule b = Memory.BoulePool.Spawn(thisRotation.position + thisFireDecalage, thisRotation.rotation).GetComponent("Boule") as Boule;
         b.fromTransform = thisRotation;
         b.FPSParams = FPSParams;
     }

@@ -203,7 +203,7 @@ public class Arme : MonoBehaviour
                 else if (ArmeS == "Fumigene")
                 {
                     Memory.DirtDust.Spawn(collPoint, collRotation);
-                    Memory.Arme6Pool.Spawn(collPoint, collRotation);
+                    Memory.FumeePool.Spawn(collPoint, collRotation);
                 }
                 Kill();
                 return true;
@@ -238,7 +238,7 @@ public class Arme : MonoBehaviour
             if (ArmeS == "Fumigene")
             {
                 Memory.DirtDust.Spawn(collPoint, collRotation);
-                Memory.Arme6Pool.Spawn(collPoint, collRotation);
+                Memory.FumeePool.Spawn(collPoint, collRotation);
                 Kill();
             }
             return true;
@@ -305,19 +305,19 @@ public class Arme : MonoBehaviour
     {
         if (ArmeS == "Kunai")
         {
-            return Memory.Arme1Pool;
+            return Memory.KunaiPool;
         }
         if (ArmeS == "Shuriken")
         {
-            return Memory.Arme3Pool;
+            return Memory.ShurikenPool;
         }
         if (ArmeS == "KunaiExplosif")
         {
-            return Memory.Arme2Pool;
+            return Memory.KunaiExplosifPool;
         }
         if (ArmeS == "Fumigene")
         {
-            return Memory.Arme8Pool;
+            return Memory.FumigenePool;
         }
         return null;
     }

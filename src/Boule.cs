@@ -203,7 +203,7 @@ public class Boule : MonoBehaviour {
 		this.FPSParams = null;
 		fromTransform = null;
 		thisRigidbody.isKinematic = true;
-		Memory.Arme5Pool.Unspawn(gameObject);
+		Memory.BoulePool.Unspawn(gameObject);
 	}
 
 	public virtual void DoDamage ( GameObject player  ) {

@@ -867,7 +867,7 @@ public partial class FPSParams  : MonoBehaviour
 	{
 		// Only these four weapons have a pool. Any other weapon spawns nothing and returns false,
 		// so no ammo is consumed.
-		GameObjectPool pool = ((ArmeActuelle == "Kunai") ? Memory.Arme1Pool : ((ArmeActuelle == "KunaiExplosif") ? Memory.Arme2Pool : ((ArmeActuelle == "Shuriken") ? Memory.Arme3Pool : ((ArmeActuelle == "Fumigene") ? Memory.Arme8Pool : null))));
+		GameObjectPool pool = ((ArmeActuelle == "Kunai") ? Memory.KunaiPool : ((ArmeActuelle == "KunaiExplosif") ? Memory.KunaiExplosifPool : ((ArmeActuelle == "Shuriken") ? Memory.ShurikenPool : ((ArmeActuelle == "Fumigene") ? Memory.FumigenePool : null))));
 		if (pool != null)
 		{
 			GameObject projectile = pool.Spawn(position, rotation);
@@ -972,7 +972,7 @@ public partial class FPSParams  : MonoBehaviour
 		{
 			Animate("jet", GetSpeed(1f));
 			ChangeMunition4(-1);
-			Fuuma fuuma = (Fuuma)Memory.Arme4Pool.Spawn(thisRotation.position + thisFireDecalage, Quaternion.identity).GetComponent("Fuuma");
+			Fuuma fuuma = (Fuuma)Memory.ShurikenOmbrePool.Spawn(thisRotation.position + thisFireDecalage, Quaternion.identity).GetComponent("Fuuma");
 			fuuma.FPSParams = this;
 			fuuma.cible = player;
 			TimeArme["ShurikenOmbre"] = Time.time + GetSpeed(1f);
@@ -1006,7 +1006,7 @@ public partial class FPSParams  : MonoBehaviour
 		{
 			Animate("sortSigne", 0.5f);
 			RemoveChakra(bouleFinal.chakra);
-			Boule boule = (Boule)Memory.Arme5Pool.Spawn(thisRotation.position + thisFireDecalage, thisRotation.rotation).GetComponent("Boule");
+			Boule boule = (Boule)Memory.BoulePool.Spawn(thisRotation.position + thisFireDecalage, thisRotation.rotation).GetComponent("Boule");
 			boule.FPSParams = this;
 			boule.fromTransform = thisRotation;
 		}
@@ -1024,7 +1024,7 @@ public partial class FPSParams  : MonoBehaviour
 			Animate("jet", GetSpeed(1f));
 			ChangeMunition6(-1);
 			StoreMakibishi(1);
-			Makibishi makibishi = (Makibishi)Memory.Arme7Pool.Spawn(thisRotation.position + thisFireDecalage, thisRotation.rotation).GetComponent("Makibishi");
+			Makibishi makibishi = (Makibishi)Memory.MakibishiPool.Spawn(thisRotation.position + thisFireDecalage, thisRotation.rotation).GetComponent("Makibishi");
 			makibishi.FPSParams = this;
 			makibishi.fromTransform = thisRotation;
 			AutoArmeSwitch();
@@ -1033,7 +1033,7 @@ public partial class FPSParams  : MonoBehaviour
 		{
 			Animate("katana", 0.85f);
 			RemoveChakra(kusanagiFinal.chakra);
-			Kusanagi kusanagi = (Kusanagi)Memory.Arme9Pool.Spawn(thisRotation.position + thisFireDecalage, thisRotation.rotation).GetComponent("Kusanagi");
+			Kusanagi kusanagi = (Kusanagi)Memory.KusanagiPool.Spawn(thisRotation.position + thisFireDecalage, thisRotation.rotation).GetComponent("Kusanagi");
 			kusanagi.FPSParams = this;
 			kusanagi.fromTransform = thisRotation;
 		}

@@ -190,7 +190,7 @@ public class Fuuma : MonoBehaviour
         origine = null;
         FPSParams = null;
         cible = null;
-        Memory.Arme4Pool.Unspawn(gameObject);
+        Memory.ShurikenOmbrePool.Unspawn(gameObject);
     }
 
     public virtual void DoDamage(GameObject player)

@@ -116,19 +116,19 @@ public class Interface0 : MonoBehaviour
         //ARMES ET PARTICULES
         Memory.Arme0 = (GameObject)Resources.Load("Arme/Epee", typeof(GameObject));//Arme de départ
         Memory.Arme1 = (GameObject)Resources.Load("Arme/Kunai", typeof(GameObject));
-        Memory.Arme1Pool = new GameObjectPool(Memory.Arme1, 10);
-        Memory.Arme1Pool.PrePopulate(5);
+        Memory.KunaiPool = new GameObjectPool(Memory.Arme1, 10);
+        Memory.KunaiPool.PrePopulate(5);
         Memory.Arme2 = (GameObject)Resources.Load("Arme/KunaiExplosif", typeof(GameObject));
-        Memory.Arme2Pool = new GameObjectPool(Memory.Arme2, 10);
-        Memory.Arme2Pool.PrePopulate(5);
+        Memory.KunaiExplosifPool = new GameObjectPool(Memory.Arme2, 10);
+        Memory.KunaiExplosifPool.PrePopulate(5);
         Memory.Arme3 = (GameObject)Resources.Load("Jutsu/Boule", typeof(GameObject));
-        Memory.Arme5Pool = new GameObjectPool(Memory.Arme3, 10);
-        Memory.Arme5Pool.PrePopulate(5);
+        Memory.BoulePool = new GameObjectPool(Memory.Arme3, 10);
+        Memory.BoulePool.PrePopulate(5);
         Memory.Arme4 = (GameObject)Resources.Load("Jutsu/Bouclier", typeof(GameObject));
         Memory.Arme5 = (GameObject)Resources.Load("Jutsu/Deflagration", typeof(GameObject));
         Memory.Arme6 = (GameObject)Resources.Load("Arme/Shuriken", typeof(GameObject));
-        Memory.Arme3Pool = new GameObjectPool(Memory.Arme6, 10);
-        Memory.Arme3Pool.PrePopulate(5);
+        Memory.ShurikenPool = new GameObjectPool(Memory.Arme6, 10);
+        Memory.ShurikenPool.PrePopulate(5);
         Memory.Arme7 = (GameObject)Resources.Load("Jutsu/Phoenix", typeof(GameObject));
 
         Memory.Arme8 = (GameObject)Resources.Load("Jutsu/Vague", typeof(GameObject));
@@ -136,28 +136,28 @@ public class Interface0 : MonoBehaviour
         Memory.Arme10 = (GameObject)Resources.Load("Jutsu/Tornade", typeof(GameObject));
 
         Memory.Arme11 = (GameObject)Resources.Load("Arme/ShurikenOmbre", typeof(GameObject));
-        Memory.Arme4Pool = new GameObjectPool(Memory.Arme11, 4);
-        Memory.Arme4Pool.PrePopulate(2);
+        Memory.ShurikenOmbrePool = new GameObjectPool(Memory.Arme11, 4);
+        Memory.ShurikenOmbrePool.PrePopulate(2);
 
         Memory.Arme12 = (GameObject)Resources.Load("Particule/Fumee", typeof(GameObject));
         // Each object this pool creates gets an "Init" message through the callback.
-        Memory.Arme6Pool = new GameObjectPool(Memory.Arme12, 4, new Action<GameObject>((target) =>
+        Memory.FumeePool = new GameObjectPool(Memory.Arme12, 4, new Action<GameObject>((target) =>
         {
             target.SendMessage("Init");
         }));
-        Memory.Arme6Pool.PrePopulate(5);
+        Memory.FumeePool.PrePopulate(5);
 
         Memory.Arme13 = (GameObject)Resources.Load("Arme/Makibishi", typeof(GameObject));
-        Memory.Arme7Pool = new GameObjectPool(Memory.Arme13, 4);
-        Memory.Arme7Pool.PrePopulate(5);
+        Memory.MakibishiPool = new GameObjectPool(Memory.Arme13, 4);
+        Memory.MakibishiPool.PrePopulate(5);
 
         Memory.Arme14 = (GameObject)Resources.Load("Arme/Fumigene", typeof(GameObject));
-        Memory.Arme8Pool = new GameObjectPool(Memory.Arme14, 4);
-        Memory.Arme8Pool.PrePopulate(5);
+        Memory.FumigenePool = new GameObjectPool(Memory.Arme14, 4);
+        Memory.FumigenePool.PrePopulate(5);
 
         Memory.Arme15 = (GameObject)Resources.Load("Jutsu/Kusanagi", typeof(GameObject));
-        Memory.Arme9Pool = new GameObjectPool(Memory.Arme15, 4);
-        Memory.Arme9Pool.PrePopulate(5);
+        Memory.KusanagiPool = new GameObjectPool(Memory.Arme15, 4);
+        Memory.KusanagiPool.PrePopulate(5);
 
         Memory.Arme16 = (GameObject)Resources.Load("Jutsu/AcierRenforce", typeof(GameObject));
         Memory.Arme17 = (GameObject)Resources.Load("Jutsu/ChakraVie", typeof(GameObject));

@@ -5,7 +5,7 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// Pooled flying shockwave: launched forward, grows while flying, damages players and barrels, then
-/// fades and returns to Arme9Pool.
+/// fades and returns to KusanagiPool.
 /// </summary>
 [Serializable]
 public class Kusanagi : MonoBehaviour
@@ -137,7 +137,7 @@ public class Kusanagi : MonoBehaviour
         origine = null;
         FPSParams = null;
         thisRigidbody.isKinematic = true;
-        Memory.Arme9Pool.Unspawn(gameObject);
+        Memory.KusanagiPool.Unspawn(gameObject);
     }
 
     public virtual void DoDamage(GameObject player)

@@ -208,6 +208,6 @@ public class Makibishi : MonoBehaviour{
 		fromTransform = null;
 		
 		
-		Memory.Arme7Pool.Unspawn(gameObject);
+		Memory.MakibishiPool.Unspawn(gameObject);
 	}
 }

@@ -22,7 +22,7 @@ public static class Memory
 	public static Light Lighting;
 
 	// Pools and masks
-	public static GameObjectPool Arme1Pool, Arme2Pool, Arme3Pool, Arme4Pool, Arme5Pool, Arme6Pool, Arme7Pool, Arme8Pool, Arme9Pool;
+	public static GameObjectPool KunaiPool, KunaiExplosifPool, ShurikenPool, ShurikenOmbrePool, BoulePool, FumeePool, MakibishiPool, FumigenePool, KusanagiPool;
 	public static GameObjectPool Jump, Blood, BloodReal, ProjectionBlood, ProtectionFeu, TransformationAqueuse, ProtectionBL, GroundImpact, DirtDust, EauImpact, Etincelle, Explosion, ExplosionTonneau, ExplosionPhoenix, EauMarche, ArbreMarche;
 	public static LayerMask LayerDontGoThroughtThings, LayerWalkable, PlayerMask;
 	public static Shader shaderDiffuse = Shader.Find("Legacy Shaders/Diffuse");

@@ -298,7 +298,7 @@ public class NetworkGlobal : MonoBehaviourPunCallbacks {
 		if (player == null || !PhotonNetwork.InRoom) return;
 		Makibishi m=null;
 		GameObject maki=null;
-		object[] list = Global.Arme7Pool.GetActive();
+		object[] list = Global.MakibishiPool.GetActive();
 		if (list.Length>0) {
 			short[] makis = new short[list.Length*4];
 			for (i=0; i < list.Length; i++) {
@@ -323,7 +323,7 @@ public class NetworkGlobal : MonoBehaviourPunCallbacks {
 				owner=GameObject.Find("/"+makis[i+3]);
 				if (owner) {
 					player=owner.GetComponent("FPSParams") as FPSParams;
-					Makibishi m = Global.Arme7Pool.Spawn(new Vector3((float)makis[i+0]/10+Global.TerrainPos.x, (float)makis[i+1]/10+Global.TerrainPos.y, (float)makis[i+2]/10+Global.TerrainPos.z), Quaternion.identity).GetComponent("Makibishi") as Makibishi;
+					Makibishi m = Global.MakibishiPool.Spawn(new Vector3((float)makis[i+0]/10+Global.TerrainPos.x, (float)makis[i+1]/10+Global.TerrainPos.y, (float)makis[i+2]/10+Global.TerrainPos.z), Quaternion.identity).GetComponent("Makibishi") as Makibishi;
 					m.fromTransform=null;
 					m.FPSParams=player;
 				}

@@ -27,6 +27,6 @@ public class Smoke : MonoBehaviour {
 	public virtual IEnumerator  Kill (){
 		// Waits for the stopped particles to fade before returning to the pool.
 		yield return new WaitForSeconds(6);
-		Memory.Arme6Pool.Unspawn(gameObject);
+		Memory.FumeePool.Unspawn(gameObject);
 	}
 }

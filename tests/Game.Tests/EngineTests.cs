@@ -23,7 +23,7 @@ public class EngineTests
     public void SmokePoolPrePopulatesDistinctPuffsThatReturnThemselvesAndAreReused()
     {
         GameObject prefab = Prefab("Particule/Fumee");
-        GameObjectPool pool = Memory.Arme6Pool = new GameObjectPool(prefab, 4, new Action<GameObject>(g => g.SendMessage("Init")));
+        GameObjectPool pool = Memory.FumeePool = new GameObjectPool(prefab, 4, new Action<GameObject>(g => g.SendMessage("Init")));
         pool.PrePopulate(2);
         Assert.Equal(2, pool.GetAvailableCount());
         Assert.Equal(0, pool.GetActiveCount());
@@ -103,7 +103,7 @@ public class EngineTests
         GameObject kunai = Prefab("Arme/Kunai");
         Memory.isSolo = true;
         Memory.WaterLevel = -1000;
-        Memory.Arme1Pool = new GameObjectPool(kunai, 10);
+        Memory.KunaiPool = new GameObjectPool(kunai, 10);
         Memory.DirtDust = new GameObjectPool((GameObject)Resources.Load("Particule/DirtAndDust", typeof(GameObject)), 10);
         var wall = new GameObject("wall") { layer = 8 };
         wall.AddComponent<BoxCollider>().size = new Vector3(10, 10, 1);
@@ -111,11 +111,11 @@ public class EngineTests
         FPSParams thrower = Ninja(Vector3.zero);
         thrower.forceFinal = 40;
 
-        GameObject k = Memory.Arme1Pool.Spawn(new Vector3(0, 0, 1), Quaternion.identity);
+        GameObject k = Memory.KunaiPool.Spawn(new Vector3(0, 0, 1), Quaternion.identity);
         k.GetComponent<Arme>().FPSParams = thrower;
         Steps(0.4f);
         Assert.False(k.activeSelf);
-        Assert.Equal(1, Memory.Arme1Pool.GetAvailableCount());
+        Assert.Equal(1, Memory.KunaiPool.GetAvailableCount());
         GameObject dust = Assert.Single(Memory.DirtDust.GetActive());
         Assert.InRange(dust.transform.position.z, 9f, 10.6f);
     }

@@ -265,13 +265,13 @@ public class SoloTests
     {
         FPSParams me = StartSolo(false);
         FPSParams ia = Dummy(8);
-        int vie = ia.vieActuelle, active = Memory.Arme1Pool.GetActiveCount();
+        int vie = ia.vieActuelle, active = Memory.KunaiPool.GetActiveCount();
         Press("tirer", 0.06f);
         Assert.Equal(49, Ammo(me.munition1));
-        Assert.Equal(active + 1, Memory.Arme1Pool.GetActiveCount());
+        Assert.Equal(active + 1, Memory.KunaiPool.GetActiveCount());
         Play.Wait(0.5f);
         Assert.Equal(vie - (int)(me.forceFinal * 2.5f), ia.vieActuelle);
-        Assert.Equal(active, Memory.Arme1Pool.GetActiveCount());
+        Assert.Equal(active, Memory.KunaiPool.GetActiveCount());
     }
 
     [Fact]
@@ -284,10 +284,10 @@ public class SoloTests
         Play.Wait(2);
         Assert.Equal(5, Cure.deObfuscate(me.tirSecondaire));
         Assert.Equal(75, Ammo(me.munition3));
-        int active = Memory.Arme3Pool.GetActiveCount();
+        int active = Memory.ShurikenPool.GetActiveCount();
         EngineHooks.KeyUp(K("tirersecondaire"));
         Play.Wait(0.06f);
-        Assert.Equal(active + 5, Memory.Arme3Pool.GetActiveCount());
+        Assert.Equal(active + 5, Memory.ShurikenPool.GetActiveCount());
         Assert.Equal(0, Cure.deObfuscate(me.tirSecondaire));
 
         ia = Dummy(12);
@@ -296,13 +296,13 @@ public class SoloTests
         Press("tirer", 2);
         Assert.Equal(19, Ammo(me.munition2));
         Assert.True(ia.vieActuelle < vie);
-        Assert.Equal(0, Memory.Arme2Pool.GetActiveCount());
+        Assert.Equal(0, Memory.KunaiExplosifPool.GetActiveCount());
 
         Press("fumigene", 0.3f);
-        int smoke = Memory.Arme6Pool.GetActiveCount();
+        int smoke = Memory.FumeePool.GetActiveCount();
         Press("tirer", 2);
         Assert.Equal(4, Ammo(me.munition5));
-        Assert.Equal(smoke + 1, Memory.Arme6Pool.GetActiveCount());
+        Assert.Equal(smoke + 1, Memory.FumeePool.GetActiveCount());
     }
 
     [Fact]
@@ -312,7 +312,7 @@ public class SoloTests
         me.munition1 = Cure.obfuscate(0);
         Hold("tirersecondaire", 0.5f);
         Assert.Equal(Memory._TEXTES[9], Memory.MissionIndication);
-        Assert.DoesNotContain(Memory.Arme1Pool.GetActive(), k => k.GetComponent<Arme>().FPSParams == me);
+        Assert.DoesNotContain(Memory.KunaiPool.GetActive(), k => k.GetComponent<Arme>().FPSParams == me);
         Assert.Equal(0, Cure.deObfuscate(me.tirSecondaire));
         Assert.Equal(0, Ammo(me.munition1));
     }
@@ -330,7 +330,7 @@ public class SoloTests
         ia.DoMove(ia.transform.position + me.transform.right * 3);
         Play.Wait(1);
         Assert.Equal(vie - (int)(me.forceFinal * 7), ia.vieActuelle);
-        Assert.Equal(0, Memory.Arme4Pool.GetActiveCount());
+        Assert.Equal(0, Memory.ShurikenOmbrePool.GetActiveCount());
     }
 
     [Fact]
@@ -345,18 +345,18 @@ public class SoloTests
             Press("tirer", 1.2f);
             Hold("droite", 0.7f);
         }
-        Assert.Equal(3, Memory.Arme7Pool.GetActiveCount());
+        Assert.Equal(3, Memory.MakibishiPool.GetActiveCount());
         Press("tirer", 0.3f);
         Assert.Equal(Memory._TEXTES[469], Memory.MissionIndication);
         Assert.Equal(2, Ammo(me.munition6));
 
-        GameObject caltrop = Memory.Arme7Pool.GetActive()[0];
+        GameObject caltrop = Memory.MakibishiPool.GetActive()[0];
         int vie = ia.vieActuelle;
         ia.DoMove(caltrop.transform.position + Vector3.up);
         Play.Wait(0.2f);
         Assert.Equal(vie - (int)(me.forceFinal * 5), ia.vieActuelle);
         Assert.True(ia.makibishiActif);
-        Assert.Equal(2, Memory.Arme7Pool.GetActiveCount());
+        Assert.Equal(2, Memory.MakibishiPool.GetActiveCount());
         Assert.Equal(2, Cure.deObfuscate(Memory.CurrentMakibishi));
     }
 
