@@ -300,7 +300,7 @@ public class AISpecial : MonoBehaviourPun, IPunObservable, IPunInstantiateMagicC
         {
             return;
         }
-        ((Instantiate(Memory.Arme5, thisRotation.position, Quaternion.identity) as GameObject).GetComponent("Deflagration") as Deflagration).FPSParams = FPSParams;
+        ((Instantiate(Memory.DeflagrationPrefab, thisRotation.position, Quaternion.identity) as GameObject).GetComponent("Deflagration") as Deflagration).FPSParams = FPSParams;
     }
     /// <summary>
     /// nomCible is the target object's name and is looked up as a root object by path. Non-master clients

@@ -1058,7 +1058,7 @@ public partial class FPSParams  : MonoBehaviour
 			Destroy(bouclierGO);
 		}
 		RemoveChakra(bouclierFinal.chakra);
-		bouclierGO = (GameObject)Instantiate(Memory.Arme4, thisTransform.position, thisTransform.rotation);
+		bouclierGO = (GameObject)Instantiate(Memory.BouclierPrefab, thisTransform.position, thisTransform.rotation);
 		Bouclier bouclier = (Bouclier)bouclierGO.GetComponent("Bouclier");
 		// A positive time overrides the default duration. Zero means use the configured duration.
 		bouclier.timeLast = ((time > 0f) ? time : bouclierFinal.last);
@@ -1105,7 +1105,7 @@ public partial class FPSParams  : MonoBehaviour
 		if (!chakraVieActif)
 		{
 			RemoveChakra(chakraVieFinal.chakra);
-			chakraVieGO = (GameObject)Instantiate(Memory.Arme17, thisTransform.position, thisTransform.rotation);
+			chakraVieGO = (GameObject)Instantiate(Memory.ChakraViePrefab, thisTransform.position, thisTransform.rotation);
 			ChakraVie chakraVie = (ChakraVie)chakraVieGO.GetComponent("ChakraVie");
 			chakraVie.timeLast = ((time > 0f) ? time : chakraVieFinal.last);
 			chakraVie.FPSParams = this;
@@ -1137,7 +1137,7 @@ public partial class FPSParams  : MonoBehaviour
 			Destroy(acierRenforceGO);
 		}
 		RemoveChakra(acierRenforceFinal.chakra);
-		acierRenforceGO = (GameObject)Instantiate(Memory.Arme16, thisTransform.position, thisTransform.rotation);
+		acierRenforceGO = (GameObject)Instantiate(Memory.AcierRenforcePrefab, thisTransform.position, thisTransform.rotation);
 		AcierRenforce acierRenforce = (AcierRenforce)acierRenforceGO.GetComponent("AcierRenforce");
 		acierRenforce.timeLast = ((time > 0f) ? time : acierRenforceFinal.last);
 		acierRenforce.FPSParams = this;

@@ -18,7 +18,7 @@ public partial class FPSParams : MonoBehaviour
 		
 		RemoveChakra(deflagrationFinal.chakra);
 
-		Deflagration deflagration = Instantiate(Memory.Arme5, thisRotation.position + thisFireDecalage, Quaternion.identity).GetComponent("Deflagration") as Deflagration;
+		Deflagration deflagration = Instantiate(Memory.DeflagrationPrefab, thisRotation.position + thisFireDecalage, Quaternion.identity).GetComponent("Deflagration") as Deflagration;
 		deflagration.FPSParams = this;
 	}
 
@@ -463,7 +463,7 @@ public partial class FPSParams : MonoBehaviour
 			case "Katon":
 				RemoveChakra(phoenixFinal.chakra);
 
-				Phoenix phoenix = Instantiate(Memory.Arme7, thisRotation.position + thisFireDecalage, Quaternion.identity).GetComponent("Phoenix") as Phoenix;
+				Phoenix phoenix = Instantiate(Memory.PhoenixPrefab, thisRotation.position + thisFireDecalage, Quaternion.identity).GetComponent("Phoenix") as Phoenix;
 				phoenix.FPSParams = this;
 				phoenix.cible = cible;
 				break;
@@ -475,14 +475,14 @@ public partial class FPSParams : MonoBehaviour
 				// target and faces away from the caster.
 				Quaternion lookRot = Quaternion.LookRotation(cible - (thisRotation.position + thisFireDecalage));
 				
-				Vague vague = Instantiate(Memory.Arme8, cible, Quaternion.Euler(new Vector3(0f, lookRot.eulerAngles.y, 0f))).GetComponent("Vague") as Vague;
+				Vague vague = Instantiate(Memory.VaguePrefab, cible, Quaternion.Euler(new Vector3(0f, lookRot.eulerAngles.y, 0f))).GetComponent("Vague") as Vague;
 				vague.FPSParams = this;
 				break;
 			
 			case "Doton":
 				RemoveChakra(pieuxFinal.chakra);
 
-				Pieux pieux = Instantiate(Memory.Arme9, thisRotation.position + thisFireDecalage, Quaternion.identity).GetComponent("Pieux") as Pieux;
+				Pieux pieux = Instantiate(Memory.PieuxPrefab, thisRotation.position + thisFireDecalage, Quaternion.identity).GetComponent("Pieux") as Pieux;
 				pieux.FPSParams = this;
 				pieux.cible = cible;
 				break;
@@ -490,7 +490,7 @@ public partial class FPSParams : MonoBehaviour
 			case "Futon":
 				RemoveChakra(tornadeFinal.chakra);
 
-				Tornade tornade = Instantiate(Memory.Arme10, thisRotation.position + thisFireDecalage, Quaternion.identity).GetComponent("Tornade") as Tornade;
+				Tornade tornade = Instantiate(Memory.TornadePrefab, thisRotation.position + thisFireDecalage, Quaternion.identity).GetComponent("Tornade") as Tornade;
 				tornade.FPSParams = this;
 				tornade.cible = cible;
 				break;
@@ -685,7 +685,7 @@ public partial class FPSParams : MonoBehaviour
 				if (KamiRaijin)
 					KamiRaijin.timeKami = 0f;
 
-				arme = Instantiate(Memory.Arme18, cible, Quaternion.identity);
+				arme = Instantiate(Memory.RaijinPrefab, cible, Quaternion.identity);
 				KamiRaijin = arme.GetComponent("KamiRaijin") as KamiRaijin;
 				// A positive time from a relayed call overrides the configured duration, the same
 				// rule as J1E.
@@ -701,7 +701,7 @@ public partial class FPSParams : MonoBehaviour
 				if (KamiKagutsuchi)
 					KamiKagutsuchi.timeKami = 0f;
 
-				arme = Instantiate(Memory.Arme22, cible, Quaternion.identity);
+				arme = Instantiate(Memory.KagutsuchiPrefab, cible, Quaternion.identity);
 				KamiKagutsuchi = arme.GetComponent("KamiKagutsuchi") as KamiKagutsuchi;
 				KamiKagutsuchi.timeLast = (time > 0) ? time : kamiKagutsuchiFinal.last;
 				KamiKagutsuchi.FPSParams = this;
@@ -715,7 +715,7 @@ public partial class FPSParams : MonoBehaviour
 				if (KamiSusanoo)
 					KamiSusanoo.timeKami = 0f;
 
-				arme = Instantiate(Memory.Arme21, cible, Quaternion.identity);
+				arme = Instantiate(Memory.SusanooPrefab, cible, Quaternion.identity);
 				KamiSusanoo = arme.GetComponent("KamiSusanoo") as KamiSusanoo;
 				KamiSusanoo.timeLast = (time > 0) ? time : kamiSusanooFinal.last;
 				KamiSusanoo.FPSParams = this;
@@ -729,7 +729,7 @@ public partial class FPSParams : MonoBehaviour
 				if (KamiSarutahiko)
 					KamiSarutahiko.timeKami = 0f;
 				
-				arme = Instantiate(Memory.Arme19, cible, Quaternion.identity);
+				arme = Instantiate(Memory.SarutahikoPrefab, cible, Quaternion.identity);
 				KamiSarutahiko = arme.GetComponent("KamiSarutahiko") as KamiSarutahiko;
 				KamiSarutahiko.timeLast = (time > 0) ? time : kamiSarutahikoFinal.last;
 				KamiSarutahiko.FPSParams = this;
@@ -743,7 +743,7 @@ public partial class FPSParams : MonoBehaviour
 				if (KamiFujin)
 					KamiFujin.timeKami = 0f;
 				
-				arme = Instantiate(Memory.Arme20, cible, Quaternion.identity);
+				arme = Instantiate(Memory.FujinPrefab, cible, Quaternion.identity);
 				KamiFujin = arme.GetComponent("KamiFujin") as KamiFujin;
 				KamiFujin.timeLast = (time > 0) ? time : kamiFujinFinal.last;
 				KamiFujin.FPSParams = this;

@@ -114,53 +114,53 @@ public class Interface0 : MonoBehaviour
 
 
         //ARMES ET PARTICULES
-        Memory.Arme0 = (GameObject)Resources.Load("Arme/Epee", typeof(GameObject));//Arme de départ
-        Memory.Arme1 = (GameObject)Resources.Load("Arme/Kunai", typeof(GameObject));
-        Memory.KunaiPool = new GameObjectPool(Memory.Arme1, 10);
+        Memory.EpeePrefab = (GameObject)Resources.Load("Arme/Epee", typeof(GameObject));//Arme de départ
+        Memory.KunaiPrefab = (GameObject)Resources.Load("Arme/Kunai", typeof(GameObject));
+        Memory.KunaiPool = new GameObjectPool(Memory.KunaiPrefab, 10);
         Memory.KunaiPool.PrePopulate(5);
-        Memory.Arme2 = (GameObject)Resources.Load("Arme/KunaiExplosif", typeof(GameObject));
-        Memory.KunaiExplosifPool = new GameObjectPool(Memory.Arme2, 10);
+        Memory.KunaiExplosifPrefab = (GameObject)Resources.Load("Arme/KunaiExplosif", typeof(GameObject));
+        Memory.KunaiExplosifPool = new GameObjectPool(Memory.KunaiExplosifPrefab, 10);
         Memory.KunaiExplosifPool.PrePopulate(5);
-        Memory.Arme3 = (GameObject)Resources.Load("Jutsu/Boule", typeof(GameObject));
-        Memory.BoulePool = new GameObjectPool(Memory.Arme3, 10);
+        Memory.BoulePrefab = (GameObject)Resources.Load("Jutsu/Boule", typeof(GameObject));
+        Memory.BoulePool = new GameObjectPool(Memory.BoulePrefab, 10);
         Memory.BoulePool.PrePopulate(5);
-        Memory.Arme4 = (GameObject)Resources.Load("Jutsu/Bouclier", typeof(GameObject));
-        Memory.Arme5 = (GameObject)Resources.Load("Jutsu/Deflagration", typeof(GameObject));
-        Memory.Arme6 = (GameObject)Resources.Load("Arme/Shuriken", typeof(GameObject));
-        Memory.ShurikenPool = new GameObjectPool(Memory.Arme6, 10);
+        Memory.BouclierPrefab = (GameObject)Resources.Load("Jutsu/Bouclier", typeof(GameObject));
+        Memory.DeflagrationPrefab = (GameObject)Resources.Load("Jutsu/Deflagration", typeof(GameObject));
+        Memory.ShurikenPrefab = (GameObject)Resources.Load("Arme/Shuriken", typeof(GameObject));
+        Memory.ShurikenPool = new GameObjectPool(Memory.ShurikenPrefab, 10);
         Memory.ShurikenPool.PrePopulate(5);
-        Memory.Arme7 = (GameObject)Resources.Load("Jutsu/Phoenix", typeof(GameObject));
+        Memory.PhoenixPrefab = (GameObject)Resources.Load("Jutsu/Phoenix", typeof(GameObject));
 
-        Memory.Arme8 = (GameObject)Resources.Load("Jutsu/Vague", typeof(GameObject));
-        Memory.Arme9 = (GameObject)Resources.Load("Jutsu/Pieux", typeof(GameObject));
-        Memory.Arme10 = (GameObject)Resources.Load("Jutsu/Tornade", typeof(GameObject));
+        Memory.VaguePrefab = (GameObject)Resources.Load("Jutsu/Vague", typeof(GameObject));
+        Memory.PieuxPrefab = (GameObject)Resources.Load("Jutsu/Pieux", typeof(GameObject));
+        Memory.TornadePrefab = (GameObject)Resources.Load("Jutsu/Tornade", typeof(GameObject));
 
-        Memory.Arme11 = (GameObject)Resources.Load("Arme/ShurikenOmbre", typeof(GameObject));
-        Memory.ShurikenOmbrePool = new GameObjectPool(Memory.Arme11, 4);
+        Memory.ShurikenOmbrePrefab = (GameObject)Resources.Load("Arme/ShurikenOmbre", typeof(GameObject));
+        Memory.ShurikenOmbrePool = new GameObjectPool(Memory.ShurikenOmbrePrefab, 4);
         Memory.ShurikenOmbrePool.PrePopulate(2);
 
-        Memory.Arme12 = (GameObject)Resources.Load("Particule/Fumee", typeof(GameObject));
+        Memory.FumeePrefab = (GameObject)Resources.Load("Particule/Fumee", typeof(GameObject));
         // Each object this pool creates gets an "Init" message through the callback.
-        Memory.FumeePool = new GameObjectPool(Memory.Arme12, 4, new Action<GameObject>((target) =>
+        Memory.FumeePool = new GameObjectPool(Memory.FumeePrefab, 4, new Action<GameObject>((target) =>
         {
             target.SendMessage("Init");
         }));
         Memory.FumeePool.PrePopulate(5);
 
-        Memory.Arme13 = (GameObject)Resources.Load("Arme/Makibishi", typeof(GameObject));
-        Memory.MakibishiPool = new GameObjectPool(Memory.Arme13, 4);
+        Memory.MakibishiPrefab = (GameObject)Resources.Load("Arme/Makibishi", typeof(GameObject));
+        Memory.MakibishiPool = new GameObjectPool(Memory.MakibishiPrefab, 4);
         Memory.MakibishiPool.PrePopulate(5);
 
-        Memory.Arme14 = (GameObject)Resources.Load("Arme/Fumigene", typeof(GameObject));
-        Memory.FumigenePool = new GameObjectPool(Memory.Arme14, 4);
+        Memory.FumigenePrefab = (GameObject)Resources.Load("Arme/Fumigene", typeof(GameObject));
+        Memory.FumigenePool = new GameObjectPool(Memory.FumigenePrefab, 4);
         Memory.FumigenePool.PrePopulate(5);
 
-        Memory.Arme15 = (GameObject)Resources.Load("Jutsu/Kusanagi", typeof(GameObject));
-        Memory.KusanagiPool = new GameObjectPool(Memory.Arme15, 4);
+        Memory.KusanagiPrefab = (GameObject)Resources.Load("Jutsu/Kusanagi", typeof(GameObject));
+        Memory.KusanagiPool = new GameObjectPool(Memory.KusanagiPrefab, 4);
         Memory.KusanagiPool.PrePopulate(5);
 
-        Memory.Arme16 = (GameObject)Resources.Load("Jutsu/AcierRenforce", typeof(GameObject));
-        Memory.Arme17 = (GameObject)Resources.Load("Jutsu/ChakraVie", typeof(GameObject));
+        Memory.AcierRenforcePrefab = (GameObject)Resources.Load("Jutsu/AcierRenforce", typeof(GameObject));
+        Memory.ChakraViePrefab = (GameObject)Resources.Load("Jutsu/ChakraVie", typeof(GameObject));
 
 
         //VISUEL
@@ -185,11 +185,11 @@ public class Interface0 : MonoBehaviour
         Memory.TransformationAqueuse = new GameObjectPool((GameObject)Resources.Load("Jutsu/TransformationAqueuse", typeof(GameObject)), 4);
         Memory.TransformationAqueuse.PrePopulate(2);
 
-        Memory.Arme18 = (GameObject)Resources.Load("Jutsu/Raijin", typeof(GameObject));
-        Memory.Arme19 = (GameObject)Resources.Load("Jutsu/Sarutahiko", typeof(GameObject));
-        Memory.Arme20 = (GameObject)Resources.Load("Jutsu/Fujin", typeof(GameObject));
-        Memory.Arme21 = (GameObject)Resources.Load("Jutsu/Susanoo", typeof(GameObject));
-        Memory.Arme22 = (GameObject)Resources.Load("Jutsu/Kagutsuchi", typeof(GameObject));
+        Memory.RaijinPrefab = (GameObject)Resources.Load("Jutsu/Raijin", typeof(GameObject));
+        Memory.SarutahikoPrefab = (GameObject)Resources.Load("Jutsu/Sarutahiko", typeof(GameObject));
+        Memory.FujinPrefab = (GameObject)Resources.Load("Jutsu/Fujin", typeof(GameObject));
+        Memory.SusanooPrefab = (GameObject)Resources.Load("Jutsu/Susanoo", typeof(GameObject));
+        Memory.KagutsuchiPrefab = (GameObject)Resources.Load("Jutsu/Kagutsuchi", typeof(GameObject));
 
         Memory.ProtectionBL = new GameObjectPool((GameObject)Resources.Load("Jutsu/ProtectionBL", typeof(GameObject)), 10, null, false);
         Memory.ProtectionBL.PrePopulate(5);

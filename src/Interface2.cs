@@ -478,19 +478,19 @@ public class Interface2 : MonoBehaviour {
             // UpdateRage. Shown icons are laid out in the order this dictionary is enumerated. The
             // last argument decides whether the icon is shown.
             this.PictoConfig["Protection"] = new PictoConfig(this.Protection, null, null, null, "", this.isProtection);
-            this.PictoConfig["Epee"] = new PictoConfig(this.Epee, null, null, Memory.Arme0, "epee", true);
-            this.PictoConfig["Kunai"] = new PictoConfig(this.Kunai, this.KunaiOff, null, Memory.Arme1, "kunai", true);
-            this.PictoConfig["KunaiExplosif"] = new PictoConfig(this.KunaiExplosif, this.KunaiExplosifOff, null, Memory.Arme2, "kunaiexplosif", true);
-            this.PictoConfig["Shuriken"] = new PictoConfig(this.Shuriken, this.ShurikenOff, null, Memory.Arme6, "shuriken", true);
-            this.PictoConfig["ShurikenOmbre"] = new PictoConfig(this.ShurikenOmbre, this.ShurikenOmbreOff, null, Memory.Arme11, "shurikenombre", true);
-            this.PictoConfig["Fumigene"] = new PictoConfig(this.Fumigene, this.FumigeneOff, null, Memory.Arme14, "fumigene", true);
-            this.PictoConfig["Makibishi"] = new PictoConfig(this.Makibishi, this.MakibishiOff, null, Memory.Arme13, "makibishi", true);
-            this.PictoConfig["Boule"] = new PictoConfig(this.Boule, this.BouleOff, null, Memory.Arme3, "boule", this.isBoule);
+            this.PictoConfig["Epee"] = new PictoConfig(this.Epee, null, null, Memory.EpeePrefab, "epee", true);
+            this.PictoConfig["Kunai"] = new PictoConfig(this.Kunai, this.KunaiOff, null, Memory.KunaiPrefab, "kunai", true);
+            this.PictoConfig["KunaiExplosif"] = new PictoConfig(this.KunaiExplosif, this.KunaiExplosifOff, null, Memory.KunaiExplosifPrefab, "kunaiexplosif", true);
+            this.PictoConfig["Shuriken"] = new PictoConfig(this.Shuriken, this.ShurikenOff, null, Memory.ShurikenPrefab, "shuriken", true);
+            this.PictoConfig["ShurikenOmbre"] = new PictoConfig(this.ShurikenOmbre, this.ShurikenOmbreOff, null, Memory.ShurikenOmbrePrefab, "shurikenombre", true);
+            this.PictoConfig["Fumigene"] = new PictoConfig(this.Fumigene, this.FumigeneOff, null, Memory.FumigenePrefab, "fumigene", true);
+            this.PictoConfig["Makibishi"] = new PictoConfig(this.Makibishi, this.MakibishiOff, null, Memory.MakibishiPrefab, "makibishi", true);
+            this.PictoConfig["Boule"] = new PictoConfig(this.Boule, this.BouleOff, null, Memory.BoulePrefab, "boule", this.isBoule);
             this.PictoConfig["DoubleSaut"] = new PictoConfig(this.DoubleSaut, null, null, null, "sauter", this.isDoubleSaut);
-            this.PictoConfig["Bouclier"] = new PictoConfig(this.Bouclier, this.BouclierOff, null, Memory.Arme4, "bouclier", this.isBouclier);
-            this.PictoConfig["AcierRenforce"] = new PictoConfig(this.AcierRenforce, this.AcierRenforceOff, null, Memory.Arme16, "acierRenforce", this.isAcierRenforce);
-            this.PictoConfig["Deflagration"] = new PictoConfig(this.Deflagration, this.DeflagrationOff, null, Memory.Arme5, "deflagration", this.isDeflagration);
-            this.PictoConfig["ChakraVie"] = new PictoConfig(this.ChakraVie, this.ChakraVieOff, null, Memory.Arme17, "chakraVie", this.isChakraVie);
+            this.PictoConfig["Bouclier"] = new PictoConfig(this.Bouclier, this.BouclierOff, null, Memory.BouclierPrefab, "bouclier", this.isBouclier);
+            this.PictoConfig["AcierRenforce"] = new PictoConfig(this.AcierRenforce, this.AcierRenforceOff, null, Memory.AcierRenforcePrefab, "acierRenforce", this.isAcierRenforce);
+            this.PictoConfig["Deflagration"] = new PictoConfig(this.Deflagration, this.DeflagrationOff, null, Memory.DeflagrationPrefab, "deflagration", this.isDeflagration);
+            this.PictoConfig["ChakraVie"] = new PictoConfig(this.ChakraVie, this.ChakraVieOff, null, Memory.ChakraViePrefab, "chakraVie", this.isChakraVie);
             this.PictoConfig["Invisibilite"] = new PictoConfig(this.Invisibilite, this.InvisibiliteOff, null, null, "special", this.isInvisibleman);
             this.PictoConfig["ChangerObjet"] = new PictoConfig(this.ChangerObjet, this.ChangerObjetOff, null, null, "special", this.isChangerObjet);
             this.PictoConfig["MarcherEau"] = new PictoConfig(this.TransformationAqueuse, this.TransformationAqueuseOff, null, null, "special", this.isTransformationAqueuse);
@@ -499,17 +499,17 @@ public class Interface2 : MonoBehaviour {
             this.PictoConfig["MarcherMur"] = new PictoConfig(this.MarcherMur, this.MarcherMurOff, null, null, "wallwalk", this.isMarcherMur);
             // Ultimate skills use their black-and-white texture as the base, and the colour
             // texture as the rage overlay that fills up in UpdateRage.
-            this.PictoConfig["Phoenix"] = new PictoConfig(this.PhoenixNB, null, this.Phoenix, Memory.Arme7, "special2", this.isPhoenix);
-            this.PictoConfig["Vague"] = new PictoConfig(this.VagueNB, null, this.Vague, Memory.Arme8, "special2", this.isVague);
-            this.PictoConfig["Pieux"] = new PictoConfig(this.PieuxNB, null, this.Pieux, Memory.Arme9, "special2", this.isPieux);
+            this.PictoConfig["Phoenix"] = new PictoConfig(this.PhoenixNB, null, this.Phoenix, Memory.PhoenixPrefab, "special2", this.isPhoenix);
+            this.PictoConfig["Vague"] = new PictoConfig(this.VagueNB, null, this.Vague, Memory.VaguePrefab, "special2", this.isVague);
+            this.PictoConfig["Pieux"] = new PictoConfig(this.PieuxNB, null, this.Pieux, Memory.PieuxPrefab, "special2", this.isPieux);
             this.PictoConfig["Teleportation"] = new PictoConfig(this.Teleportation, this.TeleportationOff, null, null, "special2", this.isTeleportation);
-            this.PictoConfig["Tornade"] = new PictoConfig(this.TornadeNB, null, this.Tornade, Memory.Arme10, "special2", this.isTornade);
-            this.PictoConfig["Kusanagi"] = new PictoConfig(this.Kusanagi, this.KusanagiOff, null, Memory.Arme15, "kusanagi", this.isKusanagi);
-            this.PictoConfig["Fujin"] = new PictoConfig(this.KamiFujin, this.KamiFujinOff, null, Memory.Arme20, "special3", this.isKamiFujin);
-            this.PictoConfig["Raijin"] = new PictoConfig(this.KamiRaijin, this.KamiRaijinOff, null, Memory.Arme18, "special3", this.isKamiRaijin);
-            this.PictoConfig["Sarutahiko"] = new PictoConfig(this.KamiSarutahiko, this.KamiSarutahikoOff, null, Memory.Arme19, "special3", this.isKamiSarutahiko);
-            this.PictoConfig["Susanoo"] = new PictoConfig(this.KamiSusanoo, this.KamiSusanooOff, null, Memory.Arme21, "special3", this.isKamiSusanoo);
-            this.PictoConfig["Kagutsuchi"] = new PictoConfig(this.KamiKagutsuchi, this.KamiKagutsuchiOff, null, Memory.Arme22, "special3", this.isKamiKagutsuchi);
+            this.PictoConfig["Tornade"] = new PictoConfig(this.TornadeNB, null, this.Tornade, Memory.TornadePrefab, "special2", this.isTornade);
+            this.PictoConfig["Kusanagi"] = new PictoConfig(this.Kusanagi, this.KusanagiOff, null, Memory.KusanagiPrefab, "kusanagi", this.isKusanagi);
+            this.PictoConfig["Fujin"] = new PictoConfig(this.KamiFujin, this.KamiFujinOff, null, Memory.FujinPrefab, "special3", this.isKamiFujin);
+            this.PictoConfig["Raijin"] = new PictoConfig(this.KamiRaijin, this.KamiRaijinOff, null, Memory.RaijinPrefab, "special3", this.isKamiRaijin);
+            this.PictoConfig["Sarutahiko"] = new PictoConfig(this.KamiSarutahiko, this.KamiSarutahikoOff, null, Memory.SarutahikoPrefab, "special3", this.isKamiSarutahiko);
+            this.PictoConfig["Susanoo"] = new PictoConfig(this.KamiSusanoo, this.KamiSusanooOff, null, Memory.SusanooPrefab, "special3", this.isKamiSusanoo);
+            this.PictoConfig["Kagutsuchi"] = new PictoConfig(this.KamiKagutsuchi, this.KamiKagutsuchiOff, null, Memory.KagutsuchiPrefab, "special3", this.isKamiKagutsuchi);
             //Config picto
             if (this.Pictos == null) {
                 this.Pictos = new Dictionary<string, Picto>();

@@ -16,7 +16,7 @@ using Photon.Realtime;
 public static class Memory
 {
 	// Prefabs (Resources.Load in Interface0.Start)
-	public static GameObject Arme0, Arme1, Arme2, Arme3, Arme4, Arme5, Arme6, Arme7, Arme8, Arme9, Arme10, Arme11, Arme12, Arme13, Arme14, Arme15, Arme16, Arme17, Arme18, Arme19, Arme20, Arme21, Arme22;
+	public static GameObject EpeePrefab, KunaiPrefab, KunaiExplosifPrefab, BoulePrefab, BouclierPrefab, DeflagrationPrefab, ShurikenPrefab, PhoenixPrefab, VaguePrefab, PieuxPrefab, TornadePrefab, ShurikenOmbrePrefab, FumeePrefab, MakibishiPrefab, FumigenePrefab, KusanagiPrefab, AcierRenforcePrefab, ChakraViePrefab, RaijinPrefab, SarutahikoPrefab, FujinPrefab, SusanooPrefab, KagutsuchiPrefab;
 	public static GameObject Player, PlayerN, Ennemy, EnnemySpecial, LevelUp, CameraDead, Minimap, MinimapOther, Teleportation, Cible, Parchemin, Drapeau01, Drapeau02;
 	public static Transform DeadH, DeadF;
 	public static Light Lighting;

@@ -190,7 +190,7 @@ public class JutsuTests
     public void ChakraVieGivenItsOwnerAFrameLateStillStartsAndLasts()
     {
         FPSParams p = Solo();
-        ChakraVie effect = Object.Instantiate(Memory.Arme17, p.transform.position, p.transform.rotation).GetComponent<ChakraVie>();
+        ChakraVie effect = Object.Instantiate(Memory.ChakraViePrefab, p.transform.position, p.transform.rotation).GetComponent<ChakraVie>();
         Play.Wait(0.1f);
         effect.timeLast = p.chakraVieFinal.last;
         effect.FPSParams = p;
