@@ -36,8 +36,8 @@ public class Interface0 : MonoBehaviour
     string loginInput = ""; //Valeur de l'input loggin
     string pwdInput = ""; //Valeur de l'input mot de passe
 
-    string loginInput0 = ""; //Valeur de l'input loggin
-    string pwdInput0 = ""; //Valeur de l'input mot de passe
+    string loginField = ""; //Valeur de l'input loggin
+    string pwdField = ""; //Valeur de l'input mot de passe
 
     /// <summary>
     /// After a crash, the low-quality option starts checked and is applied in LateUpdate once the
@@ -664,14 +664,14 @@ public class Interface0 : MonoBehaviour
 
         // Enter submits only when both fields are filled, the same rule as the enabled state of
         // the login button below.
-        if(loginInput0 != "" && pwdInput0 != "")
+        if(loginField != "" && pwdField != "")
         {
             if (Event.current.type == EventType.KeyDown)
             {
                 if(Event.current.keyCode == KeyCode.KeypadEnter || Event.current.keyCode == KeyCode.Return)
                 {
-                    loginInput = loginInput0;
-                    pwdInput = pwdInput0;
+                    loginInput = loginField;
+                    pwdInput = pwdField;
                     // Setting connect lets LateUpdate start Login on its next run.
                     connect = true;
                 }
@@ -682,14 +682,14 @@ public class Interface0 : MonoBehaviour
         GUILayout.BeginHorizontal();
         GUILayout.Label(Memory._TEXTES[22], GUILayout.Width(100));
 
-        loginInput0 = GUILayout.TextField(loginInput0);
+        loginField = GUILayout.TextField(loginField);
         GUILayout.EndHorizontal();
 
         GUILayout.Space(5);
 
         GUILayout.BeginHorizontal();
         GUILayout.Label(Memory._TEXTES[23], GUILayout.Width(100));
-        pwdInput0 = PasswordField(pwdInput0, "*");
+        pwdField = PasswordField(pwdField, "*");
         GUILayout.EndHorizontal();
 
 
@@ -703,12 +703,12 @@ public class Interface0 : MonoBehaviour
 
         // The login button is disabled until both fields have text. GUI.enabled is restored
         // afterwards so the controls after it stay active.
-        GUI.enabled = loginInput0 != "" && pwdInput0 != "";
+        GUI.enabled = loginField != "" && pwdField != "";
 
         if (GUILayout.Button(Memory._TEXTES[24], GUILayout.Height(36)))
         {
-            loginInput = loginInput0;
-            pwdInput = pwdInput0;
+            loginInput = loginField;
+            pwdInput = pwdField;
             connect = true;
         }
 
@@ -1859,7 +1859,7 @@ public class Interface0 : MonoBehaviour
                         Memory.mapE[i] = int.Parse(map.ChildNodes.Item(i).InnerText);
                         Memory.mapS[i] = map.ChildNodes.Item(i).Attributes["url"].Value;
                         // Only the exact value "1" marks a capture-the-flag map.
-                        Memory.mapCTF[i] = map.ChildNodes.Item(i).Attributes["ctf"].Value == "1" ? true : false;
+                        Memory.mapCTF[i] = map.ChildNodes.Item(i).Attributes["ctf"].Value == "1";
                     }
 
                     // Texts are requested again here, so they follow the language just read from
@@ -1892,7 +1892,7 @@ public class Interface0 : MonoBehaviour
         www.Dispose();
 
         // The typed password is cleared after every attempt. The login name stays in its field.
-        pwdInput0 = "";
+        pwdField = "";
         connect = false;
         connecting = false;
     }
