@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 using CURE = Cure;
-using FCTS = Calculate;
 
 [System.Serializable]
 public class Interface2 : MonoBehaviour {
@@ -188,7 +187,7 @@ public class Interface2 : MonoBehaviour {
         // OnGUI returns early while classe is empty. A spectator gets it set here, before the
         // spawn wait below.
         if (Memory.isSpectateur) {
-            this.classe = FCTS.GetClasse(Memory.classe)[0];
+            this.classe = Calculate.GetClasse(Memory.classe)[0];
         }
 
         //Style
@@ -256,9 +255,9 @@ public class Interface2 : MonoBehaviour {
     /// when they already exist, so a second call does not duplicate them.
     /// </summary>
     public virtual void InitInfos() {
-        this.classeColor = FCTS.GetCouleur(FCTS.GetClasse(Memory.classe)[1]);
-        this.classe = FCTS.GetClasse(Memory.classe)[0];
-        Jutsu niv = FCTS.GetNiveau(System.Convert.ToDouble(CURE.decryptAES(Memory.xp)), (int)CURE.deObfuscate(Memory.grade));
+        this.classeColor = Calculate.GetCouleur(Calculate.GetClasse(Memory.classe)[1]);
+        this.classe = Calculate.GetClasse(Memory.classe)[0];
+        Jutsu niv = Calculate.GetNiveau(System.Convert.ToDouble(CURE.decryptAES(Memory.xp)), (int)CURE.deObfuscate(Memory.grade));
         // The Protection icon is shown only up to level 45.
         this.isProtection = niv.niveau <= 45;
         if (this.FPSParams) { // a spectator's fly camera has none
@@ -788,8 +787,8 @@ public class Interface2 : MonoBehaviour {
         }
         double xp = System.Convert.ToDouble(CURE.decryptAES(Memory.xp));
         float grade = CURE.deObfuscate(Memory.grade);
-        Jutsu niv = FCTS.GetNiveau(xp, (int)grade);
-        Jutsu nextNiv = FCTS.GetNextNiveau(xp, (int)grade);
+        Jutsu niv = Calculate.GetNiveau(xp, (int)grade);
+        Jutsu nextNiv = Calculate.GetNextNiveau(xp, (int)grade);
         this.lvl = niv.niveau;
         // The fraction of the current level. The xp of the second-to-last experience level,
         // multiplied by grade, is taken off first. A value of zero or below is raised to 0.01 so
