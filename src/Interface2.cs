@@ -1702,21 +1702,21 @@ public class Interface2 : MonoBehaviour {
         // shifted entry is checked next.
         while (i < this.BloodPositionNum) {
             b = this.BloodPosition[i];
-            if (Time.time > b.t + timeIndica) {
+            if (Time.time > b.temps + timeIndica) {
                 for (int j = i; j < this.BloodPositionNum - 1; j++) {
                     this.BloodPosition[j] = this.BloodPosition[j + 1];
                 }
                 this.BloodPositionNum--;
             } else {
                 // Each indicator fades out during its last 0.2 s of a 2.5 s life.
-                if (Time.time > b.t + timeIndica - timeAlpha) {
-                    alpha = 1 - (Time.time - b.t - timeIndica + timeAlpha) / timeAlpha;
-                } else if (b.t < Time.time + timeAlpha) {
-                    alpha = (Time.time - b.t) / timeAlpha;
+                if (Time.time > b.temps + timeIndica - timeAlpha) {
+                    alpha = 1 - (Time.time - b.temps - timeIndica + timeAlpha) / timeAlpha;
+                } else if (b.temps < Time.time + timeAlpha) {
+                    alpha = (Time.time - b.temps) / timeAlpha;
                 }
                 alpha = Mathf.Min(1, Mathf.Max(0, alpha));
                 GUI.color = new Color(1, 1, 1, alpha);
-                this.screenPos = Memory.MainCamera.WorldToScreenPoint(b.p);
+                this.screenPos = Memory.MainCamera.WorldToScreenPoint(b.position);
                 // The angle from the bottom-centre of the screen toward the hit, in degrees. It is
                 // flipped by 180 when the point is in front of the camera.
                 rotat = Mathf.Atan2(this.screenPos.x - this.maxWidth / 2, this.screenPos.y - this.maxHeight) * 57.29578f; // 180/pi = 57.29578f
