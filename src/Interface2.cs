@@ -1588,8 +1588,8 @@ public class Interface2 : MonoBehaviour {
         GUI.color = Color.white;
     }
     public virtual void ShowBonus() {
-        Vector2 end;
-        end = new Vector2();
+        Vector2 taille;
+        taille = new Vector2();
         if (Memory.NumCaisse <= 0) {
             return;
         }
@@ -1621,9 +1621,9 @@ public class Interface2 : MonoBehaviour {
                     GUI.DrawTexture(new Rect(left, this.top, 17, 17), this.GetIconeTexture(item.arme));
                     left += 22;
                     GUIContent texte = new GUIContent((item.nombre < 0 ? "-" : "+") + " " + Mathf.Abs(item.nombre));
-                    end = this.labelStyle.CalcSize(texte);
-                    GUI.Label(new Rect(left, this.top - 10f, end.x, end.y), texte, this.labelStyle);
-                    left += (int)end.x + 5;
+                    taille = this.labelStyle.CalcSize(texte);
+                    GUI.Label(new Rect(left, this.top - 10f, taille.x, taille.y), texte, this.labelStyle);
+                    left += (int)taille.x + 5;
                 }
                 this.top += (int)(18 * (a * 3f) > 18f ? 18f : 18 * (a * 3f));
             } else {
