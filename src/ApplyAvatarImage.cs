@@ -52,10 +52,10 @@ public class ApplyAvatarImage : MonoBehaviour
 		float ratioX = 0f;
 		float ratioY = 0f;
 		float ratioY1 = 0f; 
-		int p1 = 0;
-		int p2 = 0;
-		int p3 = 0;
-		int p4 = 0;
+		int x1 = 0;
+		int y1 = 0;
+		int x0 = 0;
+		int y0 = 0;
 		float red = 0f;
 		float green = 0f;
 		float blue = 0f;
@@ -77,27 +77,27 @@ public class ApplyAvatarImage : MonoBehaviour
 		{
 			for (int inY = 0 ; inY < height ; inY++) 
 			{
-				p3 = (int) Mathf.Floor(inX * stepX);
-				p4 = (int) Mathf.Floor(inY * stepY);
-				p1 = p3 + 1;
+				x0 = (int) Mathf.Floor(inX * stepX);
+				y0 = (int) Mathf.Floor(inY * stepY);
+				x1 = x0 + 1;
 				// Neighbours past the last row or column are clamped to the edge pixel.
-				if (p1 >= newTex.width)
+				if (x1 >= newTex.width)
 				{
-					p1 = p3;
+					x1 = x0;
 				}
-				p2 = p4 + 1;
-				if (p2 >= newTex.height)
+				y1 = y0 + 1;
+				if (y1 >= newTex.height)
 				{
-					p2 = p4;
+					y1 = y0;
 				}
-				ratioX = inX * stepX - p3;
-				ratioY = inY * stepY - p4;
+				ratioX = inX * stepX - x0;
+				ratioY = inY * stepY - y0;
 				float ratioX1 = 1 - ratioX;
 				ratioY1 = 1 - ratioY;
-				v1 = newTex.GetPixel(p3, p4);
-				v2 = newTex.GetPixel(p1, p4);
-				v3 = newTex.GetPixel(p3, p2);
-				v4 = newTex.GetPixel(p1, p2);
+				v1 = newTex.GetPixel(x0, y0);
+				v2 = newTex.GetPixel(x1, y0);
+				v3 = newTex.GetPixel(x0, y1);
+				v4 = newTex.GetPixel(x1, y1);
 				part1 = ratioX1 * v1.b +  ratioX * v2.b;
 				part2 = ratioX1 * v3.b +  ratioX * v4.b;
 				blue = ratioY1 * part1 + ratioY * part2;
@@ -121,8 +121,8 @@ public class ApplyAvatarImage : MonoBehaviour
 	/// </summary>
 	public virtual Texture2D rotateTexture(Texture2D tex, float angle)
 	{
-		int x2 = 0;
-		int y2 = 0;
+		int x = 0;
+		int y = 0;
 		float originalX = 0f;
 		float originalY = 0f;
 		float columnX = 0f;
@@ -138,17 +138,17 @@ public class ApplyAvatarImage : MonoBehaviour
 		float jy = rot_y(angle, 0f, 1f);
 		originalX = xc;
 		originalY = yc;
-		for (x2 = 0; x2 < tex.width; x2++) 
+		for (x = 0; x < tex.width; x++) 
 		{
 			columnX = originalX;
 			columnY = originalY;
-			for (y2 = 0; y2 < tex.height; y2++) 
+			for (y = 0; y < tex.height; y++) 
 			{
 				// The inner loop walks the rotated x axis and the outer loop the rotated y axis,
 				// so the loop names are swapped relative to the unit vectors.
 				columnX = columnX + ix;
 				columnY = columnY + iy;
-				result.SetPixel(x2, y2, getPixel(tex, columnX, columnY));
+				result.SetPixel(x, y, getPixel(tex, columnX, columnY));
 			}
 			originalX = originalX + jx;
 			originalY = originalY + jy;
