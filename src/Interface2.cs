@@ -1422,9 +1422,9 @@ public class Interface2 : MonoBehaviour {
                 currentColor.a = 0.5f;
                 GUI.color = currentColor;
                 GUI.DrawTexture(new Rect(0f, 0f, this.maxWidth, this.maxHeight), this.fadeOutTexture);
-                Color currentColor2 = GUI.color;
-                currentColor2.a = 1f;
-                GUI.color = currentColor2;
+                Color opaqueColor = GUI.color;
+                opaqueColor.a = 1f;
+                GUI.color = opaqueColor;
                 this.ShowFullScreen();
                 switch (Memory.CurrentPage) {
                     case Page.GameMenu:
