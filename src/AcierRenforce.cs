@@ -36,7 +36,7 @@ public class AcierRenforce : MonoBehaviour {
 			UnityEngine.Object.Destroy(fx.gameObject);
 		}
 		else {
-			fx.GetComponent<UnityEngine.Renderer>().material.color = Calculate.GetCouleur(((System.Object)this.FPSParams.classeFinal[1]).ToString());
+			fx.GetComponent<UnityEngine.Renderer>().material.color = Calculate.GetCouleur(this.FPSParams.classeFinal[1]);
 		}
 		// Only the owning human player's interface shows the countdown. Kill stops it under the
 		// same condition.

@@ -35,7 +35,7 @@ public class Bouclier : MonoBehaviour {
 		}
 		shield = transform.Find("shields");
 		if (shield) {
-			Color couleur = Calculate.GetCouleur(((System.Object)this.FPSParams.classeFinal[1]).ToString());
+			Color couleur = Calculate.GetCouleur(this.FPSParams.classeFinal[1]);
 			UnityEngine.Component[] componentes = shield.GetComponentsInChildren(typeof(UnityEngine.MeshRenderer));
 			foreach (UnityEngine.Component gets in componentes) {
 				(((System.Object)gets) as UnityEngine.Renderer).material.color = couleur;

@@ -40,8 +40,8 @@ public class Boule : MonoBehaviour {
 		thisLight = thisTransform.Find("light").gameObject.GetComponent<Light>();
 		thisRigidbody = GetComponent<Rigidbody>();
 		GameObject halo = thisTransform.Find("Halo").gameObject;
-		fireEmitter = (System.Object)halo.GetComponent(typeof(ParticleSystem)) as ParticleSystem;
-		trailRenderer = (System.Object)GetComponent(typeof(TrailRenderer)) as TrailRenderer;
+		fireEmitter = halo.GetComponent(typeof(ParticleSystem)) as ParticleSystem;
+		trailRenderer = GetComponent(typeof(TrailRenderer)) as TrailRenderer;
 	}
 	
 	/// <summary>
@@ -173,7 +173,7 @@ public class Boule : MonoBehaviour {
 				else {
 					Memory.Etincelle.Spawn(hit.point, UnityEngine.Quaternion.FromToRotation(Vector3.up, hit.normal));
 					if (hitGo.tag == "tonneau") {
-						Tonneau tonneau = (System.Object)hitGo.GetComponent("Tonneau") as Tonneau;
+						Tonneau tonneau = hitGo.GetComponent("Tonneau") as Tonneau;
 						if (tonneau) {
 							tonneau.RemovePtsVie(damage, origine);
 						}
@@ -207,7 +207,7 @@ public class Boule : MonoBehaviour {
 	}
 
 	public virtual void DoDamage ( GameObject player  ) {
-		FPSParams fPSParams = (System.Object)player.GetComponent("FPSParams") as FPSParams;
+		FPSParams fPSParams = player.GetComponent("FPSParams") as FPSParams;
 		if (fPSParams) {
 			fPSParams.RemovePtsVie(damage, origine, "Boule", false);
 		}

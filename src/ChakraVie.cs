@@ -21,14 +21,14 @@ public class ChakraVie : MonoBehaviour {
 		this.FPSParams.chakraVieActif = true;
 		this.FPSParams.timeChakraVie = Time.time + timeLast;
 		origine = this.FPSParams.gameObject;
-		Color color = Calculate.GetCouleur(((System.Object)this.FPSParams.classeFinal[1]).ToString());
+		Color color = Calculate.GetCouleur(this.FPSParams.classeFinal[1]);
 		if (!this.FPSParams.Coeur.isPlaying) {
 			this.FPSParams.Coeur.Play();
 		}
 		if (this.FPSParams.isMine && this.FPSParams.isPlayer) {
 			StartCoroutine(Memory.Interface2.StartTimeout("ChakraVie"));
 		}
-		chakraAnimator = (System.Object)gameObject.GetComponent(typeof(ParticleSystem)) as ParticleSystem;
+		chakraAnimator = gameObject.GetComponent(typeof(ParticleSystem)) as ParticleSystem;
 		transform.parent = origine.transform;
 		if (origine == Memory.PlayerOrigine) {
 			GetComponent<UnityEngine.ParticleSystem>().Stop();

@@ -37,7 +37,7 @@ public class Deflagration : MonoBehaviour {
 			origine = this.FPSParams.gameObject;
 			rayon = this.FPSParams.deflagrationFinal.rayon;
 			damage = this.FPSParams.deflagrationFinal.degat;
-			Color color = Calculate.GetCouleur(((System.Object)this.FPSParams.classeFinal[1]).ToString());
+			Color color = Calculate.GetCouleur(this.FPSParams.classeFinal[1]);
 			gameObject.GetComponent<UnityEngine.Renderer>().material.color = color;
 			float intensity = 1F;
 			Color colorArray = gameObject.GetComponent<UnityEngine.Renderer>().material.color;
@@ -54,7 +54,7 @@ public class Deflagration : MonoBehaviour {
 			else {
 				thisLight.enabled = false;
 			}
-			ParticleSystem fireEmitter = (System.Object)thisTransform.Find("fire").gameObject.GetComponent(typeof(ParticleSystem)) as ParticleSystem;
+			ParticleSystem fireEmitter = thisTransform.Find("fire").gameObject.GetComponent(typeof(ParticleSystem)) as ParticleSystem;
 			Gradient gradient = new Gradient();
 			gradient.SetKeys(new GradientColorKey[] {new GradientColorKey(color, 0.3f), new GradientColorKey(color, 0.9f)}, 
 				new GradientAlphaKey[] {new GradientAlphaKey(1, 0), new GradientAlphaKey(0, 1)});
@@ -65,9 +65,9 @@ public class Deflagration : MonoBehaviour {
 			// The burst size grows with the radius: radius 8 emits 14 particles. A radius below -6
 			// would round to a negative count.
 			fireEmitter.Emit(Mathf.RoundToInt(rayon - 4 + 10));
-			pe = (System.Object)thisTransform.Find("fire").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
+			pe = thisTransform.Find("fire").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
 			pe.Play();
-			sc = ((System.Object)thisTransform.Find("sceau").GetComponent(typeof(sceau))) as sceau;
+			sc = thisTransform.Find("sceau").GetComponent(typeof(sceau)) as sceau;
 			sc.rayon = rayon;
 			GetComponent<AudioSource>().Play();
 			StartCoroutine(UpdateAnim());
@@ -131,7 +131,7 @@ public class Deflagration : MonoBehaviour {
 					point = collid.ClosestPointOnBounds(thisTransform.position);
 					Memory.Etincelle.Spawn(point, UnityEngine.Quaternion.identity);
 					if (go.tag == "tonneau") {
-						Tonneau tonneau = (System.Object)go.GetComponent("Tonneau") as Tonneau;
+						Tonneau tonneau = go.GetComponent("Tonneau") as Tonneau;
 						if (tonneau) {
 							tonneau.RemovePtsVie(damage, origine);
 						}
@@ -140,7 +140,7 @@ public class Deflagration : MonoBehaviour {
 			}
 		}
 		else if (go.layer == 24) {
-			Deflagration deflagration = (System.Object)go.GetComponent("Deflagration") as Deflagration;
+			Deflagration deflagration = go.GetComponent("Deflagration") as Deflagration;
 			if (deflagration) {
 				point = collid.ClosestPointOnBounds(thisTransform.position);
 				for (int i = 0; i < 6; i++) {
@@ -165,7 +165,7 @@ public class Deflagration : MonoBehaviour {
 		if (!player) {
 			return;
 		}
-		FPSParams fPSParams = (System.Object)player.GetComponent("FPSParams") as FPSParams;
+		FPSParams fPSParams = player.GetComponent("FPSParams") as FPSParams;
 		if (fPSParams) {
 			fPSParams.RemovePtsVie(damage, origine, "Deflagration", false);
 			// Knockback is skipped in game mode 3 and for the player whose id matches

@@ -111,14 +111,14 @@ public class Fuuma : MonoBehaviour
         fSeek = false;
         thisTransform.LookAt(ciblePos);
         thisTransform.position += thisTransform.forward * Time.deltaTime * 120.0f;
-        if (Physics.Linecast(oldPos, thisTransform.position, out hit, (int)layermaskDeflagration))
+        if (Physics.Linecast(oldPos, thisTransform.position, out hit, layermaskDeflagration))
         {
             Explode(hit.collider.gameObject, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
             return;
         }
         if (Memory.isSolo)
         {
-            if (Physics.Linecast(oldPos, thisTransform.position, out hit, (int)layermask) || Physics.Linecast(thisTransform.position, oldPos, out hit, (int)layermask, QueryTriggerInteraction.Collide))
+            if (Physics.Linecast(oldPos, thisTransform.position, out hit, layermask) || Physics.Linecast(thisTransform.position, oldPos, out hit, layermask, QueryTriggerInteraction.Collide))
             {
                 hitGo = hit.collider.gameObject;
                 Explode(hitGo, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal));
@@ -136,7 +136,7 @@ public class Fuuma : MonoBehaviour
                     return;
                 }
             }
-            if (Physics.Linecast(oldPos, thisTransform.position, out hit, (int)layermaskReseau) || Physics.Linecast(thisTransform.position, oldPos, out hit, (int)layermaskReseau, QueryTriggerInteraction.Collide))
+            if (Physics.Linecast(oldPos, thisTransform.position, out hit, layermaskReseau) || Physics.Linecast(thisTransform.position, oldPos, out hit, layermaskReseau, QueryTriggerInteraction.Collide))
             {
                 hitGo = hit.collider.gameObject;
                 if (Explode(hitGo, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal)))

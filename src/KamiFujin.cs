@@ -126,7 +126,7 @@ public class KamiFujin : MonoBehaviour
 
     public virtual IEnumerator SetTime(int t)
     {
-        yield return new WaitForSeconds((float)t);
+        yield return new WaitForSeconds(t);
         Kill();
     }
 

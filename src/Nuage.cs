@@ -11,7 +11,7 @@ public class Nuage : MonoBehaviour {
 		audiosource = GetComponent<AudioSource>();
 		// Stays silent until emission actually begins; playEmit raises the volume.
 		audiosource.volume = 0;
-		emiter = (System.Object)GetComponent("ParticleSystem") as ParticleSystem;
+		emiter = GetComponent("ParticleSystem") as ParticleSystem;
 	}
 	
 	/// <summary>

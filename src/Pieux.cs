@@ -50,7 +50,7 @@ public class Pieux : MonoBehaviour
                 // Casts down from 100 units above the grid cell and keeps the hit nearest the
                 // cell, so the spike lands on the closest walkable surface rather than the
                 // highest.
-                RaycastHit[] hits = Physics.RaycastAll(cible + (directionDepart * new Vector3(i - Largeur / 2, 0, j + 5)) + Vector3.up * maxDistance / 2, -Vector3.up, maxDistance, (int)Memory.LayerWalkable);
+                RaycastHit[] hits = Physics.RaycastAll(cible + (directionDepart * new Vector3(i - Largeur / 2, 0, j + 5)) + Vector3.up * maxDistance / 2, -Vector3.up, maxDistance, Memory.LayerWalkable);
                 dist = maxDistance;
                 foreach (RaycastHit m_hit in hits)
                 {

@@ -76,7 +76,7 @@ public class Vague : MonoBehaviour
 		{
 			thisTransform.position = thisTransform.position + thisTransform.forward * Time.deltaTime * 30f;
             // Casts down from 100 units above the wave and keeps the nearest walkable hit.
-            hits = Physics.RaycastAll(thisTransform.position + Vector3.up * maxDistance / 2, -Vector3.up, maxDistance, (int)Memory.LayerWalkable);
+            hits = Physics.RaycastAll(thisTransform.position + Vector3.up * maxDistance / 2, -Vector3.up, maxDistance, Memory.LayerWalkable);
 			minDistance = maxDistance;
 			posVague = Vector3.zero;
 			normVague = Vector3.zero;
