@@ -32,39 +32,34 @@ public class Pic : MonoBehaviour
         damage = FPSParams.pieuxFinal.degat;
 
         // An x rotation of 270 points the spike up; the random y angle varies each one.
-        int myInt = 270;
-        Vector3 temp = transform.localEulerAngles;
-        temp.x = myInt;
-        transform.localEulerAngles = temp;
+        Vector3 angles = transform.localEulerAngles;
+        angles.x = 270;
+        transform.localEulerAngles = angles;
 
-        int myInt2 = UnityEngine.Random.Range(0, 180);
-        Vector3 temp2 = transform.localEulerAngles;
-        temp2.y = myInt2;
-        transform.localEulerAngles = temp2;
+        angles = transform.localEulerAngles;
+        angles.y = UnityEngine.Random.Range(0, 180);
+        transform.localEulerAngles = angles;
 
-        float temp3 = transform.position.y - 5f;
-        Vector3 temp4 = transform.position;
-        temp4.y = temp3;
-        transform.position = temp4;
+        Vector3 position = transform.position;
+        position.y = transform.position.y - 5f;
+        transform.position = position;
 
         // Dust spawns at the rest height, before the spike is sunk 15 further for its rise.
         StartCoroutine(launchTapisPieux());
 
         positionFinal = transform.position.y;
-        float temp5 = transform.position.y - 15f;
-        Vector3 temp6 = transform.position;
-        temp6.y = temp5;
-        transform.position = temp6;
+        position = transform.position;
+        position.y = transform.position.y - 15f;
+        transform.position = position;
     }
 
     public virtual void FixedUpdate()
     {
         // Covers 60% of the remaining gap each physics step, so the 15-unit rise finishes within a
         // few steps.
-        float temp = Mathf.Lerp(base.transform.position.y, positionFinal, .6f);
-        Vector3 temp2 = base.transform.position;
-        temp2.y = temp;
-        base.transform.position = temp2;
+        Vector3 position = transform.position;
+        position.y = Mathf.Lerp(transform.position.y, positionFinal, .6f);
+        transform.position = position;
     }
 
     public virtual IEnumerator launchTapisPieux()
@@ -76,9 +71,9 @@ public class Pic : MonoBehaviour
         while (GetComponent<Renderer>().material.color.a > 0f)
         {
             float alpha = GetComponent<Renderer>().material.color.a - .05f;
-            Color temp2 = GetComponent<Renderer>().material.color;
-            temp2.a = alpha;
-            GetComponent<Renderer>().material.color = temp2;
+            Color color = GetComponent<Renderer>().material.color;
+            color.a = alpha;
+            GetComponent<Renderer>().material.color = color;
             yield return null;
         }
 

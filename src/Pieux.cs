@@ -15,7 +15,6 @@ public class Pieux : MonoBehaviour
 
     public virtual IEnumerator Start()
     {
-        RaycastHit hit = new();
         Vector3 pos = new();
         float scaley = 0f;
         int i = 0;
@@ -52,9 +51,8 @@ public class Pieux : MonoBehaviour
                 // highest.
                 RaycastHit[] hits = Physics.RaycastAll(cible + (directionDepart * new Vector3(i - Largeur / 2, 0, j + 5)) + Vector3.up * maxDistance / 2, -Vector3.up, maxDistance, Memory.LayerWalkable);
                 dist = maxDistance;
-                foreach (RaycastHit m_hit in hits)
+                foreach (RaycastHit hit in hits)
                 {
-                    hit = m_hit;
                     float nd = (cible + (directionDepart * new Vector3(i - Largeur / 2, 0, j + 5)) - hit.point).magnitude;
                     if (nd < dist)
                     {
@@ -78,10 +76,9 @@ public class Pieux : MonoBehaviour
                     var position = go.transform.position;
                     position.y = y;
                     go.transform.position = position;
-                    float anew = rapport;
-                    Color acolord = go.GetComponent<Renderer>().material.color;
-                    acolord.a = anew;
-                    go.GetComponent<Renderer>().material.color = acolord;
+                    Color color = go.GetComponent<Renderer>().material.color;
+                    color.a = rapport;
+                    go.GetComponent<Renderer>().material.color = color;
 
                     Pic currentPieu = go.GetComponent("Pic") as Pic;
                     currentPieu.FPSParams = FPSParams;

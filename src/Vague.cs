@@ -49,8 +49,7 @@ public class Vague : MonoBehaviour
 		vagueTransform = thisTransform.Find("Vague");
 		if (vagueTransform)
 		{
-			var mygo = vagueTransform.gameObject;
-			VagueTrigger trigger = mygo.GetComponent("VagueTrigger") as VagueTrigger;
+			VagueTrigger trigger = vagueTransform.GetComponent("VagueTrigger") as VagueTrigger;
 			// The child "Vague" carries the collider; its VagueTrigger forwards hits back to this
 			// component.
 			trigger.vague = this;
@@ -58,10 +57,10 @@ public class Vague : MonoBehaviour
 			// begun so the two coroutines do not fight.
 			while (vagueTransform.localPosition.y < 0 && !hiding)
 			{
-				float x = vagueTransform.localPosition.y + Time.deltaTime * 20f;
-				Vector3 RuR = vagueTransform.localPosition;
-				RuR.y = x;
-				vagueTransform.localPosition = RuR;
+				float y = vagueTransform.localPosition.y + Time.deltaTime * 20f;
+				Vector3 localPosition = vagueTransform.localPosition;
+				localPosition.y = y;
+				vagueTransform.localPosition = localPosition;
 				yield return 0;
 			}
 			var position = vagueTransform.localPosition;
@@ -137,10 +136,10 @@ public class Vague : MonoBehaviour
 			// Sinks the child to local y -15 at 25 units/s before destroying the wave.
 			while (vagueTransform.localPosition.y > -15.0)
 			{
-				float x = vagueTransform.localPosition.y - Time.deltaTime * 25f;
-				Vector3 RuR = vagueTransform.localPosition;
-				RuR.y = x;
-				vagueTransform.localPosition = RuR;
+				float y = vagueTransform.localPosition.y - Time.deltaTime * 25f;
+				Vector3 localPosition = vagueTransform.localPosition;
+				localPosition.y = y;
+				vagueTransform.localPosition = localPosition;
 				yield return 0;
 			}
 		}
