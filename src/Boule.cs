@@ -98,9 +98,8 @@ public class Boule : MonoBehaviour {
 			colorTrail.a = 0.4F;
 			trailRenderer.material.SetColor("_TintColor", colorTrail);
 			GetComponent<UnityEngine.Renderer>().material.color = color;
-			float intensity = 1F;
 			Color colorBoule = GetComponent<UnityEngine.Renderer>().material.color;
-			colorBoule.a = intensity;
+			colorBoule.a = 1F;
 			GetComponent<UnityEngine.Renderer>().material.color = colorBoule;
 			// An unused boule returns to the pool after five seconds.
 			yield return new WaitForSeconds(5);

@@ -9,7 +9,7 @@ public class ChakraVie : MonoBehaviour {
 	[NonSerialized]
 	public float timeLast;
 	GameObject origine;
-	ParticleSystem chakraAnimator;
+	ParticleSystem chakraParticles;
 	public virtual IEnumerator Start () {
 		float timeStart = (Time.time + 2);
 		while (!this.FPSParams) {
@@ -28,7 +28,7 @@ public class ChakraVie : MonoBehaviour {
 		if (this.FPSParams.isMine && this.FPSParams.isPlayer) {
 			StartCoroutine(Memory.Interface2.StartTimeout("ChakraVie"));
 		}
-		chakraAnimator = gameObject.GetComponent(typeof(ParticleSystem)) as ParticleSystem;
+		chakraParticles = gameObject.GetComponent(typeof(ParticleSystem)) as ParticleSystem;
 		transform.parent = origine.transform;
 		if (origine == Memory.PlayerOrigine) {
 			GetComponent<UnityEngine.ParticleSystem>().Stop();
@@ -37,8 +37,8 @@ public class ChakraVie : MonoBehaviour {
 			Gradient gradient = new Gradient();
 			gradient.SetKeys(new GradientColorKey[] {new GradientColorKey(color, 0.3f), new GradientColorKey(color, 0.9f)}, 
 				new GradientAlphaKey[] {new GradientAlphaKey(1, 0), new GradientAlphaKey(0, 1)});
-			UnityEngine.ParticleSystem.ColorOverLifetimeModule col = chakraAnimator.colorOverLifetime;
-			UnityEngine.ParticleSystem.MainModule main = chakraAnimator.main;
+			UnityEngine.ParticleSystem.ColorOverLifetimeModule col = chakraParticles.colorOverLifetime;
+			UnityEngine.ParticleSystem.MainModule main = chakraParticles.main;
 			main.startColor = color;
 			col.color = gradient;
 		}

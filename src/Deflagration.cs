@@ -39,10 +39,9 @@ public class Deflagration : MonoBehaviour {
 			damage = this.FPSParams.deflagrationFinal.degat;
 			Color color = Calculate.GetCouleur(this.FPSParams.classeFinal[1]);
 			gameObject.GetComponent<UnityEngine.Renderer>().material.color = color;
-			float intensity = 1F;
-			Color colorArray = gameObject.GetComponent<UnityEngine.Renderer>().material.color;
-			colorArray.a = intensity;
-			gameObject.GetComponent<UnityEngine.Renderer>().material.color = colorArray;
+			Color colorDeflagration = gameObject.GetComponent<UnityEngine.Renderer>().material.color;
+			colorDeflagration.a = 1F;
+			gameObject.GetComponent<UnityEngine.Renderer>().material.color = colorDeflagration;
 			if (QualitySettings.GetQualityLevel() > 3) {
 				thisLight.enabled = true;
 				thisLight.color = color;

@@ -152,7 +152,7 @@ public class Fuuma : MonoBehaviour
     /// Any hit other than the thrower always ends the star; players take damage, barrels lose
     /// points.
     /// </summary>
-    public virtual bool Explode(GameObject go, Vector3 collPoint, Quaternion collNormal)
+    public virtual bool Explode(GameObject go, Vector3 collPoint, Quaternion collRotation)
     {
         if (go == origine)
         {
@@ -166,7 +166,7 @@ public class Fuuma : MonoBehaviour
         }
         else
         {
-            Memory.DirtDust.Spawn(collPoint, collNormal);
+            Memory.DirtDust.Spawn(collPoint, collRotation);
             if (go.tag == "tonneau")
             {
                 Tonneau t = go.GetComponent("Tonneau") as Tonneau;

@@ -75,8 +75,8 @@ public class Phoenix : MonoBehaviour
             {
                 // Facing leans toward the target along the arc at a rate of 3 per second, so the
                 // bird looks ahead along its path.
-                Vector3 targetDir2 = Vector3.Slerp(thisTransform.position - centre, cible - centre, Time.deltaTime * 3f) + centre;
-                thisTransform.LookAt(targetDir2);
+                Vector3 lookPoint = Vector3.Slerp(thisTransform.position - centre, cible - centre, Time.deltaTime * 3f) + centre;
+                thisTransform.LookAt(lookPoint);
                 thisTransform.position = Memory.ConstantSlerp(thisTransform.position - centre, cible - centre, Time.deltaTime * 160f) + centre;
             }
             else
@@ -98,8 +98,8 @@ public class Phoenix : MonoBehaviour
 
         yield return new WaitForSeconds(.2f);
 
-        Transform o = thisTransform.Find("crowfire");
-        if (o) Destroy(o.gameObject);
+        Transform crowfire = thisTransform.Find("crowfire");
+        if (crowfire) Destroy(crowfire.gameObject);
 
         Memory.ExplosionPhoenix.Spawn(thisTransform.position, Quaternion.identity);
         if (Memory.Interface2) Memory.Interface2.ShakeCamera(thisTransform.position, 10f);

@@ -15,7 +15,7 @@ public class Tornade : MonoBehaviour
 	private int damage = 40;
 	private float temps;
 	private bool turn;
-	private float startTime;
+	private float endTime;
 
 	public virtual IEnumerator Start()
 	{
@@ -46,20 +46,20 @@ public class Tornade : MonoBehaviour
 			turn = true;
 			// The circling window starts on the first frame the tornado comes within 1 unit of the
 			// target.
-			startTime = Time.time + temps;
+			endTime = Time.time + temps;
 		}
 		if (turn)
 		{
-			if (Time.time < startTime)
+			if (Time.time < endTime)
 			{
 				this.transform.RotateAround(cible, Vector3.up, 600 * Time.deltaTime);
 				this.transform.position = this.transform.position + this.transform.forward * Time.deltaTime * 8f;
 			}
 			else
 			{
-				// Pushes startTime 20 s ahead so Hide is not started again on every physics step
+				// Pushes endTime 20 s ahead so Hide is not started again on every physics step
 				// during its 3-second delay.
-				startTime = Time.time + 20f;
+				endTime = Time.time + 20f;
 				this.StartCoroutine(Hide());
 			}
 		}
@@ -97,10 +97,10 @@ public class Tornade : MonoBehaviour
 			Memory.Etincelle.Spawn(other.transform.position, other.transform.rotation);
 			if (go.tag == "tonneau")
 			{
-				Tonneau mtonneau = go.GetComponent("Tonneau") as Tonneau;
-				if (mtonneau)
+				Tonneau tonneau = go.GetComponent("Tonneau") as Tonneau;
+				if (tonneau)
 				{
-					mtonneau.RemovePtsVie(damage, origine);
+					tonneau.RemovePtsVie(damage, origine);
 				}
 			}
 		}

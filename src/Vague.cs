@@ -168,10 +168,10 @@ public class Vague : MonoBehaviour
 			Memory.Etincelle.Spawn(other.transform.position, other.transform.rotation);
 			if (go.tag == "tonneau")
 			{
-				Tonneau mtonneau = go.GetComponent("Tonneau") as Tonneau;
-				if (mtonneau)
+				Tonneau tonneau = go.GetComponent("Tonneau") as Tonneau;
+				if (tonneau)
 				{
-					mtonneau.RemovePtsVie(damage, origine);
+					tonneau.RemovePtsVie(damage, origine);
 				}
 			}
 		}
