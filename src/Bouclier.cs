@@ -36,9 +36,9 @@ public class Bouclier : MonoBehaviour {
 		shield = transform.Find("shields");
 		if (shield) {
 			Color couleur = Calculate.GetCouleur(this.FPSParams.classeFinal[1]);
-			UnityEngine.Component[] componentes = shield.GetComponentsInChildren(typeof(UnityEngine.MeshRenderer));
-			foreach (UnityEngine.Component gets in componentes) {
-				(((System.Object)gets) as UnityEngine.Renderer).material.color = couleur;
+			UnityEngine.Component[] renderers = shield.GetComponentsInChildren(typeof(UnityEngine.MeshRenderer));
+			foreach (UnityEngine.Renderer meshRenderer in renderers) {
+				meshRenderer.material.color = couleur;
 			}
 		}
 		yield return new WaitForSeconds(timeLast);

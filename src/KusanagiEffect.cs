@@ -13,8 +13,8 @@ public class KusanagiEffect : MonoBehaviour
         // renderer.
         mat = GetComponent<Renderer>().material;
         Color color;
-        object[] c = Calculate.GetClasse(Memory.classe);
-        color = Calculate.GetCouleur(c[1] as string);
+        object[] classe = Calculate.GetClasse(Memory.classe);
+        color = Calculate.GetCouleur(classe[1] as string);
         mat.SetColor("_TintColor", color);
     }
 

@@ -22,14 +22,14 @@ public class Makibishi : MonoBehaviour{
 		thisRigidbody = GetComponent<Rigidbody>();
 		thisTransform = transform;
 		
-		Component[] trans = gameObject.GetComponentsInChildren(typeof(Transform));
+		Component[] children = gameObject.GetComponentsInChildren(typeof(Transform));
 		// The array is sized for every child but the root transform; only children named "clou"
 		// fill it, so any other child leaves trailing null slots that later loops would hit.
-		initMakis = new Vector3[trans.Length-1];//le parent transform est aussi recupéré;
-		makis = new Transform[trans.Length-1];
-		foreach(Component tran in trans) {
-			if (tran.name == "clou"){
-				makis[i] = tran as Transform;
+		initMakis = new Vector3[children.Length-1];//le parent transform est aussi recupéré;
+		makis = new Transform[children.Length-1];
+		foreach(Component child in children) {
+			if (child.name == "clou"){
+				makis[i] = child as Transform;
 				initMakis[i] = makis[i].localPosition;
 				makis[i].localPosition = Vector3.zero;
 				i++;
@@ -169,20 +169,20 @@ public class Makibishi : MonoBehaviour{
 		}
 		
 		if(!collid.isTrigger){
-			var collision = collid.gameObject;
-			if (collision.layer == 16){
+			var go = collid.gameObject;
+			if (go.layer == 16){
 				//player hit
 				
 				var killthem = true;
 				if(!Memory.isSolo){
-					var FPSParams = collision.GetComponent("FPSParams") as FPSParams;
+					var FPSParams = go.GetComponent("FPSParams") as FPSParams;
 					// Team mates are spared only when groups are in use (groupe above zero).
 					if(Memory.groupe > 0 && FPSParams.groupe == this.FPSParams.groupe){
 						killthem = false;
 					}
 				}
-				if(collision != origine  && killthem){
-					DoDamage(collision);
+				if(go != origine  && killthem){
+					DoDamage(go);
 				}
 			}
 		}

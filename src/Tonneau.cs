@@ -68,9 +68,9 @@ public class Tonneau : MonoBehaviour {
 					// At 10 units, (20 - 5) * 10 = 150 damage; at 20 units, 100.
 					DoDamage(target, (20 - Vector3.Distance(transform.position, target.GetComponent<Collider>().transform.position)*0.5f)*damage);
 				}else if (target.tag == "tonneau" && target != this.gameObject) {
-					Tonneau script = target.GetComponent("Tonneau") as Tonneau;
-					if (script)
-						script.RemovePtsVie(20 * damage, origine);
+					Tonneau tonneau = target.GetComponent("Tonneau") as Tonneau;
+					if (tonneau)
+						tonneau.RemovePtsVie(20 * damage, origine);
 				}
 			}
 		}
@@ -103,11 +103,11 @@ public class Tonneau : MonoBehaviour {
 		Show();
 	}
 
-	public virtual void DoDamage(GameObject player, float variante) {
-		FPSParams defense = (player.GetComponent("FPSParams")) as FPSParams;
-		if (defense) {
-			defense.RemovePtsVie(variante, origine, "Tonneau", false);
-			defense.AddForce(transform.position, variante, 20f);
+	public virtual void DoDamage(GameObject player, float degat) {
+		FPSParams fpsParams = player.GetComponent("FPSParams") as FPSParams;
+		if (fpsParams) {
+			fpsParams.RemovePtsVie(degat, origine, "Tonneau", false);
+			fpsParams.AddForce(transform.position, degat, 20f);
 		}
 	}
 
