@@ -123,10 +123,10 @@ public class Boule : MonoBehaviour {
 		ok =  false;
 		// Five sample lines, at the centre and half the radius out on each side, widen the hit
 		// test to the boule's size.
-		Vector3[] colliderTest = new Vector3[]{Vector3.zero, thisTransform.right * rayon / 2, 
+		Vector3[] lineOffsets = new Vector3[]{Vector3.zero, thisTransform.right * rayon / 2, 
 			-(thisTransform.right * rayon) / 2, thisTransform.up * rayon / 2, -(thisTransform.up * rayon) / 2};
 		if (Memory.isSolo) {
-			foreach (Vector3 t in colliderTest) {
+			foreach (Vector3 t in lineOffsets) {
 				if (Physics.Linecast(oldPos + t, thisTransform.position + t, out hit, layermask, UnityEngine.QueryTriggerInteraction.Ignore)) {
 					ok = true;
 					break;
@@ -134,7 +134,7 @@ public class Boule : MonoBehaviour {
 			}
 		}
 		else {
-			foreach (Vector3 t in colliderTest) {
+			foreach (Vector3 t in lineOffsets) {
 				// Network play first tests layer bit 16 (value 65536), which is the layer that
 				// DoDamage treats as players.
 				if (Physics.Linecast(oldPos + t, thisTransform.position + t, out hit, 65536, UnityEngine.QueryTriggerInteraction.Ignore)) {
@@ -143,7 +143,7 @@ public class Boule : MonoBehaviour {
 				}
 			}
 			if (!ok) {
-				foreach (Vector3 t in colliderTest) {
+				foreach (Vector3 t in lineOffsets) {
 					if (Physics.Linecast(oldPos + t, thisTransform.position + t, out hit, layermaskReseau, UnityEngine.QueryTriggerInteraction.Ignore)) {
 						ok = true;
 						break;

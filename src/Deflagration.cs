@@ -11,7 +11,7 @@ public class Deflagration : MonoBehaviour {
 	GameObject origine;
 	Transform thisTransform;
 	Light thisLight;
-	ParticleSystem pe;
+	ParticleSystem fireParticles;
 	sceau sc;
 	Collider[] colliders;
 	int damage;
@@ -64,8 +64,8 @@ public class Deflagration : MonoBehaviour {
 			// The burst size grows with the radius: radius 8 emits 14 particles. A radius below -6
 			// would round to a negative count.
 			fireEmitter.Emit(Mathf.RoundToInt(rayon - 4 + 10));
-			pe = thisTransform.Find("fire").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
-			pe.Play();
+			fireParticles = thisTransform.Find("fire").GetComponent(typeof(ParticleSystem)) as ParticleSystem;
+			fireParticles.Play();
 			sc = thisTransform.Find("sceau").GetComponent(typeof(sceau)) as sceau;
 			sc.rayon = rayon;
 			GetComponent<AudioSource>().Play();
@@ -97,7 +97,7 @@ public class Deflagration : MonoBehaviour {
 	}
 	
 	public virtual IEnumerator Stop () {
-		pe.Stop();
+		fireParticles.Stop();
 		sc.isPlaying = false;
 		while (true) {
 			thisTransform.localScale = Vector3.Slerp(thisTransform.localScale, Vector3.zero, Time.deltaTime * 5);

@@ -30,7 +30,7 @@ public class Fuuma : MonoBehaviour
 
     bool initialized = false;
     bool seek;
-    bool fSeek;
+    bool firstStep;
 
     Vector3 ciblePos;
 
@@ -61,7 +61,7 @@ public class Fuuma : MonoBehaviour
             thisTransform.eulerAngles = angle;
             oldPos = thisTransform.position - thisTransform.forward;
             seek = true;
-            fSeek = true;
+            firstStep = true;
             soundWater = false;
             if (oldPos.y < Memory.WaterLevel)
             {
@@ -102,13 +102,13 @@ public class Fuuma : MonoBehaviour
         }
         // Homing is skipped on the first step. After that, if the target is more than 8 degrees
         // off the nose, the star drops it for good and flies straight on.
-        if (seek && !fSeek && Vector3.Angle(ciblePos - thisTransform.position, thisTransform.forward) > 8f)
+        if (seek && !firstStep && Vector3.Angle(ciblePos - thisTransform.position, thisTransform.forward) > 8f)
         {
             cible = null;
             ciblePos = thisTransform.position + thisTransform.forward * 1000;
             seek = false;
         }
-        fSeek = false;
+        firstStep = false;
         thisTransform.LookAt(ciblePos);
         thisTransform.position += thisTransform.forward * Time.deltaTime * 120.0f;
         if (Physics.Linecast(oldPos, thisTransform.position, out hit, layermaskDeflagration))

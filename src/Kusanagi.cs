@@ -75,7 +75,7 @@ public class Kusanagi : MonoBehaviour
 
         if (!collid.isTrigger && go != origine)
         {
-            Vector3 v = collid.ClosestPointOnBounds(thisTransform.position);
+            Vector3 point = collid.ClosestPointOnBounds(thisTransform.position);
 
             if (go.layer == 16)
             {
@@ -85,7 +85,7 @@ public class Kusanagi : MonoBehaviour
             }
             else if (go.layer != 18)
             {
-                Memory.Etincelle.Spawn(v, Quaternion.identity);
+                Memory.Etincelle.Spawn(point, Quaternion.identity);
 
                 if (go.tag == "tonneau")
                 {
