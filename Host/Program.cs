@@ -87,7 +87,7 @@ public static class Host
                 if (RenderSettings.fog) Console.WriteLine($"  fog {RenderSettings.fogStartDistance:0}-{RenderSettings.fogEndDistance:0}{(RenderSettings.fogEndDistance < 100 ? " (under water)" : "")}");
                 foreach (ExtendedFlycam f in UnityEngine.Object.FindObjectsOfType<ExtendedFlycam>())
                     Console.WriteLine($"  {(f.gameObject == Memory.PlayerOrigine ? "you" : "spectator " + f.name)} (fly camera) at {f.transform.position}, facing {f.transform.eulerAngles.y:0}°");
-                if (Memory.partie == 3 && Memory.ParcheminOrigine) Console.WriteLine($"  relic at {Memory.ParcheminOrigine.transform.position}{(Memory.parcheminOwner != 0 ? ", held by " + Memory.parcheminOwner : "")}");
+                if (Memory.partie == (int)GameMode.RELIQUE && Memory.ParcheminOrigine) Console.WriteLine($"  relic at {Memory.ParcheminOrigine.transform.position}{(Memory.parcheminOwner != 0 ? ", held by " + Memory.parcheminOwner : "")}");
                 foreach (CTFBase b in new[] { Memory.Base01, Memory.Base02 }.Where(b => b && b.drapeauTransform && b.isActiveAndEnabled))
                     Console.WriteLine($"  flag of team {b.groupe} at {b.drapeauTransform.position}, {(b.drapeauJoueur != null ? "carried by " + b.drapeauJoueur.transform.name : b.drapeauIn ? "at its base" : "dropped")}");
                 foreach (var g in UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.name).Where(n => n.EndsWith("(Clone)") && Prefabs.Table.ContainsKey("Jutsu/" + n[..^7]) || n == "Pic(Clone)").GroupBy(n => n[..^7]))

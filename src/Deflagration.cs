@@ -169,7 +169,7 @@ public class Deflagration : MonoBehaviour {
 			fPSParams.RemovePtsVie(damage, origine, "Deflagration", false);
 			// Knockback is skipped in game mode 3 and for the player whose id matches
 			// Memory.parcheminOwner.
-			if (Memory.partie != 3 && Cure.deObfuscate(fPSParams.id) != Memory.parcheminOwner) {
+			if (Memory.partie != (int)GameMode.RELIQUE && Cure.deObfuscate(fPSParams.id) != Memory.parcheminOwner) {
 				fPSParams.AddForce(thisTransform.position, damage * 1.5F, rayon);
 			}
 		}

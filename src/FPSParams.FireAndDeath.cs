@@ -333,7 +333,7 @@ public partial class FPSParams : MonoBehaviour
                     {
                         // In game mode 3, the scroll holder cannot use ChakraVie even if they have
                         // enough chakra.
-                        if(Memory.partie == 3 && Cure.deObfuscate(id) == Memory.parcheminOwner)
+                        if(Memory.partie == (int)GameMode.RELIQUE && Cure.deObfuscate(id) == Memory.parcheminOwner)
                             NoMoreFire(391);
                         else
                             return true;
@@ -578,10 +578,10 @@ public partial class FPSParams : MonoBehaviour
         {
             // The scroll and the flags are dropped only in network games, so the other players see
             // them released.
-            if(isMine && Memory.partie == 3 && Cure.deObfuscate(id) == Memory.parcheminOwner)
+            if(isMine && Memory.partie == (int)GameMode.RELIQUE && Cure.deObfuscate(id) == Memory.parcheminOwner)
                 NetworkGlobal.UnsetParchemin();
 
-            if(Memory.partie == 4)
+            if(Memory.partie == (int)GameMode.CTF)
             {
                 if(Memory.Base01.drapeauJoueur != null && Cure.deObfuscate(id) == Cure.deObfuscate(Memory.Base01.drapeauJoueur.id))
                     StartCoroutine(Memory.Base01.drapeauDrop(posJambe.position));
@@ -631,13 +631,13 @@ public partial class FPSParams : MonoBehaviour
             // The respawn wait is 3 seconds, or 11 in mode 4; deaths with no weapon in modes 2 and
             // 3 skip the wait.
             float timeDead = Time.time + 3;
-            if(Memory.partie == 4)
+            if(Memory.partie == (int)GameMode.CTF)
                 timeDead += 8;
 
-            if(arme == "" && Memory.partie == 3)
+            if(arme == "" && Memory.partie == (int)GameMode.RELIQUE)
                 timeDead = Time.time;
 
-            if(arme == "" && Memory.partie == 2)
+            if(arme == "" && Memory.partie == (int)GameMode.CHRONO)
                 timeDead = Time.time;
 
             while(timeDead > Time.time)
@@ -661,7 +661,7 @@ public partial class FPSParams : MonoBehaviour
             Destroy(camDead);
             Memory.MainCamera.enabled = true;
 
-            if(Memory.partie == 4)
+            if(Memory.partie == (int)GameMode.CTF)
                 DoTeleport((groupe == 1 ? Memory.Base01.GetRespawn() : Memory.Base02.GetRespawn()));
             else
                 DoTeleport(Memory.GetRespawn());

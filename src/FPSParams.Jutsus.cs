@@ -116,7 +116,7 @@ public partial class FPSParams : MonoBehaviour
 				ok = (Cure.deObfuscate(resistanceExplosion) > 0);
 				// In mode 3 the player holding the scroll may not use this technique. Only the
 				// owner sees the message and hears the sound; every copy refuses it.
-				if (ok == true && Memory.partie == 3 && Cure.deObfuscate(id) == Memory.parcheminOwner)
+				if (ok == true && Memory.partie == (int)GameMode.RELIQUE && Cure.deObfuscate(id) == Memory.parcheminOwner)
 				{
 					if (isMine == true)
 					{
@@ -139,7 +139,7 @@ public partial class FPSParams : MonoBehaviour
 			
 			case "MarcherEau":
 				ok = (Cure.deObfuscate(transformationAqueuse) > 0);
-				if (ok == true && Memory.partie == 3 && Cure.deObfuscate(id) == Memory.parcheminOwner)
+				if (ok == true && Memory.partie == (int)GameMode.RELIQUE && Cure.deObfuscate(id) == Memory.parcheminOwner)
 				{
 					if (isMine == true)
 					{
@@ -162,7 +162,7 @@ public partial class FPSParams : MonoBehaviour
 			
 			case "ChangerObjet":
 				ok = (Cure.deObfuscate(changerObjet) > 0);
-				if (ok == true && Memory.partie == 3 && Cure.deObfuscate(id) == Memory.parcheminOwner)
+				if (ok == true && Memory.partie == (int)GameMode.RELIQUE && Cure.deObfuscate(id) == Memory.parcheminOwner)
 				{
 					if (isMine == true)
 					{
@@ -392,7 +392,7 @@ public partial class FPSParams : MonoBehaviour
 
 						if (renderer.name == "epee" || renderer.name == "KusanagiEffect" || renderer.name == "Trail" || renderer.name == "grade")
 							continue;
-						else if (Memory.partie == 1 || Memory.partie == 4)
+						else if (Memory.partie == (int)GameMode.EQUIPE || Memory.partie == (int)GameMode.CTF)
 						{
 							// In modes 1 and 4, teammates' body renderers keep their normal
 							// shaders.
@@ -540,7 +540,7 @@ public partial class FPSParams : MonoBehaviour
 		}
 
 		// Interdiction de se TP dans la base ennemie (drapeau)
-		if (Memory.partie == 3)
+		if (Memory.partie == (int)GameMode.RELIQUE)
 		{
 			if (isMine == true)
 			{
@@ -551,7 +551,7 @@ public partial class FPSParams : MonoBehaviour
 			
 			yield break;
 		}
-		else if (Memory.partie == 4 && ((Memory.Base01.drapeauJoueur != null && Cure.deObfuscate(Memory.Base01.drapeauJoueur.id) == Cure.deObfuscate(id)) 
+		else if (Memory.partie == (int)GameMode.CTF && ((Memory.Base01.drapeauJoueur != null && Cure.deObfuscate(Memory.Base01.drapeauJoueur.id) == Cure.deObfuscate(id)) 
 		   || (Memory.Base02.drapeauJoueur != null && Cure.deObfuscate(Memory.Base02.drapeauJoueur.id) == Cure.deObfuscate(id))))
 		{
 			if (isMine == true)

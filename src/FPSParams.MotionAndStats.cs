@@ -515,7 +515,7 @@ public partial class FPSParams : MonoBehaviour
                 damage += Mathf.Round(damage * FPSOrigine.acierRenforceFinal.rayon);
         }
 
-		if((Cure.deObfuscate(id) == Memory.parcheminOwner) && Memory.partie == 3 && Memory.parcheminStayTimer != -1)
+		if((Cure.deObfuscate(id) == Memory.parcheminOwner) && Memory.partie == (int)GameMode.RELIQUE && Memory.parcheminStayTimer != -1)
 			damage *= 0.5f;
 
         // Damage to the boss is divided by the number of players, which scales its effective

@@ -240,7 +240,7 @@ public partial class FPSParams: MonoBehaviour
 		// Only the master client decides who holds the scroll. Other clients learn it through the
 		// Parchemin and ParcheminStay RPCs. Local state is set before the RPC, so the sent values
 		// match the master's values.
-		if (isNetwork && Memory.partie == 3 && PhotonNetwork.IsMasterClient)
+		if (isNetwork && Memory.partie == (int)GameMode.RELIQUE && PhotonNetwork.IsMasterClient)
 		{
 			// A layer 21 trigger grants the scroll only while nobody holds it (owner 0). The stay
 			// timer is reset to -1.
@@ -294,7 +294,7 @@ public partial class FPSParams: MonoBehaviour
 		}
 		// Leaving layer 22 clears the holder's stay timer back to -1, which mirrors the branch in
 		// OnTriggerEnter.
-		if (isNetwork && Memory.partie == 3 && PhotonNetwork.IsMasterClient && Memory.parcheminOwner != 0 && other.gameObject.layer == 22)
+		if (isNetwork && Memory.partie == (int)GameMode.RELIQUE && PhotonNetwork.IsMasterClient && Memory.parcheminOwner != 0 && other.gameObject.layer == 22)
 		{
 			if (Cure.deObfuscate(this.id) == Memory.parcheminOwner)
 			{

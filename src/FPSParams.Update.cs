@@ -51,7 +51,7 @@ public partial class FPSParams : MonoBehaviour
         #endregion
 
         #region parchemin
-        if (Memory.partie == 3)
+        if (Memory.partie == (int)GameMode.RELIQUE)
         {
             if (Cure.deObfuscate(id) == Memory.parcheminOwner)
             {
@@ -882,7 +882,7 @@ public partial class FPSParams : MonoBehaviour
             moveDirection /= 2;
         }
 
-        if(isNetwork && isMine && Memory.partie == 4)
+        if(isNetwork && isMine && Memory.partie == (int)GameMode.CTF)
         {
             if ((Memory.Base01.drapeauJoueur != null && Cure.deObfuscate(Memory.Base01.drapeauJoueur.id) == Cure.deObfuscate(id)) || (Memory.Base02.drapeauJoueur != null && Cure.deObfuscate(Memory.Base02.drapeauJoueur.id) == Cure.deObfuscate(id))) // Drapeau --25%
             {

@@ -238,7 +238,7 @@ public class FPSWalker : MonoBehaviour
         // The scoreboard key is honoured unless the timed round (partie 2) or the scroll-hold
         // timer (partie 3) has run out. A timer of -1 never counts as run out.
         changeScoreboard = true;
-        if (Memory.partie == 2)
+        if (Memory.partie == (int)GameMode.CHRONO)
         {
             if (PhotonNetwork.Time - Memory.chronoTimer >= Memory.chronoTimerDuration && Memory.chronoTimer != -1)
             {
@@ -247,7 +247,7 @@ public class FPSWalker : MonoBehaviour
         }
         else
         {
-            if (Memory.partie == 3)
+            if (Memory.partie == (int)GameMode.RELIQUE)
             {
                 if (PhotonNetwork.Time - Memory.parcheminStayTimer >= Cure.deObfuscate(Memory.parcheminStayDuration) && Memory.parcheminStayTimer != -1)
                 {
@@ -279,7 +279,7 @@ public class FPSWalker : MonoBehaviour
                 showScoreBoard = false;
             }
         }
-        if (Memory.partie == 4 && Input.GetKeyDown(Memory.Inputs["flag"].keycode))
+        if (Memory.partie == (int)GameMode.CTF && Input.GetKeyDown(Memory.Inputs["flag"].keycode))
         {
 			// The drop point is 15 units ahead of posJambe, raised by half the collider height.
 			Vector3 posDrop = FPSParams.posJambe.position + (thisTransform.up * (thisCollider.height / 2)) + (thisTransform.forward * 15);

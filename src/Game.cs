@@ -214,7 +214,7 @@ public class Game : MonoBehaviour {
 
 		// Parchment signs are only used when partie is 3. They stay hidden individually, and
 		// references are kept in Memory.parcheminPancartes.
-		if (Memory.partie != 3) {
+		if (Memory.partie != (int)GameMode.RELIQUE) {
 			pancartesParchemin.gameObject.SetActive(false);
 		}else{
 			pancartesParchemin.gameObject.SetActive(true);
@@ -229,7 +229,7 @@ public class Game : MonoBehaviour {
 
 		if (pancartesSashimono) {
 			// Sashimono signs are shown only when partie is 4.
-			if (Memory.partie != 4)
+			if (Memory.partie != (int)GameMode.CTF)
 				pancartesSashimono.gameObject.SetActive(false);
 			else
 				pancartesSashimono.gameObject.SetActive(true);
