@@ -396,9 +396,9 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		iY += (40);
 		
 		for (int l = 0; l < Memory.langues.Count; l++) {
-			string[] name = Memory.langues [l];
-			if (GUI.Button (new Rect (iX, iY, 318f, 40f), name [0])) {
-				Memory.langue = name [1];
+			string[] langue = Memory.langues [l];
+			if (GUI.Button (new Rect (iX, iY, 318f, 40f), langue [0])) {
+				Memory.langue = langue [1];
 				Memory.DoCoroutine (Memory.getTexte ());
 			}
 			iY += 40;
@@ -957,19 +957,19 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		GUIStyle centeredCenterStyle = new GUIStyle ();
 		
 		i = 0;
-		foreach (string data in Memory.accomplissementName) {
+		foreach (string nom in Memory.accomplissementName) {
 			GUILayout.BeginHorizontal ();
 			if (Memory.accomplissement [i] == '1') {
 				GUILayout.Label (this.textChecked, centeredCenterStyle, new GUILayoutOption[] { GUILayout.Width (35f), GUILayout.Height (33f) });
 				GUILayout.FlexibleSpace ();
 				GUILayout.BeginVertical ();
-				GUILayout.Label (data, this.titre1Style, new GUILayoutOption[] { GUILayout.Width (260f) });
+				GUILayout.Label (nom, this.titre1Style, new GUILayoutOption[] { GUILayout.Width (260f) });
 				GUILayout.Label (Memory.accomplissementDescription [i], new GUILayoutOption[] { GUILayout.Width (260f) });
 				GUILayout.EndVertical ();
 			} else {
 				GUILayout.Label (this.textUnchecked, centeredCenterStyle, new GUILayoutOption[] { GUILayout.Width (25f), GUILayout.Height (32f) });
 				GUILayout.FlexibleSpace ();
-				GUILayout.Label (data, this.titre1Style, new GUILayoutOption[] { GUILayout.Width (260f) });
+				GUILayout.Label (nom, this.titre1Style, new GUILayoutOption[] { GUILayout.Width (260f) });
 			}
 			GUILayout.EndHorizontal ();
 			GUILayout.Space (3f);
@@ -2408,11 +2408,11 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		if (www.result == UnityWebRequest.Result.Success) {
 			Request.getSID (www);
 			if (www.downloadHandler.text != "") {
-				XmlDocument v = new XmlDocument ();
-				v.XmlResolver = null;
-				v.LoadXml (www.downloadHandler.text);
+				XmlDocument doc = new XmlDocument ();
+				doc.XmlResolver = null;
+				doc.LoadXml (www.downloadHandler.text);
 				
-				XmlNode games = v.GetElementsByTagName ("games").Item (0);
+				XmlNode games = doc.GetElementsByTagName ("games").Item (0);
 				int nb = games.ChildNodes.Count;
 				
 				this.friendsPollList = new string[nb];
@@ -2958,7 +2958,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		if (this.listeDeroulante.Count > id) {			
 			ListeDeroulante list = this.listeDeroulante [id];
 		
-			float maxHeight = 200;
+			float maxListHeight = 200;
 			float width = 318;
 			float space = 34;
 			float height = space * (list.labels.Length / 2);
@@ -2971,12 +2971,12 @@ public class Interface1 : MonoBehaviourPunCallbacks
 				list.open = !list.open;
 			}
 
-			bool scroll = (height > maxHeight);
+			bool scroll = (height > maxListHeight);
 			
 			if (list.open) {
 				if (scroll) {
-					GUI.BeginGroup (new Rect (0, space, width, maxHeight), "", ListeDeroulanteFondStyle);
-					list.scrollPosition = GUI.BeginScrollView (new Rect (1, 1, width - 2, maxHeight - 2), list.scrollPosition, new Rect (0, 0, width - 15, height));
+					GUI.BeginGroup (new Rect (0, space, width, maxListHeight), "", ListeDeroulanteFondStyle);
+					list.scrollPosition = GUI.BeginScrollView (new Rect (1, 1, width - 2, maxListHeight - 2), list.scrollPosition, new Rect (0, 0, width - 15, height));
 				} else {
 					GUI.BeginGroup (new Rect (0, space, width, height), "", ListeDeroulanteFondStyle);
 				}

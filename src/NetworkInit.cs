@@ -854,17 +854,17 @@ public class NetworkInit : MonoBehaviour, IPunObservable, IPunInstantiateMagicCa
 	#region Anti-Cheat/DDos
 	
 	[PunRPC]
-	public void Report(int id,short num,PhotonMessageInfo info)
+	public void Report(int id,short poids,PhotonMessageInfo info)
 	{
         JoueurCompteur j = null;
-        if (info.Sender != null) num = 1; // another player's role cannot be checked here: its report weighs as a player's
+        if (info.Sender != null) poids = 1; // another player's role cannot be checked here: its report weighs as a player's
         
         for (int i = 0; i < Memory.NumJoueur; i++)
         {
             j = Memory.ScoreBoard[i];
             if (Cure.deObfuscate(j.id) == id)
             {
-                j.addReport(num);
+                j.addReport(poids);
 
                 Memory.forbidden.Add(id);
 
