@@ -87,7 +87,7 @@ public class CTFBase : MonoBehaviour
 	
 	public virtual void CreateFlag ()
 	{
-		drapeau = Instantiate( groupe == 1 ? Memory.Drapeau01 : Memory.Drapeau02, drapeauInit, Quaternion.identity ) as GameObject;
+		drapeau = Instantiate( groupe == 1 ? Memory.Drapeau01 : Memory.Drapeau02, drapeauInit, Quaternion.identity );
 		CTFFlag ctfFlag = drapeau.GetComponent("CTFFlag") as CTFFlag;
 		if (ctfFlag) ctfFlag.@base = this;
 		drapeauTransform = drapeau.transform;

@@ -2222,7 +2222,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 					ExitGames.Client.Photon.Hashtable customProperties;
 					String pwd;
 					String friendsConnect;
-					Pwd data = null;
+					Pwd champPwd = null;
 					string[] bans;
 					foreach (KeyValuePair<string, RoomInfo> game in this.cachedRoomList) {
 						customProperties = game.Value.CustomProperties;
@@ -2280,14 +2280,14 @@ public class Interface1 : MonoBehaviourPunCallbacks
 									if (!Memory.showPwd.Contains (game.Key)) {
 										Memory.showPwd.Add (game.Key, new Pwd (game.Key));
 									}
-									data = Memory.showPwd [game.Key] as Pwd;
+									champPwd = Memory.showPwd [game.Key] as Pwd;
 								}
-								if ((pwd != "") && (data.show)) {
+								if ((pwd != "") && (champPwd.show)) {
 									if (Memory.debug) {
-										data.pwd = pwd;
+										champPwd.pwd = pwd;
 									}
-									data.pwd = GUILayout.TextField (data.pwd, 10, new GUILayoutOption[] { GUILayout.Width (125) });
-									Memory.showPwd [game.Key] = data;
+									champPwd.pwd = GUILayout.TextField (champPwd.pwd, 10, new GUILayoutOption[] { GUILayout.Width (125) });
+									Memory.showPwd [game.Key] = champPwd;
 								} else {
 									GUILayout.Label (new GUIContent (Memory._TEXTES [Memory.map [(int)customProperties ["carte"]]] + " - " + Memory._TEXTES [jeu [(int)customProperties ["jeu"]]], Memory._TEXTES [Memory.mapE [(int)customProperties ["carte"]]] + ", " + Memory._TEXTES [jeuE [(int)customProperties ["jeu"]]]), new GUILayoutOption[] { GUILayout.Height (16f) });
 								}
@@ -2297,10 +2297,10 @@ public class Interface1 : MonoBehaviourPunCallbacks
 								if (GUILayout.Button (Memory._TEXTES [242], new GUILayoutOption[] { GUILayout.Width (60f), GUILayout.Height (40f) })) {
 									bool joinNow = false;
 									if (pwd != "") {
-										if (!data.show) {
-											data.show = true;
-											Memory.showPwd [game.Key] = data;
-										} else if (data.pwd == "") {
+										if (!champPwd.show) {
+											champPwd.show = true;
+											Memory.showPwd [game.Key] = champPwd;
+										} else if (champPwd.pwd == "") {
 											NetworkError = Memory._TEXTES [189];
 											TimeError = Time.time + 10;
 										} else {
@@ -2321,7 +2321,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 										Memory.hardcorePtVie = ((string)customProperties ["hardcorePtVie"] == "1");
 										Memory.hardcoreCaisse = ((string)customProperties ["hardcoreCaisse"] == "1");
 										Memory.AveragePing = Convert.ToSingle (customProperties ["ping"]);
-										Memory.password = (pwd != "" ? data.pwd : "");
+										Memory.password = (pwd != "" ? champPwd.pwd : "");
 										Memory.nbJoueur = game.Value.MaxPlayers;
 										Memory.TotalCapture = Convert.ToInt16 (customProperties ["capture"]);
 										
