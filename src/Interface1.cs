@@ -1279,7 +1279,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		
 		Jutsu monNiveau = Calculate.GetNiveau (Convert.ToDouble (Cure.decryptAES (Memory.xp)), (int)(Cure.deObfuscate (Memory.grade)));
 		string[] classeE = Calculate.GetClasse (Memory.classe);
-		int maxJutsu2 = 0;
+		int niveauMaxJutsu = 0;
 		int userMaxJutsu = monNiveau.niveau;
 		Jutsu data = null;
 		int total = (int)(Memory.levelUpAptitudeD + Memory.levelUpAptitude * userMaxJutsu - Cure.deObfuscate (Memory.boule) - Cure.deObfuscate (Memory.doubleSaut) - Cure.deObfuscate (Memory.bouclier) - Cure.deObfuscate (Memory.marcherMur) - Cure.deObfuscate (Memory.deflagration) - Cure.deObfuscate (Memory.changerObjet) - Cure.deObfuscate (Memory.multishoot) - Cure.deObfuscate (Memory.invisibleman) - Cure.deObfuscate (Memory.resistanceExplosion) - Cure.deObfuscate (Memory.transformationAqueuse) - Cure.deObfuscate (Memory.phoenix) - Cure.deObfuscate (Memory.vague) - Cure.deObfuscate (Memory.pieux) - Cure.deObfuscate (Memory.teleportation) - Cure.deObfuscate (Memory.tornade) - Cure.deObfuscate (Memory.kusanagi) - Cure.deObfuscate (Memory.chakraVie) - Cure.deObfuscate (Memory.acierRenforce) - Cure.deObfuscate (Memory.kamiFujin) - Cure.deObfuscate (Memory.kamiRaijin) - Cure.deObfuscate (Memory.kamiSarutahiko) - Cure.deObfuscate (Memory.kamiSusanoo) - Cure.deObfuscate (Memory.kamiKagutsuchi));
@@ -1313,8 +1313,8 @@ public class Interface1 : MonoBehaviourPunCallbacks
 			GUILayout.Label ((Cure.deObfuscate (Memory.boule) + Cure.deObfuscate (this.boule)) + "", this.valueStyle, new GUILayoutOption[] { GUILayout.Width (45f) });
 			
 			data = Memory.bouleLevel [Memory.bouleLevel.Count - 1];
-			maxJutsu2 = data.niveau;
-			GUI.enabled = ((Cure.deObfuscate (this.pointsAptitudesRestants) > 0) && (maxJutsu2 > (Cure.deObfuscate (Memory.boule) + Cure.deObfuscate (this.boule))));
+			niveauMaxJutsu = data.niveau;
+			GUI.enabled = ((Cure.deObfuscate (this.pointsAptitudesRestants) > 0) && (niveauMaxJutsu > (Cure.deObfuscate (Memory.boule) + Cure.deObfuscate (this.boule))));
 			if (GUILayout.RepeatButton ("+", new GUILayoutOption[] { GUILayout.Width (26) })) {
 				if ((this.lastTimeChange < Time.time) || (this.lastTimeChange == -1)) {
 					if (this.lastTimeChange == -1) {
@@ -1354,8 +1354,8 @@ public class Interface1 : MonoBehaviourPunCallbacks
 			GUILayout.Label ((Cure.deObfuscate (Memory.doubleSaut) + Cure.deObfuscate (this.doubleSaut)) + "", this.valueStyle, new GUILayoutOption[] { GUILayout.Width (45f) });
 			
 			data = Memory.doubleSautLevel [Memory.doubleSautLevel.Count - 1];
-			maxJutsu2 = data.niveau;
-			GUI.enabled = ((Cure.deObfuscate (this.pointsAptitudesRestants) > 0) && (maxJutsu2 > (Cure.deObfuscate (Memory.doubleSaut) + Cure.deObfuscate (this.doubleSaut))));
+			niveauMaxJutsu = data.niveau;
+			GUI.enabled = ((Cure.deObfuscate (this.pointsAptitudesRestants) > 0) && (niveauMaxJutsu > (Cure.deObfuscate (Memory.doubleSaut) + Cure.deObfuscate (this.doubleSaut))));
 			if (GUILayout.RepeatButton ("+", new GUILayoutOption[] { GUILayout.Width (26) })) {
 				if ((this.lastTimeChange < Time.time) || (this.lastTimeChange == -1)) {
 					if (this.lastTimeChange == -1) {
@@ -1395,8 +1395,8 @@ public class Interface1 : MonoBehaviourPunCallbacks
 			GUILayout.Label ((Cure.deObfuscate (Memory.bouclier) + Cure.deObfuscate (this.bouclier)) + "", this.valueStyle, new GUILayoutOption[] { GUILayout.Width (45f) });
 			
 			data = Memory.bouclierLevel [Memory.bouclierLevel.Count - 1];
-			maxJutsu2 = data.niveau;
-			GUI.enabled = ((Cure.deObfuscate (this.pointsAptitudesRestants) > 0) && (maxJutsu2 > (Cure.deObfuscate (Memory.bouclier) + Cure.deObfuscate (this.bouclier))));
+			niveauMaxJutsu = data.niveau;
+			GUI.enabled = ((Cure.deObfuscate (this.pointsAptitudesRestants) > 0) && (niveauMaxJutsu > (Cure.deObfuscate (Memory.bouclier) + Cure.deObfuscate (this.bouclier))));
 			if (GUILayout.RepeatButton ("+", new GUILayoutOption[] { GUILayout.Width (26) })) {
 				if ((this.lastTimeChange < Time.time) || (this.lastTimeChange == -1)) {
 					if (this.lastTimeChange == -1) {
@@ -1436,8 +1436,8 @@ public class Interface1 : MonoBehaviourPunCallbacks
 			GUILayout.Label (new GUIContent ((Cure.deObfuscate (Memory.marcherMur) + ((Cure.deObfuscate (Memory.course) >= 40) ? 5 : 0) + Cure.deObfuscate (this.marcherMur)) + "", (Cure.deObfuscate (Memory.course) >= 40) ? Memory._TEXTES [159] : ""), this.valueStyle, new GUILayoutOption[] { GUILayout.Width (45f) });
 			
 			data = Memory.marcherMurLevel [Memory.marcherMurLevel.Count - 1];
-			maxJutsu2 = data.niveau;
-			GUI.enabled = ((Cure.deObfuscate (this.pointsAptitudesRestants) > 0) && (maxJutsu2 > (Cure.deObfuscate (Memory.marcherMur) + Cure.deObfuscate (this.marcherMur))));
+			niveauMaxJutsu = data.niveau;
+			GUI.enabled = ((Cure.deObfuscate (this.pointsAptitudesRestants) > 0) && (niveauMaxJutsu > (Cure.deObfuscate (Memory.marcherMur) + Cure.deObfuscate (this.marcherMur))));
 			if (GUILayout.RepeatButton ("+", new GUILayoutOption[] { GUILayout.Width (26) })) {
 				if ((this.lastTimeChange < Time.time) || (this.lastTimeChange == -1)) {
 					if (this.lastTimeChange == -1) {
@@ -1477,8 +1477,8 @@ public class Interface1 : MonoBehaviourPunCallbacks
 			GUILayout.Label ((Cure.deObfuscate (Memory.acierRenforce) + Cure.deObfuscate (this.acierRenforce)) + "", this.valueStyle, new GUILayoutOption[] { GUILayout.Width (45f) });
 			
 			data = Memory.acierRenforceLevel [Memory.acierRenforceLevel.Count - 1];
-			maxJutsu2 = data.niveau;
-			GUI.enabled = ((Cure.deObfuscate (this.pointsAptitudesRestants) > 0) && (maxJutsu2 > (Cure.deObfuscate (Memory.acierRenforce) + Cure.deObfuscate (this.acierRenforce))));
+			niveauMaxJutsu = data.niveau;
+			GUI.enabled = ((Cure.deObfuscate (this.pointsAptitudesRestants) > 0) && (niveauMaxJutsu > (Cure.deObfuscate (Memory.acierRenforce) + Cure.deObfuscate (this.acierRenforce))));
 			if (GUILayout.RepeatButton ("+", new GUILayoutOption[] { GUILayout.Width (26) })) {
 				if ((this.lastTimeChange < Time.time) || (this.lastTimeChange == -1)) {
 					if (this.lastTimeChange == -1) {
@@ -1518,8 +1518,8 @@ public class Interface1 : MonoBehaviourPunCallbacks
 			GUILayout.Label ((Cure.deObfuscate (Memory.deflagration) + Cure.deObfuscate (this.deflagration)) + "", this.valueStyle, new GUILayoutOption[] { GUILayout.Width (45f) });
 			
 			data = Memory.deflagrationLevel [Memory.deflagrationLevel.Count - 1];
-			maxJutsu2 = data.niveau;
-			GUI.enabled = ((Cure.deObfuscate (this.pointsAptitudesRestants) > 0) && (maxJutsu2 > (Cure.deObfuscate (Memory.deflagration) + Cure.deObfuscate (this.deflagration))));
+			niveauMaxJutsu = data.niveau;
+			GUI.enabled = ((Cure.deObfuscate (this.pointsAptitudesRestants) > 0) && (niveauMaxJutsu > (Cure.deObfuscate (Memory.deflagration) + Cure.deObfuscate (this.deflagration))));
 			if (GUILayout.RepeatButton ("+", new GUILayoutOption[] { GUILayout.Width (26) })) {
 				if ((this.lastTimeChange < Time.time) || (this.lastTimeChange == -1)) {
 					if (this.lastTimeChange == -1) {
@@ -1559,8 +1559,8 @@ public class Interface1 : MonoBehaviourPunCallbacks
 			GUILayout.Label ((Cure.deObfuscate (Memory.chakraVie) + Cure.deObfuscate (this.chakraVie)) + "", this.valueStyle, new GUILayoutOption[] { GUILayout.Width (45f) });
 			
 			data = Memory.chakraVieLevel [Memory.chakraVieLevel.Count - 1];
-			maxJutsu2 = data.niveau;
-			GUI.enabled = ((Cure.deObfuscate (this.pointsAptitudesRestants) > 0) && (maxJutsu2 > (Cure.deObfuscate (Memory.chakraVie) + Cure.deObfuscate (this.chakraVie))));
+			niveauMaxJutsu = data.niveau;
+			GUI.enabled = ((Cure.deObfuscate (this.pointsAptitudesRestants) > 0) && (niveauMaxJutsu > (Cure.deObfuscate (Memory.chakraVie) + Cure.deObfuscate (this.chakraVie))));
 			if (GUILayout.RepeatButton ("+", new GUILayoutOption[] { GUILayout.Width (26) })) {
 				if ((this.lastTimeChange < Time.time) || (this.lastTimeChange == -1)) {
 					if (this.lastTimeChange == -1) {
@@ -1764,8 +1764,8 @@ public class Interface1 : MonoBehaviourPunCallbacks
 			GUILayout.Label ((Cure.deObfuscate (Memory.kusanagi) + Cure.deObfuscate (this.kusanagi)) + "", this.valueStyle, new GUILayoutOption[] { GUILayout.Width (45f) });
 			
 			data = Memory.kusanagiLevel [Memory.kusanagiLevel.Count - 1];
-			maxJutsu2 = data.niveau;
-			GUI.enabled = ((Cure.deObfuscate (this.pointsAptitudesRestants) > 0) && (maxJutsu2 > (Cure.deObfuscate (Memory.kusanagi) + Cure.deObfuscate (this.kusanagi))));
+			niveauMaxJutsu = data.niveau;
+			GUI.enabled = ((Cure.deObfuscate (this.pointsAptitudesRestants) > 0) && (niveauMaxJutsu > (Cure.deObfuscate (Memory.kusanagi) + Cure.deObfuscate (this.kusanagi))));
 			if (GUILayout.RepeatButton ("+", new GUILayoutOption[] { GUILayout.Width (26) })) {
 				if ((this.lastTimeChange < Time.time) || (this.lastTimeChange == -1)) {
 					if (this.lastTimeChange == -1) {
