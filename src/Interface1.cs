@@ -1242,7 +1242,7 @@ public class Interface1 : MonoBehaviourPunCallbacks
 	
 	public virtual void Aptitude ()
 	{
-		int maxJutsu = 0;
+		int niveauRequis = 0;
 		if (this.boule == "") {
 			this.boule = Cure.obfuscate (0);
 		}
@@ -1280,22 +1280,22 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		Jutsu monNiveau = Calculate.GetNiveau (Convert.ToDouble (Cure.decryptAES (Memory.xp)), (int)(Cure.deObfuscate (Memory.grade)));
 		string[] classeE = Calculate.GetClasse (Memory.classe);
 		int niveauMaxJutsu = 0;
-		int userMaxJutsu = monNiveau.niveau;
+		int niveauJoueur = monNiveau.niveau;
 		Jutsu data = null;
-		int total = (int)(Memory.levelUpAptitudeD + Memory.levelUpAptitude * userMaxJutsu - Cure.deObfuscate (Memory.boule) - Cure.deObfuscate (Memory.doubleSaut) - Cure.deObfuscate (Memory.bouclier) - Cure.deObfuscate (Memory.marcherMur) - Cure.deObfuscate (Memory.deflagration) - Cure.deObfuscate (Memory.changerObjet) - Cure.deObfuscate (Memory.multishoot) - Cure.deObfuscate (Memory.invisibleman) - Cure.deObfuscate (Memory.resistanceExplosion) - Cure.deObfuscate (Memory.transformationAqueuse) - Cure.deObfuscate (Memory.phoenix) - Cure.deObfuscate (Memory.vague) - Cure.deObfuscate (Memory.pieux) - Cure.deObfuscate (Memory.teleportation) - Cure.deObfuscate (Memory.tornade) - Cure.deObfuscate (Memory.kusanagi) - Cure.deObfuscate (Memory.chakraVie) - Cure.deObfuscate (Memory.acierRenforce) - Cure.deObfuscate (Memory.kamiFujin) - Cure.deObfuscate (Memory.kamiRaijin) - Cure.deObfuscate (Memory.kamiSarutahiko) - Cure.deObfuscate (Memory.kamiSusanoo) - Cure.deObfuscate (Memory.kamiKagutsuchi));
+		int total = (int)(Memory.levelUpAptitudeD + Memory.levelUpAptitude * niveauJoueur - Cure.deObfuscate (Memory.boule) - Cure.deObfuscate (Memory.doubleSaut) - Cure.deObfuscate (Memory.bouclier) - Cure.deObfuscate (Memory.marcherMur) - Cure.deObfuscate (Memory.deflagration) - Cure.deObfuscate (Memory.changerObjet) - Cure.deObfuscate (Memory.multishoot) - Cure.deObfuscate (Memory.invisibleman) - Cure.deObfuscate (Memory.resistanceExplosion) - Cure.deObfuscate (Memory.transformationAqueuse) - Cure.deObfuscate (Memory.phoenix) - Cure.deObfuscate (Memory.vague) - Cure.deObfuscate (Memory.pieux) - Cure.deObfuscate (Memory.teleportation) - Cure.deObfuscate (Memory.tornade) - Cure.deObfuscate (Memory.kusanagi) - Cure.deObfuscate (Memory.chakraVie) - Cure.deObfuscate (Memory.acierRenforce) - Cure.deObfuscate (Memory.kamiFujin) - Cure.deObfuscate (Memory.kamiRaijin) - Cure.deObfuscate (Memory.kamiSarutahiko) - Cure.deObfuscate (Memory.kamiSusanoo) - Cure.deObfuscate (Memory.kamiKagutsuchi));
 		
 		pointsAptitudesRestants = Cure.obfuscate (total - Cure.deObfuscate (this.boule) - Cure.deObfuscate (this.doubleSaut) - Cure.deObfuscate (this.bouclier) - Cure.deObfuscate (this.marcherMur) - Cure.deObfuscate (this.deflagration) - Cure.deObfuscate (this.perso) - Cure.deObfuscate (this.perso2) - Cure.deObfuscate (this.perso3) - Cure.deObfuscate (this.kusanagi) - Cure.deObfuscate (this.acierRenforce) - Cure.deObfuscate (this.chakraVie));
 		
 		this.scrollPositionA = GUILayout.BeginScrollView (this.scrollPositionA, new GUILayoutOption[] { GUILayout.Width (313f), GUILayout.Height (280f) });
-		if (userMaxJutsu <= 45) {
+		if (niveauJoueur <= 45) {
 			GUILayout.Label (new GUIContent (Memory._TEXTES [385], Memory._TEXTES [386]), new GUILayoutOption[] { GUILayout.Width (160f) });
 		}
 		
 		GUILayout.BeginHorizontal (this.horizontalStyle);
 		data = Memory.bouleLevel [0];
-		maxJutsu = data.niveau;
-		GUILayout.Label (new GUIContent (Memory._TEXTES [151], Memory._TEXTES [152].Replace ("##TOUCHE##", Memory.Inputs ["boule"].description).Replace ("##LEVEL##", maxJutsu + "")), new GUILayoutOption[] { GUILayout.Width (200f) });
-		if (maxJutsu <= userMaxJutsu) {
+		niveauRequis = data.niveau;
+		GUILayout.Label (new GUIContent (Memory._TEXTES [151], Memory._TEXTES [152].Replace ("##TOUCHE##", Memory.Inputs ["boule"].description).Replace ("##LEVEL##", niveauRequis + "")), new GUILayoutOption[] { GUILayout.Width (200f) });
+		if (niveauRequis <= niveauJoueur) {
 			GUI.enabled = ((Cure.deObfuscate (Memory.boule) + Cure.deObfuscate (this.boule)) > 0);
 			if (GUILayout.RepeatButton ("-", new GUILayoutOption[] { GUILayout.Width (26) })) {
 				if ((this.lastTimeChange < Time.time) || (this.lastTimeChange == -1)) {
@@ -1334,9 +1334,9 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		
 		GUILayout.BeginHorizontal (this.horizontalStyle);
 		data = Memory.doubleSautLevel [0];
-		maxJutsu = data.niveau;
-		GUILayout.Label (new GUIContent (Memory._TEXTES [153], Memory._TEXTES [154].Replace ("##TOUCHE##", Memory.Inputs ["sauter"].description).Replace ("##LEVEL##", maxJutsu + "")), new GUILayoutOption[] { GUILayout.Width (200f) });
-		if (maxJutsu <= userMaxJutsu) {
+		niveauRequis = data.niveau;
+		GUILayout.Label (new GUIContent (Memory._TEXTES [153], Memory._TEXTES [154].Replace ("##TOUCHE##", Memory.Inputs ["sauter"].description).Replace ("##LEVEL##", niveauRequis + "")), new GUILayoutOption[] { GUILayout.Width (200f) });
+		if (niveauRequis <= niveauJoueur) {
 			GUI.enabled = ((Cure.deObfuscate (Memory.doubleSaut) + Cure.deObfuscate (this.doubleSaut)) > 0);
 			if (GUILayout.RepeatButton ("-", new GUILayoutOption[] { GUILayout.Width (26) })) {
 				if ((this.lastTimeChange < Time.time) || (this.lastTimeChange == -1)) {
@@ -1375,9 +1375,9 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		
 		GUILayout.BeginHorizontal (this.horizontalStyle);
 		data = Memory.bouclierLevel [0];
-		maxJutsu = data.niveau;
-		GUILayout.Label (new GUIContent (Memory._TEXTES [155], Memory._TEXTES [156].Replace ("##TOUCHE##", Memory.Inputs ["bouclier"].description).Replace ("##LEVEL##", maxJutsu + "")), new GUILayoutOption[] { GUILayout.Width (200f) });
-		if (maxJutsu <= userMaxJutsu) {
+		niveauRequis = data.niveau;
+		GUILayout.Label (new GUIContent (Memory._TEXTES [155], Memory._TEXTES [156].Replace ("##TOUCHE##", Memory.Inputs ["bouclier"].description).Replace ("##LEVEL##", niveauRequis + "")), new GUILayoutOption[] { GUILayout.Width (200f) });
+		if (niveauRequis <= niveauJoueur) {
 			GUI.enabled = ((Cure.deObfuscate (Memory.bouclier) + Cure.deObfuscate (this.bouclier)) > 0);
 			if (GUILayout.RepeatButton ("-", new GUILayoutOption[] { GUILayout.Width (26) })) {
 				if ((this.lastTimeChange < Time.time) || (this.lastTimeChange == -1)) {
@@ -1416,9 +1416,9 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		
 		GUILayout.BeginHorizontal (this.horizontalStyle);
 		data = Memory.marcherMurLevel [0];
-		maxJutsu = data.niveau;
-		GUILayout.Label (new GUIContent (Memory._TEXTES [157], Memory._TEXTES [158].Replace ("##TOUCHE##", Memory.Inputs ["wallwalk"].description).Replace ("##LEVEL##", maxJutsu + "")), new GUILayoutOption[] { GUILayout.Width (200f) });
-		if (maxJutsu <= userMaxJutsu) {
+		niveauRequis = data.niveau;
+		GUILayout.Label (new GUIContent (Memory._TEXTES [157], Memory._TEXTES [158].Replace ("##TOUCHE##", Memory.Inputs ["wallwalk"].description).Replace ("##LEVEL##", niveauRequis + "")), new GUILayoutOption[] { GUILayout.Width (200f) });
+		if (niveauRequis <= niveauJoueur) {
 			GUI.enabled = ((Cure.deObfuscate (Memory.marcherMur) + Cure.deObfuscate (this.marcherMur)) > 0);
 			if (GUILayout.RepeatButton ("-", new GUILayoutOption[] { GUILayout.Width (26) })) {
 				if ((this.lastTimeChange < Time.time) || (this.lastTimeChange == -1)) {
@@ -1457,9 +1457,9 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		
 		GUILayout.BeginHorizontal (this.horizontalStyle);
 		data = Memory.acierRenforceLevel [0];
-		maxJutsu = data.niveau;
-		GUILayout.Label (new GUIContent (Memory._TEXTES [347], Memory._TEXTES [352].Replace ("##TOUCHE##", Memory.Inputs ["acierRenforce"].description).Replace ("##LEVEL##", maxJutsu + "")), new GUILayoutOption[] { GUILayout.Width (200f) });
-		if (maxJutsu <= userMaxJutsu) {
+		niveauRequis = data.niveau;
+		GUILayout.Label (new GUIContent (Memory._TEXTES [347], Memory._TEXTES [352].Replace ("##TOUCHE##", Memory.Inputs ["acierRenforce"].description).Replace ("##LEVEL##", niveauRequis + "")), new GUILayoutOption[] { GUILayout.Width (200f) });
+		if (niveauRequis <= niveauJoueur) {
 			GUI.enabled = ((Cure.deObfuscate (Memory.acierRenforce) + Cure.deObfuscate (this.acierRenforce)) > 0);
 			if (GUILayout.RepeatButton ("-", new GUILayoutOption[] { GUILayout.Width (26) })) {
 				if ((this.lastTimeChange < Time.time) || (this.lastTimeChange == -1)) {
@@ -1498,9 +1498,9 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		
 		GUILayout.BeginHorizontal (this.horizontalStyle);
 		data = Memory.deflagrationLevel [0];
-		maxJutsu = data.niveau;
-		GUILayout.Label (new GUIContent (Memory._TEXTES [160], Memory._TEXTES [161].Replace ("##TOUCHE##", Memory.Inputs ["deflagration"].description).Replace ("##LEVEL##", maxJutsu + "")), new GUILayoutOption[] { GUILayout.Width (200f) });
-		if (maxJutsu <= userMaxJutsu) {
+		niveauRequis = data.niveau;
+		GUILayout.Label (new GUIContent (Memory._TEXTES [160], Memory._TEXTES [161].Replace ("##TOUCHE##", Memory.Inputs ["deflagration"].description).Replace ("##LEVEL##", niveauRequis + "")), new GUILayoutOption[] { GUILayout.Width (200f) });
+		if (niveauRequis <= niveauJoueur) {
 			GUI.enabled = ((Cure.deObfuscate (Memory.deflagration) + Cure.deObfuscate (this.deflagration)) > 0);
 			if (GUILayout.RepeatButton ("-", new GUILayoutOption[] { GUILayout.Width (26) })) {
 				if ((this.lastTimeChange < Time.time) || (this.lastTimeChange == -1)) {
@@ -1539,9 +1539,9 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		
 		GUILayout.BeginHorizontal (this.horizontalStyle);
 		data = Memory.chakraVieLevel [0];
-		maxJutsu = data.niveau;
-		GUILayout.Label (new GUIContent (Memory._TEXTES [349], Memory._TEXTES [353].Replace ("##TOUCHE##", Memory.Inputs ["chakraVie"].description).Replace ("##LEVEL##", maxJutsu + "")), new GUILayoutOption[] { GUILayout.Width (200f) });
-		if (maxJutsu <= userMaxJutsu) {
+		niveauRequis = data.niveau;
+		GUILayout.Label (new GUIContent (Memory._TEXTES [349], Memory._TEXTES [353].Replace ("##TOUCHE##", Memory.Inputs ["chakraVie"].description).Replace ("##LEVEL##", niveauRequis + "")), new GUILayoutOption[] { GUILayout.Width (200f) });
+		if (niveauRequis <= niveauJoueur) {
 			GUI.enabled = ((Cure.deObfuscate (Memory.chakraVie) + Cure.deObfuscate (this.chakraVie)) > 0);
 			if (GUILayout.RepeatButton ("-", new GUILayoutOption[] { GUILayout.Width (26) })) {
 				if ((this.lastTimeChange < Time.time) || (this.lastTimeChange == -1)) {
@@ -1585,47 +1585,47 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		int jutsuMax = 0;
 		data = Memory.multishootLevel [0];
 		if (classeE [1] == data.limit) {
-			maxJutsu = data.niveau;
-			t = new GUIContent (Memory._TEXTES [162], Memory._TEXTES [163].Replace ("##TOUCHE##", Memory.Inputs ["special"].description).Replace ("##LEVEL##", maxJutsu + ""));
+			niveauRequis = data.niveau;
+			t = new GUIContent (Memory._TEXTES [162], Memory._TEXTES [163].Replace ("##TOUCHE##", Memory.Inputs ["special"].description).Replace ("##LEVEL##", niveauRequis + ""));
 			jutsuAct = (int)(Cure.deObfuscate (Memory.multishoot));
 			data = Memory.multishootLevel [Memory.multishootLevel.Count - 1];
 			jutsuMax = data.niveau;
 		}
 		data = Memory.invisiblemanLevel [0];
 		if (classeE [1] == data.limit) {
-			maxJutsu = data.niveau;
-			t = new GUIContent (Memory._TEXTES [164], Memory._TEXTES [165].Replace ("##TOUCHE##", Memory.Inputs ["special"].description).Replace ("##LEVEL##", maxJutsu + ""));
+			niveauRequis = data.niveau;
+			t = new GUIContent (Memory._TEXTES [164], Memory._TEXTES [165].Replace ("##TOUCHE##", Memory.Inputs ["special"].description).Replace ("##LEVEL##", niveauRequis + ""));
 			jutsuAct = (int)(Cure.deObfuscate (Memory.invisibleman));
 			data = Memory.invisiblemanLevel [Memory.invisiblemanLevel.Count - 1];
 			jutsuMax = data.niveau;
 		}
 		data = Memory.resistanceExplosionLevel [0];
 		if (classeE [1] == data.limit) {
-			maxJutsu = data.niveau;
-			t = new GUIContent (Memory._TEXTES [166], Memory._TEXTES [167].Replace ("##TOUCHE##", Memory.Inputs ["special"].description).Replace ("##LEVEL##", maxJutsu + ""));
+			niveauRequis = data.niveau;
+			t = new GUIContent (Memory._TEXTES [166], Memory._TEXTES [167].Replace ("##TOUCHE##", Memory.Inputs ["special"].description).Replace ("##LEVEL##", niveauRequis + ""));
 			jutsuAct = (int)(Cure.deObfuscate (Memory.resistanceExplosion));
 			data = Memory.resistanceExplosionLevel [Memory.resistanceExplosionLevel.Count - 1];
 			jutsuMax = data.niveau;
 		}
 		data = Memory.transformationAqueuseLevel [0];
 		if (classeE [1] == data.limit) {
-			maxJutsu = data.niveau;
-			t = new GUIContent (Memory._TEXTES [168], Memory._TEXTES [169].Replace ("##TOUCHE##", Memory.Inputs ["special"].description).Replace ("##LEVEL##", maxJutsu + ""));
+			niveauRequis = data.niveau;
+			t = new GUIContent (Memory._TEXTES [168], Memory._TEXTES [169].Replace ("##TOUCHE##", Memory.Inputs ["special"].description).Replace ("##LEVEL##", niveauRequis + ""));
 			jutsuAct = (int)(Cure.deObfuscate (Memory.transformationAqueuse));
 			data = Memory.transformationAqueuseLevel [Memory.transformationAqueuseLevel.Count - 1];
 			jutsuMax = data.niveau;
 		}
 		data = Memory.changerObjetLevel [0];
 		if (classeE [1] == data.limit) {
-			maxJutsu = data.niveau;
-			t = new GUIContent (Memory._TEXTES [170], Memory._TEXTES [171].Replace ("##TOUCHE##", Memory.Inputs ["special"].description).Replace ("##LEVEL##", maxJutsu + ""));
+			niveauRequis = data.niveau;
+			t = new GUIContent (Memory._TEXTES [170], Memory._TEXTES [171].Replace ("##TOUCHE##", Memory.Inputs ["special"].description).Replace ("##LEVEL##", niveauRequis + ""));
 			jutsuAct = (int)(Cure.deObfuscate (Memory.changerObjet));
 			data = Memory.changerObjetLevel [Memory.changerObjetLevel.Count - 1];
 			jutsuMax = data.niveau;
 		}
 
 		GUILayout.Label (t, new GUILayoutOption[] { GUILayout.Width (200f) });
-		if (maxJutsu <= userMaxJutsu) {
+		if (niveauRequis <= niveauJoueur) {
 			GUI.enabled = ((jutsuAct + Cure.deObfuscate (this.perso) > 0));
 			if (GUILayout.RepeatButton ("-", new GUILayoutOption[] { GUILayout.Width (26) })) {
 				if ((this.lastTimeChange < Time.time) || (this.lastTimeChange == -1)) {
@@ -1665,46 +1665,46 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		GUILayout.BeginHorizontal (this.horizontalStyle);
 		data = Memory.phoenixLevel [0];
 		if (classeE [1] == data.limit) {
-			maxJutsu = data.niveau;
-			t = new GUIContent (Memory._TEXTES [172], Memory._TEXTES [173].Replace ("##TOUCHE##", Memory.Inputs ["special2"].description).Replace ("##LEVEL##", maxJutsu + ""));
+			niveauRequis = data.niveau;
+			t = new GUIContent (Memory._TEXTES [172], Memory._TEXTES [173].Replace ("##TOUCHE##", Memory.Inputs ["special2"].description).Replace ("##LEVEL##", niveauRequis + ""));
 			jutsuAct = (int)(Cure.deObfuscate (Memory.phoenix));
 			data = Memory.phoenixLevel [Memory.phoenixLevel.Count - 1];
 			jutsuMax = data.niveau;
 		}
 		data = Memory.vagueLevel [0];
 		if (classeE [1] == data.limit) {
-			maxJutsu = data.niveau;
-			t = new GUIContent (Memory._TEXTES [174], Memory._TEXTES [175].Replace ("##TOUCHE##", Memory.Inputs ["special2"].description).Replace ("##LEVEL##", maxJutsu + ""));
+			niveauRequis = data.niveau;
+			t = new GUIContent (Memory._TEXTES [174], Memory._TEXTES [175].Replace ("##TOUCHE##", Memory.Inputs ["special2"].description).Replace ("##LEVEL##", niveauRequis + ""));
 			jutsuAct = (int)(Cure.deObfuscate (Memory.vague));
 			data = Memory.vagueLevel [Memory.vagueLevel.Count - 1];
 			jutsuMax = data.niveau;
 		}
 		data = Memory.pieuxLevel [0];
 		if (classeE [1] == data.limit) {
-			maxJutsu = data.niveau;
-			t = new GUIContent (Memory._TEXTES [176], Memory._TEXTES [177].Replace ("##TOUCHE##", Memory.Inputs ["special2"].description).Replace ("##LEVEL##", maxJutsu + ""));
+			niveauRequis = data.niveau;
+			t = new GUIContent (Memory._TEXTES [176], Memory._TEXTES [177].Replace ("##TOUCHE##", Memory.Inputs ["special2"].description).Replace ("##LEVEL##", niveauRequis + ""));
 			jutsuAct = (int)(Cure.deObfuscate (Memory.pieux));
 			data = Memory.pieuxLevel [Memory.pieuxLevel.Count - 1];
 			jutsuMax = data.niveau;
 		}
 		data = Memory.teleportationLevel [0];
 		if (classeE [1] == data.limit) {
-			maxJutsu = data.niveau;
-			t = new GUIContent (Memory._TEXTES [13], Memory._TEXTES [178].Replace ("##TOUCHE##", Memory.Inputs ["special2"].description).Replace ("##LEVEL##", maxJutsu + ""));
+			niveauRequis = data.niveau;
+			t = new GUIContent (Memory._TEXTES [13], Memory._TEXTES [178].Replace ("##TOUCHE##", Memory.Inputs ["special2"].description).Replace ("##LEVEL##", niveauRequis + ""));
 			jutsuAct = (int)(Cure.deObfuscate (Memory.teleportation));
 			data = Memory.teleportationLevel [Memory.teleportationLevel.Count - 1];
 			jutsuMax = data.niveau;
 		}
 		data = Memory.tornadeLevel [0];
 		if (classeE [1] == data.limit) {
-			maxJutsu = data.niveau;
-			t = new GUIContent (Memory._TEXTES [179], Memory._TEXTES [180].Replace ("##TOUCHE##", Memory.Inputs ["special2"].description).Replace ("##LEVEL##", maxJutsu + ""));
+			niveauRequis = data.niveau;
+			t = new GUIContent (Memory._TEXTES [179], Memory._TEXTES [180].Replace ("##TOUCHE##", Memory.Inputs ["special2"].description).Replace ("##LEVEL##", niveauRequis + ""));
 			jutsuAct = (int)(Cure.deObfuscate (Memory.tornade));
 			data = Memory.tornadeLevel [Memory.tornadeLevel.Count - 1];
 			jutsuMax = data.niveau;
 		}
 		GUILayout.Label (t, new GUILayoutOption[] { GUILayout.Width (200f) });
-		if (maxJutsu <= userMaxJutsu) {
+		if (niveauRequis <= niveauJoueur) {
 			GUI.enabled = ((jutsuAct + Cure.deObfuscate (this.perso2) > 0));
 			if (GUILayout.RepeatButton ("-", new GUILayoutOption[] { GUILayout.Width (26) })) {
 				if ((this.lastTimeChange < Time.time) || (this.lastTimeChange == -1)) {
@@ -1744,9 +1744,9 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		
 		GUILayout.BeginHorizontal (this.horizontalStyle);
 		data = Memory.kusanagiLevel [0];
-		maxJutsu = data.niveau;
-		GUILayout.Label (new GUIContent (Memory._TEXTES [345], Memory._TEXTES [351].Replace ("##TOUCHE##", Memory.Inputs ["kusanagi"].description).Replace ("##LEVEL##", maxJutsu + "")), new GUILayoutOption[] { GUILayout.Width (200f) });
-		if (maxJutsu <= userMaxJutsu) {
+		niveauRequis = data.niveau;
+		GUILayout.Label (new GUIContent (Memory._TEXTES [345], Memory._TEXTES [351].Replace ("##TOUCHE##", Memory.Inputs ["kusanagi"].description).Replace ("##LEVEL##", niveauRequis + "")), new GUILayoutOption[] { GUILayout.Width (200f) });
+		if (niveauRequis <= niveauJoueur) {
 			GUI.enabled = ((Cure.deObfuscate (Memory.kusanagi) + Cure.deObfuscate (this.kusanagi)) > 0);
 			if (GUILayout.RepeatButton ("-", new GUILayoutOption[] { GUILayout.Width (26) })) {
 				if ((this.lastTimeChange < Time.time) || (this.lastTimeChange == -1)) {
@@ -1786,47 +1786,47 @@ public class Interface1 : MonoBehaviourPunCallbacks
 		GUILayout.BeginHorizontal (this.horizontalStyle);
 		data = Memory.kamiFujinLevel [0];
 		if (classeE [1] == data.limit) {
-			maxJutsu = data.niveau;
-			t = new GUIContent (Memory._TEXTES [455], Memory._TEXTES [450].Replace ("##TOUCHE##", Memory.Inputs ["special3"].description).Replace ("##LEVEL##", maxJutsu + ""));
+			niveauRequis = data.niveau;
+			t = new GUIContent (Memory._TEXTES [455], Memory._TEXTES [450].Replace ("##TOUCHE##", Memory.Inputs ["special3"].description).Replace ("##LEVEL##", niveauRequis + ""));
 			jutsuAct = (int)(Cure.deObfuscate (Memory.kamiFujin));
 			data = Memory.kamiFujinLevel [Memory.kamiFujinLevel.Count - 1];
 			jutsuMax = data.niveau;
 		}
 		data = Memory.kamiRaijinLevel [0];
 		if (classeE [1] == data.limit) {
-			maxJutsu = data.niveau;
-			t = new GUIContent (Memory._TEXTES [453], Memory._TEXTES [448].Replace ("##TOUCHE##", Memory.Inputs ["special3"].description).Replace ("##LEVEL##", maxJutsu + ""));
+			niveauRequis = data.niveau;
+			t = new GUIContent (Memory._TEXTES [453], Memory._TEXTES [448].Replace ("##TOUCHE##", Memory.Inputs ["special3"].description).Replace ("##LEVEL##", niveauRequis + ""));
 			jutsuAct = (int)(Cure.deObfuscate (Memory.kamiRaijin));
 			data = Memory.kamiRaijinLevel [Memory.kamiRaijinLevel.Count - 1];
 			jutsuMax = data.niveau;
 		}
 		data = Memory.kamiSarutahikoLevel [0];
 		if (classeE [1] == data.limit) {
-			maxJutsu = data.niveau;
-			t = new GUIContent (Memory._TEXTES [454], Memory._TEXTES [449].Replace ("##TOUCHE##", Memory.Inputs ["special3"].description).Replace ("##LEVEL##", maxJutsu + ""));
+			niveauRequis = data.niveau;
+			t = new GUIContent (Memory._TEXTES [454], Memory._TEXTES [449].Replace ("##TOUCHE##", Memory.Inputs ["special3"].description).Replace ("##LEVEL##", niveauRequis + ""));
 			jutsuAct = (int)(Cure.deObfuscate (Memory.kamiSarutahiko));
 			data = Memory.kamiSarutahikoLevel [Memory.kamiSarutahikoLevel.Count - 1];
 			jutsuMax = data.niveau;
 		}
 		data = Memory.kamiSusanooLevel [0];
 		if (classeE [1] == data.limit) {
-			maxJutsu = data.niveau;
-			t = new GUIContent (Memory._TEXTES [456], Memory._TEXTES [451].Replace ("##TOUCHE##", Memory.Inputs ["special3"].description).Replace ("##LEVEL##", maxJutsu + ""));
+			niveauRequis = data.niveau;
+			t = new GUIContent (Memory._TEXTES [456], Memory._TEXTES [451].Replace ("##TOUCHE##", Memory.Inputs ["special3"].description).Replace ("##LEVEL##", niveauRequis + ""));
 			jutsuAct = (int)(Cure.deObfuscate (Memory.kamiSusanoo));
 			data = Memory.kamiSusanooLevel [Memory.kamiSusanooLevel.Count - 1];
 			jutsuMax = data.niveau;
 		}
 		data = Memory.kamiKagutsuchiLevel [0];
 		if (classeE [1] == data.limit) {
-			maxJutsu = data.niveau;
-			t = new GUIContent (Memory._TEXTES [457], Memory._TEXTES [452].Replace ("##TOUCHE##", Memory.Inputs ["special3"].description).Replace ("##LEVEL##", maxJutsu + ""));
+			niveauRequis = data.niveau;
+			t = new GUIContent (Memory._TEXTES [457], Memory._TEXTES [452].Replace ("##TOUCHE##", Memory.Inputs ["special3"].description).Replace ("##LEVEL##", niveauRequis + ""));
 			jutsuAct = (int)(Cure.deObfuscate (Memory.kamiKagutsuchi));
 			data = Memory.kamiKagutsuchiLevel [Memory.kamiKagutsuchiLevel.Count - 1];
 			jutsuMax = data.niveau;
 		}
 		
 		GUILayout.Label (t, new GUILayoutOption[] { GUILayout.Width (200f) });
-		if (maxJutsu <= userMaxJutsu) {
+		if (niveauRequis <= niveauJoueur) {
 			GUI.enabled = ((jutsuAct + Cure.deObfuscate (this.perso3) > 0));
 			if (GUILayout.RepeatButton ("-", new GUILayoutOption[] { GUILayout.Width (26) })) {
 				if ((this.lastTimeChange < Time.time) || (this.lastTimeChange == -1)) {
