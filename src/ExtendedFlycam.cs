@@ -56,11 +56,11 @@ public class ExtendedFlycam : MonoBehaviour, IPunInstantiateMagicCallback
 
 		this.isMine = this.thisNetworkView.IsMine;
 		object[] data = this.thisNetworkView.InstantiationData;
-		string[] player = (data != null && data.Length > 1) ? data[0] as string[] : null;
-		int[] skin = (data != null && data.Length > 1) ? data[1] as int[] : null;
+		string[] playerData = (data != null && data.Length > 1) ? data[0] as string[] : null;
+		int[] skinData = (data != null && data.Length > 1) ? data[1] as int[] : null;
 		int id = 0;
 
-		if ((player != null) && (skin != null) && (player.Length == 5) && (skin.Length == 0)
+		if ((playerData != null) && (skinData != null) && (playerData.Length == 5) && (skinData.Length == 0)
 			&& this.thisNetworkView.Owner != null
 			&& int.TryParse(this.thisNetworkView.Owner.NickName, out id))
         {
@@ -77,7 +77,7 @@ public class ExtendedFlycam : MonoBehaviour, IPunInstantiateMagicCallback
 
         #region Rules : Pseudo
 
-		if (player[0] == "")
+		if (playerData[0] == "")
 		{
 			Destroy(MainCamera);
 			#if !UNITY_EDITOR
@@ -137,9 +137,9 @@ public class ExtendedFlycam : MonoBehaviour, IPunInstantiateMagicCallback
 
         #endregion
 
-        string pseudo = player[0];
-		object[] values = Calculate.GetClasse(player[1]);
-		string clan = player[4];
+        string pseudo = playerData[0];
+		object[] values = Calculate.GetClasse(playerData[1]);
+		string clan = playerData[4];
 		
 		Memory.ScoreBoard[Memory.NumJoueur] = new JoueurCompteur(pseudo, clan, values[1] as string, Cure.obfuscate(id));
 		Memory.NumJoueur += 1;
