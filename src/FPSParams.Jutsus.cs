@@ -582,9 +582,9 @@ public partial class FPSParams : MonoBehaviour
 
 		const float limitTime = 1.5f;
 		float timer = Time.time + limitTime;
-		float fov = 1f;
+		float zoomSpeed = 1f;
 		float level = 150f;
-		int isBlocked = 0;
+		int blockedFrames = 0;
 		Vector3 startingPosition = posJambe.position;
 
 		if (Memory.Teleportation)
@@ -607,20 +607,20 @@ public partial class FPSParams : MonoBehaviour
 		yield return null;
 
 		// On tp tant que la durée du jutsu est ok que le joueur n'a pas parcouru la distance max et que l'utilisateur ne percute pas quelque chose
-		while (Time.time < timer && Vector3.Distance(startingPosition, posJambe.position) < teleportationFinal.distance && teleportationActif == true && isBlocked <= 5 && m_ExternalForce != Vector3.zero)
+		while (Time.time < timer && Vector3.Distance(startingPosition, posJambe.position) < teleportationFinal.distance && teleportationActif == true && blockedFrames <= 5 && m_ExternalForce != Vector3.zero)
 		{
 			if (isMine == true)
 			{
 				// Widens the field of view toward 150. The lerp rate grows by 1.5 each frame up to
 				// about 30, so the zoom speeds up as the dash goes on.
-				Memory.MainCamera.fieldOfView = Mathf.Lerp(Memory.MainCamera.fieldOfView, level, Time.fixedDeltaTime * fov);
+				Memory.MainCamera.fieldOfView = Mathf.Lerp(Memory.MainCamera.fieldOfView, level, Time.fixedDeltaTime * zoomSpeed);
 				
-				if (fov < 30f)
-					fov += 1.5f;
+				if (zoomSpeed < 30f)
+					zoomSpeed += 1.5f;
 			}
 			
 			if (thisRigidbody.velocity == Vector3.zero)
-				isBlocked ++;
+				blockedFrames ++;
 			
 			yield return null;
 		}
@@ -631,17 +631,17 @@ public partial class FPSParams : MonoBehaviour
 		// On remet normalement la caméra
 		if (isMine == true)
 		{
-			fov = 1f;
+			zoomSpeed = 1f;
 			level = 30f;
 
 			// The restore runs in two steps. The view first dips to about 30 degrees under the
 			// normal field of view, then eases back to it. Both steps stop if a new dash starts.
 			while (Memory.MainCamera.fieldOfView > Memory.GetFieldOfView() - level + 1f && teleportationActif == false)
 			{
-				Memory.MainCamera.fieldOfView = Mathf.Lerp(Memory.MainCamera.fieldOfView, Memory.GetFieldOfView() - level, Time.fixedDeltaTime * fov);
+				Memory.MainCamera.fieldOfView = Mathf.Lerp(Memory.MainCamera.fieldOfView, Memory.GetFieldOfView() - level, Time.fixedDeltaTime * zoomSpeed);
 				
-				if (fov < 5f)
-					fov += 0.3f;
+				if (zoomSpeed < 5f)
+					zoomSpeed += 0.3f;
 				
 				yield return null;
 			}
