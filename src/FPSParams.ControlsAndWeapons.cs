@@ -552,8 +552,8 @@ public partial class FPSParams  : MonoBehaviour
 			yield break;
 		}
 		List<object> _Labels = null;
-		object[] _Skin = null;
-		object[] _Second = null;
+		object[] _Couleur = null;
+		object[] _Detail = null;
 		string skinPath;
 		Texture2D texHead = headDefault;
 		// Together with the checks inside, this means an out-of-range masque falls back to the
@@ -582,37 +582,37 @@ public partial class FPSParams  : MonoBehaviour
 			{
 				couleurMasque = 0;
 			}
-			_Skin = _Labels[couleurMasque] as object[];
+			_Couleur = _Labels[couleurMasque] as object[];
 			_Labels = _Masque[3] as List<object>;
 			if (detailMasque >= _Labels.Count)
 			{
 				detailMasque = 0;
 			}
-			_Second = _Labels[detailMasque] as object[];
-			skinPath = string.Concat("head/", sexe, "/", _Masque[1].ToString(), "/", _Skin[1].ToString(), "/", _Second[1].ToString());
-			SkinTexture _S0 = Memory.GetSkinTexture(skinPath);
+			_Detail = _Labels[detailMasque] as object[];
+			skinPath = string.Concat("head/", sexe, "/", _Masque[1].ToString(), "/", _Couleur[1].ToString(), "/", _Detail[1].ToString());
+			SkinTexture _HeadSkin = Memory.GetSkinTexture(skinPath);
 			// The coroutine waits while the texture is loading (state 0). Only state 1 replaces
 			// the default texture. Any other state keeps the default.
-			while (_S0.state == 0)
+			while (_HeadSkin.state == 0)
 			{
 				yield return null;
 			}
-			if (_S0.state == 1)
+			if (_HeadSkin.state == 1)
 			{
-				texHead = _S0.texture;
+				texHead = _HeadSkin.texture;
 			}
 		}
 		Texture2D texCostume = costumeDefault;
 		if (((sexe == "H" && costume < Memory.skinsH.Count) && Memory.skinsH.Count > 0) || ((sexe == "F" && costume < Memory.skinsF.Count) && Memory.skinsF.Count > 0))
 		{
-			object[] _Skin2 = null;
+			object[] _Costume = null;
 			if (sexe == "H")
 			{
 				if (costume >= Memory.skinsH.Count)
 				{
 					costume = 0;
 				}
-				_Skin2 = Memory.skinsH[costume] as object[];
+				_Costume = Memory.skinsH[costume] as object[];
 			}
 			else
 			{
@@ -620,29 +620,29 @@ public partial class FPSParams  : MonoBehaviour
 				{
 					costume = 0;
 				}
-				_Skin2 = Memory.skinsF[costume] as object[];
+				_Costume = Memory.skinsF[costume] as object[];
 			}
-			_Labels = _Skin2[2] as List<object>;
+			_Labels = _Costume[2] as List<object>;
 			if (couleurCostume >= _Labels.Count)
 			{
 				couleurCostume = 0;
 			}
-			_Skin = _Labels[couleurCostume] as object[];
-			_Labels = _Skin2[3] as List<object>;
+			_Couleur = _Labels[couleurCostume] as object[];
+			_Labels = _Costume[3] as List<object>;
 			if (detailCostume >= _Labels.Count)
 			{
 				detailCostume = 0;
 			}
-			_Second = _Labels[detailCostume] as object[];
-			skinPath = string.Concat("body/", sexe, "/", _Skin2[1].ToString(), "/", _Skin[1].ToString(), "/", _Second[1].ToString());
-			SkinTexture _S = Memory.GetSkinTexture(skinPath);
-			while (_S.state == 0)
+			_Detail = _Labels[detailCostume] as object[];
+			skinPath = string.Concat("body/", sexe, "/", _Costume[1].ToString(), "/", _Couleur[1].ToString(), "/", _Detail[1].ToString());
+			SkinTexture _BodySkin = Memory.GetSkinTexture(skinPath);
+			while (_BodySkin.state == 0)
 			{
 				yield return null;
 			}
-			if (_S.state == 1)
+			if (_BodySkin.state == 1)
 			{
-				texCostume = _S.texture;
+				texCostume = _BodySkin.texture;
 			}
 		}
 		Material matHead = new Material(Memory.shaderDiffuse);
