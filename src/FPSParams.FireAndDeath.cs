@@ -492,7 +492,7 @@ public partial class FPSParams : MonoBehaviour
     /// local player, runs the death camera and respawn. AI players respawn at their start point
     /// after 6 seconds unless they belong to a mission.
     /// </summary>
-    public virtual IEnumerator Dy(FPSParams FPSParamsI, GameObject killer, string arme)
+    public virtual IEnumerator Dy(FPSParams killerParams, GameObject killer, string arme)
     {
         // Kill streak counters restart on death.
         kitutu = 0;
@@ -564,8 +564,8 @@ public partial class FPSParams : MonoBehaviour
             cible.SetActive(false);
 
         // An empty weapon name means no kill is credited to anyone.
-        if(FPSParamsI && arme != "")
-            SendKillMessage(FPSParamsI.thisJoueurCompteur, arme);
+        if(killerParams && arme != "")
+            SendKillMessage(killerParams.thisJoueurCompteur, arme);
 
         Transform ninjaDead = (Transform)Instantiate((sexe == "H" ? Memory.DeadH : Memory.DeadF), thisTransform.position, thisTransform.rotation);
         ninjaDead.Find("ninjaRag").GetComponent<Renderer>().materials = this.ninjaDead;
@@ -599,8 +599,8 @@ public partial class FPSParams : MonoBehaviour
             if(A_actuelle)
                 Destroy(A_actuelle);
 
-            if(isNetwork && FPSParamsI && arme != "")
-                NetworkInit.CallDead(Mathf.RoundToInt(Cure.deObfuscate(FPSParamsI.id)), Memory.GetArme(arme));
+            if(isNetwork && killerParams && arme != "")
+                NetworkInit.CallDead(Mathf.RoundToInt(Cure.deObfuscate(killerParams.id)), Memory.GetArme(arme));
 
             // Clears the held inputs so a key held at the moment of death does not carry over into
             // the death camera or respawn.

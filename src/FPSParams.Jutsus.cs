@@ -761,18 +761,18 @@ public partial class FPSParams : MonoBehaviour
 			NetworkInit.CallJ3E(cible);
 	}
 
-	public virtual bool IsSameClasse(FPSParams FPSParamsI)
+	public virtual bool IsSameClasse(FPSParams other)
 	{
 		// Compares only classeFinal[1]; element 0 is the element that the switches above dispatch
 		// on.
-		return (FPSParamsI.classeFinal[1] == classeFinal[1]);
+		return (other.classeFinal[1] == classeFinal[1]);
 	}
 
-	public virtual bool IsSameTeam(FPSParams FPSParamsI)
+	public virtual bool IsSameTeam(FPSParams other)
 	{
 		// Group 0 means there are no teams, so in that mode nobody counts as a teammate, including
 		// players with equal groupe values.
-		return (Memory.groupe > 0 && FPSParamsI.groupe == groupe);
+		return (Memory.groupe > 0 && other.groupe == groupe);
 	}
 
 	public virtual void showKami(Color color)
