@@ -203,8 +203,8 @@ public partial class FPSParams : MonoBehaviour {
 			if(find){
 				kusanagiGO = find.gameObject;
 				
-				Component[] k;k = kusanagiGO.GetComponentsInChildren(typeof(KusanagiEffect));
-				foreach(Component a in k){ (a as KusanagiEffect).SetColor(classeColor); }
+				Component[] effects;effects = kusanagiGO.GetComponentsInChildren(typeof(KusanagiEffect));
+				foreach(Component effect in effects){ (effect as KusanagiEffect).SetColor(classeColor); }
 			}
 			
 			// Recover the Ninja grade.
