@@ -713,8 +713,7 @@ public partial class FPSParams : MonoBehaviour
 
     public virtual void AddBonus(params CaisseBonus[] bonus)
     {
-        int i = 0;
-        i = Memory.NumCaisse;
+        int i = Memory.NumCaisse;
 
         // Shifts the bonus list down one slot so the newest crate is always at index 0.
         for(; i > 0; i--)

@@ -203,7 +203,7 @@ public partial class FPSParams : MonoBehaviour {
 			if(find){
 				kusanagiGO = find.gameObject;
 				
-				Component[] effects;effects = kusanagiGO.GetComponentsInChildren(typeof(KusanagiEffect));
+				Component[] effects = kusanagiGO.GetComponentsInChildren(typeof(KusanagiEffect));
 				foreach(Component effect in effects){ (effect as KusanagiEffect).SetColor(classeColor); }
 			}
 			

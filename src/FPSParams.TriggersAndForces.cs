@@ -25,9 +25,7 @@ public partial class FPSParams: MonoBehaviour
             return;
         }
 
-		GameObject	touched;
-		
-		touched = other.gameObject;
+		GameObject touched = other.gameObject;
 		
 		switch (touched.tag) {
 			case "arbre":
