@@ -257,7 +257,7 @@ public partial class FPSParams : MonoBehaviour {
 
 		if(ani){
 			
-			string[] haut; haut = new string[]{"jet", "sortSigne", "sortBouclier", "sortKyuchuse", "katana"};
+			string[] haut = new string[]{"jet", "sortSigne", "sortBouclier", "sortKyuchuse", "katana"};
 			foreach(string _s in haut){
 				
 				if(ani[_s]){
