@@ -183,7 +183,7 @@ public partial class FPSParams : MonoBehaviour
         }
         #endregion
 
-        #region chakra -5
+        #region chakra +5
         // Runs once per second: +5 chakra unless ChakraVie is active, plus heals from the active
         // effects.
         if (Time.time > timeAddChakra)
