@@ -604,15 +604,15 @@ public partial class FPSParams : MonoBehaviour
             else if (FPSOrigine.thisNetworkView.IsMine) return; // Si déjà fait en multi
         }
 
-        int vie = (int)Cure.deObfuscate(vas);
-        vie -= (int)damage; // Point de vie actuel
+        int pointsVie = (int)Cure.deObfuscate(vas);
+        pointsVie -= (int)damage; // Point de vie actuel
 
         // PIeux + Vague + Tornade + Phoenix
         if (Cure.deObfuscate(phoenix) > 0 || Cure.deObfuscate(pieux) > 0 || Cure.deObfuscate(vague) > 0 || Cure.deObfuscate(tornade) > 0)
         {
             // Rage builds only for characters that have one of the four rage jutsus, only while
             // alive after the hit, and only from damage dealt by someone else.
-            if (jaugeRage < jaugeRageMax && vie > 0 && origine != this.gameObject) // Ajout au jauge
+            if (jaugeRage < jaugeRageMax && pointsVie > 0 && origine != this.gameObject) // Ajout au jauge
             {
                 jaugeRage += (int)damage;
 
@@ -635,7 +635,7 @@ public partial class FPSParams : MonoBehaviour
         }
 
         if (isMine)
-            LowLifeLocal(vie < jaugeRespiration); // Le joueur respire plus bas en point de vie
+            LowLifeLocal(pointsVie < jaugeRespiration); // Le joueur respire plus bas en point de vie
 
         if (type == "Makibishi") // Si attaque makibishi
         {
@@ -684,9 +684,9 @@ public partial class FPSParams : MonoBehaviour
 			blood.transform.localEulerAngles = angles;
         }
 
-        if (vie <= 0)
+        if (pointsVie <= 0)
         { // Mort
-            vie = 0;
+            pointsVie = 0;
             // alreadyDied ensures the kill rewards and the death routine run once per death, even
             // if several hits land in the same frame.
             if (!alreadyDied) // Le P meurt
@@ -859,11 +859,11 @@ public partial class FPSParams : MonoBehaviour
         else if (FPSOrigine.Musique)
             FPSOrigine.Musique.LaunchStress();
 
-        vieActuelle = vie;
-        vas = Cure.obfuscate(vie);
+        vieActuelle = pointsVie;
+        vas = Cure.obfuscate(pointsVie);
 
         if (Memory.Interface2 && isMine)
-            StartCoroutine(Memory.Interface2.UpdateVie(vie)); // Mis à jour de l'interface
+            StartCoroutine(Memory.Interface2.UpdateVie(pointsVie)); // Mis à jour de l'interface
     }
     #endregion
 
@@ -877,21 +877,21 @@ public partial class FPSParams : MonoBehaviour
 	*/
     public virtual void AddPtsVie(int bonus)
     {
-        int vie = (int)Cure.deObfuscate(vas);
+        int pointsVie = (int)Cure.deObfuscate(vas);
 
-        vie += bonus;
+        pointsVie += bonus;
         // Healing is capped at vieFinal. A negative bonus is not clamped at 0 here.
-        if (vie > vieFinal)
-            vie = vieFinal;
+        if (pointsVie > vieFinal)
+            pointsVie = vieFinal;
 
         if (isMine)
-            LowLifeLocal(vie < jaugeRespiration);
+            LowLifeLocal(pointsVie < jaugeRespiration);
 
-        vieActuelle = vie;
-        vas = Cure.obfuscate(vie);
+        vieActuelle = pointsVie;
+        vas = Cure.obfuscate(pointsVie);
 
         if (Memory.Interface2 && isMine)
-            StartCoroutine(Memory.Interface2.UpdateVie(vie)); // Mis à jour de l'interface
+            StartCoroutine(Memory.Interface2.UpdateVie(pointsVie)); // Mis à jour de l'interface
     }
     #endregion
 
