@@ -363,7 +363,7 @@ public partial class FPSParams : MonoBehaviour
             string[] animUpper = { "course", "arriere", "saut" };
 
             foreach (string str in animUpper)
-                if ((bool)ani[str] && ani[str].weight > 0.5 && ani[name + "Upper"] != null) // Animation supérieur au corp
+                if (ani[str] && ani[str].weight > 0.5 && ani[name + "Upper"] != null) // Animation supérieur au corp
                     name += "Upper";
 
             // The speed is scaled so the clip lasts newLenght seconds. A 2-second clip with
