@@ -572,7 +572,7 @@ public partial class FPSParams : MonoBehaviour
                             // the camera and the target skips it.
                             if (!Physics.Linecast(origin, position, (int)Memory.LayerDontGoThroughtThings))
                             {
-                                distanceMax = Vector3.Distance(origin, position);
+                                float distance = Vector3.Distance(origin, position);
                                 float angleCible = Vector3.Angle(origin - position, -Memory.MainCamera.transform.forward);
 
                                 if (target.FPSParams.J1EActif && target.FPSParams.J1EType == "Invisibilite")
@@ -580,11 +580,11 @@ public partial class FPSParams : MonoBehaviour
                                     // Invisibility inflates the measured distance and angle.
                                     // Example: invisible = 50 multiplies both by 2.5, so 70 units
                                     // becomes 175 and falls outside the 150 limit.
-                                    distanceMax += distanceMax * (1f + target.invisible / 100f);
+                                    distance += distance * (1f + target.invisible / 100f);
                                     angleCible += angleCible * (1f + target.invisible / 100f);
                                 }
 
-                                if (distanceMax < lDistance && angleCible < lAngle)
+                                if (distance < lDistance && angleCible < lAngle)
                                 {
                                     
                                     cibleActu = target.transform.gameObject;
