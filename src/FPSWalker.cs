@@ -61,7 +61,7 @@ public class FPSWalker : MonoBehaviour
     }
 
     bool canMove;
-    float TimeArme;
+    float nextSwitchTime;
     String[] ordre;
     bool[] condition;
     bool changeScoreboard = true;
@@ -665,9 +665,9 @@ public class FPSWalker : MonoBehaviour
             }
             // 0.2 s cooldown between switches. A choice made during the cooldown is discarded, not
             // queued.
-            if (newArme != "" && Time.time > TimeArme)
+            if (newArme != "" && Time.time > nextSwitchTime)
             {
-                TimeArme = Time.time + 0.2f;
+                nextSwitchTime = Time.time + 0.2f;
                 StartCoroutine(FPSParams.SetArme(newArme));
             }
             #endregion
