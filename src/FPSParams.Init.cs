@@ -258,18 +258,18 @@ public partial class FPSParams : MonoBehaviour {
 		if(ani){
 			
 			string[] haut = new string[]{"jet", "sortSigne", "sortBouclier", "sortKyuchuse", "katana"};
-			foreach(string _s in haut){
+			foreach(string clipName in haut){
 				
-				if(ani[_s]){
-					ani.AddClip (ani[_s].clip, _s+"Upper");
-					foreach(Component _t in Upper){
+				if(ani[clipName]){
+					ani.AddClip (ani[clipName].clip, clipName+"Upper");
+					foreach(Component bone in Upper){
 						// Bones whose name contains "tete" are left out of the upper-body mixing,
 						// so these clips never drive the head.
-						if(_t.name.IndexOf("tete") == -1){
-							ani[_s+"Upper"].AddMixingTransform(_t as Transform);
+						if(bone.name.IndexOf("tete") == -1){
+							ani[clipName+"Upper"].AddMixingTransform(bone as Transform);
 						}
 					}
-					ani[_s+"Upper"].wrapMode = WrapMode.Once;
+					ani[clipName+"Upper"].wrapMode = WrapMode.Once;
 				}
 				
 			}
