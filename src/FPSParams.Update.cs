@@ -719,7 +719,7 @@ public partial class FPSParams : MonoBehaviour
             return;
         }
 
-        _rotationX = rotationX;
+        previousRotationX = rotationX;
         rotationX = TickToRotation(tick.aX);
         rotationY = TickToRotation(tick.aY);
 
@@ -845,7 +845,7 @@ public partial class FPSParams : MonoBehaviour
         // fixedDeltaTime per step, and the yaw delta is applied around the current up.
         if (marcherMurActif && jump < 1 && normal != Vector3.zero && normal != thisTransform.up && posJambe.position.y - Memory.decalageWater > Memory.WaterLevel)
         {
-            thisTransform.Rotate(0, rotationX - _rotationX, 0);
+            thisTransform.Rotate(0, rotationX - previousRotationX, 0);
             Vector3 verticalIdeal = Vector3.Lerp(thisTransform.up, normal, 15 * Time.fixedDeltaTime);
             thisTransform.rotation = Quaternion.Lerp(thisTransform.rotation, Quaternion.LookRotation(Vector3.Cross(thisTransform.right,verticalIdeal), verticalIdeal), 15 * Time.fixedDeltaTime);
         }

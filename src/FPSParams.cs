@@ -344,10 +344,10 @@ public partial class FPSParams : MonoBehaviour {
 		// these exact names never miss. A name used elsewhere that is not in this list, or is
 		// spelled differently, makes the dictionary indexer throw. Adding the same name twice
 		// makes Add throw during Awake.
-		foreach (string Arme in new[]{"Epee","Kunai","KunaiExplosif","Boule","Bouclier","Deflagration","Shuriken","Phoenix","Vague","Pieux","Tornade","ShurikenOmbre","Fumigene","Makibishi","Kusanagi","AcierRenforce","ChakraVie","Raijin","Sarutahiko","Fujin","Susanoo","Kagutsuchi"})
+		foreach (string arme in new[]{"Epee","Kunai","KunaiExplosif","Boule","Bouclier","Deflagration","Shuriken","Phoenix","Vague","Pieux","Tornade","ShurikenOmbre","Fumigene","Makibishi","Kusanagi","AcierRenforce","ChakraVie","Raijin","Sarutahiko","Fujin","Susanoo","Kagutsuchi"})
 		{
 			// Zero works as "last used at time zero", so each weapon is ready at once after spawn.
-			TimeArme.Add(Arme,0);
+			TimeArme.Add(arme,0);
 		}
 		
 		// The tick buffer holds one slot per send in a second, so its length follows
@@ -497,7 +497,7 @@ public partial class FPSParams : MonoBehaviour {
     private bool doSecondJump;
 
     private float rotationX;
-    private float _rotationX;
+    private float previousRotationX;
     private float rotationY;
 
     private Vector3 currentTickPosition;
