@@ -206,9 +206,9 @@ public class Boule : MonoBehaviour {
 	}
 
 	public virtual void DoDamage ( GameObject player  ) {
-		FPSParams fPSParams = player.GetComponent("FPSParams") as FPSParams;
-		if (fPSParams) {
-			fPSParams.RemovePtsVie(damage, origine, "Boule", false);
+		FPSParams fpsParams = player.GetComponent("FPSParams") as FPSParams;
+		if (fpsParams) {
+			fpsParams.RemovePtsVie(damage, origine, "Boule", false);
 		}
 	}
 }

@@ -164,13 +164,13 @@ public class Deflagration : MonoBehaviour {
 		if (!player) {
 			return;
 		}
-		FPSParams fPSParams = player.GetComponent("FPSParams") as FPSParams;
-		if (fPSParams) {
-			fPSParams.RemovePtsVie(damage, origine, "Deflagration", false);
+		FPSParams fpsParams = player.GetComponent("FPSParams") as FPSParams;
+		if (fpsParams) {
+			fpsParams.RemovePtsVie(damage, origine, "Deflagration", false);
 			// Knockback is skipped in game mode 3 and for the player whose id matches
 			// Memory.parcheminOwner.
-			if (Memory.partie != (int)GameMode.RELIQUE && Cure.deObfuscate(fPSParams.id) != Memory.parcheminOwner) {
-				fPSParams.AddForce(thisTransform.position, damage * 1.5F, rayon);
+			if (Memory.partie != (int)GameMode.RELIQUE && Cure.deObfuscate(fpsParams.id) != Memory.parcheminOwner) {
+				fpsParams.AddForce(thisTransform.position, damage * 1.5F, rayon);
 			}
 		}
 	}

@@ -143,7 +143,7 @@ public class Kami : MonoBehaviour
     public virtual int GetKamiList(FPSParams FPSParamsTrigger)
     {
         // Returns the index of this zone's object in the player's list, or -1.
-        for (int i = FPSParamsTrigger.kamiList.Count, a = 0; a < i; a++)
+        for (int count = FPSParamsTrigger.kamiList.Count, a = 0; a < count; a++)
         {
             if (FPSParamsTrigger.kamiList[a] == gameObject) return a;
         }
