@@ -1,8 +1,5 @@
-// Stand-in for the Unity engine: PNG loading (decoded by the BigGustave package) and encoding (a plain RGBA PNG of the texture's pixels).
+// Stand-in for the Unity engine: PNG loading and encoding (an RGBA PNG of the texture's pixels), both by the BigGustave package.
 using System;
-using System.IO;
-using System.IO.Compression;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -29,47 +26,17 @@ namespace UnityEngine
         public static byte[] EncodeToPNG(this Texture2D tex)
         {
             int w = Math.Max(1, tex.width), h = Math.Max(1, tex.height);
-            var raw = new MemoryStream();
-            using (var z = new ZLibStream(raw, CompressionLevel.Fastest, true))
-                for (int y = h - 1; y >= 0; y--)
+            // BigGustave writes the PNG, rows from the top, as it reads them.
+            BigGustave.PngBuilder png = BigGustave.PngBuilder.Create(w, h, true);
+            for (int y = 0; y < h; y++)
+                for (int x = 0; x < w; x++)
                 {
-                    z.WriteByte(0);
-                    for (int x = 0; x < w; x++)
-                    {
-                        var c = tex.GetPixel(x, y);
-                        z.WriteByte(Byte(c.r)); z.WriteByte(Byte(c.g)); z.WriteByte(Byte(c.b)); z.WriteByte(Byte(c.a));
-                    }
+                    Color c = tex.GetPixel(x, h - 1 - y);
+                    png.SetPixel(new BigGustave.Pixel(Byte(c.r), Byte(c.g), Byte(c.b), Byte(c.a), false), x, y);
                 }
-            var png = new MemoryStream();
-            png.Write(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 });
-            var ihdr = new byte[13];
-            Put(ihdr, 0, w); Put(ihdr, 4, h);
-            ihdr[8] = 8; ihdr[9] = 6;
-            Chunk(png, "IHDR", ihdr);
-            Chunk(png, "IDAT", raw.ToArray());
-            Chunk(png, "IEND", new byte[0]);
-            return png.ToArray();
+            return png.Save(new BigGustave.PngBuilder.SaveOptions());
         }
 
         static byte Byte(float f) => (byte)Math.Clamp((int)Math.Round(f * 255), 0, 255);
-        static void Put(byte[] b, int i, int v) { b[i] = (byte)(v >> 24); b[i + 1] = (byte)(v >> 16); b[i + 2] = (byte)(v >> 8); b[i + 3] = (byte)v; }
-
-        static void Chunk(Stream s, string type, byte[] data)
-        {
-            var head = new byte[8];
-            Put(head, 0, data.Length);
-            Encoding.ASCII.GetBytes(type, 0, 4, head, 4);
-            s.Write(head);
-            s.Write(data);
-            uint crc = 0xFFFFFFFF;
-            for (int i = 4; i < 8 + data.Length; i++)
-            {
-                crc ^= i < 8 ? head[i] : data[i - 8];
-                for (int k = 0; k < 8; k++) crc = (crc >> 1) ^ (0xEDB88320 & (uint)-(int)(crc & 1));
-            }
-            var tail = new byte[4];
-            Put(tail, 0, (int)~crc);
-            s.Write(tail);
-        }
     }
 }
